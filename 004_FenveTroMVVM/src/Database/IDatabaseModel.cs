@@ -1,0 +1,7 @@
+namespace FenveTro.MVVM.Database
+{
+    public interface IDatabaseModel
+    {
+        int Id { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace FenveTro.MVVM.Enums;
+
+public enum AdapterTypes
+{
+    ChangeProgramListAdapter = 1,
+    CustomAdapter,
+    CustomSpinnerAdapter,
+    CustomTextView,
+    DevicesAdapter,
+    DialogListAdapter,
+    DraggableListAdapter,
+    IDraggableListAdapter,
+    MeasurementsMenuAdapter,
+    WorkoutStatsListAdapter,
+}

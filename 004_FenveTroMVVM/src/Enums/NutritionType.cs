@@ -1,0 +1,7 @@
+namespace FenveTro.MVVM.Enums
+{
+    public enum NutritionType
+    {
+        Recipe, Video, Pdf
+    }
+}

@@ -1,0 +1,8 @@
+namespace FenveTro.MVVM.Enums
+{
+    public enum OS
+    {
+        Android,
+        IOS
+    }
+}

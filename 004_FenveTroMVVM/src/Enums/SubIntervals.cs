@@ -1,0 +1,9 @@
+namespace FenveTro.MVVM.Enums;
+
+public enum SubIntervals
+{
+    Daily,
+    Weekly,
+    Monthly,
+    Yearly
+}

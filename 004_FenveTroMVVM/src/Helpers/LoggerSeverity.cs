@@ -1,0 +1,7 @@
+namespace FenveTro.MVVM.Helpers;
+
+public enum LoggerSeverity
+{
+    Warning,
+    Error
+}

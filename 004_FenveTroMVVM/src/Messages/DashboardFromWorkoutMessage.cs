@@ -1,0 +1,20 @@
+using MvvmCross.Plugin.Messenger;
+
+namespace FenveTro.MVVM.Messages
+{
+    public class DashboardFromWorkoutMessage : MvxMessage
+    {
+        
+
+        /// <summary>
+        /// The user-program-video id is stored in ParameterType.
+        /// </summary>
+        public DashboardFromWorkoutMessage(object sender, int userProgVideoId)
+          : base(sender)
+        {
+            ParameterType = userProgVideoId;
+        }
+
+        public int ParameterType { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SQLite
+{
+    public enum CreateTableResult
+    {
+        Created,
+        Migrated
+    }
+}

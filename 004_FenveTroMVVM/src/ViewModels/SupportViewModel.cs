@@ -1,0 +1,16 @@
+namespace FenveTro.MVVM.ViewModels
+{
+    /// <summary>
+    /// Has no members of its own. All of its behaviour comes from BaseViewModel.
+    /// </summary>
+    public class SupportViewModel : BaseViewModel
+    {
+        #region Constructor
+
+        public SupportViewModel()
+        {
+        }
+
+        #endregion
+    }
+}
