@@ -18,7 +18,7 @@ using System.Windows.Input;
 
 namespace FenveTro.MVVM.ViewModels
 {
-    public class PopupWeekViewModel : BaseViewModel
+    public class WorkoutsWeekPopupViewModel : BaseViewModel
     {
         private readonly IMvxMessenger messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
 
@@ -178,13 +178,13 @@ namespace FenveTro.MVVM.ViewModels
                             }
                         }
 
-                        VideosViewModel vm = Mvx.IoCProvider.IoCConstruct<VideosViewModel>();
+                        WorkoutsViewModel vm = Mvx.IoCProvider.IoCConstruct<WorkoutsViewModel>();
 
                         var categorized = await vm.GetVideosOnly();
 
                         // A failed workout list is only logged, and processing goes on with
                         // whatever GetVideosOnly returned.
-                        if (vm.HasException) { Logger.Track("PopupWeekViewModel: Couldn't get workout list for adding to editable week list.", null); }
+                        if (vm.HasException) { Logger.Track("WorkoutsWeekPopupViewModel: Couldn't get workout list for adding to editable week list.", null); }
 
                         // Each role sees a different permission flag. Any role other than Expired
                         // or Trial falls back to the subscriber flag. DistinctBy removes a video

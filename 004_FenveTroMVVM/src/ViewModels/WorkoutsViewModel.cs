@@ -15,7 +15,7 @@ using Plugin.DeviceInfo.Abstractions;
 
 namespace FenveTro.MVVM.ViewModels
 {
-    public class VideosViewModel : BaseViewModel
+    public class WorkoutsViewModel : BaseViewModel
     {
         private AllWorkoutsResult allWorkouts;
         private List<TagResult> allTags;
