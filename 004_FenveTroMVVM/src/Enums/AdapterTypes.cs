@@ -12,4 +12,6 @@ public enum AdapterTypes
     IDraggableListAdapter,
     MeasurementsMenuAdapter,
     WorkoutStatsListAdapter,
+    RecipeFavorite,
+    SwapRecipeAdapter,
 }

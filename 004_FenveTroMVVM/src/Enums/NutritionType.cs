@@ -2,6 +2,6 @@ namespace FenveTro.MVVM.Enums
 {
     public enum NutritionType
     {
-        Recipe, Video, Pdf
+        Recipe, Video, Pdf, NutritionPdf
     }
 }

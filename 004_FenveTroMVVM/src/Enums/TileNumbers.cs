@@ -11,4 +11,10 @@ public enum TileNumbers
     DorvefenAlarm = 6,
     Offline = 7,
     Custom = 8,
+    None = 9,
+    News = 10,
+    Tv = 11,
+    NextUpWorkout = 12,
+    NextLiveWorkout = 13,
+    Alarm = 14,
 }

@@ -229,7 +229,7 @@ namespace FenveTro.MVVM.Models
         {
             get
             {
-                saveWorkoutToWeekCommand = saveWorkoutToWeekCommand ?? new MvxCommand(() => { MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(new Messages.AddWorkoutToTheWeekMessage(this, this)); });
+                saveWorkoutToWeekCommand = saveWorkoutToWeekCommand ?? new MvxCommand(() => { MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(new Messages.AddWorkoutToTheWeekMessage(this, new MyProgram.UserProgramVideos { Id = Id, VideoId = VideoId, DayNumber = Day, UserProgramWeekId = WeekId, VideoName = VideoName, Ordinal = Ordinal, WorkoutId = WorkoutId, VideoDifficulty = VideoDifficulty, IsWeeklyGuide = IsWeeklyGuide })); });
                 return saveWorkoutToWeekCommand;
             }
         }

@@ -7,6 +7,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using System.Collections.ObjectModel;
+using NutritionModelType = FenveTro.MVVM.Enums.NutritionType;
 
 namespace FenveTro.MVVM.Models
 {

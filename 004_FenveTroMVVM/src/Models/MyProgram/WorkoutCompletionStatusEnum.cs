@@ -7,4 +7,11 @@ public enum WorkoutCompletionStatusEnum
     PartiallyCompleted, // Some videos marked complete
     Completed, // All videos marked completed
     Missed, // Expired video
+    NotStarted,
+    None,
+    MissedDay,
+    PartialCompletion,
+    Pending,
+    Skipped,
+    Ready,
 }

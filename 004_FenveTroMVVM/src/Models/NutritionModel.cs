@@ -1,0 +1,21 @@
+namespace FenveTro.MVVM.Models
+{
+    /// <summary>A nutrition item (recipe, video or PDF); NutritionType holds a NutritionModelType value.</summary>
+    public class NutritionModel : IViewPermissions
+    {
+        /// <summary>Set while a nutrition detail screen is open, so a second tap opens no other.</summary>
+        public static bool DetailOpen { get; set; }
+
+        public int Id { get; set; }
+        public int NutritionType { get; set; }
+
+        public bool ExpCanSee { get; set; }
+        public bool ExpCanWatch { get; set; }
+        public bool SubsCanSee { get; set; }
+        public bool SubsCanWatch { get; set; }
+        public bool MilitaryCanSee { get; set; }
+        public bool MilitaryCanWatch { get; set; }
+        public bool TrialCanSee { get; set; }
+        public bool TrialCanWatch { get; set; }
+    }
+}

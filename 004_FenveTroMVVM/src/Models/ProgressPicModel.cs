@@ -1,0 +1,7 @@
+namespace FenveTro.MVVM.Models
+{
+    /// <summary>One progress picture.</summary>
+    public class ProgressPicModel
+    {
+    }
+}

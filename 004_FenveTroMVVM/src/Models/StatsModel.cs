@@ -1,0 +1,19 @@
+using System;
+using System.Collections.ObjectModel;
+
+namespace FenveTro.MVVM.Models
+{
+    /// <summary>Response of api/tracker/overallstats; Filter is the filter it was asked with.</summary>
+    public class StatsModel
+    {
+        public int Filter { get; set; }
+        public WorkoutAllStatsModel WorkoutAllStats { get; set; }
+        public ObservableCollection<WorkoutEntryModel> WorkoutEntries { get; set; }
+    }
+
+    /// <summary>The user's totals over all workouts.</summary>
+    public class WorkoutAllStatsModel
+    {
+        public DateTime MemberSince { get; set; }
+    }
+}

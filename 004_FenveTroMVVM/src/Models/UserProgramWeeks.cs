@@ -1,0 +1,7 @@
+namespace FenveTro.MVVM.Models
+{
+    /// <summary>One week of the user's program.</summary>
+    public class UserProgramWeeks
+    {
+    }
+}

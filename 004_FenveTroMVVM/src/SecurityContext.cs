@@ -1,0 +1,52 @@
+using System;
+using System.Net;
+
+namespace FenveTro.MVVM
+{
+    /// <summary>
+    /// The signed-in user as the server last reported it (the userdata header), mirrored in the
+    /// stored Login row. UserRoleType is one of the UserTypeResources names.
+    /// </summary>
+    public static class SecurityContext
+    {
+        public static Cookie AuthCookie { get; set; }
+        public static string AuthenticationType { get; set; }
+        public static bool IsAuhenticated { get; set; }
+        public static bool IsLockedOut { get; set; }
+        public static bool IsExternal { get; set; }
+        public static string ApiKey { get; set; }
+
+        public static int UserId { get; set; }
+        public static string UserName { get; set; }
+        public static string Email { get; set; }
+        public static string Name { get; set; }
+        public static string Nickname { get; set; }
+        public static string OrganizationName { get; set; }
+        public static byte[] ProfilePicture { get; set; }
+        public static DateTime CreatedOn { get; set; }
+        public static DateTime LastLoggedIn { get; set; }
+        public static DateTime? LastPasswordChanged { get; set; }
+
+        public static string UserRoleType { get; set; }
+        public static int UserRoleTypeId { get; set; }
+        public static bool IsGracePeriod { get; set; }
+        public static bool IsSignupCompleted { get; set; }
+        public static bool ShouldCompleteProfile { get; set; }
+        public static bool ShouldPurchaseSubscription { get; set; }
+        public static bool HasSystemMailRestriction { get; set; }
+
+        public static int? Age { get; set; }
+        public static int? Gender { get; set; }
+        public static double? CurrentWeight { get; set; }
+        public static double? StartingWeight { get; set; }
+        public static bool IsMeasurementMetric { get; set; }
+        public static bool LowBandwidthMobile { get; set; }
+        public static bool HasHRM { get; set; }
+        public static bool PairedHRM { get; set; }
+        public static int? TargetHRZoneLB { get; set; }
+        public static int? TargetHRZoneUB { get; set; }
+
+        public static int ProgramId { get; set; }
+        public static bool IsProgramFinished { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Globalization;
+using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
+using FenveTro.MVVM.ViewModels;
+
+namespace FenveTro.MVVM
+{
+    /// <summary>
+    /// App-wide state of the running session: the last service status, the flags the HTTP handler
+    /// keeps in step with responses, and objects shared between screens.
+    /// </summary>
+    public static class SessionContext
+    {
+        /// <summary>HTTP status of the last service call a view model recorded; -1 when it failed without one.</summary>
+        public static int StatusCode { get; set; }
+        public static bool HasExpectationFailed { get; set; }
+        public static bool HasCookieException { get; set; }
+        public static bool IsMaintenanceMode { get; set; }
+
+        public static bool IsRegisteredSignalRService { get; set; }
+        public static string SignalRConnectionId { get; set; }
+
+        /// <summary>Folder that downloaded media paths are relative to; the platform sets it at start-up.</summary>
+        public static string DownloadedContentBasePath { get; set; }
+
+        /// <summary>Culture the service's decimal strings are written in.</summary>
+        public static CultureInfo engCulture { get; } = CultureInfo.GetCultureInfo("en-US");
+
+        public static UserNutritionPlanModel UserCurrentNutritionPlan { get; set; }
+        public static WorkoutsViewModel VideosVM { get; set; }
+    }
+}
