@@ -34,8 +34,9 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         /// <summary>
-        /// Reads the parameter's public values into dictionaryParams by a JSON round trip; a
-        /// parameter that cannot be read leaves it empty.
+        /// Reads the parameter's public values into dictionaryParams by a JSON round trip through
+        /// the registered IMvxJsonConverter; without one, or for a parameter it cannot read, the
+        /// dictionary stays empty.
         /// </summary>
         public override void Prepare(object parameter)
         {
