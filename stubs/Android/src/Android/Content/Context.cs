@@ -1,0 +1,18 @@
+// Stand-in for Mono.Android's Android.Content.Context: android.content.Context, the base of activities and services.
+using System;
+using Android.Runtime;
+
+namespace Android.Content
+{
+    [Register("android/content/Context", DoNotGenerateAcw = true)]
+    public abstract partial class Context : Java.Lang.Object
+    {
+        protected Context()
+        {
+        }
+
+        protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+}
