@@ -48,5 +48,38 @@ namespace FenveTro.MVVM
 
         public static int ProgramId { get; set; }
         public static bool IsProgramFinished { get; set; }
+    
+
+        #region Start, login and account
+
+        #endregion
+
+        #region Sign-up and subscriptions
+
+        #endregion
+
+        #region Dashboard
+
+        #endregion
+
+        #region Workouts
+
+        #endregion
+
+        #region Program, calendar and preferences
+
+        #endregion
+
+        #region Tracker
+
+        #endregion
+
+        #region Nutrition
+
+        #endregion
+
+        #region TV, guide, messages, settings and background jobs
+
+        #endregion
     }
 }

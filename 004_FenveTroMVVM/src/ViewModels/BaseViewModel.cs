@@ -60,5 +60,38 @@ namespace FenveTro.MVVM.ViewModels
         {
             return Mvx.IoCProvider != null && Mvx.IoCProvider.TryResolve(out T service) ? service : null;
         }
+    
+
+        #region Start, login and account
+
+        #endregion
+
+        #region Sign-up and subscriptions
+
+        #endregion
+
+        #region Dashboard
+
+        #endregion
+
+        #region Workouts
+
+        #endregion
+
+        #region Program, calendar and preferences
+
+        #endregion
+
+        #region Tracker
+
+        #endregion
+
+        #region Nutrition
+
+        #endregion
+
+        #region TV, guide, messages, settings and background jobs
+
+        #endregion
     }
 }
