@@ -52,6 +52,46 @@ namespace FenveTro.MVVM
 
         #region Start, login and account
 
+        /// <summary>Forgets the signed-in user: every member above goes back to its default.</summary>
+        public static void Clear()
+        {
+            AuthCookie = default;
+            AuthenticationType = default;
+            IsAuhenticated = default;
+            IsLockedOut = default;
+            IsExternal = default;
+            ApiKey = default;
+            UserId = default;
+            UserName = default;
+            Email = default;
+            Name = default;
+            Nickname = default;
+            OrganizationName = default;
+            ProfilePicture = default;
+            CreatedOn = default;
+            LastLoggedIn = default;
+            LastPasswordChanged = default;
+            UserRoleType = default;
+            UserRoleTypeId = default;
+            IsGracePeriod = default;
+            IsSignupCompleted = default;
+            ShouldCompleteProfile = default;
+            ShouldPurchaseSubscription = default;
+            HasSystemMailRestriction = default;
+            Age = default;
+            Gender = default;
+            CurrentWeight = default;
+            StartingWeight = default;
+            IsMeasurementMetric = default;
+            LowBandwidthMobile = default;
+            HasHRM = default;
+            PairedHRM = default;
+            TargetHRZoneLB = default;
+            TargetHRZoneUB = default;
+            ProgramId = default;
+            IsProgramFinished = default;
+        }
+
         #endregion
 
         #region Sign-up and subscriptions

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.ViewModels;
@@ -30,6 +31,17 @@ namespace FenveTro.MVVM
     
 
         #region Start, login and account
+
+        /// <summary>False once the service refused this app version; the screens then log out.</summary>
+        public static bool IsAppVersionSupported { get; set; } = true;
+        /// <summary>True when a newer app version than this one exists (the update is recommended).</summary>
+        public static bool IsVersionUpdateAvailable { get; set; }
+        /// <summary>Set once the update recommendation has been shown this session.</summary>
+        public static bool IsVersionAlreadyChecked { get; set; }
+        /// <summary>UTC time of the last version check the service passed.</summary>
+        public static DateTime? LastVersionCheck { get; set; }
+        /// <summary>Device maker and model, sent with the login.</summary>
+        public static string DeviceType { get; set; }
 
         #endregion
 

@@ -2,7 +2,11 @@ using System;
 
 namespace FenveTro.MVVM.Models
 {
-    /// <summary>The signed-in user as the service sends it in the userdata response header.</summary>
+    /// <summary>
+    /// The signed-in user as the service sends it in the userdata response header and the login
+    /// answer. The login answer (and the version check) also carry the version fields, and a
+    /// refused login the Reason to show.
+    /// </summary>
     public class LoginResult
     {
         public bool IsLoggedIn { get; set; }
@@ -30,5 +34,10 @@ namespace FenveTro.MVVM.Models
         public int? TargetHRZoneUB { get; set; }
         public int ProgramId { get; set; }
         public bool IsProgramFinished { get; set; }
+
+        /// <summary>False when the app's version is below the minimum the service accepts.</summary>
+        public bool PassedVersionControl { get; set; }
+        public bool IsMostRecentVer { get; set; }
+        public string Reason { get; set; }
     }
 }

@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
+using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Services;
+using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Navigation;
@@ -63,6 +68,78 @@ namespace FenveTro.MVVM.ViewModels
     
 
         #region Start, login and account
+
+        private string errorBaseMessage;
+
+        /// <summary>The message of the last refusal a base call got (e.g. the version check's reason).</summary>
+        public string ErrorBaseMessage
+        {
+            get => errorBaseMessage;
+            set => SetProperty(ref errorBaseMessage, value);
+        }
+
+        /// <summary>
+        /// Asks the service whether this app version may still be used, and sets
+        /// SessionContext.IsAppVersionSupported and IsVersionUpdateAvailable. False means refused
+        /// (ErrorBaseMessage says why) or under maintenance (SessionContext.IsMaintenanceMode); a
+        /// failed call sets HasException and refuses nothing. Blocks until the service answers.
+        /// </summary>
+        public bool GetVersionCheckParams(string platform, string version, string deviceType)
+        {
+            try
+            {
+                HasException = false;
+                SessionContext.StatusCode = 200;
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var url = "api/account/versioncheck?platform=" + Uri.EscapeDataString(platform ?? DeviceInfo.Platform.ToString())
+                        + "&version=" + Uri.EscapeDataString(version ?? string.Empty)
+                        + "&deviceType=" + Uri.EscapeDataString(deviceType ?? SessionContext.DeviceType ?? string.Empty);
+                    var message = client.Client.GetAsync(url).Result;
+                    if (message.StatusCode != HttpStatusCode.OK)
+                    {
+                        HasException = true;
+                        SessionContext.StatusCode = (int)message.StatusCode;
+                        return !SessionContext.IsMaintenanceMode;
+                    }
+
+                    var result = JsonBaseConverter.DeserializeObject<LoginResult>(message.Content.ReadAsStringAsync().Result);
+                    SessionContext.IsAppVersionSupported = result.PassedVersionControl;
+                    SessionContext.IsVersionUpdateAvailable = !result.IsMostRecentVer;
+                    ErrorBaseMessage = result.Reason;
+                    return result.PassedVersionControl;
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                SessionContext.StatusCode = -1;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Ends the session on the service, deletes the stored Login row and the auth cookie, and
+        /// opens the login screen. The caller clears SecurityContext afterwards.
+        /// </summary>
+        public async Task Logout()
+        {
+            try
+            {
+                if (SecurityContext.AuthCookie != null)
+                    using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                        await client.Client.PostAsync("api/account/logout", null);
+                DBService?.DeleteItems<Login>();
+            }
+            catch (Exception ex)
+            {
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+            }
+            SecurityContext.AuthCookie = null;
+            if (NavigationService != null)
+                await NavigationService.Navigate<LoginViewModel>();
+        }
 
         #endregion
 

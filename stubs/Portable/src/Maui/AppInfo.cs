@@ -1,0 +1,9 @@
+// Stand-in for Microsoft.Maui Essentials' application information (Microsoft.Maui.ApplicationModel): the
+// installed app's version.
+namespace Microsoft.Maui.ApplicationModel
+{
+    public static class AppInfo
+    {
+        public static string VersionString => "1.0.0";
+    }
+}
