@@ -10,7 +10,7 @@ namespace StubServer
 {
     /// <summary>
     /// The back end's data; each area has one region here, one property read from the seed key of its
-    /// name, and its types nested in the region. Area members lock their own area object.
+    /// name, and its types nested in the region. Area members guard their state with their own lock.
     /// </summary>
     public sealed class ServerData
     {
@@ -41,6 +41,7 @@ namespace StubServer
         /// <summary>Users, their cookie sessions and the app versions the back end accepts.</summary>
         public sealed class AccountArea
         {
+            private readonly object gate = new object();
             private readonly Dictionary<string, int> sessions = new Dictionary<string, int>();
 
             public string MinimumVersion { get; set; }
@@ -50,7 +51,7 @@ namespace StubServer
             /// <summary>Adds the user with the next id and its e-mail in lower case; null when the e-mail is taken.</summary>
             public User AddUser(User user)
             {
-                lock (this)
+                lock (gate)
                 {
                     if (FindUser(user.Email) != null)
                         return null;
@@ -63,7 +64,7 @@ namespace StubServer
 
             public User FindUser(string email)
             {
-                lock (this)
+                lock (gate)
                     return Users.FirstOrDefault(u => string.Equals(u.Email, email?.Trim(), StringComparison.OrdinalIgnoreCase));
             }
 
@@ -71,20 +72,20 @@ namespace StubServer
             public string StartSession(User user)
             {
                 var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32));
-                lock (this)
+                lock (gate)
                     sessions[token] = user.Id;
                 return token;
             }
 
             public User SessionUser(string token)
             {
-                lock (this)
+                lock (gate)
                     return token != null && sessions.TryGetValue(token, out var id) ? Users.FirstOrDefault(u => u.Id == id) : null;
             }
 
             public void EndSession(string token)
             {
-                lock (this)
+                lock (gate)
                     sessions.Remove(token);
             }
 
