@@ -47,6 +47,13 @@ namespace FenveTro.MVVM
 
         #region Sign-up and subscriptions
 
+        /// <summary>What the sign-up steps have collected; null when no sign-up is in progress.</summary>
+        public static Models.RegisterModel RegisterModel { get; set; }
+        /// <summary>Set when the signed-in user holds a gift subscription; the dashboard shows it once.</summary>
+        public static bool HasUserGiftSubscription { get; set; }
+        /// <summary>Set by an "upgrade" prompt so that the subscription screen opens the tier list at once.</summary>
+        public static bool RedirectToSubscriptionTier { get; set; }
+
         #endregion
 
         #region Dashboard

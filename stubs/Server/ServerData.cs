@@ -162,5 +162,143 @@ namespace StubServer
         }
 
         #endregion
+
+        #region Sign-up and subscriptions
+
+        public SignUpArea SignUp { get; set; } = new SignUpArea();
+
+        /// <summary>
+        /// What sign-up and the subscription screens read (referral sources, texts, reCAPTCHA, tiers),
+        /// the users' profile properties and the Google Play receipts the back end accepted.
+        /// </summary>
+        public sealed class SignUpArea
+        {
+            private readonly object gate = new object();
+            private readonly Dictionary<int, Profile> profiles = new Dictionary<int, Profile>();
+            private readonly List<Receipt> receipts = new List<Receipt>();
+
+            public List<Referral> ReferralSources { get; set; } = new List<Referral>();
+            public string PrivacyPolicy { get; set; }
+            public string TermsConditions { get; set; }
+            public bool RecaptchaEnabled { get; set; }
+            public string RecaptchaSiteKey { get; set; }
+            /// <summary>The token the reCAPTCHA stand-in answers for RecaptchaSiteKey; registration refuses any other.</summary>
+            public string RecaptchaToken { get; set; }
+            /// <summary>The app's package name, which every receipt must carry.</summary>
+            public string PackageName { get; set; }
+            public int TrialDays { get; set; }
+            public List<Tier> Tiers { get; set; } = new List<Tier>();
+            /// <summary>E-mails that hold a gift subscription.</summary>
+            public List<string> GiftEmails { get; set; } = new List<string>();
+
+            /// <summary>The user's profile properties (a blank one for a new user).</summary>
+            public Profile ProfileOf(int userId)
+            {
+                lock (gate)
+                {
+                    if (!profiles.TryGetValue(userId, out var profile))
+                        profiles[userId] = profile = new Profile();
+                    return profile;
+                }
+            }
+
+            /// <summary>Replaces the user's profile properties.</summary>
+            public void SaveProfile(int userId, Profile profile)
+            {
+                lock (gate)
+                    profiles[userId] = profile;
+            }
+
+            /// <summary>
+            /// Checks a Google Play receipt for the user and, when it is good, records it and makes the
+            /// user a Subscriber who need not purchase; returns null then, else the reason for refusing.
+            /// The same receipt sent again by its owner is accepted again.
+            /// </summary>
+            public string AcceptReceipt(User user, Receipt receipt)
+            {
+                if (string.IsNullOrWhiteSpace(receipt.OrderId) || string.IsNullOrWhiteSpace(receipt.PurchaseToken) || receipt.PackageName != PackageName)
+                    return "The receipt is not valid.";
+                if (receipt.DeveloperPayload != user.Id)
+                    return "The receipt belongs to another account.";
+                if (TierOf(receipt.ProductId) == null)
+                    return "The receipt is for an unknown product.";
+                lock (gate)
+                {
+                    var known = receipts.FirstOrDefault(r => r.PurchaseToken == receipt.PurchaseToken);
+                    if (known != null && known.DeveloperPayload != user.Id)
+                        return "The receipt has already been used.";
+                    if (known == null)
+                        receipts.Add(receipt);
+                    user.RoleType = "Subscriber";
+                    user.ShouldPurchaseSubscription = false;
+                    return null;
+                }
+            }
+
+            public bool IsProcessed(string purchaseToken)
+            {
+                lock (gate)
+                    return receipts.Any(r => r.PurchaseToken == purchaseToken);
+            }
+
+            public Receipt LatestReceipt(int userId)
+            {
+                lock (gate)
+                    return receipts.Where(r => r.DeveloperPayload == userId).OrderByDescending(r => r.PurchaseTime).FirstOrDefault();
+            }
+
+            public Tier TierOf(string productId)
+            {
+                return Tiers.FirstOrDefault(t => t.ProductId == productId);
+            }
+        }
+
+        public sealed class Referral
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>The properties sign-up asks for after the account exists; Gender -1 and ReferralId 0 mean not given.</summary>
+        public sealed class Profile
+        {
+            public DateTime BirthDate { get; set; }
+            public double Weight { get; set; }
+            public int Height { get; set; }
+            public int Gender { get; set; } = -1;
+            public int ReferralId { get; set; }
+            public string Phone { get; set; }
+        }
+
+        /// <summary>A subscription tier as the app lists it; FreeDays and Months give its dates.</summary>
+        public sealed class Tier
+        {
+            public string ProductId { get; set; }
+            public int Platform { get; set; }
+            public string Term { get; set; }
+            public int Months { get; set; }
+            public int FreeDays { get; set; }
+            public bool IsBestValue { get; set; }
+            public string MonthlyPriceDisplayString { get; set; }
+            public string RecurrentPeriodDisplayString { get; set; }
+            public string RecurrentPriceDisplayString { get; set; }
+            public string EstimatedTotalDisplayString { get; set; }
+            public string ProfitPercentageDisplayString { get; set; }
+            public string CampaignInfo { get; set; }
+        }
+
+        /// <summary>A Google Play receipt as the app sends it (its GooglePlayRequestModel).</summary>
+        public sealed class Receipt
+        {
+            public int DeveloperPayload { get; set; }
+            public bool IsRenewal { get; set; }
+            public string OrderId { get; set; }
+            public string PackageName { get; set; }
+            public string ProductId { get; set; }
+            public DateTime PurchaseTime { get; set; }
+            public string PurchaseToken { get; set; }
+        }
+
+        #endregion
     }
 }

@@ -29,7 +29,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task DoLogin_keeps_the_user_in_SecurityContext_and_the_Login_row()
         {
-            var user = app.AddUser("ann@example.com", "secret-1");
+            var user = await app.SignUpAsync("ann@example.com", "secret-1");
 
             var vm = await LogIn(" Ann@Example.com", "secret-1");
 
@@ -46,7 +46,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task DoLogin_with_a_wrong_password_is_refused_with_the_reason()
         {
-            app.AddUser("ann@example.com", "secret-1");
+            await app.SignUpAsync("ann@example.com", "secret-1");
 
             var vm = await LogIn("ann@example.com", "wrong");
 
@@ -60,7 +60,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Every_OK_answer_to_a_logged_in_request_refreshes_SecurityContext()
         {
-            var user = app.AddUser("ann@example.com", "secret-1");
+            var user = await app.SignUpAsync("ann@example.com", "secret-1");
             await LogIn("ann@example.com", "secret-1");
             user.Name = "Ann Renamed";
 
@@ -73,7 +73,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Logout_ends_the_server_session_and_deletes_the_Login_row()
         {
-            app.AddUser("ann@example.com", "secret-1");
+            await app.SignUpAsync("ann@example.com", "secret-1");
             await LogIn("ann@example.com", "secret-1");
             var cookie = SecurityContext.AuthCookie;
             Assert.NotNull(cookie);
@@ -87,9 +87,9 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public void ForgotPassword_sends_the_mail_only_for_a_known_email()
+        public async Task ForgotPassword_sends_the_mail_only_for_a_known_email()
         {
-            app.AddUser("ann@example.com", "secret-1");
+            await app.SignUpAsync("ann@example.com", "secret-1");
             var vm = new LoginViewModel { ForgotEmail = "ann@example.com" };
 
             vm.ForgotPassword.Execute();
@@ -129,6 +129,20 @@ namespace FenveTro.Tests
 
             Assert.False(new BaseViewModel().GetVersionCheckParams(null, "1.0.0", null));
             Assert.True(SessionContext.IsMaintenanceMode);
+        }
+
+        [Fact]
+        public async Task TryAgain_on_the_maintenance_screen_ends_maintenance_once_the_server_is_back()
+        {
+            app.Server.Data.Server.Maintenance = true;
+            var vm = new MaintenanceViewModel();
+
+            await vm.TryAgain();
+            Assert.True(SessionContext.IsMaintenanceMode);
+
+            app.Server.Data.Server.Maintenance = false;
+            await vm.TryAgain();
+            Assert.False(SessionContext.IsMaintenanceMode);
         }
     }
 }

@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Models.Subscription;
 using FenveTro.MVVM.Services;
 using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
@@ -144,6 +148,137 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region Sign-up and subscriptions
+
+        /// <summary>What a screen shows when the service could not be reached.</summary>
+        protected const string ConnectionProblemMessage = "Unable to connect to the server. Please try again later.";
+
+        private bool isPurchaseBaseCompleted;
+        private bool hasUserGiftSubscription;
+        private List<SubscriptionTierModel> retrievedSignupTiers;
+        private IMvxCommand showSubscriptionCommand;
+        private IMvxCommand showProfileCommand;
+
+        public IMvxCommand ShowSubscriptionCommand => showSubscriptionCommand ??= new MvxCommand(() => NavigationService?.Navigate<SubscriptionViewModel>());
+
+        public IMvxCommand ShowProfileCommand => showProfileCommand ??= new MvxCommand(() => NavigationService?.Navigate<ProfileViewModel>());
+
+        /// <summary>Referral sources and legal texts, filled by GetRegisterBasicData.</summary>
+        public RegisterBasicInfoModel RegisterBasicInfoModel { get; set; } = new RegisterBasicInfoModel();
+
+        public string PrivacyPolicy { get; set; }
+
+        public string TermsConditions { get; set; }
+
+        /// <summary>The tiers GetProductList loaded; null until then or when it failed.</summary>
+        public List<SubscriptionTierModel> RetrievedSignupTiers
+        {
+            get => retrievedSignupTiers;
+            set => SetProperty(ref retrievedSignupTiers, value);
+        }
+
+        /// <summary>True when the service accepted the receipt SendGooglePlayReceipt sent last.</summary>
+        public bool IsPurchaseBaseCompleted
+        {
+            get => isPurchaseBaseCompleted;
+            set => SetProperty(ref isPurchaseBaseCompleted, value);
+        }
+
+        public bool HasUserGiftSubscription
+        {
+            get => hasUserGiftSubscription;
+            set => SetProperty(ref hasUserGiftSubscription, value);
+        }
+
+        /// <summary>Loads RegisterBasicInfoModel, PrivacyPolicy and TermsConditions; a failed call sets HasException.</summary>
+        public async Task GetRegisterBasicData()
+        {
+            var (status, text) = await CallService(HttpMethod.Get, "api/signup/basicdata");
+            HasException = status != 200;
+            if (HasException)
+                return;
+            RegisterBasicInfoModel = JsonBaseConverter.DeserializeObject<RegisterBasicInfoModel>(text);
+            PrivacyPolicy = RegisterBasicInfoModel.PrivacyPolicy;
+            TermsConditions = RegisterBasicInfoModel.TermsConditions;
+        }
+
+        /// <summary>Loads the tiers sold on the platform (a SubscriptionPlatform value) into RetrievedSignupTiers.</summary>
+        public async Task GetProductList(int platform)
+        {
+            RetrievedSignupTiers = null;
+            var (status, text) = await CallService(HttpMethod.Get, "api/subscription/products?platform=" + platform);
+            HasException = status != 200;
+            if (!HasException)
+                RetrievedSignupTiers = JsonBaseConverter.DeserializeObject<List<SubscriptionTierModel>>(text);
+        }
+
+        /// <summary>
+        /// Sends a store purchase to the service as its receipt; IsPurchaseBaseCompleted tells whether
+        /// the service accepted it, and the answer's userdata then makes the user what the service
+        /// granted. A refusal leaves its reason in ErrorBaseMessage. The receipt is kept in the
+        /// SubscriptionReceipt table until the service has answered it, so that a send that failed is
+        /// retried on resume (isResend: the model is that kept copy).
+        /// </summary>
+        public async Task SendGooglePlayReceipt(GooglePlayRequestModel model, bool isResend = false)
+        {
+            IsPurchaseBaseCompleted = false;
+            ErrorBaseMessage = null;
+            var token = model.PurchaseToken;
+            if (!isResend)
+            {
+                DBService?.DeleteItems<SubscriptionReceipt>(r => r.PurchaseToken == token);
+                DBService?.InsertUpdateItem(new SubscriptionReceipt { PurchaseToken = token, subscriptionReceiptString = JsonBaseConverter.SerializeObject(model) });
+            }
+
+            var (status, text) = await CallService(HttpMethod.Post, "api/subscription/googleplayreceipt", model);
+            IsPurchaseBaseCompleted = status == 200;
+            var refused = status >= 400 && status < 500 && status != 401;
+            HasException = !IsPurchaseBaseCompleted && !refused;
+            if (IsPurchaseBaseCompleted || refused)
+                DBService?.DeleteItems<SubscriptionReceipt>(r => r.PurchaseToken == token);
+            if (!IsPurchaseBaseCompleted)
+                ErrorBaseMessage = ReasonOf(status, text);
+        }
+
+        /// <summary>Asks whether the e-mail holds a gift subscription; sets HasUserGiftSubscription and SessionContext.HasUserGiftSubscription.</summary>
+        public async Task CheckUserPurchasedGiftSubscription(string email)
+        {
+            var (status, text) = await CallService(HttpMethod.Get, "api/subscription/hasgiftsubscription?email=" + Uri.EscapeDataString(email ?? string.Empty));
+            HasException = status != 200;
+            HasUserGiftSubscription = !HasException && JsonBaseConverter.DeserializeObject<bool>(text);
+            SessionContext.HasUserGiftSubscription = HasUserGiftSubscription;
+        }
+
+        /// <summary>
+        /// Sends a request with the signed-in user's cookie (body as JSON) and records its status in
+        /// SessionContext.StatusCode; returns the status (-1 when the call failed) and the answer's text.
+        /// </summary>
+        protected async Task<(int Status, string Text)> CallService(HttpMethod method, string url, object body = null)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                using (var request = new HttpRequestMessage(method, url))
+                {
+                    if (body != null)
+                        request.Content = new StringContent(JsonBaseConverter.SerializeObject(body), Encoding.UTF8, "application/json");
+                    var message = await client.Client.SendAsync(request).ConfigureAwait(false);
+                    SessionContext.StatusCode = (int)message.StatusCode;
+                    return ((int)message.StatusCode, await message.Content.ReadAsStringAsync().ConfigureAwait(false));
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionContext.StatusCode = -1;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return (-1, null);
+            }
+        }
+
+        /// <summary>The service's reason for a refusal (the text of a 4xx answer), else ConnectionProblemMessage.</summary>
+        protected static string ReasonOf(int status, string text)
+        {
+            return status >= 400 && status < 500 && !string.IsNullOrWhiteSpace(text) ? text : ConnectionProblemMessage;
+        }
 
         #endregion
 

@@ -28,6 +28,7 @@ namespace FenveTro.MVVM.ViewModels
         private string errorText;
         private bool isAuthorized;
         private LoginResult loginResult;
+        private IMvxCommand showRegisterCommand;
 
         public LoginViewModel()
         {
@@ -73,6 +74,9 @@ namespace FenveTro.MVVM.ViewModels
 
         /// <summary>Sends the mail to ForgotEmail; blocks until the service answers.</summary>
         public IMvxCommand ForgotPassword { get; }
+
+        /// <summary>Opens sign-up (RegisterView) for someone without an account.</summary>
+        public IMvxCommand ShowRegisterCommand => showRegisterCommand ??= new MvxCommand(() => NavigationService?.Navigate<RegisterViewModel>());
 
         /// <summary>Forgets the outcome of an earlier login.</summary>
         public void Init(object parameter)

@@ -364,6 +364,14 @@ namespace FenveTro.MVVM.ViewModels
                 Logger.Report(ex, null, LoggerSeverity.Warning);
             }
         }
+
+        /// <summary>True when the service has already processed the store purchase with this token, so it may be consumed.</summary>
+        public async Task<bool> CheckGooglePlayNonRenewablePurchase(string purchaseToken)
+        {
+            var (status, text) = await CallService(HttpMethod.Get, "api/subscription/isprocessed?purchaseToken=" + Uri.EscapeDataString(purchaseToken ?? string.Empty));
+            HasException = status != 200;
+            return !HasException && JsonBaseConverter.DeserializeObject<bool>(text);
+        }
         #endregion
     }
 }
