@@ -1,0 +1,7 @@
+// Stand-in for Mono.Android's Java.Lang.Thread: 003 only names it in an alias.
+namespace Java.Lang
+{
+    public class Thread : Object
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Mono.Android's Java.Net and Java.Text namespaces: 003 names them in usings only, so each gets one
+// type of the namespace.
+namespace Java.Net
+{
+    public class URL : Java.Lang.Object
+    {
+    }
+}
+
+namespace Java.Text
+{
+    public class Format : Java.Lang.Object
+    {
+    }
+}
