@@ -121,6 +121,9 @@ namespace Android.App
 
         internal EventHandler<DialogClickEventArgs> ItemsHandler { get; set; }
 
+        /// <summary>Single-choice items: tapping one keeps the dialog open.</summary>
+        internal bool SingleChoice { get; set; }
+
         internal View View { get; set; }
 
         /// <summary>The button texts by DialogInterface.ButtonPositive/Negative/Neutral.</summary>
@@ -153,11 +156,12 @@ namespace Android.App
             Dismiss();
         }
 
-        /// <summary>Taps list item N: the items handler runs, then the dialog is dismissed.</summary>
+        /// <summary>Taps list item N: the items handler runs, then a plain list dialog is dismissed.</summary>
         public void ClickItem(int index)
         {
             ItemsHandler?.Invoke(this, new DialogClickEventArgs(index));
-            Dismiss();
+            if (!SingleChoice)
+                Dismiss();
         }
 
         internal void Apply(Builder b)
@@ -166,6 +170,7 @@ namespace Android.App
             Message = b.message;
             Items = b.items;
             ItemsHandler = b.itemsHandler;
+            SingleChoice = b.singleChoice;
             View = b.view;
             SetCancelable(b.cancelable);
             foreach (var pair in b.buttons)
@@ -179,7 +184,7 @@ namespace Android.App
             internal string[] items;
             internal EventHandler<DialogClickEventArgs> itemsHandler;
             internal View view;
-            internal bool cancelable = true;
+            internal bool cancelable = true, singleChoice;
 
             public Builder(Context context)
             {

@@ -49,6 +49,25 @@ namespace Android.Runtime
             return app;
         }
 
+        /// <summary>
+        /// Ends the app's run as when its task is closed: every activity finishes, services stop, and the shown
+        /// dialogs, toasts, opened URLs and any pending result are dropped. The Application and preferences stay.
+        /// </summary>
+        public static void Reset() => Looper.MainLooper.Invoke(() =>
+        {
+            foreach (var activity in stack)
+                activity.IsFinishing = true;
+            Settle();
+            foreach (var service in services.Values)
+                service.OnDestroy();
+            services.Clear();
+            shown.Clear();
+            Take(toasts);
+            Take(opened);
+            PendingResult = null;
+            return 0;
+        });
+
         /// <summary>Toasts shown since the last call.</summary>
         public static IList<string> TakeToasts() => Take(toasts);
 
@@ -207,8 +226,6 @@ namespace Android.Runtime
         static void Settle()
         {
             var finishing = stack.Where(a => a.IsFinishing).ToList();
-            if (finishing.Count == 0)
-                return;
             foreach (var activity in finishing)
                 Pause(activity);
             var below = TopVisible;

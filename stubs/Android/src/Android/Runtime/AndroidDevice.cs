@@ -87,9 +87,9 @@ namespace Android.Runtime
 
         /// <summary>Resource ids by kind (layout, id, string, ...; lower case) and name, from the designer class.</summary>
         static Dictionary<string, Dictionary<string, int>> Ids => ids ??= AppAssembly.GetType(DesignerClass).GetNestedTypes()
-            .ToDictionary(t => t.Name == "Animation" ? "anim" : t.Name.ToLowerInvariant(),
-                t => t.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int))
-                    .ToDictionary(f => f.Name, f => (int)f.GetRawConstantValue()));
+            .GroupBy(t => t.Name == "Animation" ? "anim" : t.Name.ToLowerInvariant())
+            .ToDictionary(g => g.Key, g => g.First().GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int))
+                .ToDictionary(f => f.Name, f => (int)f.GetRawConstantValue()));
 
         /// <summary>The id of a named resource of a kind ("layout", "id", "string", ...), or 0.</summary>
         public static int ResourceId(string name, string kind) =>

@@ -222,6 +222,10 @@ namespace Android.Views
         {
         }
 
+        public void SetScrollContainer(bool isScrollContainer)
+        {
+        }
+
         /// <summary>Places the view; sizes are otherwise those of its layout parameters.</summary>
         public void Layout(int l, int t, int r, int b)
         {

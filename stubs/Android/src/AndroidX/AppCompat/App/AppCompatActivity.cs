@@ -46,8 +46,11 @@ namespace AndroidX.AppCompat.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => With(builder.SetNegativeButton(text, handler));
 
             /// <summary>A list with one item checked; tapping an item runs the handler and keeps the dialog open.</summary>
-            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) =>
-                With(builder.SetItems(items, handler));
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                builder.SetItems(items, handler).singleChoice = true;
+                return this;
+            }
 
             Builder With(Android.App.AlertDialog.Builder b) => this;
 

@@ -28,9 +28,11 @@ namespace AndroidX.Fragment.App
                 base.OnBackPressed();
         }
 
+        /// <summary>As on Android, transactions committed in OnCreate run when the activity starts.</summary>
         internal override void PerformStart()
         {
             base.PerformStart();
+            fragmentManager?.ExecutePendingTransactions();
             fragmentManager?.DispatchLevel();
         }
 

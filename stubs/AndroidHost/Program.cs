@@ -1,0 +1,63 @@
+// The start: runs the app on the stand-in device and reads commands from standard input.
+//   dotnet run --project stubs/AndroidHost [server-url]
+// The device folder (files, database) is ~/.fenvetro-device unless FENVETRO_DEVICE names another.
+using System;
+using System.IO;
+using FenveTro.MVVM.Services;
+
+namespace AndroidHost
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length > 0)
+            {
+                var root = args[0].TrimEnd('/');
+                ServicesConfiguration.RootUrl = root + "/";
+                ServicesConfiguration.ServiceUrlBase = root + "/svc/";
+                ServicesConfiguration.VideoImagesBaseUrl = root + "/admin";
+                ServicesConfiguration.SignupBaseUrl = root + "/account";
+                ServicesConfiguration.CDNBaseUrl = root + "/cdn/";
+            }
+            var folder = Environment.GetEnvironmentVariable("FENVETRO_DEVICE")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fenvetro-device");
+            var device = Device.Start(folder);
+            Console.Write(device.Screen());
+            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | back | quit");
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0)
+                    continue;
+                try
+                {
+                    switch (parts[0])
+                    {
+                        case "quit":
+                            return 0;
+                        case "back":
+                            device.Back();
+                            break;
+                        case "tap" when parts.Length > 1:
+                            device.Tap(line.Trim().Substring(4));
+                            break;
+                        case "type" when parts.Length > 1:
+                            device.Type(parts[1], parts.Length > 2 ? parts[2] : "");
+                            break;
+                        default:
+                            Console.WriteLine("? " + line);
+                            continue;
+                    }
+                }
+                catch (InvalidOperationException e)
+                {
+                    Console.WriteLine("! " + e.Message);
+                }
+                Console.Write(device.Screen());
+            }
+            return 0;
+        }
+    }
+}
