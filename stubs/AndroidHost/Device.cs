@@ -160,7 +160,7 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>"id Type state" for a view with an id or something to show; null otherwise.</summary>
+        /// <summary>"id Type state" for a view that shows something or can be tapped or typed into; null otherwise.</summary>
         static string Line(View view)
         {
             var id = view.Id > 0 ? AndroidDevice.ResourceName(view.Id, "id") : null;
@@ -180,7 +180,7 @@ namespace AndroidHost
                 AndroidX.ViewPager.Widget.ViewPager pager => $"page {pager.CurrentItem}",
                 _ => "",
             };
-            if (id == null && state.Length == 0)
+            if (state.Length == 0 && (id == null || view is ViewGroup || !view.HasOnClickListeners() && view is not EditText))
                 return null;
             return $"{id ?? "-"} {view.GetType().Name} {state}".TrimEnd() + (view.Enabled ? "" : " (disabled)");
         }
@@ -188,8 +188,8 @@ namespace AndroidHost
         static string Image(Android.Graphics.Drawables.Drawable drawable) => drawable switch
         {
             null => "",
-            Android.Graphics.Drawables.BitmapDrawable b when b.Bitmap != null => $"image {b.Bitmap.Width}x{b.Bitmap.Height}",
             _ when drawable.ResourceId != 0 => "image " + (AndroidDevice.ResourceName(drawable.ResourceId, "drawable") ?? AndroidDevice.ResourceName(drawable.ResourceId, "mipmap")),
+            Android.Graphics.Drawables.BitmapDrawable b when b.Bitmap != null => $"image {b.Bitmap.Width}x{b.Bitmap.Height}",
             _ => "image",
         };
 
@@ -265,16 +265,34 @@ namespace AndroidHost
             _ => throw new InvalidOperationException($"{view.GetType().Name} has no rows."),
         };
 
-        /// <summary>Types the text into the text field with the id name (as the user replaces its text).</summary>
+        /// <summary>Types into the view with the id name: a text field's text, a search query, a picker's or seek bar's number.</summary>
         public void Type(string idName, string text) => Act(() =>
+        {
+            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            return Find(window?.DecorView, idName) switch
+            {
+                TextView field => () =>
+                {
+                    field.RequestFocus();
+                    field.Text = text;
+                },
+                SearchView search => () => search.SetQuery(text),
+                NumberPicker picker => () => picker.Value = int.Parse(text),
+                SeekBar seekBar => () => seekBar.Drag(int.Parse(text)),
+                _ => throw new InvalidOperationException($"No field '{idName}' to type into on the screen."),
+            };
+        });
+
+        /// <summary>The keyboard's Done / Enter key on the field with the id name (EditorAction, then KeyPress).</summary>
+        public void Enter(string idName) => Act(() =>
         {
             var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
             if (Find(window?.DecorView, idName) is not TextView field)
                 throw new InvalidOperationException($"No text field '{idName}' on the screen.");
             return () =>
             {
-                field.RequestFocus();
-                field.Text = text;
+                field.OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
+                field.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Enter));
             };
         });
 

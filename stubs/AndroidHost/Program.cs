@@ -24,7 +24,7 @@ namespace AndroidHost
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fenvetro-device");
             var device = Device.Start(folder);
             Console.Write(device.Screen());
-            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | back | quit");
+            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | back | quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -42,6 +42,9 @@ namespace AndroidHost
                             break;
                         case "tap" when parts.Length > 1:
                             device.Tap(line.Trim().Substring(4));
+                            break;
+                        case "enter" when parts.Length > 1:
+                            device.Enter(parts[1]);
                             break;
                         case "type" when parts.Length > 1:
                             device.Type(parts[1], parts.Length > 2 ? parts[2] : "");

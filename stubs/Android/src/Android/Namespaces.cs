@@ -35,8 +35,5 @@ namespace Android.Runtime
     [System.AttributeUsage(System.AttributeTargets.All)]
     public sealed class PreserveAttribute : System.Attribute
     {
-        public bool AllMembers { get; set; }
-
-        public bool Conditional { get; set; }
     }
 }

@@ -18,7 +18,6 @@ namespace Android.Content
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string UiModeService = "uimode";
-        public const string WindowService = "window";
 
         protected Context()
         {

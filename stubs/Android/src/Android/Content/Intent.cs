@@ -56,8 +56,6 @@ namespace Android.Content
         /// <summary>The activity or service class this intent names (its component).</summary>
         public Type ComponentType { get; set; }
 
-        public ComponentName Component => ComponentType == null ? null : new ComponentName(Android.App.Application.Context, ComponentType);
-
         public string Action { get; set; }
 
         public Android.Net.Uri Data { get; set; }
@@ -138,13 +136,6 @@ namespace Android.Content
 
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
 
-        public Intent PutExtras(Bundle values)
-        {
-            foreach (var key in values.KeySet())
-                Values.Set(key, values.Get(key));
-            return this;
-        }
-
         Intent Put(string name, object value)
         {
             Values.Set(name, value);
@@ -162,8 +153,6 @@ namespace Android.Content
         public long GetLongExtra(string name, long defaultValue) => extras?.Get(name) is long value ? value : defaultValue;
 
         public double GetDoubleExtra(string name, double defaultValue) => extras?.Get(name) is double value ? value : defaultValue;
-
-        public Bundle GetBundleExtra(string name) => extras?.Get(name) as Bundle;
     }
 
     public class IntentFilter : Java.Lang.Object

@@ -54,8 +54,6 @@ namespace Android.Graphics
         public sealed class Config : Java.Lang.Object
         {
             public static Config Argb8888 { get; } = new Config();
-
-            public static Config Rgb565 { get; } = new Config();
         }
     }
 

@@ -65,8 +65,6 @@ namespace Android.Graphics
         public sealed class Mode : Java.Lang.Object
         {
             public static Mode SrcIn { get; } = new Mode();
-
-            public static Mode SrcAtop { get; } = new Mode();
         }
     }
 
@@ -83,8 +81,6 @@ namespace Android.Graphics
         public bool PostScale(float sx, float sy, float px, float py) => true;
 
         public bool PostTranslate(float dx, float dy) => true;
-
-        public bool PostRotate(float degrees) => true;
     }
 
     public class Rect : Java.Lang.Object

@@ -16,8 +16,6 @@ namespace Android.Net
 
         public IList<string> PathSegments => (Path ?? string.Empty).Split('/').Where(s => s.Length > 0).ToList();
 
-        public string LastPathSegment => PathSegments.LastOrDefault();
-
         public static Uri Parse(string uriString) => new StringUri(uriString);
 
         public static Uri FromFile(Java.IO.File file) => new StringUri("file://" + file.AbsolutePath);

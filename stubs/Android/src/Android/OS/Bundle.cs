@@ -38,10 +38,6 @@ namespace Android.OS
 
         public void PutLong(string key, long value) => values[key] = value;
 
-        public void PutDouble(string key, double value) => values[key] = value;
-
-        public void PutFloat(string key, float value) => values[key] = value;
-
         public string GetString(string key) => Get<string>(key, null);
 
         public string GetString(string key, string defaultValue) => Get(key, defaultValue);
@@ -51,9 +47,5 @@ namespace Android.OS
         public int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 
         public long GetLong(string key, long defaultValue = 0) => Get(key, defaultValue);
-
-        public double GetDouble(string key, double defaultValue = 0) => Get(key, defaultValue);
-
-        public float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
     }
 }

@@ -8,16 +8,12 @@ namespace Android.OS
     {
         public static string DirectoryDownloads => "Download";
 
-        public static string DirectoryPictures => "Pictures";
-
         /// <summary>The device folder; set by the host before the app starts.</summary>
         public static string DeviceFolder { get; set; } = Path.Combine(Path.GetTempPath(), "android-device");
 
         public static Java.IO.File RootDirectory => Folder("system");
 
         public static Java.IO.File ExternalStorageDirectory => Folder("sdcard");
-
-        public static Java.IO.File DataDirectory => Folder("data");
 
         internal static Java.IO.File Folder(string name)
         {
@@ -39,7 +35,5 @@ namespace Android.OS
         public long BlockSizeLong => 4096;
 
         public long AvailableBlocksLong => drive.AvailableFreeSpace / BlockSizeLong;
-
-        public long BlockCountLong => drive.TotalSize / BlockSizeLong;
     }
 }

@@ -34,16 +34,6 @@ namespace Android.OS
             return true;
         }
 
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token)
-        {
-        }
-
-        public bool SendMessage(Message msg)
-        {
-            Looper.MainLooper.Post(() => HandleMessage(msg));
-            return true;
-        }
-
         public virtual void HandleMessage(Message msg) => handleMessage?.Invoke(msg);
     }
 
@@ -54,7 +44,5 @@ namespace Android.OS
         public Java.Lang.Object Obj { get; set; }
 
         public Bundle Data { get; set; } = new Bundle();
-
-        public static Message Obtain(Handler h, int what, Java.Lang.Object obj) => new Message { What = what, Obj = obj };
     }
 }

@@ -19,8 +19,6 @@ namespace Android.OS
         /// <summary>The UI thread's loop.</summary>
         public static Looper MainLooper { get; } = new Looper();
 
-        public static Looper MyLooper() => MainLooper.IsCurrentThread ? MainLooper : null;
-
         public Thread Thread => thread;
 
         /// <summary>True on the UI thread (or when no UI thread runs yet, so code runs inline).</summary>

@@ -259,15 +259,17 @@ namespace Android.Runtime
                 Run(activity, ActivityState.Paused, activity.PerformPause);
         }
 
-        /// <summary>Resumes the activity, makes it the current activity and runs its first layout pass.</summary>
+        /// <summary>Resumes the activity, makes it the current activity, then gives its window focus and a layout pass.</summary>
         static void Resume(Activity activity)
         {
             Run(activity, ActivityState.Resumed, activity.PerformResume);
             Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = activity;
             Looper.MainLooper.Enqueue(() =>
             {
-                if (activity.State == ActivityState.Resumed)
-                    activity.Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout();
+                if (activity.State != ActivityState.Resumed)
+                    return;
+                activity.OnWindowFocusChanged(true);
+                activity.Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout();
             });
         }
 

@@ -136,6 +136,35 @@ namespace Android.Runtime
             return Android.Graphics.Color.ParseColor(value).ToArgb();
         }
 
+        /// <summary>A drawable of the kind its resource makes: an XML file's root (animation-list, shape), an image, a colour.</summary>
+        internal static Android.Graphics.Drawables.Drawable Drawable(int id)
+        {
+            if (id >> 16 == 0x0106 || ResourceName(id, "color") != null)
+                return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(ColorValue(id))) { ResourceId = id };
+            if (id >> 24 == 1)
+                return new Android.Graphics.Drawables.Drawable { ResourceId = id };
+            foreach (var kind in new[] { "drawable", "mipmap", "anim" })
+            {
+                var name = ResourceName(id, kind);
+                var file = name == null ? null : Directory.GetFiles(Path.Combine(AppFolder, "Resources", kind), name + ".*").FirstOrDefault();
+                if (file == null)
+                    continue;
+                Android.Graphics.Drawables.Drawable drawable = !file.EndsWith(".xml")
+                    ? new Android.Graphics.Drawables.BitmapDrawable(Resources, Image(File.ReadAllBytes(file)))
+                    : XDocument.Load(file).Root.Name.LocalName switch
+                    {
+                        "animation-list" => new Android.Graphics.Drawables.AnimationDrawable(),
+                        "shape" => new Android.Graphics.Drawables.GradientDrawable(),
+                        _ => new Android.Graphics.Drawables.Drawable(),
+                    };
+                drawable.ResourceId = id;
+                return drawable;
+            }
+            throw new Android.Content.Res.Resources.NotFoundException("Drawable resource ID #0x" + id.ToString("x"));
+        }
+
+        static Android.Graphics.Bitmap Image(byte[] bytes) => Android.Graphics.BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
+
         #endregion
     }
 }

@@ -18,8 +18,6 @@ namespace Android.Views
 
         public MotionEventActions Action { get; }
 
-        public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
-
         public int PointerCount => 1;
 
         public float RawX => x;

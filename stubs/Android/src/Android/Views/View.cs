@@ -56,8 +56,6 @@ namespace Android.Views
 
         public bool Focusable { get; set; } = true;
 
-        public bool Clickable { get; set; }
-
         public bool IsFocused { get; private set; }
 
         public bool HasFocus => IsFocused;
@@ -79,8 +77,6 @@ namespace Android.Views
         public Animations.Animation Animation { get; private set; }
 
         public float Alpha { get; set; } = 1;
-
-        public float TranslationX { get; set; }
 
         public float TranslationY { get; set; }
 
@@ -128,6 +124,8 @@ namespace Android.Views
 
         public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
 
+        public bool HasOnClickListeners() => Click != null || clickListener != null;
+
         /// <summary>Raises Click (and the click listener) when enabled; true if anything handled it.</summary>
         public virtual bool PerformClick()
         {
@@ -157,7 +155,7 @@ namespace Android.Views
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
-        /// <summary>Raises KeyPress with a key event; true if handled.</summary>
+        /// <summary>A key press: raises KeyPress with the key event; true if handled.</summary>
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
             var args = new KeyEventArgs(true, e.KeyCode, e);
@@ -202,9 +200,10 @@ namespace Android.Views
 
         public void SetTag(int key, Java.Lang.Object tag) => (keyedTags ??= new Dictionary<int, Java.Lang.Object>())[key] = tag;
 
+        /// <summary>Runs the action on the UI thread: inline when called there, else queued to it.</summary>
         public bool Post(Action action)
         {
-            Android.OS.Looper.MainLooper.Enqueue(action);
+            Android.OS.Looper.MainLooper.Post(action);
             return true;
         }
 
@@ -257,6 +256,7 @@ namespace Android.Views
         {
             ScrollX = x;
             ScrollY = y;
+            ViewTreeObserver.DispatchOnScrollChanged();
         }
 
         public void Draw(Canvas canvas) => OnDraw(canvas);
@@ -273,8 +273,6 @@ namespace Android.Views
             Animation = animation;
             animation.Run();
         }
-
-        public void ClearAnimation() => Animation = null;
 
         public interface IOnClickListener : IJavaObject
         {

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Views.ViewTreeObserver: layout and scroll notifications of a view tree. The
-// activity dispatches one global layout after it resumes (its layout pass); scrolls are not raised here.
+// activity dispatches one global layout after it resumes (its layout pass); a view's ScrollTo raises the scroll ones.
 using System;
 using System.Collections.Generic;
 using Android.Runtime;
@@ -18,6 +18,14 @@ namespace Android.Views
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => globalLayoutListeners.Remove(listener);
 
         public void AddOnScrollChangedListener(IOnScrollChangedListener listener) => scrollChangedListeners.Add(listener);
+
+        /// <summary>Tells the scroll listeners that a view of the tree scrolled.</summary>
+        internal void DispatchOnScrollChanged()
+        {
+            foreach (var listener in scrollChangedListeners.ToArray())
+                listener.OnScrollChanged();
+            ScrollChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <summary>Tells the global layout listeners that the tree has been laid out.</summary>
         public void DispatchOnGlobalLayout()

@@ -63,8 +63,6 @@ namespace Android.Widget
             }
         }
 
-        public Java.Lang.Object GetItemAtPosition(int position) => adapter?.GetItem(position);
-
         /// <summary>Taps row N: raises ItemClick.</summary>
         public bool PerformItemClick(View view, int position, long id)
         {

@@ -46,10 +46,6 @@ namespace Android.Widget
         public sealed class ScaleType : Java.Lang.Object
         {
             public static ScaleType Matrix { get; } = new ScaleType();
-
-            public static ScaleType CenterCrop { get; } = new ScaleType();
-
-            public static ScaleType FitXy { get; } = new ScaleType();
         }
     }
 

@@ -34,8 +34,6 @@ namespace Android.Widget
             set => SetProgress(value, false);
         }
 
-        public bool Indeterminate { get; set; }
-
         /// <summary>Sets the progress (clamped to Min..Max); fromUser tells listeners a user moved it.</summary>
         internal void SetProgress(int value, bool fromUser)
         {

@@ -81,13 +81,8 @@ namespace Android.Widget
             AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(new SpannableString(value)));
         }
 
-        /// <summary>Raises EditorAction (the keyboard's action key); true if handled.</summary>
-        public bool OnEditorAction(ImeAction actionCode)
-        {
-            var args = new EditorActionEventArgs(true, actionCode, null);
-            EditorAction?.Invoke(this, args);
-            return EditorAction != null && args.Handled;
-        }
+        /// <summary>The keyboard's action key: raises EditorAction; true if handled.</summary>
+        public void OnEditorAction(ImeAction actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
 

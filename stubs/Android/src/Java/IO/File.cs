@@ -30,8 +30,6 @@ namespace Java.IO
 
         public long Length() => System.IO.File.Exists(AbsolutePath) ? new System.IO.FileInfo(AbsolutePath).Length : 0;
 
-        public bool Mkdirs() => System.IO.Directory.CreateDirectory(AbsolutePath).Exists;
-
         public bool Delete()
         {
             if (IsDirectory)

@@ -32,9 +32,6 @@ namespace Java.Lang
         /// <summary>Wraps any .NET object (what JavaObjectExtensions.ToJavaObject does on Android).</summary>
         public static Object FromObject(object value) => value == null ? null : value as Object ?? new Object { boxed = value };
 
-        /// <summary>The wrapped .NET value, or the object itself.</summary>
-        public object ToNetObject() => boxed ?? this;
-
         public override string ToString() => boxed?.ToString() ?? base.ToString();
 
         public override bool Equals(object obj) => boxed == null ? base.Equals(obj) : obj is Object o && Equals(boxed, o.boxed);

@@ -74,8 +74,6 @@ namespace MvvmCross.DroidX.RecyclerView
 
         public ICommand ItemClick { get; set; }
 
-        public ICommand ItemLongClick { get; set; }
-
         public override int ItemCount => itemsSource?.Cast<object>().Count() ?? 0;
 
         public object GetItem(int position) => itemsSource?.Cast<object>().ElementAtOrDefault(position);

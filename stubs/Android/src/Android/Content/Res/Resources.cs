@@ -31,7 +31,8 @@ namespace Android.Content.Res
 
         public Android.Graphics.Color GetColor(int id, Theme theme) => GetColor(id);
 
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable { ResourceId = id };
+        /// <summary>The drawable a resource file makes (animation-list, shape, image, colour); NotFoundException for an unknown id.</summary>
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => AndroidDevice.Drawable(id);
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 

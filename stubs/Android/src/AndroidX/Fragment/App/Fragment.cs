@@ -36,11 +36,7 @@ namespace AndroidX.Fragment.App
 
         public FragmentManager FragmentManager { get; internal set; }
 
-        public FragmentManager ParentFragmentManager => FragmentManager;
-
         public FragmentManager ChildFragmentManager => childFragmentManager ??= new FragmentManager(() => Activity, this);
-
-        public Fragment ParentFragment => FragmentManager?.Parent;
 
         public bool IsAdded => Activity != null && !IsRemoving;
 
@@ -49,8 +45,6 @@ namespace AndroidX.Fragment.App
         public bool IsDetached { get; internal set; }
 
         public bool IsHidden { get; internal set; }
-
-        public bool IsVisible => IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible;
 
         public virtual bool UserVisibleHint { get; set; } = true;
 
@@ -65,8 +59,6 @@ namespace AndroidX.Fragment.App
         internal FragmentManager ChildManager => childFragmentManager;
 
         public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to an activity.");
-
-        public Context RequireContext() => RequireActivity();
 
         public string GetString(int resId) => Resources.GetString(resId);
 

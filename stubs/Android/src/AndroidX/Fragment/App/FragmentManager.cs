@@ -29,8 +29,6 @@ namespace AndroidX.Fragment.App
 
         public IList<Fragment> Fragments => added.ToList();
 
-        public int BackStackEntryCount => backStack.Count;
-
         public bool IsDestroyed => host()?.IsDestroyed ?? true;
 
         /// <summary>The lifecycle level fragments follow: the parent fragment's or the activity's.</summary>

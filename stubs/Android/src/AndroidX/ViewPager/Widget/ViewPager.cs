@@ -43,8 +43,6 @@ namespace AndroidX.ViewPager.Widget
 
         public void SetOnPageChangeListener(IOnPageChangeListener listener) => this.listener = listener;
 
-        public void AddOnPageChangeListener(IOnPageChangeListener listener) => this.listener = listener;
-
         /// <summary>Moves to page N: the page is built and the listener hears OnPageSelected.</summary>
         public void SetCurrentItem(int item, bool smoothScroll = true)
         {

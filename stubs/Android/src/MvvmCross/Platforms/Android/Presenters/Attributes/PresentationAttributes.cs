@@ -6,8 +6,6 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
 {
     public abstract class MvxBasePresentationAttribute : Attribute
     {
-        public Type ViewType { get; set; }
-
         public Type ViewModelType { get; set; }
     }
 
