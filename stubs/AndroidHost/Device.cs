@@ -135,6 +135,8 @@ namespace AndroidHost
             text.AppendLine("-- dialog" + (dialog.Title != null ? " \"" + dialog.Title + "\"" : ""));
             if (dialog is AlertDialog alert && alert.Message != null)
                 text.AppendLine("   " + alert.Message);
+            if (dialog is DatePickerDialog picker)
+                text.AppendLine("   date " + picker.Date.ToString("yyyy-MM-dd"));
             Describe(dialog.Window.DecorView, text, 2);
             if (dialog is AlertDialog { Items: not null } list)
                 text.AppendLine("   items: " + string.Join(" | ", list.Items));
@@ -265,9 +267,14 @@ namespace AndroidHost
             _ => throw new InvalidOperationException($"{view.GetType().Name} has no rows."),
         };
 
-        /// <summary>Types into the view with the id name: a text field's text, a search query, a picker's or seek bar's number.</summary>
+        /// <summary>
+        /// Types into the view with the id name: a text field's text, a search query, a picker's or seek bar's number;
+        /// "date" sets the date of a date picker dialog (yyyy-MM-dd).
+        /// </summary>
         public void Type(string idName, string text) => Act(() =>
         {
+            if (idName == "date" && AndroidDevice.Dialogs.LastOrDefault() is DatePickerDialog picker)
+                return () => picker.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
             return Find(window?.DecorView, idName) switch
             {

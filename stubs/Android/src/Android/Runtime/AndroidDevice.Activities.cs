@@ -39,11 +39,16 @@ namespace Android.Runtime
 
         static ActivityAttribute Attribute(Type t) => t.GetCustomAttribute<ActivityAttribute>();
 
-        /// <summary>Creates the app's [Application] class (or a plain Application) and calls OnCreate.</summary>
+        /// <summary>
+        /// Creates the app's [Application] class (or a plain Application) as Android does, through its (IntPtr,
+        /// JniHandleOwnership) constructor when it has one, and calls OnCreate.
+        /// </summary>
         public static Application CreateApplication()
         {
             var type = AppAssembly.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.IsDefined(typeof(ApplicationAttribute), false)) ?? typeof(Application);
-            var app = (Application)Activator.CreateInstance(type, true);
+            var app = type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(IntPtr), typeof(JniHandleOwnership) }) is ConstructorInfo peer
+                ? (Application)peer.Invoke(new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer })
+                : (Application)Activator.CreateInstance(type, true);
             Application.Context = app;
             app.OnCreate();
             return app;

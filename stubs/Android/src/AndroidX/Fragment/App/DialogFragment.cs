@@ -52,6 +52,8 @@ namespace AndroidX.Fragment.App
             Dialog.CancelEvent += (s, e) => OnCancel(Dialog);
             Dialog.DismissEvent += (s, e) =>
             {
+                if (Dialog == null)
+                    return;
                 OnDismiss(Dialog);
                 Dismiss();
             };

@@ -56,17 +56,15 @@ namespace MvvmCross.Platforms.Android.Core
         {
             ApplicationContext = applicationContext;
             var ioc = Mvx.IoCProvider;
-            var factory = CreateLogFactory();
             var provider = CreateLogProvider();
+            if (provider != null)
+                ioc.RegisterSingleton(provider);
+            var factory = CreateLogFactory();
             if (factory != null)
             {
-                if (provider != null)
-                    factory.AddProvider(provider);
                 ioc.RegisterSingleton(factory);
                 MvxLogHost.Default = factory.CreateLogger("Default");
             }
-            if (provider != null)
-                ioc.RegisterSingleton(provider);
             InitializeFirstChance(ioc);
             var plugins = new MvxPluginManager();
             ioc.RegisterSingleton<IMvxPluginManager>(plugins);
