@@ -273,8 +273,8 @@ namespace AndroidHost
         /// </summary>
         public void Type(string idName, string text) => Act(() =>
         {
-            if (idName == "date" && AndroidDevice.Dialogs.LastOrDefault() is DatePickerDialog picker)
-                return () => picker.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+            if (idName == "date" && AndroidDevice.Dialogs.LastOrDefault() is DatePickerDialog datePicker)
+                return () => datePicker.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
             return Find(window?.DecorView, idName) switch
             {
