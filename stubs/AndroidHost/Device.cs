@@ -58,8 +58,9 @@ namespace AndroidHost
             Looper.MainLooper.Start();
             Looper.MainLooper.Invoke(() =>
             {
+                var launcher = AndroidDevice.LauncherActivity ?? throw new InvalidOperationException("The app has no activity with MainLauncher = true.");
                 var context = Application.Context ?? AndroidDevice.CreateApplication();
-                var intent = new Intent(context, AndroidDevice.LauncherActivity).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
+                var intent = new Intent(context, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
                 if (link != null)
                     intent.SetAction(Intent.ActionView).SetData(Android.Net.Uri.Parse(link));
                 context.StartActivity(intent);

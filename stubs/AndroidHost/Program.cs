@@ -22,7 +22,16 @@ namespace AndroidHost
             }
             var folder = Environment.GetEnvironmentVariable("FENVETRO_DEVICE")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fenvetro-device");
-            var device = Device.Start(folder);
+            Device device;
+            try
+            {
+                device = Device.Start(folder);
+            }
+            catch (InvalidOperationException e)
+            {
+                Console.Error.WriteLine("! " + e.Message);
+                return 1;
+            }
             Console.Write(device.Screen());
             Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | back | quit");
             string line;
