@@ -231,6 +231,8 @@ namespace AndroidHost
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
+                if (!view.Enabled)
+                    throw new InvalidOperationException($"'{name}' is disabled.");
                 return row == null ? () => view.PerformClick() : TapRow(view, row.Value);
             });
         }

@@ -126,11 +126,9 @@ namespace Android.Views
 
         public bool HasOnClickListeners() => Click != null || clickListener != null;
 
-        /// <summary>Raises Click (and the click listener) when enabled; true if anything handled it.</summary>
+        /// <summary>Raises Click (and the click listener); true if anything handled it.</summary>
         public virtual bool PerformClick()
         {
-            if (!Enabled)
-                return false;
             clickListener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
             return clickListener != null || Click != null;
@@ -238,11 +236,17 @@ namespace Android.Views
         {
         }
 
+        /// <summary>Sizes the view from its layout parameters: dp sizes as given, match_parent the parent's (or the screen's), wrap_content 0.</summary>
         public virtual void RequestLayout()
         {
-            if (layoutParameters != null)
-                Layout(Left, Top, Left + Math.Max(0, layoutParameters.Width), Top + Math.Max(0, layoutParameters.Height));
+            if (layoutParameters == null)
+                return;
+            var metrics = Resources.DisplayMetrics;
+            var parent = Parent as View;
+            Layout(Left, Top, Left + Size(layoutParameters.Width, parent?.Width ?? metrics.WidthPixels), Top + Size(layoutParameters.Height, parent?.Height ?? metrics.HeightPixels));
         }
+
+        static int Size(int spec, int parentSize) => spec >= 0 ? spec : spec == ViewGroup.LayoutParams.MatchParent ? parentSize : 0;
 
         public void Invalidate()
         {

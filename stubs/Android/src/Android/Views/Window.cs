@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Views.Window, WindowManagerLayoutParams, IWindowManager, Display and the window
-// flag enums: the window of an activity or dialog. Its decor view holds the content (id android.R.id.content).
+// flag enums: the window of an activity or dialog. Its decor view (the screen's size) holds the content (id
+// android.R.id.content).
 using System;
 using Android.Runtime;
 
@@ -10,6 +11,8 @@ namespace Android.Views
         internal Window(Android.Content.Context context)
         {
             DecorView = new Android.Widget.FrameLayout(context) { Id = Android.Resource.Id.Content };
+            var metrics = AndroidDevice.Resources.DisplayMetrics;
+            DecorView.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);
         }
 
         /// <summary>The top view of the window; its child is the content view.</summary>

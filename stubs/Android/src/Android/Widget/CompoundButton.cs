@@ -43,8 +43,6 @@ namespace Android.Widget
 
         public override bool PerformClick()
         {
-            if (!Enabled)
-                return false;
             Toggle();
             return base.PerformClick();
         }
