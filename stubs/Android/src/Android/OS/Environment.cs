@@ -1,6 +1,7 @@
 // Stand-in for Android.OS.Environment and StatFs (Mono.Android): the device's storage folders, which live in the
 // host's device folder, and their free space (the real free space of that folder's drive).
 using System.IO;
+using Android.Runtime;
 
 namespace Android.OS
 {
@@ -8,19 +9,9 @@ namespace Android.OS
     {
         public static string DirectoryDownloads => "Download";
 
-        /// <summary>The device folder; set by the host before the app starts.</summary>
-        public static string DeviceFolder { get; set; } = Path.Combine(Path.GetTempPath(), "android-device");
+        public static Java.IO.File RootDirectory => AndroidDevice.Folder("system");
 
-        public static Java.IO.File RootDirectory => Folder("system");
-
-        public static Java.IO.File ExternalStorageDirectory => Folder("sdcard");
-
-        internal static Java.IO.File Folder(string name)
-        {
-            var path = Path.Combine(DeviceFolder, name);
-            Directory.CreateDirectory(path);
-            return new Java.IO.File(path);
-        }
+        public static Java.IO.File ExternalStorageDirectory => AndroidDevice.Folder("sdcard");
     }
 
     public class StatFs : Java.Lang.Object
