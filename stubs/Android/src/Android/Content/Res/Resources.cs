@@ -36,8 +36,17 @@ namespace Android.Content.Res
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
-        /// <summary>The id of a named resource of the app ("name", "type") or 0.</summary>
-        public int GetIdentifier(string name, string defType, string defPackage) => AndroidDevice.ResourceId(name, defType);
+        /// <summary>The id of a named resource of the app ("name", "type", or "package:type/name") or 0.</summary>
+        public int GetIdentifier(string name, string defType, string defPackage)
+        {
+            int slash = name.IndexOf('/');
+            if (slash > 0)
+            {
+                defType = name.Substring(name.IndexOf(':') + 1, slash - name.IndexOf(':') - 1);
+                name = name.Substring(slash + 1);
+            }
+            return defType == null ? 0 : AndroidDevice.ResourceId(name, defType);
+        }
 
         public sealed class Theme : Java.Lang.Object
         {
