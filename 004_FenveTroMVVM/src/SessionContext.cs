@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.ViewModels;
@@ -66,6 +67,9 @@ namespace FenveTro.MVVM
         #endregion
 
         #region Nutrition
+
+        /// <summary>The meal types of the eating plans, as BaseViewModel.GetNutritionMealTypes loaded them.</summary>
+        public static List<MealTypeModel> MealTypes { get; set; }
 
         #endregion
 

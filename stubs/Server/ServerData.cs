@@ -162,5 +162,200 @@ namespace StubServer
         }
 
         #endregion
+
+        #region Nutrition
+
+        public NutritionArea Nutrition { get; set; } = new NutritionArea();
+
+        /// <summary>
+        /// Meal types, recipes and their tags, eating plans, the older nutrition library, and per user:
+        /// the current plan (its meal slots with eaten marks), recipe likes and library favourites.
+        /// </summary>
+        public sealed class NutritionArea
+        {
+            private readonly object gate = new object();
+            private readonly Dictionary<int, UserPlan> plans = new Dictionary<int, UserPlan>();
+            private readonly HashSet<(int User, int Recipe)> likes = new HashSet<(int, int)>();
+            private readonly HashSet<(int User, int Item)> favorites = new HashSet<(int, int)>();
+            private long lastSlotId;
+
+            public List<NamedItem> MealTypes { get; set; } = new List<NamedItem>();
+            public List<NamedItem> RecipeTags { get; set; } = new List<NamedItem>();
+            public List<Recipe> Recipes { get; set; } = new List<Recipe>();
+            public List<EatingPlan> EatingPlans { get; set; } = new List<EatingPlan>();
+            public List<NamedItem> LibraryTags { get; set; } = new List<NamedItem>();
+            public List<LibraryItem> Library { get; set; } = new List<LibraryItem>();
+
+            public Recipe FindRecipe(int id) => Recipes.FirstOrDefault(r => r.Id == id);
+
+            /// <summary>The user's plan; null when the user has started none.</summary>
+            public UserPlan CurrentPlan(int userId)
+            {
+                lock (gate)
+                    return plans.TryGetValue(userId, out var plan) ? plan : null;
+            }
+
+            /// <summary>Starts the plan today for the user, one meal slot per day and meal type; replaces an earlier plan.</summary>
+            public UserPlan StartPlan(int userId, EatingPlan plan)
+            {
+                lock (gate)
+                {
+                    var userPlan = new UserPlan { Id = userId, EatingPlanId = plan.Id, StartDate = DateTime.Today };
+                    for (var day = 0; day < plan.Weeks * 7; day++)
+                    {
+                        var recipes = plan.Days[day % plan.Days.Count];
+                        for (var meal = 0; meal < recipes.Count; meal++)
+                            userPlan.Slots.Add(new Slot { Id = ++lastSlotId, Day = day, MealTypeId = MealTypes[meal].Id, RecipeId = recipes[meal] });
+                    }
+                    plans[userId] = userPlan;
+                    return userPlan;
+                }
+            }
+
+            /// <summary>Marks the user's meal slot eaten or not; false when the user has no such slot.</summary>
+            public bool SetEaten(int userId, long slotId, bool hasEaten)
+            {
+                lock (gate)
+                {
+                    var slot = CurrentPlan(userId)?.Slots.FirstOrDefault(s => s.Id == slotId);
+                    if (slot != null)
+                        slot.HasEaten = hasEaten;
+                    return slot != null;
+                }
+            }
+
+            /// <summary>Puts the recipe into the user's meal slot, not eaten; false when the slot is not the user's or the recipe is of another meal type.</summary>
+            public bool Swap(int userId, long slotId, int recipeId)
+            {
+                lock (gate)
+                {
+                    var slot = CurrentPlan(userId)?.Slots.FirstOrDefault(s => s.Id == slotId);
+                    if (slot == null || FindRecipe(recipeId)?.MealTypeId != slot.MealTypeId)
+                        return false;
+                    slot.RecipeId = recipeId;
+                    slot.HasEaten = false;
+                    return true;
+                }
+            }
+
+            public bool Likes(int userId, int recipeId)
+            {
+                lock (gate)
+                    return likes.Contains((userId, recipeId));
+            }
+
+            /// <summary>Sets or clears the like and returns the recipe's number of likes.</summary>
+            public int SetLike(int userId, int recipeId, bool liked)
+            {
+                lock (gate)
+                {
+                    if (liked)
+                        likes.Add((userId, recipeId));
+                    else
+                        likes.Remove((userId, recipeId));
+                    return likes.Count(l => l.Recipe == recipeId);
+                }
+            }
+
+            public bool IsFavorite(int userId, int itemId)
+            {
+                lock (gate)
+                    return favorites.Contains((userId, itemId));
+            }
+
+            public void SetFavorite(int userId, int itemId, bool favorite)
+            {
+                lock (gate)
+                {
+                    if (favorite)
+                        favorites.Add((userId, itemId));
+                    else
+                        favorites.Remove((userId, itemId));
+                }
+            }
+        }
+
+        public sealed class NamedItem
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>A recipe with its macros in grams per serving; Image is a file name under the nutrition files.</summary>
+        public sealed class Recipe
+        {
+            public int Id { get; set; }
+            public int MealTypeId { get; set; }
+            public string Name { get; set; }
+            public string Image { get; set; }
+            public decimal Calories { get; set; }
+            public decimal Protein { get; set; }
+            public decimal Fat { get; set; }
+            public decimal Carbohydrates { get; set; }
+            public List<int> TagIds { get; set; } = new List<int>();
+            public List<string> Ingredients { get; set; } = new List<string>();
+            public List<string> Steps { get; set; } = new List<string>();
+        }
+
+        /// <summary>An eating plan: Days holds day patterns (recipe ids in meal type order) repeated over the weeks.</summary>
+        public sealed class EatingPlan
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+            public string Description { get; set; }
+            public int Weeks { get; set; }
+            public List<List<int>> Days { get; set; } = new List<List<int>>();
+        }
+
+        /// <summary>A user's plan: Id is the user's id; each slot is one meal of one day (0 = StartDate).</summary>
+        public sealed class UserPlan
+        {
+            public int Id { get; set; }
+            public int EatingPlanId { get; set; }
+            public DateTime StartDate { get; set; }
+            public List<Slot> Slots { get; } = new List<Slot>();
+        }
+
+        public sealed class Slot
+        {
+            public long Id { get; set; }
+            public int Day { get; set; }
+            public int MealTypeId { get; set; }
+            public int RecipeId { get; set; }
+            public bool HasEaten { get; set; }
+        }
+
+        /// <summary>An item of the older nutrition library (Type: 0 recipe, 1 video, 2 PDF) and who may see and open it.</summary>
+        public sealed class LibraryItem
+        {
+            public int Id { get; set; }
+            public int Type { get; set; }
+            public int TagId { get; set; }
+            public string Title { get; set; }
+            public string Description { get; set; }
+            public string Image { get; set; }
+            public string Video { get; set; }
+            public string Instructions { get; set; }
+            public string Facts { get; set; }
+            public bool SubsCanSee { get; set; }
+            public bool SubsCanWatch { get; set; }
+            public bool TrialCanSee { get; set; }
+            public bool TrialCanWatch { get; set; }
+            public bool ExpCanSee { get; set; }
+            public bool ExpCanWatch { get; set; }
+            public bool MilitaryCanSee { get; set; }
+            public bool MilitaryCanWatch { get; set; }
+
+            public bool CanWatch(string roleType) => roleType switch
+            {
+                "Subscriber" => SubsCanWatch,
+                "Trial" => TrialCanWatch,
+                "Expired" => ExpCanWatch,
+                "Military" => MilitaryCanWatch,
+                _ => false
+            };
+        }
+
+        #endregion
     }
 }

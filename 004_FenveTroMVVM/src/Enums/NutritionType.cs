@@ -2,6 +2,7 @@ namespace FenveTro.MVVM.Enums
 {
     public enum NutritionType
     {
-        Recipe, Video, Pdf, NutritionPdf
+        // The PDF screen downloads as NutritionPdf and the download dialog handles Pdf: one kind.
+        Recipe, Video, Pdf, NutritionPdf = Pdf
     }
 }

@@ -8,6 +8,9 @@ namespace FenveTro.MVVM.Models
 
         public int Id { get; set; }
         public int NutritionType { get; set; }
+        public string Title { get; set; }
+        public string ImageUrl { get; set; }
+        public bool IsFavorite { get; set; }
 
         public bool ExpCanSee { get; set; }
         public bool ExpCanWatch { get; set; }

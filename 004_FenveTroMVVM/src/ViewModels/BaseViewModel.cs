@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.Services;
 using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
@@ -29,7 +33,9 @@ namespace FenveTro.MVVM.ViewModels
 
         public IMvxJsonConverter JsonBaseConverter => Service<IMvxJsonConverter>();
 
-        public IMvxNavigationService NavigationService => Service<IMvxNavigationService>();
+        /// <summary>The registered navigation service, handed out with this view model as its owner (see PopAndClose).</summary>
+        public IMvxNavigationService NavigationService =>
+            Service<IMvxNavigationService>() is { } service ? new ViewModelNavigationService(service, this) : null;
 
         /// <summary>Set when the last service call of the view model failed.</summary>
         public bool HasException
@@ -164,6 +170,74 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region Nutrition
+
+        private IMvxCommand showNutritionPlanSelectionCommand;
+        private IMvxCommand showNutritionDashboardCommand;
+        private IMvxCommand showNutritionAllRecipesCommand;
+
+        /// <summary>Opens the choice of an eating plan.</summary>
+        public IMvxCommand ShowNutritionPlanSelectionCommand =>
+            showNutritionPlanSelectionCommand ??= new MvxCommand(() => NavigationService.Navigate<NutritionPlanSelectionViewModel>());
+
+        /// <summary>Opens the dashboard of SessionContext.UserCurrentNutritionPlan, which GetUserCurrentNutritionPlan loads.</summary>
+        public IMvxCommand ShowNutritionDashboardCommand =>
+            showNutritionDashboardCommand ??= new MvxCommand(() => NavigationService.Navigate<NutritionDashboardViewModel>());
+
+        /// <summary>Opens the recipes on the all-recipes tab.</summary>
+        public IMvxCommand ShowNutritionAllRecipesCommand =>
+            showNutritionAllRecipesCommand ??= new MvxCommand(() => NavigationService.Navigate<NutritionRecipesViewModel, object>(new { allRecipes = true }));
+
+        /// <summary>Loads the meal types into SessionContext.MealTypes; a failed call keeps the old ones and sets HasException. Blocks.</summary>
+        public void GetNutritionMealTypes()
+        {
+            var mealTypes = NutritionRequest<List<MealTypeModel>>(HttpMethod.Get, "api/EatingPlan/GetMealTypes").Result;
+            if (!HasException)
+                SessionContext.MealTypes = mealTypes;
+        }
+
+        /// <summary>
+        /// Loads the user's eating plan into SessionContext.UserCurrentNutritionPlan and returns it:
+        /// null when the user has none, or when the call failed (HasException). Blocks.
+        /// </summary>
+        public UserNutritionPlanModel GetUserCurrentNutritionPlan()
+        {
+            var plan = NutritionRequest<UserNutritionPlanModel>(HttpMethod.Get, "api/UserEatingPlan/GetCurrent").Result;
+            if (!HasException)
+                SessionContext.UserCurrentNutritionPlan = plan;
+            return plan;
+        }
+
+        /// <summary>
+        /// Sends a request of the nutrition area with the body as JSON and reads the answer as T
+        /// (byte[] gives the bytes; an empty answer gives default). Any failure gives default and
+        /// sets HasException; SessionContext.StatusCode keeps the status (-1 without an answer).
+        /// </summary>
+        protected async Task<T> NutritionRequest<T>(HttpMethod method, string url, object body = null)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var request = new HttpRequestMessage(method, url);
+                    if (body != null)
+                        request.Content = new StringContent(JsonBaseConverter.SerializeObject(body), Encoding.UTF8, "application/json");
+                    var message = await client.Client.SendAsync(request).ConfigureAwait(false);
+                    SessionContext.StatusCode = (int)message.StatusCode;
+                    HasException = !message.IsSuccessStatusCode;
+                    var bytes = HasException ? null : await message.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    if (bytes == null || bytes.Length == 0)
+                        return default;
+                    return typeof(T) == typeof(byte[]) ? (T)(object)bytes : JsonBaseConverter.DeserializeObject<T>(Encoding.UTF8.GetString(bytes));
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                SessionContext.StatusCode = -1;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return default;
+            }
+        }
 
         #endregion
 
