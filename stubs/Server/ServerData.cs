@@ -273,87 +273,87 @@ namespace StubServer
                         favorites.Remove((userId, itemId));
                 }
             }
-        }
 
-        public sealed class NamedItem
-        {
-            public int Id { get; set; }
-            public string Name { get; set; }
-        }
-
-        /// <summary>A recipe with its macros in grams per serving; Image is a file name under the nutrition files.</summary>
-        public sealed class Recipe
-        {
-            public int Id { get; set; }
-            public int MealTypeId { get; set; }
-            public string Name { get; set; }
-            public string Image { get; set; }
-            public decimal Calories { get; set; }
-            public decimal Protein { get; set; }
-            public decimal Fat { get; set; }
-            public decimal Carbohydrates { get; set; }
-            public List<int> TagIds { get; set; } = new List<int>();
-            public List<string> Ingredients { get; set; } = new List<string>();
-            public List<string> Steps { get; set; } = new List<string>();
-        }
-
-        /// <summary>An eating plan: Days holds day patterns (recipe ids in meal type order) repeated over the weeks.</summary>
-        public sealed class EatingPlan
-        {
-            public int Id { get; set; }
-            public string Name { get; set; }
-            public string Description { get; set; }
-            public int Weeks { get; set; }
-            public List<List<int>> Days { get; set; } = new List<List<int>>();
-        }
-
-        /// <summary>A user's plan: Id is the user's id; each slot is one meal of one day (0 = StartDate).</summary>
-        public sealed class UserPlan
-        {
-            public int Id { get; set; }
-            public int EatingPlanId { get; set; }
-            public DateTime StartDate { get; set; }
-            public List<Slot> Slots { get; } = new List<Slot>();
-        }
-
-        public sealed class Slot
-        {
-            public long Id { get; set; }
-            public int Day { get; set; }
-            public int MealTypeId { get; set; }
-            public int RecipeId { get; set; }
-            public bool HasEaten { get; set; }
-        }
-
-        /// <summary>An item of the older nutrition library (Type: 0 recipe, 1 video, 2 PDF) and who may see and open it.</summary>
-        public sealed class LibraryItem
-        {
-            public int Id { get; set; }
-            public int Type { get; set; }
-            public int TagId { get; set; }
-            public string Title { get; set; }
-            public string Description { get; set; }
-            public string Image { get; set; }
-            public string Video { get; set; }
-            public string Instructions { get; set; }
-            public string Facts { get; set; }
-            public bool SubsCanSee { get; set; }
-            public bool SubsCanWatch { get; set; }
-            public bool TrialCanSee { get; set; }
-            public bool TrialCanWatch { get; set; }
-            public bool ExpCanSee { get; set; }
-            public bool ExpCanWatch { get; set; }
-            public bool MilitaryCanSee { get; set; }
-            public bool MilitaryCanWatch { get; set; }
-
-            public bool CanWatch(string roleType) => roleType switch
+            public sealed class NamedItem
             {
-                "Subscriber" => SubsCanWatch,
-                "Trial" => TrialCanWatch,
-                "Expired" => ExpCanWatch,
-                "Military" => MilitaryCanWatch,
-                _ => false
-            };
+                public int Id { get; set; }
+                public string Name { get; set; }
+            }
+
+            /// <summary>A recipe with its macros in grams per serving; Image is a file name under the nutrition files.</summary>
+            public sealed class Recipe
+            {
+                public int Id { get; set; }
+                public int MealTypeId { get; set; }
+                public string Name { get; set; }
+                public string Image { get; set; }
+                public decimal Calories { get; set; }
+                public decimal Protein { get; set; }
+                public decimal Fat { get; set; }
+                public decimal Carbohydrates { get; set; }
+                public List<int> TagIds { get; set; } = new List<int>();
+                public List<string> Ingredients { get; set; } = new List<string>();
+                public List<string> Steps { get; set; } = new List<string>();
+            }
+
+            /// <summary>An eating plan: Days holds day patterns (recipe ids in meal type order) repeated over the weeks.</summary>
+            public sealed class EatingPlan
+            {
+                public int Id { get; set; }
+                public string Name { get; set; }
+                public string Description { get; set; }
+                public int Weeks { get; set; }
+                public List<List<int>> Days { get; set; } = new List<List<int>>();
+            }
+
+            /// <summary>A user's plan: Id is the user's id; each slot is one meal of one day (0 = StartDate).</summary>
+            public sealed class UserPlan
+            {
+                public int Id { get; set; }
+                public int EatingPlanId { get; set; }
+                public DateTime StartDate { get; set; }
+                public List<Slot> Slots { get; } = new List<Slot>();
+            }
+
+            public sealed class Slot
+            {
+                public long Id { get; set; }
+                public int Day { get; set; }
+                public int MealTypeId { get; set; }
+                public int RecipeId { get; set; }
+                public bool HasEaten { get; set; }
+            }
+
+            /// <summary>An item of the older nutrition library (Type: 0 recipe, 1 video, 2 PDF) and who may see and open it.</summary>
+            public sealed class LibraryItem
+            {
+                public int Id { get; set; }
+                public int Type { get; set; }
+                public int TagId { get; set; }
+                public string Title { get; set; }
+                public string Description { get; set; }
+                public string Image { get; set; }
+                public string Video { get; set; }
+                public string Instructions { get; set; }
+                public string Facts { get; set; }
+                public bool SubsCanSee { get; set; }
+                public bool SubsCanWatch { get; set; }
+                public bool TrialCanSee { get; set; }
+                public bool TrialCanWatch { get; set; }
+                public bool ExpCanSee { get; set; }
+                public bool ExpCanWatch { get; set; }
+                public bool MilitaryCanSee { get; set; }
+                public bool MilitaryCanWatch { get; set; }
+
+                public bool CanWatch(string roleType) => roleType switch
+                {
+                    "Subscriber" => SubsCanWatch,
+                    "Trial" => TrialCanWatch,
+                    "Expired" => ExpCanWatch,
+                    "Military" => MilitaryCanWatch,
+                    _ => false
+                };
+            }
         }
 
         #endregion

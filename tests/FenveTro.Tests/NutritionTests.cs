@@ -215,7 +215,7 @@ namespace FenveTro.Tests
             recipes.GetRecipeTags();
             recipes.GetAllRecipes();
             Assert.Equal(10, recipes.NutritionNewestRecipeModels.Count);
-            app.Server.Data.Nutrition.Recipes.Add(new ServerData.Recipe { Id = 11, MealTypeId = 1, Name = "Banana pancakes", TagIds = { 1 } });
+            app.Server.Data.Nutrition.Recipes.Add(new ServerData.NutritionArea.Recipe { Id = 11, MealTypeId = 1, Name = "Banana pancakes", TagIds = { 1 } });
 
             recipes.Tags.Single(t => t.Name == "High protein").Selected = true;
             recipes.GetAllRecipesWithTagsFromCache();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Area = StubServer.ServerData.NutritionArea;
 
 namespace StubServer.Endpoints
 {
@@ -180,23 +181,23 @@ namespace StubServer.Endpoints
                 : Results.Bytes(Encoding.UTF8.GetBytes(name), "application/octet-stream"));
         }
 
-        private static int Days(ServerData.NutritionArea nutrition, ServerData.UserPlan plan) =>
+        private static int Days(Area nutrition, Area.UserPlan plan) =>
             nutrition.EatingPlans.First(p => p.Id == plan.EatingPlanId).Weeks * 7;
 
-        private static string PlanName(ServerData.NutritionArea nutrition, ServerData.UserPlan plan) =>
+        private static string PlanName(Area nutrition, Area.UserPlan plan) =>
             nutrition.EatingPlans.First(p => p.Id == plan.EatingPlanId).Name;
 
         private static string FileUrl(HttpContext context, string name) =>
             string.IsNullOrEmpty(name) ? null : $"{context.Request.Scheme}://{context.Request.Host}/svc/api/Nutrition/File/{Uri.EscapeDataString(name)}";
 
-        private static IEnumerable<(string NutritionFactName, decimal Value, decimal ValueAsCalories)> Facts(ServerData.Recipe r)
+        private static IEnumerable<(string NutritionFactName, decimal Value, decimal ValueAsCalories)> Facts(Area.Recipe r)
         {
             yield return ("Protein", r.Protein, r.Protein * 4);
             yield return ("Fat", r.Fat, r.Fat * 9);
             yield return ("Carbohydrates", r.Carbohydrates, r.Carbohydrates * 4);
         }
 
-        private static object RecipeSummary(HttpContext context, ServerData.NutritionArea nutrition, ServerData.Recipe r) => new
+        private static object RecipeSummary(HttpContext context, Area nutrition, Area.Recipe r) => new
         {
             r.Id,
             r.Name,
@@ -208,7 +209,7 @@ namespace StubServer.Endpoints
         };
 
         /// <summary>The user's plan as the app's UserNutritionPlanModel: weeks from 0, days from 1, dated from the start.</summary>
-        private static object PlanJson(HttpContext context, ServerData.NutritionArea nutrition, ServerData.UserPlan plan)
+        private static object PlanJson(HttpContext context, Area nutrition, Area.UserPlan plan)
         {
             var days = Days(nutrition, plan);
             return new
@@ -226,7 +227,7 @@ namespace StubServer.Endpoints
             };
         }
 
-        private static object DayJson(HttpContext context, ServerData.NutritionArea nutrition, ServerData.UserPlan plan, int day) => new
+        private static object DayJson(HttpContext context, Area nutrition, Area.UserPlan plan, int day) => new
         {
             WeekNumber = day / 7,
             DayNumber = day % 7 + 1,
@@ -252,7 +253,7 @@ namespace StubServer.Endpoints
             }).Where(m => m.Recipes.Count > 0)
         };
 
-        private static object LibraryModel(HttpContext context, ServerData.NutritionArea nutrition, ServerData.LibraryItem i) => new
+        private static object LibraryModel(HttpContext context, Area nutrition, Area.LibraryItem i) => new
         {
             i.Id,
             NutritionType = i.Type,
