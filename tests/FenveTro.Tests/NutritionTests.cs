@@ -37,21 +37,10 @@ namespace FenveTro.Tests
 
         private static T New<T>() where T : class => Mvx.IoCProvider.IoCConstruct<T>();
 
-        private async Task LogIn(string roleType)
-        {
-            var user = app.AddUser("ann@example.com", "secret-1");
-            user.RoleType = roleType;
-            var login = New<LoginViewModel>();
-            login.Email = "ann@example.com";
-            login.Password = "secret-1";
-            await login.DoLogin();
-            Assert.True(login.IsAuthorized);
-        }
-
         /// <summary>Picks the first plan as a subscriber and returns the dashboard it opens.</summary>
         private async Task<NutritionDashboardViewModel> PickPlan()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var selection = New<NutritionPlanSelectionViewModel>();
             await selection.GetSummaries();
             await selection.SelectPlan(selection.Plans[0]);
@@ -69,7 +58,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_subscriber_picks_a_plan_and_the_dashboard_shows_todays_meals()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var selection = New<NutritionPlanSelectionViewModel>();
             await selection.GetSummaries();
             Assert.Equal(new[] { "Balanced Start", "Lean and Green" }, selection.Plans.Select(p => p.Name));
@@ -90,7 +79,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_menu_opens_plan_selection_without_a_plan_and_the_dashboard_with_one()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var menu = new BaseViewModel();
             menu.GetNutritionMealTypes();
 
@@ -167,7 +156,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_liked_recipe_is_a_favourite()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var recipes = New<NutritionRecipesViewModel>();
             recipes.Prepare(new { allRecipes = false });
             recipes.GetAllFavoriteRecipes();
@@ -210,7 +199,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_recipe_lists_come_from_the_cache_until_it_is_cleared()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var recipes = New<NutritionRecipesViewModel>();
             recipes.GetRecipeTags();
             recipes.GetAllRecipes();
@@ -233,7 +222,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_trial_user_cannot_start_a_plan()
         {
-            await LogIn("Trial");
+            await app.SignUpAsync();
             var selection = New<NutritionPlanSelectionViewModel>();
             await selection.GetSummaries();
 
@@ -263,7 +252,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_older_library_lists_its_tagged_items_and_opens_a_PDF()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var library = New<NutritionViewModel>();
 
             library.GetNutritionContents();
@@ -282,7 +271,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_older_library_searches_keeps_favourites_and_refuses_what_the_role_may_not_open()
         {
-            await LogIn("Trial");
+            await app.SignUpAsync();
             var library = New<NutritionViewModel>();
             library.SearchText = "GUIDE";
             library.SearchNutritionCommand.Execute(null);
@@ -303,7 +292,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_downloaded_recipe_opens_with_its_local_files()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var recipe = New<NutritionDetailsViewModel>();
             recipe.Prepare(new { Id = 1 });
             recipe.GetRecipeDetails(recipe.NutritionId);
