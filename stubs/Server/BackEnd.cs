@@ -42,6 +42,7 @@ namespace StubServer
             app.UseSession(data);
             app.MapAccount(data);
             app.MapSignUp(data);
+            app.MapNutrition(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }
