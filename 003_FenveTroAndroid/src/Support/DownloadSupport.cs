@@ -10,7 +10,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Android.App;
 using FenveTro.MVVM;
-using FenveTro.Android.Resources;
 using FenveTro.MVVM.Models;
 using System.Net.Http;
 using System.Threading.Tasks;

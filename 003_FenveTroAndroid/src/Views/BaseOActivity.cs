@@ -16,7 +16,6 @@ using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
-using FenveTro.MVVM.Database.DbModels;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Services;

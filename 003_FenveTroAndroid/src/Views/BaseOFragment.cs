@@ -2,7 +2,6 @@ using Android.OS;
 using Android.Views;
 using AndroidX.Core.View;
 using FenveTro.MVVM.Services;
-using FenveTro.MVVM.UIComponents;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross;
 using MvvmCross.Platforms.Android.Presenters.Attributes;

@@ -289,4 +289,27 @@ namespace FenveTro.MVVM.Constants
         //EditCategories
         public const string EditPRIVERENCategoryReorder = "EditPRIVERENCategoryReorder";
     }
+
+    /// <summary>The names of the analytics events the app logs.</summary>
+    public static class AnalyticsEvents
+    {
+        public const string ScreenDisplayed = "screen_displayed";
+        public const string ContentDisplayed = "content_displayed";
+        public const string TimeSpent = "time_spent";
+        public const string ItemClicked = "item_clicked";
+    }
+
+    /// <summary>The names of the analytics events' parameters.</summary>
+    public static class AnalyticsParameters
+    {
+        public const string ScreenName = "screen_name";
+        public const string VisitedDate = "visited_date";
+        public const string ContentName = "content_name";
+        public const string ContentType = "content_type";
+        public const string Duration = "duration";
+        public const string Percentage = "percentage";
+        public const string TimeSpent = "time_spent";
+        public const string ItemName = "item_name";
+        public const string ItemValue = "item_value";
+    }
 }

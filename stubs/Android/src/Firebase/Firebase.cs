@@ -1,5 +1,5 @@
 // Stand-in for Firebase Analytics and Crashlytics (Firebase.Analytics, Firebase.Crashlytics): calls are recorded
-// (events, user properties, user id) for the host to print, and go nowhere else.
+// (events, user properties, user id) for the host to print, and go nowhere else; recorded exceptions go to the log.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -65,5 +65,9 @@ namespace Firebase.Crashlytics
         public string UserId { get; private set; }
 
         public void SetUserId(string identifier) => UserId = identifier;
+
+        /// <summary>Records a non-fatal exception (written to the log).</summary>
+        public void RecordException(Java.Lang.Throwable throwable) =>
+            Android.Util.Log.Error("Crashlytics", throwable.InnerException?.ToString() ?? throwable.ToString());
     }
 }

@@ -56,6 +56,12 @@ namespace Android.App
             decor.AddView(view);
         }
 
+        public void SetContentView(View view, ViewGroup.LayoutParams @params)
+        {
+            view.LayoutParameters = @params;
+            SetContentView(view);
+        }
+
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);

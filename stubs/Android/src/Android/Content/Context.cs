@@ -53,7 +53,7 @@ namespace Android.Content
 
         public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
 
-        public Java.Lang.ICharSequence GetText(int resId) => new Java.Lang.String(Resources.GetString(resId));
+        public string GetText(int resId) => Resources.GetString(resId);
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidDevice.Preferences(name);
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Android.Net
 {
-    public abstract class Uri : Java.Lang.Object
+    public abstract class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         public abstract string Scheme { get; }
 

@@ -74,7 +74,7 @@ namespace Android.Views
 
         public Android.Content.Res.ColorStateList BackgroundTintList { get; set; }
 
-        public Animations.Animation Animation { get; private set; }
+        public Animations.Animation Animation { get; set; }
 
         public float Alpha { get; set; } = 1;
 

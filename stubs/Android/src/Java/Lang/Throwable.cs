@@ -18,6 +18,9 @@ namespace Java.Lang
 
         public System.IntPtr Handle => System.IntPtr.Zero;
 
+        /// <summary>The exception as a Java throwable (wrapped unless it is one).</summary>
+        public static Throwable FromException(System.Exception e) => e as Throwable ?? new Throwable(e.Message, e);
+
         public void Dispose()
         {
         }

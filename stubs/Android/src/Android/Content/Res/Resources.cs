@@ -25,7 +25,7 @@ namespace Android.Content.Res
                 formatArgs[m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : next++]?.ToString());
         }
 
-        public Java.Lang.ICharSequence GetText(int id) => new Java.Lang.String(GetString(id));
+        public string GetText(int id) => GetString(id);
 
         public Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(AndroidDevice.ColorValue(id));
 

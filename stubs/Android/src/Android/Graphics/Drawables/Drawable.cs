@@ -6,7 +6,11 @@ namespace Android.Graphics.Drawables
     public class Drawable : Java.Lang.Object
     {
         /// <summary>The resource this drawable was loaded from (0 if none).</summary>
-        public int ResourceId { get; set; }    }
+        public int ResourceId { get; set; }
+
+        /// <summary>The opacity, 0 to 255.</summary>
+        public int Alpha { get; set; } = 255;
+    }
 
     public class BitmapDrawable : Drawable
     {

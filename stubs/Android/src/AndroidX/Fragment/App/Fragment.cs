@@ -64,7 +64,7 @@ namespace AndroidX.Fragment.App
 
         public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
 
-        public Java.Lang.ICharSequence GetText(int resId) => Resources.GetText(resId);
+        public string GetText(int resId) => Resources.GetText(resId);
 
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
 
