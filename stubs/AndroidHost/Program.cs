@@ -1,25 +1,33 @@
 // The start: runs the app on the stand-in device and reads commands from standard input.
 //   dotnet run --project stubs/AndroidHost [server-url]
+// Without a server URL the back end stand-in (stubs/Server) runs in-process on a free 127.0.0.1 port.
 // The device folder (files, database) is ~/.fenvetro-device unless FENVETRO_DEVICE names another.
 using System;
 using System.IO;
 using FenveTro.MVVM.Services;
+using StubServer;
 
 namespace AndroidHost
 {
     public static class Program
     {
+        /// <summary>Points the app's service URLs at the back end with this root URL.</summary>
+        public static void UseServer(string url)
+        {
+            var root = url.TrimEnd('/');
+            ServicesConfiguration.RootUrl = root + "/";
+            ServicesConfiguration.ServiceUrlBase = root + "/svc/";
+            ServicesConfiguration.VideoImagesBaseUrl = root + "/admin";
+            ServicesConfiguration.SignupBaseUrl = root + "/account";
+            ServicesConfiguration.CDNBaseUrl = root + "/cdn/";
+        }
+
         public static int Main(string[] args)
         {
-            if (args.Length > 0)
-            {
-                var root = args[0].TrimEnd('/');
-                ServicesConfiguration.RootUrl = root + "/";
-                ServicesConfiguration.ServiceUrlBase = root + "/svc/";
-                ServicesConfiguration.VideoImagesBaseUrl = root + "/admin";
-                ServicesConfiguration.SignupBaseUrl = root + "/account";
-                ServicesConfiguration.CDNBaseUrl = root + "/cdn/";
-            }
+            using var server = args.Length > 0 ? null : BackEnd.Start();
+            UseServer(server?.Url ?? args[0]);
+            if (server != null)
+                Console.WriteLine("back end: " + server.Url);
             var folder = Environment.GetEnvironmentVariable("FENVETRO_DEVICE")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fenvetro-device");
             Device device;
