@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using AndroidHost;
+using FenveTro.MVVM;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Models;
+using FenveTro.MVVM.ViewModels;
+using MvvmCross;
+using MvvmCross.IoC;
+using StubServer;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>
+    /// The app on the host's device for screen tests: a back end stand-in that ServicesConfiguration points at, and the
+    /// app started by AndroidHost.Device in a temp device folder. The device, the Application and the app's Setup are one
+    /// per process, so every screen test class joins the "Host" collection and shares this fixture.
+    /// </summary>
+    public sealed class HostApp : IDisposable
+    {
+        private readonly List<string> folders = new List<string>();
+        private IMvxIoCProvider appIoC;
+        private string folder;
+
+        public HostApp()
+        {
+            Server = BackEnd.Start();
+        }
+
+        public BackEnd Server { get; }
+
+        /// <summary>The running app (null before the first Start).</summary>
+        public Device Device { get; private set; }
+
+        /// <summary>
+        /// Ends the app's current run and starts it again from its launcher (with the link as a deep link): on a new
+        /// install (new device folder and database, logged out) or, with install false, on the same one.
+        /// </summary>
+        public Device Start(bool install = true, string link = null)
+        {
+            Device?.Stop();
+            Program.UseServer(Server.Url);
+            SecurityContext.Clear();
+            SessionContext.IsMaintenanceMode = false;
+            SessionContext.RegisterModel = null;
+            Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
+            if (install || folder == null)
+            {
+                folder = Path.Combine(Path.GetTempPath(), "fenvetro-device-" + Guid.NewGuid().ToString("N"));
+                folders.Add(folder);
+                // The app's Setup ran on the first install only; a later install gets its own database.
+                if (appIoC.CanResolve<IDatabaseService>())
+                    appIoC.RegisterSingleton<IDatabaseService>(new DatabaseService());
+            }
+            Device = Device.Start(folder, link);
+            return Device;
+        }
+
+        /// <summary>Signs a user up through the app's sign-up view model (a Trial, not logged in); needs a started app.</summary>
+        public async Task SignUpAsync(string email, string password)
+        {
+            var register = new RegisterViewModel();
+            await register.SendRegistrationInfo(Server.Data.SignUp.RecaptchaToken, "android", new RegisterModel
+            {
+                FirstName = "Ann", LastName = "Example", Email = email, Password = password, ConfirmPassword = password,
+                Birthdate = DateTime.MinValue, Gender = -1, HeightMeterFeetPart = "0", HeightCmInchPart = "0"
+            });
+            Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
+        }
+
+        public void Dispose()
+        {
+            Device?.Stop();
+            Server.Dispose();
+            foreach (var path in folders)
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+        }
+    }
+
+    [CollectionDefinition("Host")]
+    public sealed class HostCollection : ICollectionFixture<HostApp>
+    {
+    }
+}

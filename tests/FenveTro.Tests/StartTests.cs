@@ -1,0 +1,59 @@
+using System.Threading.Tasks;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>The start through the host: intro on a first run, the login screen, its refusals and forgotten password.</summary>
+    [Collection("Host")]
+    public sealed class StartTests
+    {
+        private readonly HostApp app;
+
+        public StartTests(HostApp app)
+        {
+            this.app = app;
+        }
+
+        [Fact]
+        public void A_first_run_shows_the_intro_and_a_later_run_the_login_screen()
+        {
+            var first = app.Start().Screen();
+            var later = app.Start(install: false).Screen();
+
+            Assert.StartsWith("== IntroCarouselView", first);
+            Assert.Contains("buttonLogin Button \"Log in\"", first);
+            Assert.StartsWith("== LoginView", later);
+        }
+
+        [Fact]
+        public async Task Log_in_from_the_intro_with_a_wrong_password_shows_the_reason()
+        {
+            var device = app.Start();
+            await app.SignUpAsync("wrong-password@example.com", "secret-1");
+
+            device.Tap("buttonLogin");
+            device.Type("etEmail", "wrong-password@example.com");
+            device.Type("etPassword", "wrong");
+            device.Tap("btnLogin");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== LoginView", screen);
+            Assert.Contains("tv_login_error TextView \"The password is incorrect.\"", screen);
+        }
+
+        [Fact]
+        public void Forgot_password_is_refused_while_the_email_is_empty()
+        {
+            var device = app.Start();
+            device.Tap("buttonLogin");
+            device.Tap("tvForgotPassword");
+            Assert.Contains("send_btn Button \"Send\" (disabled)", device.Screen());
+
+            device.Type("etfmail", "ann@example.com");
+            Assert.DoesNotContain("(disabled)", device.Screen());
+            device.Type("etfmail", "");
+
+            Assert.Contains("send_btn Button \"Send\" (disabled)", device.Screen());
+        }
+    }
+}
