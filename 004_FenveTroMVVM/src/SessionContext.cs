@@ -1,5 +1,8 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Globalization;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.ViewModels;
 
@@ -54,6 +57,25 @@ namespace FenveTro.MVVM
         #endregion
 
         #region Workouts
+
+        /// <summary>The workout being done or just finished, until its summary is left.</summary>
+        public static WorkoutsCache CachedWorkout { get; set; }
+        /// <summary>The stored resume record of the workout in progress.</summary>
+        public static UnfinishedWorkout SavedWorkout { get; set; }
+        /// <summary>The custom workout types; entry 0 stands for a name the user types.</summary>
+        public static ObservableCollection<WorkoutTypesCache> CachedWorkoutTypes { get; set; }
+        /// <summary>The video whose detail screen is open (what the download fragment downloads).</summary>
+        public static WorkoutDetailsModel WorkoutDetails { get; set; }
+        /// <summary>True when the finished workout has no heart-rate readings.</summary>
+        public static bool WithoutHRM { get; set; }
+        public static bool IsOfflineMode { get; set; }
+        public static bool StoragePermissionGranted { get; set; }
+
+        /// <summary>The prize wheel's offer after a logged workout: whether to show it, its bonus, where it stops, and the points before the bonus.</summary>
+        public static bool PrwhCanShowPopup { get; set; }
+        public static int PrwhBonusPts { get; set; }
+        public static double? PrwhPointAngle { get; set; }
+        public static double PrwhRedeemablePts { get; set; }
 
         #endregion
 

@@ -162,5 +162,309 @@ namespace StubServer
         }
 
         #endregion
+
+        #region Workouts
+
+        public WorkoutsArea Workouts { get; set; } = new WorkoutsArea();
+
+        /// <summary>
+        /// Workout videos and their tags, live classes, the point rules and the prize wheel (seeded);
+        /// per user: favourites, category orders, custom workout types, workout logs and points.
+        /// Other areas read a user's logs and points through LogsOf, PointsOf and TotalPoints, and
+        /// record points (negative to spend them) through AddPoints.
+        /// </summary>
+        public sealed class WorkoutsArea
+        {
+            /// <summary>The UserTagOrderFor value (WorkoutProgram) the workouts list's category order is kept under.</summary>
+            public const int WorkoutCategoriesOrder = 8;
+
+            private readonly object gate = new object();
+            private readonly Dictionary<int, HashSet<int>> favorites = new Dictionary<int, HashSet<int>>();
+            private readonly Dictionary<(int, int), List<Tag>> tagOrders = new Dictionary<(int, int), List<Tag>>();
+            private readonly Dictionary<int, List<WorkoutType>> types = new Dictionary<int, List<WorkoutType>>();
+            private readonly Dictionary<int, int> pendingBonus = new Dictionary<int, int>();
+            private readonly List<WorkoutLog> logs = new List<WorkoutLog>();
+            private readonly List<PointsEntry> points = new List<PointsEntry>();
+
+            public List<Tag> Tags { get; set; } = new List<Tag>();
+            public List<Video> Videos { get; set; } = new List<Video>();
+            public List<LiveWorkout> LiveWorkouts { get; set; } = new List<LiveWorkout>();
+            /// <summary>The custom workout types every user starts with.</summary>
+            public List<string> WorkoutTypes { get; set; } = new List<string>();
+            public PointRules Points { get; set; } = new PointRules();
+            /// <summary>The bonus points on the prize wheel's segments, clockwise from 0 degrees.</summary>
+            public List<int> PrizeWheel { get; set; } = new List<int>();
+
+            public bool IsFavorite(int userId, int videoId)
+            {
+                lock (gate)
+                    return favorites.TryGetValue(userId, out var set) && set.Contains(videoId);
+            }
+
+            /// <summary>Adds the video to the user's favourites or removes it; returns whether it is one now.</summary>
+            public bool ToggleFavorite(int userId, int videoId)
+            {
+                lock (gate)
+                {
+                    if (!favorites.TryGetValue(userId, out var set))
+                        favorites[userId] = set = new HashSet<int>();
+                    return set.Add(videoId) || !set.Remove(videoId);
+                }
+            }
+
+            /// <summary>All tags with the user's order and switches of the workouts list applied, in that order.</summary>
+            public List<Tag> TagsFor(int userId)
+            {
+                lock (gate)
+                {
+                    tagOrders.TryGetValue((userId, WorkoutCategoriesOrder), out var own);
+                    return Tags.Select(t => own?.FirstOrDefault(o => o.Id == t.Id) is Tag o
+                            ? new Tag { Id = t.Id, Name = t.Name, Ordinal = o.Ordinal, IsActive = o.IsActive }
+                            : t)
+                        .OrderBy(t => t.Ordinal).ToList();
+                }
+            }
+
+            public void SaveTagOrder(int userId, int orderFor, IEnumerable<Tag> order)
+            {
+                lock (gate)
+                    tagOrders[(userId, orderFor)] = order.Where(o => Tags.Any(t => t.Id == o.Id)).ToList();
+            }
+
+            public void ResetTagOrder(int userId, int orderFor)
+            {
+                lock (gate)
+                    tagOrders.Remove((userId, orderFor));
+            }
+
+            public List<WorkoutType> TypesOf(int userId)
+            {
+                lock (gate)
+                    return UserTypes(userId).ToList();
+            }
+
+            public bool DeleteType(int userId, int typeId)
+            {
+                lock (gate)
+                    return UserTypes(userId).RemoveAll(t => t.TypeId == typeId) > 0;
+            }
+
+            /// <summary>
+            /// Points a workout earns: the rule of its kind (live, custom without a video, else
+            /// video), doubled when heart rates were read.
+            /// </summary>
+            public int PointsFor(WorkoutLog log)
+            {
+                var earned = log.IsLiveWorkout ? Points.Live : log.VideoId == null ? Points.Custom : Points.Video;
+                return log.HeartRateValues().Count > 0 ? earned * 2 : earned;
+            }
+
+            /// <summary>
+            /// Stores the user's log with its points, a new custom workout type for a typed name,
+            /// and, once a day, a prize wheel bonus to claim (the segment picked by the number of
+            /// the user's logs). Returns the stored log and the bonus segment (null when none).
+            /// </summary>
+            public (WorkoutLog Log, int? Segment) AddLog(int userId, WorkoutLog log)
+            {
+                lock (gate)
+                {
+                    log.Id = logs.Count == 0 ? 1 : logs.Max(l => l.Id) + 1;
+                    log.UserId = userId;
+                    log.CompletedOn = DateTime.UtcNow;
+                    log.Points = PointsFor(log);
+                    if (log.VideoId == null && !log.IsLiveWorkout && log.WorkoutTypeId == null && !string.IsNullOrWhiteSpace(log.Name)
+                        && !log.Name.Equals("CUSTOM WORKOUT", StringComparison.OrdinalIgnoreCase))
+                    {
+                        var own = UserTypes(userId);
+                        var type = own.FirstOrDefault(t => t.Name.Equals(log.Name, StringComparison.OrdinalIgnoreCase));
+                        if (type == null)
+                            own.Add(type = new WorkoutType { TypeId = own.Select(t => t.TypeId).DefaultIfEmpty().Max() + 1, Name = log.Name.Trim().ToUpperInvariant() });
+                        log.WorkoutTypeId = type.TypeId;
+                    }
+                    logs.Add(log);
+                    AddPoints(userId, log.Points, "Workout " + log.Id);
+
+                    int? segment = null;
+                    if (PrizeWheel.Count > 0 && !points.Any(p => p.UserId == userId && p.Reason == PrizeWheelReason && p.On.Date == DateTime.UtcNow.Date))
+                    {
+                        segment = logs.Count(l => l.UserId == userId) % PrizeWheel.Count;
+                        pendingBonus[userId] = PrizeWheel[segment.Value];
+                    }
+                    else
+                        pendingBonus.Remove(userId);
+                    return (log, segment);
+                }
+            }
+
+            /// <summary>Adds the pending prize wheel bonus to the user's points; null when none is pending.</summary>
+            public int? ClaimBonus(int userId)
+            {
+                lock (gate)
+                {
+                    if (!pendingBonus.Remove(userId, out var bonus))
+                        return null;
+                    AddPoints(userId, bonus, PrizeWheelReason);
+                    return bonus;
+                }
+            }
+
+            public List<WorkoutLog> LogsOf(int userId)
+            {
+                lock (gate)
+                    return logs.Where(l => l.UserId == userId).ToList();
+            }
+
+            public bool DeleteLog(int userId, int logId)
+            {
+                lock (gate)
+                    return logs.RemoveAll(l => l.UserId == userId && l.Id == logId) > 0;
+            }
+
+            public List<PointsEntry> PointsOf(int userId)
+            {
+                lock (gate)
+                    return points.Where(p => p.UserId == userId).ToList();
+            }
+
+            public int TotalPoints(int userId)
+            {
+                lock (gate)
+                    return points.Where(p => p.UserId == userId).Sum(p => p.Points);
+            }
+
+            public void AddPoints(int userId, int earned, string reason)
+            {
+                lock (gate)
+                    points.Add(new PointsEntry { UserId = userId, Points = earned, Reason = reason, On = DateTime.UtcNow });
+            }
+
+            private const string PrizeWheelReason = "Prize wheel";
+
+            private List<WorkoutType> UserTypes(int userId)
+            {
+                if (!types.TryGetValue(userId, out var own))
+                    types[userId] = own = WorkoutTypes.Select((name, i) => new WorkoutType { TypeId = i + 1, Name = name }).ToList();
+                return own;
+            }
+        }
+
+        /// <summary>Who may see (listed) and watch (played) an item, by role.</summary>
+        public abstract class Viewable
+        {
+            public bool SubsCanSee { get; set; }
+            public bool SubsCanWatch { get; set; }
+            public bool TrialCanSee { get; set; }
+            public bool TrialCanWatch { get; set; }
+            public bool ExpCanSee { get; set; }
+            public bool ExpCanWatch { get; set; }
+            public bool MilitaryCanSee { get; set; }
+            public bool MilitaryCanWatch { get; set; }
+
+            public bool CanSee(User user) => Flag(user, SubsCanSee, TrialCanSee, ExpCanSee, MilitaryCanSee);
+
+            public bool CanWatch(User user) => Flag(user, SubsCanWatch, TrialCanWatch, ExpCanWatch, MilitaryCanWatch);
+
+            private static bool Flag(User user, bool subscriber, bool trial, bool expired, bool military)
+            {
+                switch (user.RoleType)
+                {
+                    case "Subscriber": return subscriber;
+                    case "Trial": return trial;
+                    case "Expired": return expired;
+                    case "Military": return military;
+                    default: return false;
+                }
+            }
+        }
+
+        public sealed class Tag
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+            public int Ordinal { get; set; }
+            public bool IsActive { get; set; }
+        }
+
+        /// <summary>A workout video; File names its media under /media/ (see Endpoints.Workouts).</summary>
+        public sealed class Video : Viewable
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public string Description { get; set; }
+            public string File { get; set; }
+            public string Duration { get; set; }
+            public int Difficulty { get; set; }
+            public bool PgRating { get; set; }
+            public bool IsWeeklyGuide { get; set; }
+            /// <summary>Age of the video; CreatedOn is now minus this.</summary>
+            public int AddedDaysAgo { get; set; }
+            public List<int> TagIds { get; set; } = new List<int>();
+        }
+
+        /// <summary>
+        /// A live class; it is shown as starting StartsInMinutes after the request and lasts Duration
+        /// minutes. File names its stream under /media/live/.
+        /// </summary>
+        public sealed class LiveWorkout : Viewable
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public string Description { get; set; }
+            public string ImageUrl { get; set; }
+            public int Duration { get; set; }
+            public int StartsInMinutes { get; set; }
+            public string File { get; set; }
+        }
+
+        public sealed class PointRules
+        {
+            public int Video { get; set; }
+            public int Custom { get; set; }
+            public int Live { get; set; }
+            public int HrmPairing { get; set; }
+        }
+
+        public sealed class WorkoutType
+        {
+            public int TypeId { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>
+        /// A finished workout as the app logs it (its WorkoutsCache); HeartRates are comma-separated
+        /// bpm values, Duration seconds. Id, UserId, CompletedOn and Points are the back end's.
+        /// </summary>
+        public sealed class WorkoutLog
+        {
+            public int Id { get; set; }
+            public int UserId { get; set; }
+            public int? VideoId { get; set; }
+            public int? UserProgramVideoId { get; set; }
+            public string Name { get; set; }
+            public int? WorkoutTypeId { get; set; }
+            public bool IsLiveWorkout { get; set; }
+            public DateTime StartTime { get; set; }
+            public DateTime CompletedOn { get; set; }
+            public int Duration { get; set; }
+            public double CaloriesBurned { get; set; }
+            public string HeartRates { get; set; }
+            public int Rating { get; set; }
+            public int Points { get; set; }
+
+            public List<int> HeartRateValues()
+            {
+                return (HeartRates ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+            }
+        }
+
+        public sealed class PointsEntry
+        {
+            public int UserId { get; set; }
+            public int Points { get; set; }
+            public string Reason { get; set; }
+            public DateTime On { get; set; }
+        }
+
+        #endregion
     }
 }

@@ -25,6 +25,8 @@ namespace FenveTro.MVVM.Database
         public bool TrialCanWatch { get; set; }
         public bool SubsCanWatch { get; set; }
         public bool SubsCanSee { get; set; }
+        public bool MilitaryCanWatch { get; set; }
+        public bool MilitaryCanSee { get; set; }
         public bool ExpCanWatch { get; set; }
         public bool ExpCanSee { get; set; }
     }

@@ -9,5 +9,8 @@ namespace FenveTro.MVVM.Models
         public int Id { get; set; }
         public string Name { get; set; }
         public bool IsActive { get; set; }
+
+        /// <summary>The name as lists show it, in capitals.</summary>
+        public string FormattedName => Name?.ToUpper() ?? string.Empty;
     }
 }

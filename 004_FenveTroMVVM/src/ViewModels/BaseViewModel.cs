@@ -1,14 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
+using FenveTro.MVVM.Constants;
 using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Services;
 using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
@@ -152,6 +157,78 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region Workouts
+
+        /// <summary>Opens the workouts list.</summary>
+        public IMvxCommand ShowWorkoutCommand => new MvxCommand(() => NavigationService.Navigate<WorkoutsViewModel>());
+
+        /// <summary>
+        /// Whether the signed-in user's role may watch the item: Subscriber, Trial, Expired and
+        /// Military each by their own flag; any other role may not.
+        /// </summary>
+        public static bool RoleCanWatch(IViewPermissions item)
+        {
+            switch (SecurityContext.UserRoleType)
+            {
+                case UserTypeResources.Subscribers: return item.SubsCanWatch;
+                case UserTypeResources.TrialUsers: return item.TrialCanWatch;
+                case UserTypeResources.ExpiredUsers: return item.ExpCanWatch;
+                case UserTypeResources.MilitaryUsers: return item.MilitaryCanWatch;
+                default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Makes the workout the one in progress (SessionContext.CachedWorkout) for the signed-in
+        /// user, starting now, and stores its resume record (SessionContext.SavedWorkout).
+        /// </summary>
+        protected void BeginWorkout(WorkoutsCache workout, WorkoutTypes type)
+        {
+            workout.UserId = SecurityContext.UserId;
+            workout.StartTime = DateTime.Now;
+            SessionContext.CachedWorkout = workout;
+            SessionContext.WithoutHRM = true;
+            SessionContext.SavedWorkout = new UnfinishedWorkout
+            {
+                UserId = workout.UserId,
+                WorkoutType = type,
+                VideoId = workout.VideoId,
+                UserProgramVideoId = workout.UserProgramVideoId,
+                PreviousSection = workout.PreviousSection
+            };
+            DBService.InsertUpdateItem(SessionContext.SavedWorkout);
+        }
+
+        /// <summary>
+        /// Logs a finished workout on the service (api/workouts/completeworkout), which stores it
+        /// and awards its points, and deletes its stored row, if any. Null when the service could
+        /// not be reached or refused it; the row then stays for a later try. Blocks until the
+        /// service answers.
+        /// </summary>
+        public CompleteWorkoutResult SynchronizeWorkoutData(WorkoutsCache workout)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var content = new StringContent(JsonBaseConverter.SerializeObject(workout), Encoding.UTF8, "application/json");
+                    var response = client.Client.PostAsync("api/workouts/completeworkout", content).Result;
+                    SessionContext.StatusCode = (int)response.StatusCode;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                        return null;
+
+                    var result = JsonBaseConverter.DeserializeObject<CompleteWorkoutResult>(response.Content.ReadAsStringAsync().Result);
+                    if (workout.Id != 0)
+                        DBService.DeleteItem(workout);
+                    return result;
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionContext.StatusCode = -1;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
 
         #endregion
 

@@ -442,6 +442,22 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         /// <summary>
+        /// GetVideos, then keeps only the videos of the given difficulty (a DifficultyModality
+        /// value) in every group and drops the groups left empty; 0 keeps all.
+        /// </summary>
+        public void GetVideos(int difficulty)
+        {
+            GetVideos();
+            if (difficulty == 0 || HasException || AllWorkouts == null)
+                return;
+
+            AllWorkouts.CategorizedVideos = new ObservableCollection<CategorizedVideoResult>(AllWorkouts.CategorizedVideos
+                .Select(cv => new CategorizedVideoResult { Tag = cv.Tag, Videos = new ObservableCollection<VideoResult>(cv.Videos.Where(v => v.Difficulty == difficulty)) })
+                .Where(cv => cv.Videos.Any()));
+            RaisePropertyChanged(() => AllWorkouts);
+        }
+
+        /// <summary>
         /// Unlike GetVideos, this neither uses nor updates the ETag cache, favorites or the
         /// database. A non-OK response gives an empty result instead of throwing.
         /// </summary>
@@ -475,13 +491,13 @@ namespace FenveTro.MVVM.ViewModels
 
         void EditCategories()
         {
-            // The tag list is passed to the category screen as JSON. UserTagOrderFor = 1 is handed
-            // on as it is.
+            // The tag list is passed to the category screen as JSON, with the list kind whose
+            // order the category screen saves and resets.
             var cats = JsonBaseConverter.SerializeObject(AllTags);
             NavigationService.Navigate<PopupCategoryViewModel, object>(new CategoryNavigation
             {
                 STags = cats,
-                UserTagOrderFor = 1
+                UserTagOrderFor = (int)Enums.UserTagOrderFor.WorkoutProgram
             });
         }
 

@@ -1,0 +1,209 @@
+// Stand-in for the app's back end: the workouts area (videos by tag with ETag, video detail,
+// favourites, category order, logging and rating workouts with their points, custom workout types,
+// heart-rate monitor pairing, live classes).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace StubServer.Endpoints
+{
+    /// <summary>
+    /// Media URLs point at this back end: /media/videos/{File}.m3u8 (play), {File}.mp4 (download),
+    /// {File}-preview.mp4, /media/images/{File}.jpg, and /media/live/{File} for a live class.
+    /// </summary>
+    public static class Workouts
+    {
+        public static void MapWorkouts(this WebApplication app, ServerData data)
+        {
+            var workouts = data.Workouts;
+            var videos = app.MapGroup("/svc/api/videos").RequireUser();
+
+            // The app reads any answer but 200 as an error, and a 200 without an ETag header as
+            // "unchanged" (it keeps its cached rows), so that is the answer to a matching If-None-Match.
+            videos.MapGet("/gettaggedvideos", (HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var body = JsonSerializer.Serialize(TaggedVideos(workouts, user, context.Request, workouts.TagsFor(user.Id), true));
+                var etag = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body)))[..16];
+                if (context.Request.Headers.IfNoneMatch.ToString().Contains("\"" + etag + "\""))
+                    return Results.Ok();
+                context.Response.Headers.ETag = "\"" + etag + "\"";
+                return Results.Text(body, "application/json");
+            });
+
+            videos.MapGet("/getavailabletaggedvideos", (HttpContext context) =>
+                Results.Json(TaggedVideos(workouts, context.AppUser(), context.Request, workouts.Tags.Where(t => t.IsActive).OrderBy(t => t.Ordinal), false)));
+
+            videos.MapGet("/getvideodetail", (int videoId, HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var video = workouts.Videos.FirstOrDefault(v => v.Id == videoId && v.CanSee(user));
+                if (video == null)
+                    return Results.NotFound();
+                var media = Media(context.Request);
+                var watch = video.CanWatch(user);
+                var fields = VideoFields(video, 0, media, watch);
+                fields["IsFavorite"] = workouts.IsFavorite(user.Id, video.Id);
+                fields["DownloadUrl"] = watch ? media + "videos/" + video.File + ".mp4" : string.Empty;
+                fields["DownloadPreviewUrl"] = media + "videos/" + video.File + "-preview.mp4";
+                return Results.Json(fields);
+            });
+
+            videos.MapPost("/togglefavorite", (int videoId, HttpContext context) =>
+                workouts.Videos.Any(v => v.Id == videoId)
+                    ? Results.Json(new { IsFavorite = workouts.ToggleFavorite(context.AppUser().Id, videoId) })
+                    : Results.NotFound());
+
+            videos.MapPost("/savetagorder", (int userTagOrderFor, List<ServerData.Tag> tags, HttpContext context) =>
+            {
+                workouts.SaveTagOrder(context.AppUser().Id, userTagOrderFor, tags);
+                return Results.Ok();
+            });
+
+            videos.MapPost("/resettagorder", (int userTagOrderFor, HttpContext context) =>
+            {
+                workouts.ResetTagOrder(context.AppUser().Id, userTagOrderFor);
+                return Results.Ok();
+            });
+
+            var logged = app.MapGroup("/svc/api/workouts").RequireUser();
+
+            logged.MapPost("/calculatepoints", (ServerData.WorkoutLog log, HttpContext context) =>
+                Refusal(workouts, context.AppUser(), log) ?? Results.Json(workouts.PointsFor(log)));
+
+            // Logs the workout with its rating and points; the answer carries the prize wheel's
+            // offer: the bonus to claim, the angle the wheel stops at, the points before the bonus.
+            logged.MapPost("/completeworkout", (ServerData.WorkoutLog log, HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var refusal = Refusal(workouts, user, log);
+                if (refusal != null)
+                    return refusal;
+                var (stored, segment) = workouts.AddLog(user.Id, log);
+                return Results.Json(new
+                {
+                    WorkoutLogId = stored.Id,
+                    PointsEarned = stored.Points,
+                    CanShowPrizeWheel = segment != null,
+                    BonusPoints = segment == null ? 0 : workouts.PrizeWheel[segment.Value],
+                    PointAngle = segment == null ? (double?)null : (segment.Value + 0.5) * 360.0 / workouts.PrizeWheel.Count,
+                    RedeemablePoints = workouts.TotalPoints(user.Id)
+                });
+            });
+
+            logged.MapPost("/claimprizewheel", (HttpContext context) =>
+            {
+                var user = context.AppUser();
+                return workouts.ClaimBonus(user.Id) is int bonus
+                    ? Results.Json(new { BonusPoints = bonus, RedeemablePoints = workouts.TotalPoints(user.Id) })
+                    : Results.NotFound();
+            });
+
+            logged.MapGet("/getworkouttypes", (HttpContext context) => Results.Json(workouts.TypesOf(context.AppUser().Id)));
+
+            logged.MapPost("/deleteworkouttype", (int typeId, HttpContext context) =>
+                workouts.DeleteType(context.AppUser().Id, typeId) ? Results.Ok() : Results.NotFound());
+
+            // The first pairing of a monitor earns points once; the userdata header then says PairedHRM.
+            logged.MapPost("/earnpointsforhrmpairing", (HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var earned = 0;
+                if (!user.PairedHRM)
+                {
+                    user.PairedHRM = true;
+                    earned = workouts.Points.HrmPairing;
+                    workouts.AddPoints(user.Id, earned, "Heart-rate monitor paired");
+                }
+                return Results.Json(new { PointsEarned = earned });
+            });
+
+            app.MapGet("/svc/api/live/getliveworkout", (int id, HttpContext context) =>
+            {
+                var live = workouts.LiveWorkouts.FirstOrDefault(l => l.Id == id && l.CanSee(context.AppUser()));
+                return live == null ? Results.NotFound() : Results.Json(new
+                {
+                    live.Id,
+                    live.Title,
+                    live.Description,
+                    live.ImageUrl,
+                    EventStartTime = DateTime.UtcNow.AddMinutes(live.StartsInMinutes).ToString("o"),
+                    live.Duration,
+                    MobileCDNObjectName = Media(context.Request) + "live/" + live.File,
+                    live.SubsCanSee, live.SubsCanWatch, live.TrialCanSee, live.TrialCanWatch,
+                    live.ExpCanSee, live.ExpCanWatch, live.MilitaryCanSee, live.MilitaryCanWatch
+                });
+            }).RequireUser();
+        }
+
+        /// <summary>404 for an unknown video or live class, 403 when the user's role may not watch it; null when the log may be taken.</summary>
+        private static IResult Refusal(ServerData.WorkoutsArea workouts, ServerData.User user, ServerData.WorkoutLog log)
+        {
+            if (log.VideoId == null)
+                return null;
+            ServerData.Viewable item = log.IsLiveWorkout
+                ? workouts.LiveWorkouts.FirstOrDefault(l => l.Id == log.VideoId)
+                : workouts.Videos.FirstOrDefault(v => v.Id == log.VideoId);
+            return item == null ? Results.NotFound() : item.CanWatch(user) ? null : Results.StatusCode(StatusCodes.Status403Forbidden);
+        }
+
+        /// <summary>The app's AllWorkoutsResult: the given tags with the videos the user may see, and the favourites.</summary>
+        private static object TaggedVideos(ServerData.WorkoutsArea workouts, ServerData.User user, HttpRequest request, IEnumerable<ServerData.Tag> tags, bool withFavorites)
+        {
+            var media = Media(request);
+            var visible = workouts.Videos.Where(v => v.CanSee(user)).ToList();
+            return new
+            {
+                CategorizedVideos = tags.Select(t => new
+                {
+                    Tag = new { t.Id, t.Name, t.Ordinal, t.IsActive },
+                    Videos = visible.Where(v => v.TagIds.Contains(t.Id)).Select((v, i) => VideoFields(v, i, media, v.CanWatch(user)))
+                }),
+                Favorites = visible.Where(v => withFavorites && workouts.IsFavorite(user.Id, v.Id)).Select((v, i) => VideoFields(v, i, media, v.CanWatch(user)))
+            };
+        }
+
+        /// <summary>A video in the app's VideoResult shape; without watch the video URLs are empty.</summary>
+        private static Dictionary<string, object> VideoFields(ServerData.Video video, int ordinal, string media, bool watch)
+        {
+            var play = watch ? media + "videos/" + video.File + ".m3u8" : string.Empty;
+            var preview = media + "videos/" + video.File + "-preview.mp4";
+            return new Dictionary<string, object>
+            {
+                ["Id"] = video.Id,
+                ["Title"] = video.Title,
+                ["Description"] = video.Description,
+                ["ImageUrl"] = media + "images/" + video.File + ".jpg",
+                ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-video.AddedDaysAgo).ToString("o"),
+                ["Duration"] = video.Duration,
+                ["PreviewDuration"] = "00:30",
+                ["Difficulty"] = video.Difficulty,
+                ["Ordinal"] = ordinal,
+                ["PgRating"] = video.PgRating,
+                ["IsActive"] = true,
+                ["IsWeeklyGuide"] = video.IsWeeklyGuide,
+                ["VideoUrl"] = play,
+                ["MobileVideoUrl"] = play,
+                ["LowVideoUrl"] = play,
+                ["VideoPreviewUrl"] = preview,
+                ["MobileVideoPreviewUrl"] = preview,
+                ["LowVideoPreviewUrl"] = preview,
+                ["SubsCanSee"] = video.SubsCanSee,
+                ["SubsCanWatch"] = video.SubsCanWatch,
+                ["TrialCanSee"] = video.TrialCanSee,
+                ["TrialCanWatch"] = video.TrialCanWatch,
+                ["ExpCanSee"] = video.ExpCanSee,
+                ["ExpCanWatch"] = video.ExpCanWatch,
+                ["MilitaryCanSee"] = video.MilitaryCanSee,
+                ["MilitaryCanWatch"] = video.MilitaryCanWatch
+            };
+        }
+
+        private static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
+    }
+}
