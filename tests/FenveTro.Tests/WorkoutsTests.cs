@@ -42,16 +42,16 @@ namespace FenveTro.Tests
             app.Dispose();
         }
 
+        /// <summary>A Subscriber through sign-up and a paid purchase, a Trial through sign-up alone, an Expired as a Trial whose role the back end then changes.</summary>
         private async Task<int> LogIn(string role)
         {
-            var user = app.AddUser(role.ToLower() + "@example.com", "secret-1");
-            user.RoleType = role;
-            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Init(null);
-            login.Email = user.Email;
-            login.Password = "secret-1";
-            await login.DoLogin();
-            Assert.True(login.IsAuthorized);
+            var user = role == "Subscriber" ? await app.SignUpSubscriberAsync() : await app.SignUpAsync();
+            if (role == "Expired")
+            {
+                user.RoleType = role;
+                new BaseViewModel().GetVersionCheckParams(null, "1.0.0", null);
+            }
+            Assert.Equal(role, SecurityContext.UserRoleType);
             return user.Id;
         }
 
