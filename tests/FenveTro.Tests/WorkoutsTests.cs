@@ -105,7 +105,7 @@ namespace FenveTro.Tests
             await LogIn("Subscriber");
             var vm = Workouts();
 
-            vm.Search(" cardio ".Trim());
+            vm.Search("cardio");
 
             Assert.Equal(new[] { 103, 105 }, vm.SearchWorkouts.Select(v => v.Id).OrderBy(i => i).ToArray());
             Assert.Equal("Search Results", Groups(vm)[0]);
