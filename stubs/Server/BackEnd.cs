@@ -43,6 +43,7 @@ namespace StubServer
             app.MapAccount(data);
             app.MapSignUp(data);
             app.MapNutrition(data);
+            app.MapWorkouts(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }
