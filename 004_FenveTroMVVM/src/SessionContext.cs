@@ -59,6 +59,17 @@ namespace FenveTro.MVVM
 
         #region Program, calendar and preferences
 
+        /// <summary>Set when the app may read and write the device calendar.</summary>
+        public static bool CalendarPermissionGranted { get; set; }
+        /// <summary>The user's reminder preference on Android (PreferencesResult.IsReminderOnAndroid).</summary>
+        public static bool IsCalendarReminderOn { get; set; }
+        /// <summary>Workouts go into the device calendar only with both the permission and the preference.</summary>
+        public static bool CanAccessCalendar => CalendarPermissionGranted && IsCalendarReminderOn;
+        /// <summary>Set when the program changed, so the dashboard rebuilds the calendar reminders.</summary>
+        public static bool ReprocessCalendar { get; set; }
+        /// <summary>The finished program the dashboard found, handed to the change-program screen.</summary>
+        public static Models.ProgramCompletionInfo ProgramComletionData { get; set; }
+
         #endregion
 
         #region Tracker

@@ -162,5 +162,236 @@ namespace StubServer
         }
 
         #endregion
+
+        #region Programs
+
+        public ProgramsArea Programs { get; set; } = new ProgramsArea();
+
+        /// <summary>
+        /// The programs users can follow (Catalog: weeks of workouts on days 0-6, Sunday first), each
+        /// user's own copy of one with the day it started, and each user's preferences. Week 1 of a
+        /// user's program is the calendar week (Sunday to Saturday) it started in.
+        /// </summary>
+        public sealed class ProgramsArea
+        {
+            private readonly object gate = new object();
+            private readonly Dictionary<int, UserProgram> userPrograms = new Dictionary<int, UserProgram>();
+            private readonly Dictionary<int, UserPreferences> preferences = new Dictionary<int, UserPreferences>();
+            private int lastId;
+
+            /// <summary>The program of a user whose ProgramId names none.</summary>
+            public int DefaultProgramId { get; set; } = 1;
+            public List<ProgramCategory> Categories { get; set; } = new List<ProgramCategory>();
+            /// <summary>The workouts programs refer to: the workouts area's videos 1..N, by id.</summary>
+            public List<ProgramVideo> Videos { get; set; } = new List<ProgramVideo>();
+            public List<WorkoutProgram> Catalog { get; set; } = new List<WorkoutProgram>();
+            /// <summary>The preview clips of the content rating preference.</summary>
+            public PreviewVideo PgRatedVideo { get; set; }
+            public PreviewVideo NonPgRatedVideo { get; set; }
+
+            public WorkoutProgram Find(int id) => Catalog.FirstOrDefault(p => p.Id == id);
+
+            public ProgramVideo Video(int id) => Videos.FirstOrDefault(v => v.Id == id);
+
+            /// <summary>The user's program; on first use, a copy of the user's ProgramId (else the default) starting now.</summary>
+            public UserProgram ProgramOf(User user)
+            {
+                lock (gate)
+                    return userPrograms.TryGetValue(user.Id, out var program) ? program : Start(user, Find(user.ProgramId) ?? Find(DefaultProgramId), DateTime.Now);
+            }
+
+            /// <summary>Puts the user on a fresh copy of the program, from this week (restart) or from the current program's start; null for an unknown program.</summary>
+            public UserProgram Change(User user, int programId, bool restart)
+            {
+                lock (gate)
+                {
+                    var template = Find(programId);
+                    return template == null ? null : Start(user, template, restart ? DateTime.Now : ProgramOf(user).StartedOn);
+                }
+            }
+
+            /// <summary>
+            /// Saves a week as the list gives it: listed workouts (by Id) take their day and ordinal,
+            /// rows with Id 0 and a VideoId are added, the rest (Id 0 without a video: "DAY OFF")
+            /// are skipped, and unlisted workouts are deleted. A workout moved to another day is
+            /// both deleted (on its old day) and added. Null when the week is not the user's.
+            /// </summary>
+            public WeekEdit AlterWeek(User user, int weekId, IEnumerable<WeekEntry> entries)
+            {
+                lock (gate)
+                {
+                    var program = ProgramOf(user);
+                    var week = program.Weeks.FirstOrDefault(w => w.Id == weekId);
+                    if (week == null)
+                        return null;
+                    var edit = new WeekEdit { Program = program, Week = week };
+                    var kept = new List<UserWorkout>();
+                    foreach (var entry in entries)
+                    {
+                        var workout = entry.Id > 0 ? week.Workouts.FirstOrDefault(w => w.Id == entry.Id) : null;
+                        if (workout != null && !kept.Contains(workout))
+                        {
+                            if (workout.Day != entry.Day)
+                            {
+                                edit.Deleted.Add(new UserWorkout { Id = workout.Id, VideoId = workout.VideoId, Day = workout.Day, Ordinal = workout.Ordinal });
+                                workout.Day = entry.Day;
+                                edit.Added.Add(workout);
+                            }
+                            workout.Ordinal = entry.Ordinal;
+                            kept.Add(workout);
+                        }
+                        else if (entry.Id == 0 && entry.VideoId > 0)
+                        {
+                            workout = new UserWorkout { Id = ++lastId, VideoId = entry.VideoId.Value, Day = entry.Day, Ordinal = entry.Ordinal };
+                            kept.Add(workout);
+                            edit.Added.Add(workout);
+                        }
+                    }
+                    edit.Deleted.AddRange(week.Workouts.Where(w => !kept.Contains(w)));
+                    week.Workouts = kept;
+                    return edit;
+                }
+            }
+
+            public UserPreferences PreferencesOf(User user)
+            {
+                lock (gate)
+                {
+                    if (!preferences.TryGetValue(user.Id, out var prefs))
+                        preferences[user.Id] = prefs = new UserPreferences();
+                    return prefs;
+                }
+            }
+
+            private UserProgram Start(User user, WorkoutProgram template, DateTime start)
+            {
+                var program = new UserProgram { Id = ++lastId, Program = template, StartedOn = start };
+                foreach (var week in template.Weeks)
+                    program.Weeks.Add(new UserWeek
+                    {
+                        Id = ++lastId,
+                        Number = week.Number,
+                        Workouts = week.Workouts.Select(w => new UserWorkout { Id = ++lastId, VideoId = w.VideoId, Day = w.Day, Ordinal = week.Workouts.Where(o => o.Day == w.Day).ToList().IndexOf(w) }).ToList()
+                    });
+                userPrograms[user.Id] = program;
+                user.ProgramId = template.Id;
+                user.IsProgramFinished = false;
+                return program;
+            }
+        }
+
+        public sealed class ProgramCategory
+        {
+            public long Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        public sealed class ProgramVideo
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public int Difficulty { get; set; }
+            public bool IsWeeklyGuide { get; set; }
+        }
+
+        public sealed class PreviewVideo
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public string ImageUrl { get; set; }
+            public string VideoUrl { get; set; }
+            public string MobileVideoUrl { get; set; }
+        }
+
+        public sealed class WorkoutProgram
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+            public string Description { get; set; }
+            public string ImageUrl { get; set; }
+            public string VideoUrl { get; set; }
+            public string MobileVideoUrl { get; set; }
+            public int FitnessLevelDifficulty { get; set; }
+            public string FitnessLevelName { get; set; }
+            public List<long> CategoryIds { get; set; } = new List<long>();
+            public List<TemplateWeek> Weeks { get; set; } = new List<TemplateWeek>();
+        }
+
+        public sealed class TemplateWeek
+        {
+            public int Number { get; set; }
+            public List<TemplateWorkout> Workouts { get; set; } = new List<TemplateWorkout>();
+        }
+
+        public sealed class TemplateWorkout
+        {
+            public int Day { get; set; }
+            public int VideoId { get; set; }
+        }
+
+        /// <summary>A user's copy of a program; its weeks count from the Sunday on or before StartedOn.</summary>
+        public sealed class UserProgram
+        {
+            public int Id { get; set; }
+            public WorkoutProgram Program { get; set; }
+            public DateTime StartedOn { get; set; }
+            public List<UserWeek> Weeks { get; } = new List<UserWeek>();
+
+            /// <summary>The date of a day (0 = Sunday) of a week (from 1).</summary>
+            public DateTime DayDate(int week, int day) => StartedOn.Date.AddDays(-(int)StartedOn.DayOfWeek + 7 * (week - 1) + day);
+
+            public bool IsCompleted => DateTime.Today > DayDate(Weeks.Count == 0 ? 1 : Weeks.Max(w => w.Number), 6);
+        }
+
+        public sealed class UserWeek
+        {
+            public int Id { get; set; }
+            public int Number { get; set; }
+            public List<UserWorkout> Workouts { get; set; } = new List<UserWorkout>();
+        }
+
+        public sealed class UserWorkout
+        {
+            public int Id { get; set; }
+            public int VideoId { get; set; }
+            public int Day { get; set; }
+            public int Ordinal { get; set; }
+            /// <summary>Set when the user finished the workout.</summary>
+            public bool Completed { get; set; }
+        }
+
+        /// <summary>A row of a saved week: Id 0 for a new workout (VideoId) or a "DAY OFF" row.</summary>
+        public sealed class WeekEntry
+        {
+            public int Id { get; set; }
+            public int Day { get; set; }
+            public int Ordinal { get; set; }
+            public int? VideoId { get; set; }
+        }
+
+        public sealed class WeekEdit
+        {
+            public UserProgram Program { get; set; }
+            public UserWeek Week { get; set; }
+            public List<UserWorkout> Added { get; } = new List<UserWorkout>();
+            public List<UserWorkout> Deleted { get; } = new List<UserWorkout>();
+        }
+
+        /// <summary>The preferences kept beside the user's own fields (units, bandwidth on mobile, heart-rate zone).</summary>
+        public sealed class UserPreferences
+        {
+            public bool LowBandwithWeb { get; set; }
+            public bool HasMarketingMailRestriction { get; set; }
+            public bool HasSystemMailRestriction { get; set; }
+            public bool PgRating { get; set; } = true;
+            public bool IsWatchAudioAllowed { get; set; } = true;
+            public bool IsReminderOniOS { get; set; }
+            public bool IsReminderOnAndroid { get; set; }
+            public bool IsReminderOnAmazon { get; set; }
+            /// <summary>Set once the user saw the my-program introduction.</summary>
+            public bool MyProgramPopupSeen { get; set; }
+        }
+
+        #endregion
     }
 }

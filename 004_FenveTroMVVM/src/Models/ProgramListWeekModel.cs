@@ -213,7 +213,7 @@ namespace FenveTro.MVVM.Models
             // Ordinal 0 means the day had no videos, so the new video takes the place of that
             // day's placeholder. It is inserted before the placeholder is removed so the index
             // stays valid.
-            if (this.Id == obj.VideoToAdd.WeekId)
+            if (this.Id == obj.VideoToAdd?.WeekId)
             {
                 obj.VideoToAdd.IsSaved = true;
                 if (obj.VideoToAdd.Ordinal == 0)

@@ -157,6 +157,114 @@ namespace FenveTro.MVVM.ViewModels
 
         #region Program, calendar and preferences
 
+        private MvvmCross.Commands.IMvxCommand showMyProgramCommand;
+        private MvvmCross.Commands.IMvxCommand showPreferencesCommand;
+
+        /// <summary>Opens my program (MyProgramViewModel).</summary>
+        public MvvmCross.Commands.IMvxCommand ShowMyProgramCommand => showMyProgramCommand ??= new MvvmCross.Commands.MvxCommand(() => NavigationService.Navigate<MyProgramViewModel>());
+
+        /// <summary>Opens the preferences (PreferencesViewModel).</summary>
+        public MvvmCross.Commands.IMvxCommand ShowPreferencesCommand => showPreferencesCommand ??= new MvvmCross.Commands.MvxCommand(() => NavigationService.Navigate<PreferencesViewModel>());
+
+        /// <summary>
+        /// The user's workouts from today on, for the calendar reminders. Sends the stored
+        /// ETag.CalendarEventTag and stores the new one; null when the service has nothing newer
+        /// than that tag (the calendar holds these workouts already) or when the call failed
+        /// (HasException).
+        /// </summary>
+        public async Task<ProgramForReminderModel> GetUserProgramForCalendarReminder()
+        {
+            try
+            {
+                HasException = false;
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var eTag = DBService.GetItem<ETag>();
+                    if (!string.IsNullOrEmpty(eTag?.CalendarEventTag))
+                        client.AddETag(eTag.CalendarEventTag);
+                    var response = await client.Client.GetAsync("api/userprograms/getuserprogramforcalendarreminder");
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+
+                    var tag = client.GetEtagFromHttpResponseMessage(response);
+                    if (string.IsNullOrEmpty(tag) && !string.IsNullOrEmpty(eTag?.CalendarEventTag))
+                        return null;
+                    var program = JsonBaseConverter.DeserializeObject<ProgramForReminderModel>(await response.Content.ReadAsStringAsync());
+                    eTag ??= new ETag();
+                    eTag.CalendarEventTag = tag;
+                    DBService.InsertUpdateItem(eTag);
+                    return program;
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The user's program with its weeks (api/userprograms/getuserprogram). Blocks; on failure
+        /// sets HasException (never clears it) and returns null.
+        /// </summary>
+        protected Models.MyProgram.UserProgramModel GetUserProgram()
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var response = client.Client.GetAsync("api/userprograms/getuserprogram").Result;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+                    return JsonBaseConverter.DeserializeObject<Models.MyProgram.UserProgramModel>(response.Content.ReadAsStringAsync().Result);
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Puts the user on the program (api/userprograms/changeprogram): from week 1 this week
+        /// when restart, else at the week the current program is in. Blocks; on failure sets
+        /// HasException (never clears it) and returns false.
+        /// </summary>
+        protected bool ChangeProgram(int programId, bool restart)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var content = new System.Net.Http.StringContent(JsonBaseConverter.SerializeObject(new { ProgramId = programId, Restart = restart }), System.Text.Encoding.UTF8, "application/json");
+                    var response = client.Client.PostAsync("api/userprograms/changeprogram", content).Result;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+                    SecurityContext.IsProgramFinished = false;
+                    SessionContext.ReprocessCalendar = true;
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return false;
+            }
+        }
+
         #endregion
 
         #region Tracker

@@ -1,6 +1,8 @@
 using FenveTro.MVVM.Helpers;
 using MvvmCross;
 using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Models.MyProgram;
+using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Services;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
@@ -49,6 +51,17 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         public int WeekId { get; set; }
+
+        private MvxSubscriptionToken addedToken;
+        private MvxSubscriptionToken removedToken;
+
+        /// <summary>The program whose week is edited; GetMyProgram fills it with the week WeekId.</summary>
+        public UserProgramModel UserProgramModel { get; set; }
+
+        public int SelectedWeekId { get; set; }
+
+        /// <summary>The week of UserProgramModel with the id SelectedWeekId; null when there is none.</summary>
+        public UserProgramWeeks SelectedWeek => UserProgramModel?.ProgramDetails?.UserProgramWeeks?.FirstOrDefault(x => x.Id == SelectedWeekId);
 
         public override void Prepare(object parameter)
         {
@@ -129,6 +142,11 @@ namespace FenveTro.MVVM.ViewModels
                         // A week with no ProgramVideos list makes the loop below throw, and the
                         // catch reports it as HasException.
                         var items = JsonBaseConverter.DeserializeObject<ProgramListModel>(jsonString);
+                        // The same answer carries the week as the screens show it (ProgramDetails).
+                        UserProgramModel = JsonBaseConverter.DeserializeObject<UserProgramModel>(jsonString);
+                        SelectedWeekId = WeekId;
+                        addedToken ??= messenger.Subscribe<ShouldUpdateViewMesage>(m => { if (m.WorkoutToAdd != null && m.WorkoutToAdd.UserProgramWeekId == SelectedWeekId) SelectedWeek?.AddWorkout(m.WorkoutToAdd); });
+                        removedToken ??= messenger.Subscribe<RemoveWorkoutFromTheWeekMessage>(m => { if (m.Sender is UserProgramVideos workout) SelectedWeek?.RemoveWorkout(workout); });
 
                         var currentWeek = items.UserProgramWeeks.Where(x => x.Id == WeekId);
                         foreach (ProgramListWeekModel weekVM in currentWeek)
@@ -244,6 +262,23 @@ namespace FenveTro.MVVM.ViewModels
         /// </summary>
         public ProgramWeekEditModel SaveCore()
         {
+            // With WeekId 0, the week id is taken from the first entry. This needs
+            // ProgramModel to have at least one entry. Rest-day placeholders are sent too,
+            // with Id 0.
+            return PostWeek(() => new { weekId = WeekId == 0 ? ProgramModel.ProgramVideos[0].WeekId : WeekId, programVideos = ProgramModel.ProgramVideos.Select(x => new { x.Id, x.Day, x.Ordinal, x.VideoId })});
+        }
+
+        /// <summary>
+        /// Saves SelectedWeek (its UserProgramVideosList, "DAY OFF" rows included) as SaveCore does:
+        /// blocks, and returns the saved week or null with HasException.
+        /// </summary>
+        public ProgramWeekEditModel SaveWeek()
+        {
+            return PostWeek(() => new { weekId = SelectedWeek.Id, programVideos = SelectedWeek.UserProgramVideosList.Select(x => new { x.Id, Day = x.DayNumber, x.Ordinal, x.VideoId }) });
+        }
+
+        private ProgramWeekEditModel PostWeek(Func<object> programToWeekSave)
+        {
             try
             {
                 IsSaved = false;
@@ -251,12 +286,7 @@ namespace FenveTro.MVVM.ViewModels
 
                 using (var client = new ServicesClient(SecurityContext.AuthCookie))
                 {
-                    // With WeekId 0, the week id is taken from the first entry. This needs
-                    // ProgramModel to have at least one entry. Rest-day placeholders are sent too,
-                    // with Id 0.
-                    var programToWeekSave = new { weekId = WeekId == 0 ? ProgramModel.ProgramVideos[0].WeekId : WeekId, programVideos = ProgramModel.ProgramVideos.Select(x => new { x.Id, x.Day, x.Ordinal, x.VideoId })};
-
-                    string jsonString = JsonBaseConverter.SerializeObject(programToWeekSave);
+                    string jsonString = JsonBaseConverter.SerializeObject(programToWeekSave());
                     HttpContent content = new StringContent(jsonString, Encoding.UTF8, "application/json");
 
                     HttpResponseMessage response = client.Client.PostAsync("api/userprograms/alterprogramweeklatest", content).Result;
