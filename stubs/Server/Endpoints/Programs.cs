@@ -234,7 +234,7 @@ namespace StubServer.Endpoints
             };
         }
 
-        /// <summary>A week as UserProgramWeeks: its days with their workouts, and its rows (a "DAY OFF" row for an empty day).</summary>
+        /// <summary>A week as UserProgramWeeks: its days with their workouts, and its rows (a "DAY OFF" row for an empty day); every row carries its day.</summary>
         private static object Week(ServerData.ProgramsArea programs, ServerData.UserProgram program, ServerData.UserWeek week)
         {
             var today = DateTime.Today;
@@ -262,7 +262,7 @@ namespace StubServer.Endpoints
                 WeekAsString = "WEEK " + week.Number,
                 IsPassed = days[6].IsPassed,
                 IsCurrent = days[0].DayAsDate <= today && today <= days[6].DayAsDate,
-                UserProgramDays = days.Select(d => new { d.DayNumber, d.DayAsDate, d.DayAsString, d.DayAbbreviation, d.IsPassed, d.IsCurrent, UserProgramVideos = Rows(d.DayNumber, null) }),
+                UserProgramDays = days.Select(d => new { d.DayNumber, d.DayAsDate, d.DayAsString, d.DayAbbreviation, d.IsPassed, d.IsCurrent, UserProgramVideos = Rows(d.DayNumber, d) }),
                 UserProgramVideosList = days.SelectMany(d =>
                 {
                     var rows = Rows(d.DayNumber, d);
