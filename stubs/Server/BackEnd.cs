@@ -42,6 +42,7 @@ namespace StubServer
             app.UseSession(data);
             app.MapAccount(data);
             app.MapPrograms(data);
+            app.MapSignUp(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

@@ -24,17 +24,6 @@ namespace FenveTro.Tests
 
         private IMvxMessenger Messenger => Mvx.IoCProvider.Resolve<IMvxMessenger>();
 
-        private async Task<ServerData.User> Subscriber()
-        {
-            var user = app.AddUser("ann@example.com", "secret-1");
-            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Init(null);
-            login.Email = "ann@example.com";
-            login.Password = "secret-1";
-            await login.DoLogin();
-            return user;
-        }
-
         /// <summary>Moves the start of the user's program back, so that its weeks fall on known sides of today.</summary>
         private void StartProgramDaysAgo(ServerData.User user, int days)
         {
@@ -56,7 +45,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_subscriber_sees_the_weeks_of_its_program_day_by_day()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
 
             var program = await MyProgram();
 
@@ -78,7 +67,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_workout_dragged_to_another_day_is_saved_and_the_server_returns_the_change()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var program = await MyProgram();
             var week2 = Week(program, 2);
             var moved = week2.UserProgramVideosList.Single(v => v.VideoName == "Core Basics");
@@ -99,7 +88,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_week_popup_adds_and_deletes_workouts_and_saves_the_week()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var week2Id = Week(await MyProgram(), 2).Id;
             var vm = Mvx.IoCProvider.IoCConstruct<WorkoutsWeekPopupViewModel>();
             vm.Prepare(new { id = week2Id });
@@ -132,9 +121,9 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_week_popup_of_another_users_week_fails()
         {
-            var other = app.AddUser("bob@example.com", "secret-2");
+            var other = await app.SignUpAsync("bob@example.com");
             var otherWeekId = app.Server.Data.Programs.ProgramOf(other).Weeks[0].Id;
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var vm = Mvx.IoCProvider.IoCConstruct<WorkoutsWeekPopupViewModel>();
             vm.Prepare(new { id = otherWeekId });
 
@@ -147,7 +136,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_my_program_popup_adds_the_workout_chosen_in_the_workouts_list_to_a_day()
         {
-            var user = await Subscriber();
+            var user = await app.SignUpSubscriberAsync();
             StartProgramDaysAgo(user, 7);
             var vm = Mvx.IoCProvider.IoCConstruct<MyProgramPopupViewModel>();
             await vm.GetMyProgramAsync();
@@ -176,7 +165,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Choosing_a_program_of_a_category_puts_the_user_on_it_from_week_one()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var vm = Mvx.IoCProvider.IoCConstruct<ProgramSelectionViewModel>();
             vm.Prepare(new { FromDashboard = false });
             vm.GetProgramCategories();
@@ -203,7 +192,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Continuing_the_week_keeps_the_week_number_in_the_new_program()
         {
-            var user = await Subscriber();
+            var user = await app.SignUpSubscriberAsync();
             StartProgramDaysAgo(user, 7);
             var vm = Mvx.IoCProvider.IoCConstruct<ProgramSelectionViewModel>();
             vm.GetProgramList();
@@ -221,7 +210,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task After_a_finished_program_the_change_program_screen_starts_the_next_one()
         {
-            var user = await Subscriber();
+            var user = await app.SignUpSubscriberAsync();
             StartProgramDaysAgo(user, 30);
             Assert.True((await MyProgram()).IsProgramCompleted);
             Assert.True(SecurityContext.IsProgramFinished);
@@ -251,7 +240,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Reminder_data_holds_the_workouts_from_today_and_comes_again_only_when_changed()
         {
-            var user = await Subscriber();
+            var user = await app.SignUpSubscriberAsync();
             StartProgramDaysAgo(user, 7);
             var vm = new BaseViewModel();
 
@@ -281,7 +270,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Preferences_are_saved_and_come_back_on_reload()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var vm = Mvx.IoCProvider.IoCConstruct<PreferencesViewModel>();
             vm.GetPreferences();
             Assert.False(vm.HasException);
@@ -312,7 +301,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_heart_rate_zone_that_does_not_rise_is_refused()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var vm = Mvx.IoCProvider.IoCConstruct<PreferencesViewModel>();
             vm.GetPreferences();
 
@@ -328,7 +317,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_my_program_introduction_counts_as_seen_once_marked()
         {
-            await Subscriber();
+            await app.SignUpSubscriberAsync();
             var vm = new MyProgramInfoViewModel();
 
             Assert.False(vm.IsPopupSeen());
