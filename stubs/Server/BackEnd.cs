@@ -41,6 +41,7 @@ namespace StubServer
             var app = builder.Build();
             app.UseSession(data);
             app.MapAccount(data);
+            app.MapPrograms(data);
             app.MapSignUp(data);
             app.MapNutrition(data);
             app.MapWorkouts(data);
