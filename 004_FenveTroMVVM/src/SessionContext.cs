@@ -63,6 +63,12 @@ namespace FenveTro.MVVM
 
         #region Tracker
 
+        /// <summary>The progress picture shown in full size; its details view model saves it.</summary>
+        public static Models.ProgressPicModel SelectedProgressPic { get; set; }
+
+        /// <summary>The redeemable points the leaderboard showed last, so it can count down from them.</summary>
+        public static int AvailablePoints { get; set; }
+
         #endregion
 
         #region Nutrition

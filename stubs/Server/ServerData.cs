@@ -162,5 +162,225 @@ namespace StubServer
         }
 
         #endregion
+
+        #region Tracker
+
+        public TrackerArea Tracker { get; set; } = new TrackerArea();
+
+        /// <summary>
+        /// Per user: points, workout logs, measurements, progress pictures and prize redemptions;
+        /// shared: the prizes with their stock and the lists the tracker offers. Other areas record
+        /// points with AddPoints and completed workouts with AddWorkoutLog.
+        /// </summary>
+        public sealed class TrackerArea
+        {
+            private readonly Dictionary<int, UserTracker> users = new Dictionary<int, UserTracker>();
+            // Ids start at 1000: the app gives its sample progress pictures the id 1.
+            private int lastId = 999;
+
+            /// <summary>A reward level is reached at every multiple of this many points.</summary>
+            public int RewardStep { get; set; }
+            /// <summary>Days with a workout per week that make 100% consistency.</summary>
+            public int ConsistencyDaysPerWeek { get; set; }
+            public List<PicturePosition> PicturePositions { get; set; } = new List<PicturePosition>();
+            public List<Prize> Prizes { get; set; } = new List<Prize>();
+            /// <summary>The kind of each organization, by organization name.</summary>
+            public Dictionary<string, string> OrganizationTypes { get; set; } = new Dictionary<string, string>();
+            public List<Country> Countries { get; set; } = new List<Country>();
+            public List<State> States { get; set; } = new List<State>();
+
+            /// <summary>Awards points to the user (e.g. for a completed workout); reason says what for.</summary>
+            public void AddPoints(int userId, int points, string reason)
+            {
+                Use(userId, t => t.Points.Add(new PointsEntry { Points = points, Reason = reason, CreatedOn = DateTime.UtcNow }));
+            }
+
+            /// <summary>Keeps a completed workout in the user's logs, which the stats and scorecard read; returns it with its new Id.</summary>
+            public WorkoutLog AddWorkoutLog(int userId, WorkoutLog log)
+            {
+                return Use(userId, t =>
+                {
+                    log.Id = NextId();
+                    t.Logs.Add(log);
+                    return log;
+                });
+            }
+
+            /// <summary>Runs the function on the user's tracker data under the area's lock.</summary>
+            public T Use<T>(int userId, Func<UserTracker, T> function)
+            {
+                lock (users)
+                {
+                    if (!users.TryGetValue(userId, out var tracker))
+                        users[userId] = tracker = new UserTracker();
+                    return function(tracker);
+                }
+            }
+
+            public void Use(int userId, Action<UserTracker> action)
+            {
+                Use(userId, t =>
+                {
+                    action(t);
+                    return 0;
+                });
+            }
+
+            /// <summary>The points earned since the given time, by user (for the users the tracker has seen).</summary>
+            public Dictionary<int, int> PointsSince(DateTime since)
+            {
+                lock (users)
+                    return users.ToDictionary(u => u.Key, u => u.Value.Points.Where(p => p.CreatedOn >= since).Sum(p => p.Points));
+            }
+
+            public int NextId()
+            {
+                lock (users)
+                    return ++lastId;
+            }
+        }
+
+        /// <summary>The tracker data of one user.</summary>
+        public sealed class UserTracker
+        {
+            public List<PointsEntry> Points { get; } = new List<PointsEntry>();
+            public List<WorkoutLog> Logs { get; } = new List<WorkoutLog>();
+            public List<Measurement> Measurements { get; } = new List<Measurement>();
+            public List<MeasurementNote> Notes { get; } = new List<MeasurementNote>();
+            public double? StartingWeight { get; set; }
+            public double? GoalWeight { get; set; }
+            public int? DiabetesType { get; set; }
+            public List<ProgressPicture> Pictures { get; } = new List<ProgressPicture>();
+            public List<Redemption> Redemptions { get; } = new List<Redemption>();
+            /// <summary>"prizeId/size" of each size the user wants to hear about when it is back in stock.</summary>
+            public HashSet<string> StockNotifications { get; } = new HashSet<string>();
+            /// <summary>The highest reward level the scorecard has announced.</summary>
+            public int RewardSeen { get; set; }
+
+            public int TotalPoints => Points.Sum(p => p.Points);
+
+            /// <summary>Points earned and not spent on prizes.</summary>
+            public int RedeemablePoints => TotalPoints - Redemptions.Sum(r => r.Cost);
+        }
+
+        public sealed class PointsEntry
+        {
+            public int Points { get; set; }
+            public string Reason { get; set; }
+            public DateTime CreatedOn { get; set; }
+        }
+
+        /// <summary>A completed workout as the stats show it; Duration is in seconds, Rating 1 to 5.</summary>
+        public sealed class WorkoutLog
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+            public bool IsCustomWorkout { get; set; }
+            public DateTime CompletedOn { get; set; } = DateTime.UtcNow;
+            public int Duration { get; set; }
+            public int CaloriesBurned { get; set; }
+            public int? AvgHeartRate { get; set; }
+            public int? PercentInZone { get; set; }
+            public int? AboveZone { get; set; }
+            public int? BelowZone { get; set; }
+            public int? PercentCompleted { get; set; }
+            public int Points { get; set; }
+            public int BonusPoints { get; set; }
+            public int? Rating { get; set; }
+            public List<HeartRateSample> HeartRates { get; set; } = new List<HeartRateSample>();
+        }
+
+        public sealed class HeartRateSample
+        {
+            public DateTime Time { get; set; }
+            public int HeartRate { get; set; }
+        }
+
+        /// <summary>One value of a kind (weight, body, pain, bloodpressure, bloodsugar, a1c) and type (the app's MeasurementType).</summary>
+        public sealed class Measurement
+        {
+            public int Id { get; set; }
+            public string Kind { get; set; }
+            public int MeasurementTypeId { get; set; }
+            public double Value { get; set; }
+            public DateTime CreatedOn { get; set; }
+        }
+
+        public sealed class MeasurementNote
+        {
+            public string Kind { get; set; }
+            public int MeasurementTypeId { get; set; }
+            public string Note { get; set; }
+            public DateTime CreatedOn { get; set; }
+        }
+
+        public sealed class ProgressPicture
+        {
+            public int Id { get; set; }
+            public int PositionId { get; set; }
+            public DateTime CreatedOn { get; set; }
+            public byte[] Content { get; set; }
+            public byte[] ThumbnailContent { get; set; }
+        }
+
+        public sealed class PicturePosition
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>A prize; Stock holds the quantity left per size.</summary>
+        public sealed class Prize
+        {
+            public int Id { get; set; }
+            public string ProductName { get; set; }
+            public string Description { get; set; }
+            public int Cost { get; set; }
+            /// <summary>Needs no shipping address.</summary>
+            public bool IsCustom { get; set; }
+            public bool IsAvailable { get; set; }
+            public Dictionary<string, int> Stock { get; set; } = new Dictionary<string, int>();
+        }
+
+        public sealed class Redemption
+        {
+            public int PrizeId { get; set; }
+            public string PrizeSize { get; set; }
+            public int Cost { get; set; }
+            public ShippingAddress ShippingInfo { get; set; }
+            public DateTime CreatedOn { get; set; }
+        }
+
+        public sealed class ShippingAddress
+        {
+            public string Fullname { get; set; }
+            public string Address1 { get; set; }
+            public string Address2 { get; set; }
+            public string City { get; set; }
+            public string StateName { get; set; }
+            public string Zip { get; set; }
+            public int CountryId { get; set; }
+        }
+
+        public sealed class Country
+        {
+            public int Key { get; set; }
+            public string Name { get; set; }
+            public bool RequireZip { get; set; }
+        }
+
+        public sealed class State
+        {
+            public int Key { get; set; }
+            public StateValue Value { get; set; }
+        }
+
+        public sealed class StateValue
+        {
+            public string Name { get; set; }
+            public int CountryId { get; set; }
+        }
+
+        #endregion
     }
 }

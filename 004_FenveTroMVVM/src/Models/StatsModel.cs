@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace FenveTro.MVVM.Models
@@ -15,5 +16,15 @@ namespace FenveTro.MVVM.Models
     public class WorkoutAllStatsModel
     {
         public DateTime MemberSince { get; set; }
+        public List<WeeklyDataModel> WeeklyCaloriesBurned { get; set; }
+        public List<WeeklyDataModel> WeeklyAvgHeartRate { get; set; }
+        public List<WeeklyDataModel> WeeklyRatings { get; set; }
+    }
+
+    /// <summary>One week's value; Week counts the weeks since the user joined ("0" is the first).</summary>
+    public class WeeklyDataModel
+    {
+        public string Week { get; set; }
+        public double Data { get; set; }
     }
 }

@@ -9,6 +9,7 @@ using FenveTro.MVVM.Services;
 using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
@@ -160,6 +161,22 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region Tracker
+
+        /// <summary>Opens the scorecard.</summary>
+        public IMvxCommand ShowScorecard => new MvxCommand(() => NavigationService.Navigate<ScoreCardViewModel>());
+
+        /// <summary>Opens the workout stats and logs.</summary>
+        public IMvxCommand ShowStatsCommand => new MvxCommand(() => NavigationService.Navigate<StatsViewModel>());
+
+        /// <summary>Opens the measurements (weight first).</summary>
+        public IMvxCommand ShowMeasureCommand => new MvxCommand(() => NavigationService.Navigate<MeasurementsViewModel>());
+
+        public IMvxCommand ShowProgressPicsCommand => new MvxCommand(() => NavigationService.Navigate<ProgressPicsViewModel>());
+
+        public IMvxCommand ShowLeaderboardCommand => new MvxCommand(() => NavigationService.Navigate<LeaderboardViewModel>());
+
+        /// <summary>Opens the prizes.</summary>
+        public IMvxCommand ShowPrizesBaseCommand => new MvxCommand(() => NavigationService.Navigate<PrizesViewModel>());
 
         #endregion
 

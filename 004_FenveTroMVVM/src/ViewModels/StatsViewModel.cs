@@ -49,7 +49,7 @@ namespace FenveTro.MVVM.ViewModels
         {
             base.Prepare(parameter);
             if (DeviceInfo.Platform == DevicePlatform.Android)
-                if (dictionaryParams.ContainsKey("workId")) WorkoutId = int.Parse(dictionaryParams["workId"]);
+                if (dictionaryParams.ContainsKey("workoutId")) WorkoutId = int.Parse(dictionaryParams["workoutId"]);
         }
         #endregion
 
@@ -165,7 +165,7 @@ namespace FenveTro.MVVM.ViewModels
         /// value keeps every entry. SessionContext.StatusCode ends as 200 on success, as the HTTP
         /// status on a non-OK reply, and as -1 on an exception.
         /// </summary>
-        public async Task GetStats(int? filter)
+        public async Task GetStats(int? filter = (int)Enums.WorkoutType.All)
         {
 
             try
