@@ -162,10 +162,9 @@ namespace FenveTro.MVVM.ViewModels
 
         #region Tracker
 
-        /// <summary>Opens the scorecard.</summary>
+        /// <summary>Each Show* command here opens a tracker screen through the NavigationService.</summary>
         public IMvxCommand ShowScorecard => new MvxCommand(() => NavigationService.Navigate<ScoreCardViewModel>());
 
-        /// <summary>Opens the workout stats and logs.</summary>
         public IMvxCommand ShowStatsCommand => new MvxCommand(() => NavigationService.Navigate<StatsViewModel>());
 
         /// <summary>Opens the measurements (weight first).</summary>
@@ -175,7 +174,6 @@ namespace FenveTro.MVVM.ViewModels
 
         public IMvxCommand ShowLeaderboardCommand => new MvxCommand(() => NavigationService.Navigate<LeaderboardViewModel>());
 
-        /// <summary>Opens the prizes.</summary>
         public IMvxCommand ShowPrizesBaseCommand => new MvxCommand(() => NavigationService.Navigate<PrizesViewModel>());
 
         #endregion
