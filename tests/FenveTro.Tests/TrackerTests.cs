@@ -32,16 +32,6 @@ namespace FenveTro.Tests
 
         private ServerData.TrackerArea Tracker => app.Server.Data.Tracker;
 
-        private async Task<ServerData.User> LogIn(string role, string email = "ann@example.com")
-        {
-            var user = app.AddUser(email, "secret-1");
-            user.RoleType = role;
-            var login = new LoginViewModel { Email = email, Password = "secret-1" };
-            await login.DoLogin();
-            Assert.True(login.IsAuthorized);
-            return user;
-        }
-
         private ServerData.WorkoutLog Log(ServerData.User user, string name, bool custom = false)
         {
             return Tracker.AddWorkoutLog(user.Id, new ServerData.WorkoutLog
@@ -54,7 +44,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_weight_and_a_blood_pressure_are_listed_and_charted()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var vm = new MeasurementsViewModel();
 
             vm.MeasurementsWeight();
@@ -66,6 +56,7 @@ namespace FenveTro.Tests
             Assert.False(vm.HasException);
             Assert.Equal(182.5, vm.WeightModel.Measurement.CurrentValue);
             Assert.Equal(182.5, vm.WeightModel.StartingWeight);
+            Assert.Equal(67, vm.WeightModel.Height);
             Assert.Equal(182.5, SecurityContext.CurrentWeight);
             Assert.Equal(new[] { 121.0, 79.0 }, vm.BloodPressureModel.Measurements.Select(m => m.Measurement.CurrentValue));
             vm.GetChartData(MeasurementType.Systolic);
@@ -78,7 +69,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Blood_pressure_and_sugar_list_both_types_before_any_value()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var vm = new MeasurementsViewModel();
 
             vm.MeasurementsBloodPressure();
@@ -96,7 +87,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Body_measurement_and_pain_updates_keep_their_area_current()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var vm = new MeasurementsViewModel();
 
             vm.MeasurementsMeasurements(MeasurementType.MetaMeasurementType_Display);
@@ -121,7 +112,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_stats_list_a_logged_workout_and_its_details()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             var log = Log(user, "Morning flow");
             var vm = new StatsViewModel();
 
@@ -141,7 +132,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_stats_filter_keeps_custom_or_the_apps_workouts()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             Log(user, "Morning flow");
             Log(user, "My mix", custom: true);
             var vm = new StatsViewModel();
@@ -155,7 +146,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_deleted_log_leaves_the_stats()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             var log = Log(user, "Morning flow");
             var vm = new StatsViewModel();
 
@@ -173,14 +164,14 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Only_a_custom_workout_is_renamed()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             var custom = Log(user, "My mix", custom: true);
-            var app = Log(user, "Morning flow");
+            var own = Log(user, "Morning flow");
             var vm = new StatsViewModel();
 
             vm.UpdateCustomWorkoutName(new UpdateCustomWorkoutNameModel(custom.Id, "Evening mix"));
             Assert.False(vm.HasException);
-            vm.UpdateCustomWorkoutName(new UpdateCustomWorkoutNameModel(app.Id, "Renamed"));
+            vm.UpdateCustomWorkoutName(new UpdateCustomWorkoutNameModel(own.Id, "Renamed"));
             Assert.True(vm.HasException);
 
             await vm.GetStats();
@@ -190,7 +181,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_progress_picture_is_uploaded_shown_and_deleted()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var vm = new ProgressPicsViewModel();
             vm.GetProgressPics();
             var front = vm.ProgressPics.AllPositionPictures.First(p => p.Position.Id == 1);
@@ -214,7 +205,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_scorecard_counts_points_and_announces_a_new_reward_once()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             Tracker.AddPoints(user.Id, 1200, "workout");
             Log(user, "Morning flow");
             var vm = new ScoreCardViewModel();
@@ -235,10 +226,10 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_user_sees_itself_on_the_leaderboard_of_all_and_of_its_organization()
         {
-            var other = app.AddUser("bob@example.com", "secret-2");
+            var other = await app.SignUpAsync("bob@example.com");
             other.OrganizationName = "Camp Sample";
             Tracker.AddPoints(other.Id, 300, "workout");
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             user.OrganizationName = "Fort Example";
             Tracker.AddPoints(user.Id, 200, "workout");
             var vm = new LeaderboardViewModel();
@@ -257,7 +248,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_prize_is_redeemed_with_shipping_details()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             Tracker.AddPoints(user.Id, 2000, "workout");
             var prizes = new PrizesViewModel();
             prizes.GetPrizes();
@@ -285,7 +276,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_trial_user_is_refused_a_prize()
         {
-            var user = await LogIn("Trial");
+            var user = await app.SignUpAsync();
             Tracker.AddPoints(user.Id, 2000, "workout");
             var details = new PrizeDetailsViewModel { PrizeId = 3 };
             details.GetPrizeDetails();
@@ -302,7 +293,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Too_few_points_or_an_empty_size_redeem_nothing()
         {
-            var user = await LogIn("Subscriber");
+            var user = await app.SignUpSubscriberAsync();
             Tracker.AddPoints(user.Id, 1600, "workout");
             var shirt = new PrizeDetailsViewModel { PrizeId = 2 };
             shirt.GetPrizeDetails();
@@ -341,7 +332,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_failed_call_sets_HasException_and_keeps_the_shown_data()
         {
-            await LogIn("Subscriber");
+            await app.SignUpSubscriberAsync();
             var scorecard = new ScoreCardViewModel();
             scorecard.GetPoints();
             var scores = scorecard.Scores;

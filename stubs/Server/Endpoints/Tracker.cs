@@ -111,17 +111,20 @@ namespace StubServer.Endpoints
             tracker.MapGet("/weight", (HttpContext context) =>
             {
                 var user = context.AppUser();
+                var profile = data.SignUp.ProfileOf(user.Id);
                 return Results.Json(area.Use(user.Id, t =>
                 {
                     var weights = t.Measurements.Where(m => m.Kind == "weight").OrderBy(m => m.CreatedOn).ToList();
                     var last = weights.LastOrDefault();
+                    var starting = t.StartingWeight ?? weights.FirstOrDefault()?.Value ?? profile.Weight;
                     return new
                     {
-                        StartingWeight = t.StartingWeight ?? weights.FirstOrDefault()?.Value ?? 0,
+                        StartingWeight = starting,
                         GoalWeight = t.GoalWeight ?? 0,
+                        Height = profile.Height > 0 ? profile.Height : (int?)null,
                         IsMetric = user.IsMeasurementMetric,
                         CreatedOn = weights.FirstOrDefault()?.CreatedOn ?? user.CreatedOn,
-                        Measurement = new { Id = last?.Id ?? 0, MeasurementTypeId = WeightType, CurrentValue = last?.Value ?? t.StartingWeight ?? 0 }
+                        Measurement = new { Id = last?.Id ?? 0, MeasurementTypeId = WeightType, CurrentValue = last?.Value ?? starting }
                     };
                 }));
             });
