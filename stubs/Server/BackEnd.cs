@@ -45,6 +45,7 @@ namespace StubServer
             app.MapSignUp(data);
             app.MapNutrition(data);
             app.MapWorkouts(data);
+            app.MapTracker(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

@@ -481,6 +481,20 @@ namespace FenveTro.MVVM.ViewModels
 
         #region Tracker
 
+        /// <summary>Each Show* command here opens a tracker screen through the NavigationService.</summary>
+        public IMvxCommand ShowScorecard => new MvxCommand(() => NavigationService.Navigate<ScoreCardViewModel>());
+
+        public IMvxCommand ShowStatsCommand => new MvxCommand(() => NavigationService.Navigate<StatsViewModel>());
+
+        /// <summary>Opens the measurements (weight first).</summary>
+        public IMvxCommand ShowMeasureCommand => new MvxCommand(() => NavigationService.Navigate<MeasurementsViewModel>());
+
+        public IMvxCommand ShowProgressPicsCommand => new MvxCommand(() => NavigationService.Navigate<ProgressPicsViewModel>());
+
+        public IMvxCommand ShowLeaderboardCommand => new MvxCommand(() => NavigationService.Navigate<LeaderboardViewModel>());
+
+        public IMvxCommand ShowPrizesBaseCommand => new MvxCommand(() => NavigationService.Navigate<PrizesViewModel>());
+
         #endregion
 
         #region Nutrition
