@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.ViewModels;
 
@@ -50,6 +52,13 @@ namespace FenveTro.MVVM
         #endregion
 
         #region Dashboard
+
+        /// <summary>The signed-in user's UnfinishedWorkout row, read when the dashboard resumes.</summary>
+        public static UnfinishedWorkout SavedWorkout { get; set; }
+        /// <summary>Set while the gift-subscription notice is still to be shown.</summary>
+        public static bool HasUserGiftSubscription { get; set; }
+        /// <summary>The completed program the dashboard hands to the change-program screen.</summary>
+        public static ProgramCompletionInfo ProgramComletionData { get; set; }
 
         #endregion
 

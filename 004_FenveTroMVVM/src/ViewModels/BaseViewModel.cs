@@ -9,6 +9,7 @@ using FenveTro.MVVM.Services;
 using Microsoft.Maui.Devices;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 
@@ -148,6 +149,15 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region Dashboard
+
+        // The side menu's rows (and the screens' buttons) open their screens with these; each
+        // navigation runs without being awaited.
+
+        public IMvxCommand ShowDashboardCommand => new MvxCommand(() => NavigationService.Navigate<DashboardViewModel>());
+
+        public IMvxCommand ShowWorkoutCommand => new MvxCommand(() => NavigationService.Navigate<WorkoutsViewModel>());
+
+        public IMvxCommand ShowSubscriptionCommand => new MvxCommand(() => NavigationService.Navigate<SubscriptionViewModel>());
 
         #endregion
 
