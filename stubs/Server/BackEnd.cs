@@ -41,6 +41,7 @@ namespace StubServer
             var app = builder.Build();
             app.UseSession(data);
             app.MapAccount(data);
+            app.MapDashboard(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

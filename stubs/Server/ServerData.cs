@@ -121,6 +121,10 @@ namespace StubServer
             public DateTime CreatedOn { get; set; } = DateTime.UtcNow;
             public DateTime? LastPasswordChanged { get; set; }
             public int ProgramId { get; set; }
+            /// <summary>When the user began ProgramId; CreatedOn counts when unset.</summary>
+            public DateTime? ProgramStartedOn { get; set; }
+            /// <summary>The user's answer to "how did you hear about us" (an id of Dashboard.Referrals).</summary>
+            public int? ReferralId { get; set; }
             public string OrganizationName { get; set; }
             public bool IsLockedOut { get; set; }
             public bool IsSignupCompleted { get; set; }
@@ -159,6 +163,277 @@ namespace StubServer
             public string Reason { get; set; }
             public string MinimumVersion { get; set; }
             public string LatestVersion { get; set; }
+        }
+
+        #endregion
+
+        #region Dashboard
+
+        public DashboardArea Dashboard { get; set; } = new DashboardArea();
+
+        /// <summary>
+        /// The dashboard's own content (the tiles chosen for everyone, the referral answers, the rules of
+        /// the rate prompt and of the week bonus) and, per user, the intro videos watched, the week
+        /// bonuses given, the last rate answer and the notices still to show.
+        /// </summary>
+        public sealed class DashboardArea
+        {
+            private readonly object gate = new object();
+            private readonly HashSet<(int UserId, int VideoId)> watched = new HashSet<(int, int)>();
+            private readonly HashSet<(int UserId, int ProgramId, int Week)> weekBonuses = new HashSet<(int, int, int)>();
+            private readonly Dictionary<int, RateSelection> rateSelections = new Dictionary<int, RateSelection>();
+            private readonly List<Notice> notices = new List<Notice>();
+
+            /// <summary>The tile numbers in the order the app places them (the get-started tile comes first).</summary>
+            public List<int> TilesOrdinal { get; set; } = new List<int>();
+            /// <summary>Workouts a user must have logged before being asked to rate the app.</summary>
+            public int RateAfterWorkouts { get; set; }
+            /// <summary>Days after a "not right now" answer before the user is asked again.</summary>
+            public int RateAskAgainDays { get; set; }
+            public int WeekBonusPoints { get; set; }
+            public TileVideo GetStarted { get; set; }
+            public TileVideo Tv { get; set; }
+            /// <summary>Videos to watch before a program (ProgramId); the TV tile plays them first.</summary>
+            public List<TileVideo> Prerequisites { get; set; } = new List<TileVideo>();
+            public TileVideo News { get; set; }
+            public TileVideo Nutrition { get; set; }
+            public string AlarmThumbnailUrl { get; set; }
+            public List<TileVideo> CustomTiles { get; set; } = new List<TileVideo>();
+            public List<Referral> Referrals { get; set; } = new List<Referral>();
+
+            public bool IsIntroVideo(int videoId)
+            {
+                return GetStarted?.Id == videoId || Prerequisites.Any(p => p.Id == videoId);
+            }
+
+            public void MarkWatched(int userId, int videoId)
+            {
+                lock (gate)
+                    watched.Add((userId, videoId));
+            }
+
+            public bool HasWatched(int userId, int videoId)
+            {
+                lock (gate)
+                    return watched.Contains((userId, videoId));
+            }
+
+            /// <summary>Gives the bonus for a completed program week; false when the user already had it.</summary>
+            public bool GiveWeekBonus(int userId, int programId, int week)
+            {
+                lock (gate)
+                    return weekBonuses.Add((userId, programId, week));
+            }
+
+            public int BonusPoints(int userId)
+            {
+                lock (gate)
+                    return weekBonuses.Count(b => b.UserId == userId) * WeekBonusPoints;
+            }
+
+            public RateSelection RateSelectionOf(int userId)
+            {
+                lock (gate)
+                    return rateSelections.TryGetValue(userId, out var selection) ? selection : null;
+            }
+
+            public void SetRateSelection(int userId, RateSelection selection)
+            {
+                lock (gate)
+                    rateSelections[userId] = selection;
+            }
+
+            /// <summary>Queues a notice (e.g. a gift subscription) for the user's next dashboard.</summary>
+            public void AddNotice(Notice notice)
+            {
+                lock (gate)
+                    notices.Add(notice);
+            }
+
+            /// <summary>The user's queued notices, removed from the queue.</summary>
+            public List<Notice> TakeNotices(int userId)
+            {
+                lock (gate)
+                {
+                    var taken = notices.Where(n => n.UserId == userId).ToList();
+                    notices.RemoveAll(n => n.UserId == userId);
+                    return taken;
+                }
+            }
+        }
+
+        /// <summary>A tile's video (or picture, IsImage); VideoTypeId says what a custom tile opens (2 video, 1 custom workout, 7 recipe).</summary>
+        public sealed class TileVideo
+        {
+            public int Id { get; set; }
+            public int ProgramId { get; set; }
+            public int VideoTypeId { get; set; }
+            public string Title { get; set; }
+            public string Duration { get; set; }
+            public string ThumbnailUrl { get; set; }
+            public string VideoUrl { get; set; }
+            public string MobileVideoUrl { get; set; }
+            public string DashVideoUrl { get; set; }
+            public string Hyperlink { get; set; }
+            public bool IsImage { get; set; }
+            public bool IsLinkHidden { get; set; }
+        }
+
+        public sealed class Referral
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        /// <summary>The user's last answer to the rate prompt (an AppRateTypes name) and when it was given (UTC).</summary>
+        public sealed class RateSelection
+        {
+            public string RateType { get; set; }
+            public DateTime On { get; set; }
+        }
+
+        /// <summary>A message shown once on the user's dashboard; Kind is "Gift" or "Groupon".</summary>
+        public sealed class Notice
+        {
+            public int UserId { get; set; }
+            public string Kind { get; set; }
+            public string Message { get; set; }
+        }
+
+        #endregion
+
+        #region Workouts
+
+        public WorkoutsArea Workouts { get; set; } = new WorkoutsArea();
+
+        /// <summary>The video library and the weekly live classes.</summary>
+        public sealed class WorkoutsArea
+        {
+            public List<Video> Videos { get; set; } = new List<Video>();
+            public List<LiveWorkout> LiveWorkouts { get; set; } = new List<LiveWorkout>();
+
+            public Video FindVideo(int id)
+            {
+                return Videos.FirstOrDefault(v => v.Id == id);
+            }
+        }
+
+        /// <summary>A workout video; Duration is "hh:mm:ss", the flags say which roles may watch it.</summary>
+        public sealed class Video
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public string Duration { get; set; }
+            public int Difficulty { get; set; }
+            public string ImageUrl { get; set; }
+            public string VideoUrl { get; set; }
+            public string MobileVideoUrl { get; set; }
+            public bool SubsCanWatch { get; set; }
+            public bool TrialCanWatch { get; set; }
+            public bool ExpCanWatch { get; set; }
+            public bool MilitaryCanWatch { get; set; }
+        }
+
+        /// <summary>A live class held every week on Day at StartTime (UTC).</summary>
+        public sealed class LiveWorkout
+        {
+            public int Id { get; set; }
+            public string Title { get; set; }
+            public string ImageUrl { get; set; }
+            public string Day { get; set; }
+            public TimeSpan StartTime { get; set; }
+            public int DurationMinutes { get; set; }
+
+            /// <summary>The start (UTC) of the first class that has not ended at the given UTC time.</summary>
+            public DateTime NextStart(DateTime now)
+            {
+                var start = now.Date.AddDays(((int)Enum.Parse<DayOfWeek>(Day) - (int)now.DayOfWeek + 7) % 7) + StartTime;
+                return start.AddMinutes(DurationMinutes) <= now ? start.AddDays(7) : start;
+            }
+        }
+
+        #endregion
+
+        #region Program
+
+        public ProgramArea Program { get; set; } = new ProgramArea();
+
+        /// <summary>The workout programs a user can follow (User.ProgramId, from User.ProgramStartedOn).</summary>
+        public sealed class ProgramArea
+        {
+            public List<WorkoutProgram> Programs { get; set; } = new List<WorkoutProgram>();
+
+            public WorkoutProgram Find(int id)
+            {
+                return Programs.FirstOrDefault(p => p.Id == id);
+            }
+        }
+
+        /// <summary>A program; IsDefault marks the one a new user has until choosing.</summary>
+        public sealed class WorkoutProgram
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+            public bool IsDefault { get; set; }
+            /// <summary>Weeks, each a list of days, each the ids of that day's videos (none on a rest day).</summary>
+            public List<List<List<int>>> Weeks { get; set; } = new List<List<List<int>>>();
+
+            /// <summary>The program's workouts in order; each entry's id (the app's userProgramVideoId) is made from its place.</summary>
+            public List<ProgramVideo> Schedule()
+            {
+                return Weeks.SelectMany((days, w) => days.SelectMany((videos, d) => videos.Select((videoId, i) => new ProgramVideo
+                {
+                    Id = Id * 10000 + (w + 1) * 100 + (d + 1) * 10 + i,
+                    Week = w + 1,
+                    Day = d + 1,
+                    VideoId = videoId
+                }))).ToList();
+            }
+        }
+
+        public sealed class ProgramVideo
+        {
+            public int Id { get; set; }
+            public int Week { get; set; }
+            public int Day { get; set; }
+            public int VideoId { get; set; }
+        }
+
+        #endregion
+
+        #region Tracker
+
+        public TrackerArea Tracker { get; set; } = new TrackerArea();
+
+        /// <summary>The workouts users have logged.</summary>
+        public sealed class TrackerArea
+        {
+            private readonly object gate = new object();
+
+            public List<WorkoutLog> Logs { get; set; } = new List<WorkoutLog>();
+
+            public void AddLog(WorkoutLog log)
+            {
+                lock (gate)
+                    Logs.Add(log);
+            }
+
+            public List<WorkoutLog> LogsOf(int userId)
+            {
+                lock (gate)
+                    return Logs.Where(l => l.UserId == userId).ToList();
+            }
+        }
+
+        /// <summary>A finished workout; UserProgramVideoId is set when it was a workout of the user's program.</summary>
+        public sealed class WorkoutLog
+        {
+            public int UserId { get; set; }
+            public int VideoId { get; set; }
+            public int? UserProgramVideoId { get; set; }
+            public int Points { get; set; }
+            public int Calories { get; set; }
+            public DateTime CompletedOn { get; set; }
         }
 
         #endregion

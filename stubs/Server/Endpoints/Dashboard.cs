@@ -1,0 +1,195 @@
+// Stand-in for the app's back end: the dashboard area (tiles, points and prompts; intro videos watched; referral and rate answers).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace StubServer.Endpoints
+{
+    public static class Dashboard
+    {
+        public sealed class ReferralRequest
+        {
+            public int ReferralId { get; set; }
+        }
+
+        public sealed class RateRequest
+        {
+            public string RateType { get; set; }
+        }
+
+        /// <summary>The rate prompt's answers (AppRateTypes names); the two "not right now" answers postpone the asking, the others end it.</summary>
+        private static readonly string[] RateAnswers = { "RATE_BUTTON_PRESSED", "FEEDBACK_BUTTON_PRESSED", "LOW_TIER", "LOW_TIER_NO_INPUT" };
+
+        public static void MapDashboard(this WebApplication app, ServerData data)
+        {
+            var dashboard = app.MapGroup("/svc/api/dashboard").RequireUser();
+
+            dashboard.MapGet("/getdashboard", (HttpContext context) => Results.Json(Build(data, context.AppUser(), DateTime.UtcNow)));
+
+            dashboard.MapPost("/videowatched", (int videoId, HttpContext context) =>
+            {
+                if (!data.Dashboard.IsIntroVideo(videoId))
+                    return Results.NotFound();
+                data.Dashboard.MarkWatched(context.AppUser().Id, videoId);
+                return Results.Ok();
+            });
+
+            dashboard.MapGet("/referrals", (HttpContext context) =>
+            {
+                var referrals = data.Dashboard.Referrals;
+                return Results.Json(referrals.Any(r => r.Id == context.AppUser().ReferralId) ? null : referrals);
+            });
+
+            dashboard.MapPost("/referral", (ReferralRequest request, HttpContext context) =>
+            {
+                if (!data.Dashboard.Referrals.Any(r => r.Id == request.ReferralId))
+                    return Results.BadRequest("There is no such referral.");
+                context.AppUser().ReferralId = request.ReferralId;
+                return Results.Ok();
+            });
+
+            dashboard.MapPost("/rateselection", (RateRequest request, HttpContext context) =>
+            {
+                if (!RateAnswers.Contains(request.RateType))
+                    return Results.BadRequest("There is no such answer.");
+                data.Dashboard.SetRateSelection(context.AppUser().Id, new ServerData.RateSelection { RateType = request.RateType, On = DateTime.UtcNow });
+                return Results.Ok();
+            });
+        }
+
+        /// <summary>
+        /// The user's dashboard at the given UTC time, in the shape of the app's DashboardResult. The
+        /// program week is counted from ProgramStartedOn; the next-up workout is the first workout of
+        /// this week or later that the user has not logged; the program is completed when all its
+        /// workouts are logged or its weeks have passed.
+        /// </summary>
+        private static object Build(ServerData data, ServerData.User user, DateTime now)
+        {
+            var dashboard = data.Dashboard;
+            var logs = data.Tracker.LogsOf(user.Id);
+            var program = data.Program.Find(user.ProgramId);
+            var schedule = program?.Schedule() ?? new List<ServerData.ProgramVideo>();
+            var done = logs.Where(l => l.UserProgramVideoId != null).Select(l => l.UserProgramVideoId.Value).ToHashSet();
+            var start = user.ProgramStartedOn ?? user.CreatedOn;
+            var week = (int)((now - start).TotalDays / 7) + 1;
+            var allDone = schedule.Count > 0 && schedule.All(v => done.Contains(v.Id));
+            var completed = schedule.Count > 0 && (allDone || week > program.Weeks.Count);
+            var next = completed ? null : schedule.FirstOrDefault(v => v.Week >= week && !done.Contains(v.Id));
+
+            object bonus = null;
+            foreach (var programWeek in schedule.GroupBy(v => v.Week))
+                if (programWeek.All(v => done.Contains(v.Id)) && dashboard.GiveWeekBonus(user.Id, program.Id, programWeek.Key))
+                    bonus = new { Score = dashboard.WeekBonusPoints, Message = "You completed week " + programWeek.Key + " of " + program.Name + "!" };
+
+            var prerequisite = dashboard.Prerequisites.FirstOrDefault(p => p.ProgramId == user.ProgramId && !dashboard.HasWatched(user.Id, p.Id));
+            var live = data.Workouts.LiveWorkouts.Select(l => (Class: l, Start: l.NextStart(now))).OrderBy(l => l.Start).FirstOrDefault();
+            var tiles = new List<object>();
+            if (dashboard.GetStarted != null && !dashboard.HasWatched(user.Id, dashboard.GetStarted.Id))
+                tiles.Add(new { Tile = 0, GetStarted = Intro(dashboard.GetStarted) });
+            if (next != null)
+                tiles.Add(new { Tile = 1, ProgramWeek = new { NextUpWorkout = NextUp(data.Workouts.FindVideo(next.VideoId), next, start) } });
+            if (live.Class != null)
+                tiles.Add(new { Tile = 2, LiveWorkout = new { live.Class.Id, live.Class.Title, ThumbnailUrl = live.Class.ImageUrl, EventStartTime = live.Start, IsStarted = live.Start <= now } });
+            if (dashboard.Tv != null)
+                tiles.Add(new { Tile = 3, TV = Video(dashboard.Tv), PreRequisite = Intro(prerequisite) });
+            if (dashboard.News is { } news)
+                tiles.Add(new { Tile = 4, News = new { news.Title, news.Duration, news.ThumbnailUrl, news.VideoUrl, news.MobileVideoUrl, DashMobileVideoUrl = news.DashVideoUrl, news.Hyperlink, news.IsImage, news.IsLinkHidden } });
+            if (dashboard.Nutrition is { } nutrition)
+                tiles.Add(new { Tile = 5, Nutrition = new { nutrition.Title, nutrition.Duration, ImageUrl = nutrition.ThumbnailUrl, nutrition.VideoUrl, nutrition.MobileVideoUrl, DashMobileVideoUrl = nutrition.DashVideoUrl } });
+            if (dashboard.AlarmThumbnailUrl != null)
+                tiles.Add(new { Tile = 6, AlarmVideo = new { ThumbnailURL = dashboard.AlarmThumbnailUrl } });
+            tiles.AddRange(dashboard.CustomTiles.Select(c => new { Tile = 8, Custom = Video(c) }));
+
+            int Points(int userId) => data.Tracker.LogsOf(userId).Sum(l => l.Points) + dashboard.BonusPoints(userId);
+            var users = data.Account.Users.ToList();
+            var points = Points(user.Id);
+            var rate = dashboard.RateSelectionOf(user.Id);
+            var notices = dashboard.TakeNotices(user.Id);
+            var programLogs = logs.Where(l => schedule.Any(v => v.Id == l.UserProgramVideoId)).ToList();
+            var choices = data.Program.Programs.Where(p => !p.IsDefault).ToList();
+
+            return new
+            {
+                dashboard.TilesOrdinal,
+                Tiles = tiles,
+                PreRequisite = Intro(prerequisite),
+                GiftSubscriptionMessage = notices.FirstOrDefault(n => n.Kind == "Gift")?.Message,
+                GrouponSubscriptionMessage = notices.FirstOrDefault(n => n.Kind == "Groupon")?.Message,
+                ProgramCompletion = program == null ? null : new
+                {
+                    IsProgramCompleted = completed,
+                    ShowCongrats = allDone,
+                    CurrentProgramId = program.Id,
+                    CurrentWeekId = Math.Min(week, program.Weeks.Count),
+                    SelectedProgramId = choices.SkipWhile(p => p.Id != program.Id).Skip(1).Concat(choices).FirstOrDefault()?.Id ?? program.Id,
+                    ProgramName = program.Name,
+                    TotalWorkouts = schedule.Count,
+                    CompletedWorkouts = schedule.Count(v => done.Contains(v.Id)),
+                    TotalPoints = programLogs.Sum(l => l.Points),
+                    CaloriesBurned = programLogs.Sum(l => l.Calories),
+                    ProgramList = choices.Select(p => new { p.Id, p.Name })
+                },
+                ProgramCompletionBonus = bonus,
+                ScorecardInformation = new
+                {
+                    TotalPoints = points,
+                    Rank = 1 + users.Count(u => Points(u.Id) > points),
+                    TotalNumberOfSubscribers = users.Count(u => u.RoleType == "Subscriber")
+                },
+                ShowRatePopup = logs.Count >= dashboard.RateAfterWorkouts
+                    && (rate == null || rate.RateType is "LOW_TIER" or "LOW_TIER_NO_INPUT" && rate.On.AddDays(dashboard.RateAskAgainDays) <= now)
+            };
+        }
+
+        /// <summary>A next-up workout; Day is the day of week it falls on, counted from the program's start.</summary>
+        private static object NextUp(ServerData.Video video, ServerData.ProgramVideo entry, DateTime start)
+        {
+            return new
+            {
+                entry.Id,
+                entry.VideoId,
+                Day = (int)start.AddDays((entry.Week - 1) * 7 + entry.Day - 1).DayOfWeek,
+                IsCompleted = 0,
+                Name = video?.Title,
+                video?.Duration,
+                VideoDifficulty = video?.Difficulty,
+                ThumbnailImageUrl = video?.ImageUrl,
+                SubsCanWatch = video?.SubsCanWatch ?? false,
+                TrialCanWatch = video?.TrialCanWatch ?? false,
+                ExpCanWatch = video?.ExpCanWatch ?? false,
+                MilitaryCanWatch = video?.MilitaryCanWatch ?? false
+            };
+        }
+
+        private static object Video(ServerData.TileVideo video)
+        {
+            return new
+            {
+                video.Id,
+                video.VideoTypeId,
+                Name = video.Title,
+                video.Duration,
+                video.ThumbnailUrl,
+                CDNObjectName = video.VideoUrl,
+                MobileCDNObjectName = video.MobileVideoUrl,
+                DashMobileCDNObjectName = video.DashVideoUrl
+            };
+        }
+
+        private static object Intro(ServerData.TileVideo video)
+        {
+            return video == null ? null : new
+            {
+                video.Id,
+                video.Title,
+                video.Duration,
+                video.ThumbnailUrl,
+                CDNObjectName = video.VideoUrl,
+                MobileCDNObjectName = video.MobileVideoUrl,
+                DashMobileCDNObjectName = video.DashVideoUrl
+            };
+        }
+    }
+}
