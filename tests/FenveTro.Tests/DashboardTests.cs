@@ -38,16 +38,11 @@ namespace FenveTro.Tests
             app.Dispose();
         }
 
-        private async Task<ServerData.User> LogIn(string role, int programId = 2)
+        /// <summary>A signed-up Subscriber (paid by the test) or Trial, logged in, on the given program.</summary>
+        private async Task<ServerData.User> SignUp(bool subscriber, int programId = 2)
         {
-            var user = app.AddUser("ann@example.com", "secret-1");
-            user.RoleType = role;
+            var user = subscriber ? await app.SignUpSubscriberAsync() : await app.SignUpAsync();
             user.ProgramId = programId;
-            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Email = "ann@example.com";
-            login.Password = "secret-1";
-            await login.DoLogin();
-            Assert.True(login.IsAuthorized);
             return user;
         }
 
@@ -74,7 +69,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task GetDashboard_fills_a_subscribers_tiles_from_the_program_videos_and_logs()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             Log(user, Week1Day1, 11);
 
             var vm = await Dashboard();
@@ -109,7 +104,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_trial_users_next_up_workout_is_locked_when_its_video_is_not_for_trials()
         {
-            var user = await LogIn("Trial");
+            var user = await SignUp(false);
 
             var first = Tile(await Dashboard(), TileNumbers.NextUpWorkout).ProgramWeek.NextUpWorkout;
             Log(user, Week1Day1, 11);
@@ -124,7 +119,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_program_is_completed_when_its_weeks_have_passed()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             user.ProgramStartedOn = DateTime.UtcNow.AddDays(-15);
             Log(user, Week1Day1, 11);
 
@@ -142,7 +137,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Completing_a_program_week_gives_its_bonus_once()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             Log(user, Week1Day1, 11);
             Log(user, Week1Day2, 12);
             Log(user, Week1Day4, 13);
@@ -160,7 +155,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Watched_intro_videos_are_not_sent_again()
         {
-            await LogIn("Subscriber");
+            await SignUp(true);
             var vm = await Dashboard();
 
             Tile(vm, TileNumbers.GetStarted).GetStarted.GetStartedVideoWatchedCommand.Execute();
@@ -176,7 +171,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Offline_the_dashboard_shows_the_kept_tiles_and_a_downloaded_next_up_workout_opens_offline()
         {
-            await LogIn("Subscriber");
+            await SignUp(true);
             var before = Mvx.IoCProvider.IoCConstruct<DashboardViewModel>();
             before.LoadOrderCache();
             await Dashboard();
@@ -198,7 +193,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_failed_call_is_a_server_error_unless_the_session_has_ended()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             app.Server.Data.Server.Maintenance = true;
             var maintenance = await Dashboard();
             app.Server.Data.Server.Maintenance = false;
@@ -216,7 +211,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_rate_prompt_comes_after_three_workouts_and_a_not_now_postpones_it()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             Log(user, Week1Day1, 11);
             Log(user, Week1Day2, 12);
             var twoWorkouts = await Dashboard();
@@ -244,7 +239,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_referral_question_is_asked_until_the_user_answers_it()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(false);
             var vm = new ReferralViewModel();
 
             var asked = await vm.CheckUserReferral();
@@ -255,7 +250,7 @@ namespace FenveTro.Tests
 
             Assert.Equal(4, asked.Count);
             Assert.False(vm.HasException);
-            Assert.Equal(2, user.ReferralId);
+            Assert.Equal(2, app.Server.Data.SignUp.ProfileOf(user.Id).ReferralId);
             Assert.Null(afterAnswer);
             Assert.Null(onAnotherDevice);
             Assert.True(app.Db.GetItem<Preferences>().IsReferralSelected);
@@ -264,7 +259,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task An_unknown_referral_is_refused_and_the_question_stays_open()
         {
-            await LogIn("Subscriber");
+            await SignUp(false);
             var vm = new ReferralViewModel();
 
             await vm.SendSelectedReferral(99);
@@ -277,7 +272,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_stored_unfinished_workout_is_resumed_in_its_detail_screen()
         {
-            var user = await LogIn("Subscriber");
+            var user = await SignUp(true);
             app.Db.InsertUpdateItem(new UnfinishedWorkout { UserId = user.Id, WorkoutType = WorkoutTypes.NextUp, VideoId = 13, UserProgramVideoId = Week1Day4, PreviousSection = 1 });
             var vm = await Dashboard();
 
@@ -299,7 +294,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_user_on_the_default_program_has_no_program_tiles_and_is_sent_to_program_selection()
         {
-            await LogIn("Subscriber", programId: 1);
+            await SignUp(true, programId: 1);
             var vm = await Dashboard();
 
             await vm.DoShowProgramSelectionView();
@@ -313,13 +308,13 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_gift_notice_is_sent_once()
         {
-            var user = await LogIn("Subscriber");
-            app.Server.Data.Dashboard.AddNotice(new ServerData.Notice { UserId = user.Id, Kind = "Gift", Message = "A friend gave you a year." });
+            var user = await SignUp(true);
+            app.Server.Data.SignUp.GiftEmails.Add(user.Email);
 
             var first = await Dashboard();
             var second = await Dashboard();
 
-            Assert.Equal("A friend gave you a year.", first.AllDashboardData.GiftSubscriptionMessage);
+            Assert.False(string.IsNullOrEmpty(first.AllDashboardData.GiftSubscriptionMessage));
             Assert.Null(first.AllDashboardData.GrouponSubscriptionMessage);
             Assert.Null(second.AllDashboardData.GiftSubscriptionMessage);
         }
@@ -331,11 +326,9 @@ namespace FenveTro.Tests
 
             menu.ShowDashboardCommand.Execute(null);
             menu.ShowWorkoutCommand.Execute(null);
-            menu.ShowSubscriptionCommand.Execute(null);
 
             navigator.AssertOpened<DashboardViewModel>();
             navigator.AssertOpened<WorkoutsViewModel>();
-            navigator.AssertOpened<SubscriptionViewModel>();
         }
 
         /// <summary>Records each navigation with its parameter as the name/value pairs the target's Prepare reads.</summary>

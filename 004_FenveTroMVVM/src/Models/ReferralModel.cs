@@ -1,6 +1,6 @@
 namespace FenveTro.MVVM.Models
 {
-    /// <summary>A "how did you hear about us" answer the user can pick.</summary>
+    /// <summary>A way the user may have heard of the app.</summary>
     public class ReferralModel
     {
         public int Id { get; set; }

@@ -38,15 +38,18 @@ namespace StubServer.Endpoints
 
             dashboard.MapGet("/referrals", (HttpContext context) =>
             {
-                var referrals = data.Dashboard.Referrals;
-                return Results.Json(referrals.Any(r => r.Id == context.AppUser().ReferralId) ? null : referrals);
+                var referrals = data.SignUp.ReferralSources;
+                var answer = data.SignUp.ProfileOf(context.AppUser().Id).ReferralId;
+                return Results.Json(referrals.Any(r => r.Id == answer) ? null : referrals);
             });
 
             dashboard.MapPost("/referral", (ReferralRequest request, HttpContext context) =>
             {
-                if (!data.Dashboard.Referrals.Any(r => r.Id == request.ReferralId))
+                if (!data.SignUp.ReferralSources.Any(r => r.Id == request.ReferralId))
                     return Results.BadRequest("There is no such referral.");
-                context.AppUser().ReferralId = request.ReferralId;
+                var profile = data.SignUp.ProfileOf(context.AppUser().Id);
+                profile.ReferralId = request.ReferralId;
+                data.SignUp.SaveProfile(context.AppUser().Id, profile);
                 return Results.Ok();
             });
 
@@ -106,7 +109,7 @@ namespace StubServer.Endpoints
             var users = data.Account.Users.ToList();
             var points = Points(user.Id);
             var rate = dashboard.RateSelectionOf(user.Id);
-            var notices = dashboard.TakeNotices(user.Id);
+            var gift = data.SignUp.GiftEmails.Contains(user.Email, StringComparer.OrdinalIgnoreCase) && dashboard.SendGiftNotice(user.Id);
             var programLogs = logs.Where(l => schedule.Any(v => v.Id == l.UserProgramVideoId)).ToList();
             var choices = data.Program.Programs.Where(p => !p.IsDefault).ToList();
 
@@ -115,8 +118,7 @@ namespace StubServer.Endpoints
                 dashboard.TilesOrdinal,
                 Tiles = tiles,
                 PreRequisite = Intro(prerequisite),
-                GiftSubscriptionMessage = notices.FirstOrDefault(n => n.Kind == "Gift")?.Message,
-                GrouponSubscriptionMessage = notices.FirstOrDefault(n => n.Kind == "Groupon")?.Message,
+                GiftSubscriptionMessage = gift ? "You have received a gift subscription. Enjoy!" : null,
                 ProgramCompletion = program == null ? null : new
                 {
                     IsProgramCompleted = completed,
