@@ -2,7 +2,7 @@ using SQLite;
 
 namespace FenveTro.MVVM.Database
 {
-    /// <summary>The device calendar the user chose for workout reminders; the last row is the one in use.</summary>
+    /// <summary>The device calendar the user chose for reminders (its external id); the last row counts.</summary>
     public class DefaultCalendar : IDatabaseModel
     {
         [PrimaryKey, AutoIncrement]

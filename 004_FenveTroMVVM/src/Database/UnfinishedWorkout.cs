@@ -4,9 +4,8 @@ using SQLite;
 namespace FenveTro.MVVM.Database
 {
     /// <summary>
-    /// A workout the user left before finishing it; the dashboard offers to resume it. VideoId is
-    /// the video (or live workout) id, UserProgramVideoId the program entry of a next-up workout,
-    /// PreviousSection the screen the workout was opened from (0 dashboard, 1 My Program).
+    /// The workout in progress (SessionContext.SavedWorkout), kept until it ends or is left so that
+    /// the dashboard can offer to resume it. VideoId is the video or live class; null for custom.
     /// </summary>
     public class UnfinishedWorkout : IDatabaseModel
     {

@@ -1,9 +1,10 @@
-namespace FenveTro.MVVM.Enums;
-
-/// <summary>The kind of workout an UnfinishedWorkout row resumes.</summary>
-public enum WorkoutTypes
+namespace FenveTro.MVVM.Enums
 {
-    NextUp,
-    Custom,
-    Live,
+    /// <summary>Kind of an unfinished workout: a video (next up), a custom or a live workout.</summary>
+    public enum WorkoutTypes
+    {
+        NextUp = 0,
+        Custom = 1,
+        Live = 2
+    }
 }

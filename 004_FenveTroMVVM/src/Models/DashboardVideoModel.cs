@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 
 namespace FenveTro.MVVM.Models
@@ -22,12 +21,17 @@ namespace FenveTro.MVVM.Models
         public string FormattedName => Name?.ToUpper() ?? string.Empty;
         public string FormattedDuration => FormatDuration(Duration);
 
-        /// <summary>A service duration ("hh:mm:ss") as the tiles show it, in whole minutes rounded up ("45 MIN").</summary>
+        /// <summary>A service duration ("hh:mm:ss" or "mm:ss") as the tiles show it, in whole minutes rounded up ("45 MIN").</summary>
         public static string FormatDuration(string duration)
         {
-            return TimeSpan.TryParse(duration, CultureInfo.InvariantCulture, out var time)
-                ? (int)Math.Ceiling(time.TotalMinutes) + " MIN"
-                : duration ?? string.Empty;
+            var seconds = 0;
+            foreach (var part in (duration ?? string.Empty).Split(':'))
+            {
+                if (!int.TryParse(part, NumberStyles.None, CultureInfo.InvariantCulture, out var value))
+                    return duration ?? string.Empty;
+                seconds = seconds * 60 + value;
+            }
+            return (seconds + 59) / 60 + " MIN";
         }
     }
 }
