@@ -46,6 +46,7 @@ namespace StubServer
             app.MapNutrition(data);
             app.MapWorkouts(data);
             app.MapTracker(data);
+            app.MapDashboard(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

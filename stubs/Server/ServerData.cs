@@ -121,6 +121,8 @@ namespace StubServer
             public DateTime CreatedOn { get; set; } = DateTime.UtcNow;
             public DateTime? LastPasswordChanged { get; set; }
             public int ProgramId { get; set; }
+            /// <summary>When the user began ProgramId; CreatedOn counts when unset.</summary>
+            public DateTime? ProgramStartedOn { get; set; }
             public string OrganizationName { get; set; }
             public bool IsLockedOut { get; set; }
             public bool IsSignupCompleted { get; set; }
@@ -1247,6 +1249,115 @@ namespace StubServer
         {
             public string Name { get; set; }
             public int CountryId { get; set; }
+        }
+
+        #endregion
+
+        #region Dashboard
+
+        public DashboardArea Dashboard { get; set; } = new DashboardArea();
+
+        /// <summary>
+        /// The dashboard's own content (the tiles chosen for everyone, the rules of the rate prompt and
+        /// of the week bonus) and, per user, the intro videos watched, the week bonuses given, the last
+        /// rate answer and whether the gift notice was shown.
+        /// </summary>
+        public sealed class DashboardArea
+        {
+            private readonly object gate = new object();
+            private readonly HashSet<(int UserId, int VideoId)> watched = new HashSet<(int, int)>();
+            private readonly HashSet<(int UserId, int ProgramId, int Week)> weekBonuses = new HashSet<(int, int, int)>();
+            private readonly Dictionary<int, RateSelection> rateSelections = new Dictionary<int, RateSelection>();
+            private readonly HashSet<int> giftNoticesSent = new HashSet<int>();
+
+            /// <summary>The tile numbers in the order the app places them (the get-started tile comes first).</summary>
+            public List<int> TilesOrdinal { get; set; } = new List<int>();
+            /// <summary>Workouts a user must have logged before being asked to rate the app.</summary>
+            public int RateAfterWorkouts { get; set; }
+            /// <summary>Days after a "not right now" answer before the user is asked again.</summary>
+            public int RateAskAgainDays { get; set; }
+            public int WeekBonusPoints { get; set; }
+            public TileVideo GetStarted { get; set; }
+            public TileVideo Tv { get; set; }
+            /// <summary>Videos to watch before a program (ProgramId); the TV tile plays them first.</summary>
+            public List<TileVideo> Prerequisites { get; set; } = new List<TileVideo>();
+            public TileVideo News { get; set; }
+            public TileVideo Nutrition { get; set; }
+            public string AlarmThumbnailUrl { get; set; }
+            public List<TileVideo> CustomTiles { get; set; } = new List<TileVideo>();
+
+            public bool IsIntroVideo(int videoId)
+            {
+                return GetStarted?.Id == videoId || Prerequisites.Any(p => p.Id == videoId);
+            }
+
+            public void MarkWatched(int userId, int videoId)
+            {
+                lock (gate)
+                    watched.Add((userId, videoId));
+            }
+
+            public bool HasWatched(int userId, int videoId)
+            {
+                lock (gate)
+                    return watched.Contains((userId, videoId));
+            }
+
+            /// <summary>Gives the bonus for a completed program week; false when the user already had it.</summary>
+            public bool GiveWeekBonus(int userId, int programId, int week)
+            {
+                lock (gate)
+                    return weekBonuses.Add((userId, programId, week));
+            }
+
+            public int BonusPoints(int userId)
+            {
+                lock (gate)
+                    return weekBonuses.Count(b => b.UserId == userId) * WeekBonusPoints;
+            }
+
+            public RateSelection RateSelectionOf(int userId)
+            {
+                lock (gate)
+                    return rateSelections.TryGetValue(userId, out var selection) ? selection : null;
+            }
+
+            public void SetRateSelection(int userId, RateSelection selection)
+            {
+                lock (gate)
+                    rateSelections[userId] = selection;
+            }
+
+            /// <summary>Records that the user has been told of their gift subscription; false when they already were.</summary>
+            public bool SendGiftNotice(int userId)
+            {
+                lock (gate)
+                    return giftNoticesSent.Add(userId);
+            }
+        }
+
+        /// <summary>A tile's video (or picture, IsImage); VideoTypeId says what a custom tile opens (2 video, 1 custom workout, 7 recipe).</summary>
+        public sealed class TileVideo
+        {
+            public int Id { get; set; }
+            public int ProgramId { get; set; }
+            public int VideoTypeId { get; set; }
+            public string Title { get; set; }
+            public string Duration { get; set; }
+            public string ThumbnailUrl { get; set; }
+            public string VideoUrl { get; set; }
+            public string MobileVideoUrl { get; set; }
+            public string DashVideoUrl { get; set; }
+            public string Hyperlink { get; set; }
+            public bool IsImage { get; set; }
+            public bool IsLinkHidden { get; set; }
+        }
+
+        /// <summary>The user's last answer to the rate prompt (an AppRateTypes name) and when it was given (UTC).</summary>
+        public sealed class RateSelection
+        {
+            public string RateType { get; set; }
+            public DateTime On { get; set; }
         }
 
         #endregion

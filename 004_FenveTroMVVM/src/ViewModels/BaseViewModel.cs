@@ -289,6 +289,11 @@ namespace FenveTro.MVVM.ViewModels
 
         #region Dashboard
 
+        private IMvxCommand showDashboardCommand;
+
+        /// <summary>Side-menu row: opens the dashboard (navigation not awaited).</summary>
+        public IMvxCommand ShowDashboardCommand => showDashboardCommand ??= new MvxCommand(() => NavigationService?.Navigate<DashboardViewModel>());
+
         #endregion
 
         #region Workouts
