@@ -121,8 +121,6 @@ namespace StubServer
             public DateTime CreatedOn { get; set; } = DateTime.UtcNow;
             public DateTime? LastPasswordChanged { get; set; }
             public int ProgramId { get; set; }
-            /// <summary>When the user began ProgramId; CreatedOn counts when unset.</summary>
-            public DateTime? ProgramStartedOn { get; set; }
             public string OrganizationName { get; set; }
             public bool IsLockedOut { get; set; }
             public bool IsSignupCompleted { get; set; }
@@ -134,6 +132,10 @@ namespace StubServer
             public int? TargetHRZoneLB { get; set; }
             public int? TargetHRZoneUB { get; set; }
             public bool IsProgramFinished { get; set; }
+
+            /// <summary>The target heart-rate zone in bpm (110 to 150 until the user sets one).</summary>
+            public int ZoneLower => TargetHRZoneLB ?? 110;
+            public int ZoneUpper => TargetHRZoneUB ?? 150;
 
             public void SetPassword(string password)
             {
@@ -170,9 +172,10 @@ namespace StubServer
         public ProgramsArea Programs { get; set; } = new ProgramsArea();
 
         /// <summary>
-        /// The programs users can follow (Catalog: weeks of workouts on days 0-6, Sunday first), each
-        /// user's own copy of one with the day it started, and each user's preferences. Week 1 of a
-        /// user's program is the calendar week (Sunday to Saturday) it started in.
+        /// The programs users can follow (Catalog: weeks of workouts on days 0-6, Sunday first, each
+        /// a video of the workouts area by id), each user's own copy of one with the day it started
+        /// and the workouts finished, and each user's preferences. Week 1 of a user's program is the
+        /// calendar week (Sunday to Saturday) it started in.
         /// </summary>
         public sealed class ProgramsArea
         {
@@ -184,16 +187,12 @@ namespace StubServer
             /// <summary>The program of a user whose ProgramId names none.</summary>
             public int DefaultProgramId { get; set; } = 1;
             public List<ProgramCategory> Categories { get; set; } = new List<ProgramCategory>();
-            /// <summary>The workouts programs refer to: the workouts area's videos 1..N, by id.</summary>
-            public List<ProgramVideo> Videos { get; set; } = new List<ProgramVideo>();
             public List<WorkoutProgram> Catalog { get; set; } = new List<WorkoutProgram>();
             /// <summary>The preview clips of the content rating preference.</summary>
             public PreviewVideo PgRatedVideo { get; set; }
             public PreviewVideo NonPgRatedVideo { get; set; }
 
             public WorkoutProgram Find(int id) => Catalog.FirstOrDefault(p => p.Id == id);
-
-            public ProgramVideo Video(int id) => Videos.FirstOrDefault(v => v.Id == id);
 
             /// <summary>The user's program; on first use, a copy of the user's ProgramId (else the default) starting now.</summary>
             public UserProgram ProgramOf(User user)
@@ -209,6 +208,18 @@ namespace StubServer
                 {
                     var template = Find(programId);
                     return template == null ? null : Start(user, template, restart ? DateTime.Now : ProgramOf(user).StartedOn);
+                }
+            }
+
+            /// <summary>Marks the workout of the user's program finished (the userProgramVideoId the app logs); false when the program has none of that id.</summary>
+            public bool CompleteWorkout(User user, int workoutId)
+            {
+                lock (gate)
+                {
+                    var workout = ProgramOf(user).Weeks.SelectMany(w => w.Workouts).FirstOrDefault(w => w.Id == workoutId);
+                    if (workout != null)
+                        workout.Completed = true;
+                    return workout != null;
                 }
             }
 
@@ -286,14 +297,6 @@ namespace StubServer
         {
             public long Id { get; set; }
             public string Name { get; set; }
-        }
-
-        public sealed class ProgramVideo
-        {
-            public int Id { get; set; }
-            public string Title { get; set; }
-            public int Difficulty { get; set; }
-            public bool IsWeeklyGuide { get; set; }
         }
 
         public sealed class PreviewVideo
@@ -735,8 +738,9 @@ namespace StubServer
 
         /// <summary>
         /// Workout videos and their tags, live classes, the point rules and the prize wheel (seeded);
-        /// per user: favourites, category orders, custom workout types, workout logs and points.
-        /// Other areas read a user's logs and points through LogsOf, PointsOf and TotalPoints, and
+        /// per user: favourites, category orders, custom workout types, and the one store of workout
+        /// logs and points. Other areas find videos with FindVideo, read a user's logs through LogsOf
+        /// (DeleteLog), points through EarnedPoints and TotalPoints (what is left to spend), and
         /// record points (negative to spend them) through AddPoints.
         /// </summary>
         public sealed class WorkoutsArea
@@ -760,6 +764,8 @@ namespace StubServer
             public PointRules Points { get; set; } = new PointRules();
             /// <summary>The bonus points on the prize wheel's segments, clockwise from 0 degrees.</summary>
             public List<int> PrizeWheel { get; set; } = new List<int>();
+
+            public Video FindVideo(int id) => Videos.FirstOrDefault(v => v.Id == id);
 
             public bool IsFavorite(int userId, int videoId)
             {
@@ -826,18 +832,21 @@ namespace StubServer
             }
 
             /// <summary>
-            /// Stores the user's log with its points, a new custom workout type for a typed name,
-            /// and, once a day, a prize wheel bonus to claim (the segment picked by the number of
-            /// the user's logs). Returns the stored log and the bonus segment (null when none).
+            /// Stores the user's log with its points and heart-rate figures (see WorkoutLog.Measure),
+            /// a new custom workout type for a typed name, and, once a day, a prize wheel bonus to
+            /// claim (the segment picked by the number of the user's logs). Returns the stored log
+            /// and the bonus segment (null when none).
             /// </summary>
-            public (WorkoutLog Log, int? Segment) AddLog(int userId, WorkoutLog log)
+            public (WorkoutLog Log, int? Segment) AddLog(User user, WorkoutLog log)
             {
+                var userId = user.Id;
                 lock (gate)
                 {
                     log.Id = logs.Count == 0 ? 1 : logs.Max(l => l.Id) + 1;
                     log.UserId = userId;
                     log.CompletedOn = DateTime.UtcNow;
                     log.Points = PointsFor(log);
+                    log.Measure(user.ZoneLower, user.ZoneUpper);
                     if (log.VideoId == null && !log.IsLiveWorkout && log.WorkoutTypeId == null && !string.IsNullOrWhiteSpace(log.Name)
                         && !log.Name.Equals("CUSTOM WORKOUT", StringComparison.OrdinalIgnoreCase))
                     {
@@ -862,7 +871,7 @@ namespace StubServer
                 }
             }
 
-            /// <summary>Adds the pending prize wheel bonus to the user's points; null when none is pending.</summary>
+            /// <summary>Adds the pending prize wheel bonus to the user's points and last log; null when none is pending.</summary>
             public int? ClaimBonus(int userId)
             {
                 lock (gate)
@@ -870,6 +879,8 @@ namespace StubServer
                     if (!pendingBonus.Remove(userId, out var bonus))
                         return null;
                     AddPoints(userId, bonus, PrizeWheelReason);
+                    if (logs.LastOrDefault(l => l.UserId == userId) is { } log)
+                        log.BonusPoints += bonus;
                     return bonus;
                 }
             }
@@ -886,18 +897,21 @@ namespace StubServer
                     return logs.RemoveAll(l => l.UserId == userId && l.Id == logId) > 0;
             }
 
-            public List<PointsEntry> PointsOf(int userId)
-            {
-                lock (gate)
-                    return points.Where(p => p.UserId == userId).ToList();
-            }
-
+            /// <summary>The points the user can spend: those earned less those spent.</summary>
             public int TotalPoints(int userId)
             {
                 lock (gate)
                     return points.Where(p => p.UserId == userId).Sum(p => p.Points);
             }
 
+            /// <summary>The points the user earned since the given time (spent points left out).</summary>
+            public int EarnedPoints(int userId, DateTime since = default)
+            {
+                lock (gate)
+                    return points.Where(p => p.UserId == userId && p.Points > 0 && p.On >= since).Sum(p => p.Points);
+            }
+
+            /// <summary>Records points earned, or spent when negative.</summary>
             public void AddPoints(int userId, int earned, string reason)
             {
                 lock (gate)
@@ -997,8 +1011,10 @@ namespace StubServer
         }
 
         /// <summary>
-        /// A finished workout as the app logs it (its WorkoutsCache); HeartRates are comma-separated
-        /// bpm values, Duration seconds. Id, UserId, CompletedOn and Points are the back end's.
+        /// A finished workout as the app logs it (its WorkoutsCache) and the tracker's stats show it;
+        /// HeartRates are comma-separated bpm values, Duration seconds. Id, UserId, CompletedOn,
+        /// Points, BonusPoints and the figures Measure fills are the back end's; PercentCompleted
+        /// stays null (the app sends no share of the video watched).
         /// </summary>
         public sealed class WorkoutLog
         {
@@ -1009,18 +1025,57 @@ namespace StubServer
             public string Name { get; set; }
             public int? WorkoutTypeId { get; set; }
             public bool IsLiveWorkout { get; set; }
+            public bool IsCustomWorkout { get; set; }
             public DateTime StartTime { get; set; }
             public DateTime CompletedOn { get; set; }
             public int Duration { get; set; }
             public double CaloriesBurned { get; set; }
             public string HeartRates { get; set; }
+            /// <summary>1 to 5; 0 when not rated.</summary>
             public int Rating { get; set; }
             public int Points { get; set; }
+            /// <summary>The prize wheel bonus claimed after the workout.</summary>
+            public int BonusPoints { get; set; }
+            public int? AvgHeartRate { get; set; }
+            public int? PercentInZone { get; set; }
+            public int? AboveZone { get; set; }
+            public int? BelowZone { get; set; }
+            public int? PercentCompleted { get; set; }
+            public List<HeartRateSample> HeartRateSamples { get; set; } = new List<HeartRateSample>();
 
             public List<int> HeartRateValues()
             {
                 return (HeartRates ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
             }
+
+            /// <summary>
+            /// Fills the kind (custom: neither a video nor a live class) and, from the heart rates,
+            /// their average, the whole percentages below, in and above the zone [lower, upper), and
+            /// the samples spread evenly over the workout, which ends at CompletedOn.
+            /// </summary>
+            public void Measure(int lower, int upper)
+            {
+                IsCustomWorkout = VideoId == null && !IsLiveWorkout;
+                var rates = HeartRateValues();
+                if (rates.Count == 0)
+                    return;
+                int Percent(Func<int, bool> inRange) => (int)Math.Round(100.0 * rates.Count(inRange) / rates.Count);
+                AvgHeartRate = (int)Math.Round(rates.Average());
+                BelowZone = Percent(r => r < lower);
+                PercentInZone = Percent(r => r >= lower && r < upper);
+                AboveZone = Percent(r => r >= upper);
+                HeartRateSamples = rates.Select((r, i) => new HeartRateSample
+                {
+                    Time = CompletedOn.AddSeconds(-Duration + (double)Duration * i / rates.Count),
+                    HeartRate = r
+                }).ToList();
+            }
+        }
+
+        public sealed class HeartRateSample
+        {
+            public DateTime Time { get; set; }
+            public int HeartRate { get; set; }
         }
 
         public sealed class PointsEntry
@@ -1038,9 +1093,9 @@ namespace StubServer
         public TrackerArea Tracker { get; set; } = new TrackerArea();
 
         /// <summary>
-        /// Per user: points, workout logs, measurements, progress pictures and prize redemptions;
-        /// shared: the prizes with their stock and the lists the tracker offers. Other areas record
-        /// points with AddPoints and completed workouts with AddWorkoutLog.
+        /// Per user: measurements, progress pictures and prize redemptions; shared: the prizes with
+        /// their stock and the lists the tracker offers. The workout logs and points the stats,
+        /// scorecard, leaderboard and prizes read are the workouts area's.
         /// </summary>
         public sealed class TrackerArea
         {
@@ -1058,23 +1113,6 @@ namespace StubServer
             public Dictionary<string, string> OrganizationTypes { get; set; } = new Dictionary<string, string>();
             public List<Country> Countries { get; set; } = new List<Country>();
             public List<State> States { get; set; } = new List<State>();
-
-            /// <summary>Awards points to the user (e.g. for a completed workout); reason says what for.</summary>
-            public void AddPoints(int userId, int points, string reason)
-            {
-                Use(userId, t => t.Points.Add(new PointsEntry { Points = points, Reason = reason, CreatedOn = DateTime.UtcNow }));
-            }
-
-            /// <summary>Keeps a completed workout in the user's logs, which the stats and scorecard read; returns it with its new Id.</summary>
-            public WorkoutLog AddWorkoutLog(int userId, WorkoutLog log)
-            {
-                return Use(userId, t =>
-                {
-                    log.Id = NextId();
-                    t.Logs.Add(log);
-                    return log;
-                });
-            }
 
             /// <summary>Runs the function on the user's tracker data under the area's lock.</summary>
             public T Use<T>(int userId, Func<UserTracker, T> function)
@@ -1096,13 +1134,6 @@ namespace StubServer
                 });
             }
 
-            /// <summary>The points earned since the given time, by user (for the users the tracker has seen).</summary>
-            public Dictionary<int, int> PointsSince(DateTime since)
-            {
-                lock (users)
-                    return users.ToDictionary(u => u.Key, u => u.Value.Points.Where(p => p.CreatedOn >= since).Sum(p => p.Points));
-            }
-
             public int NextId()
             {
                 lock (users)
@@ -1113,8 +1144,6 @@ namespace StubServer
         /// <summary>The tracker data of one user.</summary>
         public sealed class UserTracker
         {
-            public List<PointsEntry> Points { get; } = new List<PointsEntry>();
-            public List<WorkoutLog> Logs { get; } = new List<WorkoutLog>();
             public List<Measurement> Measurements { get; } = new List<Measurement>();
             public List<MeasurementNote> Notes { get; } = new List<MeasurementNote>();
             public double? StartingWeight { get; set; }
@@ -1126,44 +1155,6 @@ namespace StubServer
             public HashSet<string> StockNotifications { get; } = new HashSet<string>();
             /// <summary>The highest reward level the scorecard has announced.</summary>
             public int RewardSeen { get; set; }
-
-            public int TotalPoints => Points.Sum(p => p.Points);
-
-            /// <summary>Points earned and not spent on prizes.</summary>
-            public int RedeemablePoints => TotalPoints - Redemptions.Sum(r => r.Cost);
-        }
-
-        public sealed class PointsEntry
-        {
-            public int Points { get; set; }
-            public string Reason { get; set; }
-            public DateTime CreatedOn { get; set; }
-        }
-
-        /// <summary>A completed workout as the stats show it; Duration is in seconds, Rating 1 to 5.</summary>
-        public sealed class WorkoutLog
-        {
-            public int Id { get; set; }
-            public string Name { get; set; }
-            public bool IsCustomWorkout { get; set; }
-            public DateTime CompletedOn { get; set; } = DateTime.UtcNow;
-            public int Duration { get; set; }
-            public int CaloriesBurned { get; set; }
-            public int? AvgHeartRate { get; set; }
-            public int? PercentInZone { get; set; }
-            public int? AboveZone { get; set; }
-            public int? BelowZone { get; set; }
-            public int? PercentCompleted { get; set; }
-            public int Points { get; set; }
-            public int BonusPoints { get; set; }
-            public int? Rating { get; set; }
-            public List<HeartRateSample> HeartRates { get; set; } = new List<HeartRateSample>();
-        }
-
-        public sealed class HeartRateSample
-        {
-            public DateTime Time { get; set; }
-            public int HeartRate { get; set; }
         }
 
         /// <summary>One value of a kind (weight, body, pain, bloodpressure, bloodsugar, a1c) and type (the app's MeasurementType).</summary>
@@ -1212,6 +1203,7 @@ namespace StubServer
             public Dictionary<string, int> Stock { get; set; } = new Dictionary<string, int>();
         }
 
+        /// <summary>A prize redeemed; its cost is spent from the user's points (Workouts.AddPoints).</summary>
         public sealed class Redemption
         {
             public int PrizeId { get; set; }
@@ -1303,17 +1295,11 @@ namespace StubServer
                     return watched.Contains((userId, videoId));
             }
 
-            /// <summary>Gives the bonus for a completed program week; false when the user already had it.</summary>
+            /// <summary>Records the bonus for a completed program week (its points go to Workouts.AddPoints); false when the user already had it.</summary>
             public bool GiveWeekBonus(int userId, int programId, int week)
             {
                 lock (gate)
                     return weekBonuses.Add((userId, programId, week));
-            }
-
-            public int BonusPoints(int userId)
-            {
-                lock (gate)
-                    return weekBonuses.Count(b => b.UserId == userId) * WeekBonusPoints;
             }
 
             public RateSelection RateSelectionOf(int userId)

@@ -21,9 +21,6 @@ namespace FenveTro.Tests
     /// <summary>The dashboard's tiles, points, prompts and routes against the stand-in back end.</summary>
     public sealed class DashboardTests : IDisposable
     {
-        // Entries of program 2 ("Beginner Basics"): week 1 day 1, 2 and 4 (videos 11, 12, 13).
-        private const int Week1Day1 = 20110, Week1Day2 = 20120, Week1Day4 = 20140;
-
         private readonly TestApp app = new TestApp();
         private readonly Navigator navigator = new Navigator();
 
@@ -38,20 +35,25 @@ namespace FenveTro.Tests
             app.Dispose();
         }
 
-        /// <summary>A signed-up Subscriber (paid by the test) or Trial, logged in, on the given program.</summary>
+        /// <summary>A signed-up Subscriber (paid by the test) or Trial, logged in, on the given program from this week (2: "Power Builder", week 1 videos 4, 5, 4).</summary>
         private async Task<ServerData.User> SignUp(bool subscriber, int programId = 2)
         {
             var user = subscriber ? await app.SignUpSubscriberAsync() : await app.SignUpAsync();
-            user.ProgramId = programId;
+            app.Server.Data.Programs.Change(user, programId, true);
             return user;
         }
 
-        private void Log(ServerData.User user, int userProgramVideoId, int videoId, int points = 50)
+        /// <summary>The index-th workout (by day) of the week of the user's program; its Id is the app's userProgramVideoId.</summary>
+        private ServerData.UserWorkout Entry(ServerData.User user, int week, int index)
         {
-            app.Server.Data.Tracker.AddLog(new ServerData.WorkoutLog
-            {
-                UserId = user.Id, VideoId = videoId, UserProgramVideoId = userProgramVideoId, Points = points, Calories = 300, CompletedOn = DateTime.UtcNow
-            });
+            return app.Server.Data.Programs.ProgramOf(user).Weeks.Single(w => w.Number == week).Workouts.OrderBy(x => x.Day).ThenBy(x => x.Ordinal).ElementAt(index);
+        }
+
+        /// <summary>Logs the program workout as the app does (the workout summary's sync), without heart rates: 50 points.</summary>
+        private static void Log(ServerData.UserWorkout entry)
+        {
+            var result = new WorkoutSummaryViewModel().SynchronizeWorkoutData(new WorkoutsCache { VideoId = entry.VideoId, UserProgramVideoId = entry.Id, Duration = 1800, CaloriesBurned = 300 });
+            Assert.NotNull(result);
         }
 
         private static async Task<DashboardViewModel> Dashboard()
@@ -70,7 +72,8 @@ namespace FenveTro.Tests
         public async Task GetDashboard_fills_a_subscribers_tiles_from_the_program_videos_and_logs()
         {
             var user = await SignUp(true);
-            Log(user, Week1Day1, 11);
+            Log(Entry(user, 1, 0));
+            var second = Entry(user, 1, 1);
 
             var vm = await Dashboard();
 
@@ -78,10 +81,10 @@ namespace FenveTro.Tests
             Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6, 8 }, vm.TilesOrdinal);
             Assert.Equal("GETTING STARTED", Tile(vm, TileNumbers.GetStarted).GetStarted.FormattedTitle);
             var nextUp = Tile(vm, TileNumbers.NextUpWorkout).ProgramWeek.NextUpWorkout;
-            Assert.Equal("CORE IGNITE", nextUp.FormattedName);
-            Assert.Equal("45 MIN", nextUp.FormattedDuration);
+            Assert.Equal("STRENGTH CIRCUIT", nextUp.FormattedName);
+            Assert.Equal("40 MIN", nextUp.FormattedDuration);
             Assert.True(nextUp.CanWatch);
-            Assert.Equal((12, Week1Day2), (vm.NextUpWorkoutId, vm.UserProgramId));
+            Assert.Equal((5, second.Id), (vm.NextUpWorkoutId, vm.UserProgramId));
             var live = Tile(vm, TileNumbers.NextLiveWorkout).LiveWorkout;
             Assert.Equal(live.Id, vm.LiveWorkoutId);
             Assert.Equal(DateTimeKind.Local, live.EventStartTime.Kind);
@@ -98,7 +101,7 @@ namespace FenveTro.Tests
 
             vm.ShowWorkoutDetailCommand.Execute();
 
-            navigator.AssertOpened<VideosDetailViewModel>(("videoId", "12"), ("userProgramVideoId", Week1Day2.ToString()), ("previousSection", "0"));
+            navigator.AssertOpened<VideosDetailViewModel>(("videoId", "5"), ("userProgramVideoId", second.Id.ToString()), ("previousSection", "0"));
         }
 
         [Fact]
@@ -107,12 +110,12 @@ namespace FenveTro.Tests
             var user = await SignUp(false);
 
             var first = Tile(await Dashboard(), TileNumbers.NextUpWorkout).ProgramWeek.NextUpWorkout;
-            Log(user, Week1Day1, 11);
+            Log(Entry(user, 1, 0));
             var second = Tile(await Dashboard(), TileNumbers.NextUpWorkout).ProgramWeek.NextUpWorkout;
 
-            Assert.Equal(11, first.VideoId);
+            Assert.Equal(4, first.VideoId);
             Assert.True(first.CanWatch);
-            Assert.Equal(12, second.VideoId);
+            Assert.Equal(5, second.VideoId);
             Assert.False(second.CanWatch);
         }
 
@@ -120,15 +123,15 @@ namespace FenveTro.Tests
         public async Task The_program_is_completed_when_its_weeks_have_passed()
         {
             var user = await SignUp(true);
-            user.ProgramStartedOn = DateTime.UtcNow.AddDays(-15);
-            Log(user, Week1Day1, 11);
+            app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-15);
+            Log(Entry(user, 1, 0));
 
             var vm = await Dashboard();
 
             var completion = vm.AllDashboardData.ProgramCompletion;
             Assert.True(completion.IsProgramCompleted);
             Assert.False(completion.ShowCongrats);
-            Assert.Equal((1, 6, 50, 300), (completion.CompletedWorkouts, completion.TotalWorkouts, completion.TotalPoints, completion.CaloriesBurned));
+            Assert.Equal((1, 7, 50, 300), (completion.CompletedWorkouts, completion.TotalWorkouts, completion.TotalPoints, completion.CaloriesBurned));
             Assert.Equal((2, 2, 3), (completion.CurrentProgramId, completion.CurrentWeekId, completion.SelectedProgramId));
             Assert.Equal(new[] { 2, 3 }, completion.ProgramList.Select(p => p.Id));
             Assert.Null(Tile(vm, TileNumbers.NextUpWorkout));
@@ -138,9 +141,9 @@ namespace FenveTro.Tests
         public async Task Completing_a_program_week_gives_its_bonus_once()
         {
             var user = await SignUp(true);
-            Log(user, Week1Day1, 11);
-            Log(user, Week1Day2, 12);
-            Log(user, Week1Day4, 13);
+            Log(Entry(user, 1, 0));
+            Log(Entry(user, 1, 1));
+            Log(Entry(user, 1, 2));
 
             var first = await Dashboard();
             var second = await Dashboard();
@@ -149,7 +152,7 @@ namespace FenveTro.Tests
             Assert.Equal(250, first.AllDashboardData.ScorecardInformation.TotalPoints);
             Assert.Null(second.AllDashboardData.ProgramCompletionBonus);
             Assert.Equal(250, second.AllDashboardData.ScorecardInformation.TotalPoints);
-            Assert.Equal(14, second.NextUpWorkoutId);
+            Assert.Equal(5, second.NextUpWorkoutId);
         }
 
         [Fact]
@@ -175,7 +178,7 @@ namespace FenveTro.Tests
             var before = Mvx.IoCProvider.IoCConstruct<DashboardViewModel>();
             before.LoadOrderCache();
             await Dashboard();
-            app.Db.InsertUpdateItem(new DownloadedContent { RemoteId = 11, IsWorkoutVideo = true });
+            app.Db.InsertUpdateItem(new DownloadedContent { RemoteId = 4, IsWorkoutVideo = true });
             Connectivity.SetNetworkAccess(NetworkAccess.None);
 
             var vm = await Dashboard();
@@ -187,7 +190,7 @@ namespace FenveTro.Tests
             Assert.Null(before.TilesOrdinal);
             Assert.Equal(7, vm.TilesOrdinal.Count);
             Assert.True(Tile(vm, TileNumbers.NextUpWorkout).IsOfflineTile);
-            Assert.Equal(11, vm.NextUpWorkoutId);
+            Assert.Equal(4, vm.NextUpWorkoutId);
         }
 
         [Fact]
@@ -212,10 +215,10 @@ namespace FenveTro.Tests
         public async Task The_rate_prompt_comes_after_three_workouts_and_a_not_now_postpones_it()
         {
             var user = await SignUp(true);
-            Log(user, Week1Day1, 11);
-            Log(user, Week1Day2, 12);
+            Log(Entry(user, 1, 0));
+            Log(Entry(user, 1, 1));
             var twoWorkouts = await Dashboard();
-            Log(user, Week1Day4, 13);
+            Log(Entry(user, 1, 2));
             var threeWorkouts = await Dashboard();
             var askedAfterThree = threeWorkouts.ShouldRatePopupDisplay();
             await threeWorkouts.UpdateRateSelectionInfo(AppRateTypes.LOW_TIER);
@@ -273,7 +276,8 @@ namespace FenveTro.Tests
         public async Task A_stored_unfinished_workout_is_resumed_in_its_detail_screen()
         {
             var user = await SignUp(true);
-            app.Db.InsertUpdateItem(new UnfinishedWorkout { UserId = user.Id, WorkoutType = WorkoutTypes.NextUp, VideoId = 13, UserProgramVideoId = Week1Day4, PreviousSection = 1 });
+            var third = Entry(user, 1, 2);
+            app.Db.InsertUpdateItem(new UnfinishedWorkout { UserId = user.Id, WorkoutType = WorkoutTypes.NextUp, VideoId = third.VideoId, UserProgramVideoId = third.Id, PreviousSection = 1 });
             var vm = await Dashboard();
 
             var saved = app.Db.GetItem<UnfinishedWorkout>(x => SecurityContext.UserId == x.UserId);
@@ -281,13 +285,13 @@ namespace FenveTro.Tests
             vm.UserProgramId = saved.UserProgramVideoId.Value;
             vm.PreviousSection = saved.PreviousSection;
             vm.ShowWorkoutDetailCommand.Execute();
-            vm.LiveWorkoutId = 501;
+            vm.LiveWorkoutId = 1;
             vm.ShowLiveWorkoutDetailCommand.Execute();
             vm.CustomTileVideoId = 602;
             vm.ShowCustomWorkoutDetailCommand.Execute();
 
-            navigator.AssertOpened<VideosDetailViewModel>(("videoId", "13"), ("userProgramVideoId", Week1Day4.ToString()), ("previousSection", "1"));
-            navigator.AssertOpened<VideosDetailViewModel>(("videoId", "501"), ("isLiveWorkout", "true"));
+            navigator.AssertOpened<VideosDetailViewModel>(("videoId", "4"), ("userProgramVideoId", third.Id.ToString()), ("previousSection", "1"));
+            navigator.AssertOpened<LiveWorkoutDetailViewModel>(("liveWorkoutId", "1"));
             navigator.AssertOpened<CustomVideoDetailViewModel>(("videoId", "602"));
         }
 

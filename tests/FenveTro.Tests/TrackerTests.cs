@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using FenveTro.MVVM;
+using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.ViewModels;
@@ -15,8 +16,9 @@ namespace FenveTro.Tests
 {
     /// <summary>
     /// The tracker's view models against the stand-in back end: measurements, stats and logs,
-    /// progress pictures, scorecard, leaderboard and prizes. Workouts and points are recorded
-    /// through the tracker area's own API (AddWorkoutLog, AddPoints), as the workouts area does.
+    /// progress pictures, scorecard, leaderboard and prizes. Workouts are logged as the app logs
+    /// them (the workout summary's sync); other points are given through the workouts area's
+    /// AddPoints, which holds the points the tracker reads.
     /// </summary>
     public sealed class TrackerTests : System.IDisposable
     {
@@ -32,13 +34,16 @@ namespace FenveTro.Tests
 
         private ServerData.TrackerArea Tracker => app.Server.Data.Tracker;
 
+        private ServerData.WorkoutsArea Workouts => app.Server.Data.Workouts;
+
+        /// <summary>Logs a finished workout with one heart rate reading as the app does: a custom one has no video, else Morning Flow.</summary>
         private ServerData.WorkoutLog Log(ServerData.User user, string name, bool custom = false)
         {
-            return Tracker.AddWorkoutLog(user.Id, new ServerData.WorkoutLog
+            var result = new WorkoutSummaryViewModel().SynchronizeWorkoutData(new WorkoutsCache
             {
-                Name = name, IsCustomWorkout = custom, Duration = 1805, CaloriesBurned = 310, AvgHeartRate = 128, PercentInZone = 70, Points = 50, Rating = 4,
-                HeartRates = new List<ServerData.HeartRateSample> { new ServerData.HeartRateSample { Time = System.DateTime.UtcNow.AddMinutes(-30), HeartRate = 120 } }
+                Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
             });
+            return Workouts.LogsOf(user.Id).Single(l => l.Id == result.WorkoutLogId);
         }
 
         [Fact]
@@ -126,7 +131,7 @@ namespace FenveTro.Tests
             Assert.Equal(310, Assert.Single(vm.Model.WorkoutAllStats.WeeklyCaloriesBurned).Data);
             Assert.Equal(128, vm.WorkoutModel.AvgHeartRate);
             Assert.Equal("30:05", vm.WorkoutModel.FormatDuration(vm.WorkoutModel.Duration));
-            Assert.Equal(120, Assert.Single(vm.WorkoutModel.WorkoutDetails).HeartRate);
+            Assert.Equal(128, Assert.Single(vm.WorkoutModel.WorkoutDetails).HeartRate);
         }
 
         [Fact]
@@ -206,12 +211,12 @@ namespace FenveTro.Tests
         public async Task The_scorecard_counts_points_and_announces_a_new_reward_once()
         {
             var user = await app.SignUpSubscriberAsync();
-            Tracker.AddPoints(user.Id, 1200, "workout");
+            Workouts.AddPoints(user.Id, 1200, "workout");
             Log(user, "Morning flow");
             var vm = new ScoreCardViewModel();
 
             vm.GetPoints();
-            Assert.Equal(1200, vm.Scores.TotalPoints);
+            Assert.Equal(1300, vm.Scores.TotalPoints);
             Assert.Equal(1000, vm.Scores.NewEarnedRewardPoint);
             Assert.Equal(2000, vm.Scores.NextRewardPoint);
             Assert.Equal(310, vm.Scores.CaloriesBurned);
@@ -228,10 +233,10 @@ namespace FenveTro.Tests
         {
             var other = await app.SignUpAsync("bob@example.com");
             other.OrganizationName = "Camp Sample";
-            Tracker.AddPoints(other.Id, 300, "workout");
+            Workouts.AddPoints(other.Id, 300, "workout");
             var user = await app.SignUpSubscriberAsync();
             user.OrganizationName = "Fort Example";
-            Tracker.AddPoints(user.Id, 200, "workout");
+            Workouts.AddPoints(user.Id, 200, "workout");
             var vm = new LeaderboardViewModel();
 
             vm.GetLeaderboard(false, false);
@@ -249,7 +254,7 @@ namespace FenveTro.Tests
         public async Task A_prize_is_redeemed_with_shipping_details()
         {
             var user = await app.SignUpSubscriberAsync();
-            Tracker.AddPoints(user.Id, 2000, "workout");
+            Workouts.AddPoints(user.Id, 2000, "workout");
             var prizes = new PrizesViewModel();
             prizes.GetPrizes();
 
@@ -277,7 +282,7 @@ namespace FenveTro.Tests
         public async Task A_trial_user_is_refused_a_prize()
         {
             var user = await app.SignUpAsync();
-            Tracker.AddPoints(user.Id, 2000, "workout");
+            Workouts.AddPoints(user.Id, 2000, "workout");
             var details = new PrizeDetailsViewModel { PrizeId = 3 };
             details.GetPrizeDetails();
             Assert.False(details.SelectedPrize.CanRedeem);
@@ -287,14 +292,14 @@ namespace FenveTro.Tests
 
             Assert.True(shipping.HasException);
             Assert.Equal("Prizes can be redeemed by subscribers only.", shipping.ErrorText);
-            Assert.Equal(2000, Tracker.Use(user.Id, t => t.RedeemablePoints));
+            Assert.Equal(2000, Workouts.TotalPoints(user.Id));
         }
 
         [Fact]
         public async Task Too_few_points_or_an_empty_size_redeem_nothing()
         {
             var user = await app.SignUpSubscriberAsync();
-            Tracker.AddPoints(user.Id, 1600, "workout");
+            Workouts.AddPoints(user.Id, 1600, "workout");
             var shirt = new PrizeDetailsViewModel { PrizeId = 2 };
             shirt.GetPrizeDetails();
             shirt.SelectedPrize.PrizeSize = "M";
@@ -314,7 +319,7 @@ namespace FenveTro.Tests
             shipping.SubmitShippingInfo();
             Assert.True(shipping.HasException);
             Assert.Equal("You do not have enough points for this prize.", shipping.ErrorText);
-            Assert.Equal(1100, Tracker.Use(user.Id, t => t.RedeemablePoints));
+            Assert.Equal(1100, Workouts.TotalPoints(user.Id));
         }
 
         [Fact]

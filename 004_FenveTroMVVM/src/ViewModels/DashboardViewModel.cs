@@ -54,9 +54,9 @@ namespace FenveTro.MVVM.ViewModels
         public IMvxCommand ShowWorkoutDetailCommand => new MvxCommand(() => NavigationService.Navigate<VideosDetailViewModel, object>(
             new { videoId = NextUpWorkoutId, userProgramVideoId = UserProgramId, previousSection = PreviousSection }));
 
-        /// <summary>Opens the workout detail of the live class: videoId = LiveWorkoutId, isLiveWorkout = true.</summary>
-        public IMvxCommand ShowLiveWorkoutDetailCommand => new MvxCommand(() => NavigationService.Navigate<VideosDetailViewModel, object>(
-            new { videoId = LiveWorkoutId, isLiveWorkout = true }));
+        /// <summary>Opens the live class's detail with liveWorkoutId = LiveWorkoutId.</summary>
+        public IMvxCommand ShowLiveWorkoutDetailCommand => new MvxCommand(() => NavigationService.Navigate<LiveWorkoutDetailViewModel, object>(
+            new { liveWorkoutId = LiveWorkoutId }));
 
         /// <summary>Opens the custom workout screen with videoId = CustomTileVideoId.</summary>
         public IMvxCommand ShowCustomWorkoutDetailCommand => new MvxCommand(() => NavigationService.Navigate<CustomVideoDetailViewModel, object>(

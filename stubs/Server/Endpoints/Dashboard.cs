@@ -26,7 +26,7 @@ namespace StubServer.Endpoints
         {
             var dashboard = app.MapGroup("/svc/api/dashboard").RequireUser();
 
-            dashboard.MapGet("/getdashboard", (HttpContext context) => Results.Json(Build(data, context.AppUser(), DateTime.UtcNow)));
+            dashboard.MapGet("/getdashboard", (HttpContext context) => Results.Json(Build(data, context.AppUser(), Workouts.Media(context.Request), DateTime.UtcNow)));
 
             dashboard.MapPost("/videowatched", (int videoId, HttpContext context) =>
             {
@@ -63,36 +63,42 @@ namespace StubServer.Endpoints
         }
 
         /// <summary>
-        /// The user's dashboard at the given UTC time, in the shape of the app's DashboardResult. The
-        /// program week is counted from ProgramStartedOn; the next-up workout is the first workout of
-        /// this week or later that the user has not logged; the program is completed when all its
-        /// workouts are logged or its weeks have passed.
+        /// The user's dashboard at the given UTC time, in the shape of the app's DashboardResult,
+        /// read from the other areas: the user's program (Programs.ProgramOf: its weeks, start and
+        /// finished workouts), the workout logs and points (Workouts), the videos and live classes
+        /// (Workouts). The default program stands for none chosen yet (the app sends its users to
+        /// program selection) and has no program tiles. The next-up workout is the first workout of
+        /// this week or later not finished; the program is completed when all its workouts are
+        /// finished or its weeks have passed. A week bonus goes to the points once per week.
         /// </summary>
-        private static object Build(ServerData data, ServerData.User user, DateTime now)
+        private static object Build(ServerData data, ServerData.User user, string media, DateTime now)
         {
             var dashboard = data.Dashboard;
-            var logs = data.Tracker.LogsOf(user.Id);
-            var program = data.Program.Find(user.ProgramId);
-            var schedule = program?.Schedule() ?? new List<ServerData.ProgramVideo>();
-            var done = logs.Where(l => l.UserProgramVideoId != null).Select(l => l.UserProgramVideoId.Value).ToHashSet();
-            var start = user.ProgramStartedOn ?? user.CreatedOn;
-            var week = (int)((now - start).TotalDays / 7) + 1;
-            var allDone = schedule.Count > 0 && schedule.All(v => done.Contains(v.Id));
-            var completed = schedule.Count > 0 && (allDone || week > program.Weeks.Count);
-            var next = completed ? null : schedule.FirstOrDefault(v => v.Week >= week && !done.Contains(v.Id));
+            var logs = data.Workouts.LogsOf(user.Id);
+            var program = data.Programs.ProgramOf(user);
+            var schedule = program.Program.Id == data.Programs.DefaultProgramId ? new List<(int Week, ServerData.UserWorkout Workout)>()
+                : program.Weeks.OrderBy(w => w.Number).SelectMany(w => w.Workouts.OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x => (Week: w.Number, Workout: x))).ToList();
+            var week = (int)((DateTime.Today - program.DayDate(1, 0)).TotalDays / 7) + 1;
+            var allDone = schedule.Count > 0 && schedule.All(v => v.Workout.Completed);
+            var completed = schedule.Count > 0 && (allDone || program.IsCompleted);
+            var next = completed ? default : schedule.FirstOrDefault(v => v.Week >= week && !v.Workout.Completed);
 
             object bonus = null;
             foreach (var programWeek in schedule.GroupBy(v => v.Week))
-                if (programWeek.All(v => done.Contains(v.Id)) && dashboard.GiveWeekBonus(user.Id, program.Id, programWeek.Key))
-                    bonus = new { Score = dashboard.WeekBonusPoints, Message = "You completed week " + programWeek.Key + " of " + program.Name + "!" };
+                if (programWeek.All(v => v.Workout.Completed) && dashboard.GiveWeekBonus(user.Id, program.Program.Id, programWeek.Key))
+                {
+                    var message = "You completed week " + programWeek.Key + " of " + program.Program.Name + "!";
+                    data.Workouts.AddPoints(user.Id, dashboard.WeekBonusPoints, message);
+                    bonus = new { Score = dashboard.WeekBonusPoints, Message = message };
+                }
 
             var prerequisite = dashboard.Prerequisites.FirstOrDefault(p => p.ProgramId == user.ProgramId && !dashboard.HasWatched(user.Id, p.Id));
-            var live = data.Workouts.LiveWorkouts.Select(l => (Class: l, Start: l.NextStart(now))).OrderBy(l => l.Start).FirstOrDefault();
+            var live = data.Workouts.LiveWorkouts.Where(l => l.CanSee(user)).Select(l => (Class: l, Start: now.AddMinutes(l.StartsInMinutes))).OrderBy(l => l.Start).FirstOrDefault();
             var tiles = new List<object>();
             if (dashboard.GetStarted != null && !dashboard.HasWatched(user.Id, dashboard.GetStarted.Id))
                 tiles.Add(new { Tile = 0, GetStarted = Intro(dashboard.GetStarted) });
-            if (next != null)
-                tiles.Add(new { Tile = 1, ProgramWeek = new { NextUpWorkout = NextUp(data.Workouts.FindVideo(next.VideoId), next, start) } });
+            if (next.Workout != null)
+                tiles.Add(new { Tile = 1, ProgramWeek = new { NextUpWorkout = NextUp(data.Workouts.FindVideo(next.Workout.VideoId), next.Workout, media) } });
             if (live.Class != null)
                 tiles.Add(new { Tile = 2, LiveWorkout = new { live.Class.Id, live.Class.Title, ThumbnailUrl = live.Class.ImageUrl, EventStartTime = live.Start, IsStarted = live.Start <= now } });
             if (dashboard.Tv != null)
@@ -105,13 +111,13 @@ namespace StubServer.Endpoints
                 tiles.Add(new { Tile = 6, AlarmVideo = new { ThumbnailURL = dashboard.AlarmThumbnailUrl } });
             tiles.AddRange(dashboard.CustomTiles.Select(c => new { Tile = 8, Custom = Video(c) }));
 
-            int Points(int userId) => data.Tracker.LogsOf(userId).Sum(l => l.Points) + dashboard.BonusPoints(userId);
+            int Points(int userId) => data.Workouts.EarnedPoints(userId);
             var users = data.Account.Users.ToList();
             var points = Points(user.Id);
             var rate = dashboard.RateSelectionOf(user.Id);
             var gift = data.SignUp.GiftEmails.Contains(user.Email, StringComparer.OrdinalIgnoreCase) && dashboard.SendGiftNotice(user.Id);
-            var programLogs = logs.Where(l => schedule.Any(v => v.Id == l.UserProgramVideoId)).ToList();
-            var choices = data.Program.Programs.Where(p => !p.IsDefault).ToList();
+            var programLogs = logs.Where(l => schedule.Any(v => v.Workout.Id == l.UserProgramVideoId)).ToList();
+            var choices = data.Programs.Catalog.Where(p => p.Id != data.Programs.DefaultProgramId).ToList();
 
             return new
             {
@@ -119,18 +125,18 @@ namespace StubServer.Endpoints
                 Tiles = tiles,
                 PreRequisite = Intro(prerequisite),
                 GiftSubscriptionMessage = gift ? "You have received a gift subscription. Enjoy!" : null,
-                ProgramCompletion = program == null ? null : new
+                ProgramCompletion = new
                 {
                     IsProgramCompleted = completed,
                     ShowCongrats = allDone,
-                    CurrentProgramId = program.Id,
+                    CurrentProgramId = program.Program.Id,
                     CurrentWeekId = Math.Min(week, program.Weeks.Count),
-                    SelectedProgramId = choices.SkipWhile(p => p.Id != program.Id).Skip(1).Concat(choices).FirstOrDefault()?.Id ?? program.Id,
-                    ProgramName = program.Name,
+                    SelectedProgramId = choices.SkipWhile(p => p.Id != program.Program.Id).Skip(1).Concat(choices).FirstOrDefault()?.Id ?? program.Program.Id,
+                    ProgramName = program.Program.Name,
                     TotalWorkouts = schedule.Count,
-                    CompletedWorkouts = schedule.Count(v => done.Contains(v.Id)),
+                    CompletedWorkouts = schedule.Count(v => v.Workout.Completed),
                     TotalPoints = programLogs.Sum(l => l.Points),
-                    CaloriesBurned = programLogs.Sum(l => l.Calories),
+                    CaloriesBurned = (int)Math.Round(programLogs.Sum(l => l.CaloriesBurned)),
                     ProgramList = choices.Select(p => new { p.Id, p.Name })
                 },
                 ProgramCompletionBonus = bonus,
@@ -145,19 +151,19 @@ namespace StubServer.Endpoints
             };
         }
 
-        /// <summary>A next-up workout; Day is the day of week it falls on, counted from the program's start.</summary>
-        private static object NextUp(ServerData.Video video, ServerData.ProgramVideo entry, DateTime start)
+        /// <summary>A next-up workout (Id: its userProgramVideoId; Day: its day of week, 0 Sunday) with its video's fields.</summary>
+        private static object NextUp(ServerData.Video video, ServerData.UserWorkout entry, string media)
         {
             return new
             {
                 entry.Id,
                 entry.VideoId,
-                Day = (int)start.AddDays((entry.Week - 1) * 7 + entry.Day - 1).DayOfWeek,
+                entry.Day,
                 IsCompleted = 0,
                 Name = video?.Title,
                 video?.Duration,
                 VideoDifficulty = video?.Difficulty,
-                ThumbnailImageUrl = video?.ImageUrl,
+                ThumbnailImageUrl = video == null ? null : Workouts.ImageUrl(media, video),
                 SubsCanWatch = video?.SubsCanWatch ?? false,
                 TrialCanWatch = video?.TrialCanWatch ?? false,
                 ExpCanWatch = video?.ExpCanWatch ?? false,

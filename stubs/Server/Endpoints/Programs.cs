@@ -58,13 +58,14 @@ namespace StubServer.Endpoints
         public static void MapPrograms(this WebApplication app, ServerData data)
         {
             var programs = data.Programs;
+            var videos = data.Workouts;
             var user = app.MapGroup("/svc/api/userprograms").RequireUser();
 
             user.MapGet("/getuserprogram", (HttpContext context) =>
             {
                 var program = programs.ProgramOf(context.AppUser());
                 context.AppUser().IsProgramFinished = program.IsCompleted;
-                return Results.Json(UserProgramModel(programs, context.AppUser(), program, program.Weeks));
+                return Results.Json(UserProgramModel(programs, videos, context.AppUser(), program, program.Weeks));
             });
 
             // The older week editor reads UserProgramWeeks (ProgramListModel); the screens read ProgramDetails.
@@ -99,9 +100,9 @@ namespace StubServer.Endpoints
                                 WeekId = week.Id,
                                 x.Day,
                                 x.Ordinal,
-                                VideoName = programs.Video(x.VideoId)?.Title,
-                                VideoDifficulty = programs.Video(x.VideoId)?.Difficulty,
-                                IsWeeklyGuide = programs.Video(x.VideoId)?.IsWeeklyGuide ?? false,
+                                VideoName = videos.FindVideo(x.VideoId)?.Title,
+                                VideoDifficulty = videos.FindVideo(x.VideoId)?.Difficulty,
+                                IsWeeklyGuide = videos.FindVideo(x.VideoId)?.IsWeeklyGuide ?? false,
                                 IsCompleted = x.Completed ? 1 : 0
                             })
                         }
@@ -109,19 +110,19 @@ namespace StubServer.Endpoints
                     UpdatablePrograms = UpdatablePrograms(programs),
                     UserFitnessLevelName = program.Program.FitnessLevelName,
                     UserFitnessLevelDifficulty = program.Program.FitnessLevelDifficulty,
-                    ProgramDetails = ProgramDetails(programs, context.AppUser(), program, new[] { week })
+                    ProgramDetails = ProgramDetails(videos, context.AppUser(), program, new[] { week })
                 });
             });
 
             user.MapPost("/alterprogramweeklatest", (WeekSaveRequest request, HttpContext context) =>
             {
                 var entries = request.ProgramVideos ?? new List<ServerData.WeekEntry>();
-                if (entries.Any(e => e.Day < 0 || e.Day > 6 || (e.Id == 0 && e.VideoId > 0 && programs.Video(e.VideoId.Value) == null)))
+                if (entries.Any(e => e.Day < 0 || e.Day > 6 || (e.Id == 0 && e.VideoId > 0 && videos.FindVideo(e.VideoId.Value) == null)))
                     return Results.BadRequest("A workout is on no day of the week or names no known video.");
                 var edit = programs.AlterWeek(context.AppUser(), request.WeekId, entries);
                 if (edit == null)
                     return Results.NotFound();
-                Func<ServerData.UserWorkout, object> row = x => EditRow(programs, edit.Program, edit.Week, x);
+                Func<ServerData.UserWorkout, object> row = x => EditRow(videos, edit.Program, edit.Week, x);
                 return Results.Json(new
                 {
                     edit.Week.Id,
@@ -143,7 +144,7 @@ namespace StubServer.Endpoints
                     w.Id,
                     WeekNumber = w.Number,
                     ProgramVideos = w.Workouts.Where(x => program.DayDate(w.Number, x.Day) >= DateTime.Today)
-                        .OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x => EditRow(programs, program, w, x)).ToList()
+                        .OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x => EditRow(videos, program, w, x)).ToList()
                 }).Where(w => w.ProgramVideos.Count > 0);
                 var body = JsonSerializer.Serialize(new { UserProgramWeeks = weeks });
                 var tag = "\"" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body)))[..16] + "\"";
@@ -191,7 +192,7 @@ namespace StubServer.Endpoints
         }
 
         /// <summary>The user's program as UserProgramModel (its ProgramDetails with the given weeks).</summary>
-        private static object UserProgramModel(ServerData.ProgramsArea programs, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks)
+        private static object UserProgramModel(ServerData.ProgramsArea programs, ServerData.WorkoutsArea videos, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks)
         {
             return new
             {
@@ -200,7 +201,7 @@ namespace StubServer.Endpoints
                 UserWarningMessage = (string)null,
                 UserFitnessLevelName = program.Program.FitnessLevelName,
                 UserFitnessLevelDifficulty = program.Program.FitnessLevelDifficulty,
-                ProgramDetails = ProgramDetails(programs, user, program, weeks)
+                ProgramDetails = ProgramDetails(videos, user, program, weeks)
             };
         }
 
@@ -214,7 +215,7 @@ namespace StubServer.Endpoints
             }).ToList();
         }
 
-        private static object ProgramDetails(ServerData.ProgramsArea programs, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks)
+        private static object ProgramDetails(ServerData.WorkoutsArea videos, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks)
         {
             var template = program.Program;
             return new
@@ -230,12 +231,12 @@ namespace StubServer.Endpoints
                 ProgramLength = program.Weeks.Count,
                 IsCompleted = program.IsCompleted,
                 ProgramButtonThumbnailUrl = template.ImageUrl,
-                UserProgramWeeks = weeks.OrderBy(w => w.Number).Select(w => Week(programs, program, w)).ToList()
+                UserProgramWeeks = weeks.OrderBy(w => w.Number).Select(w => Week(videos, program, w)).ToList()
             };
         }
 
         /// <summary>A week as UserProgramWeeks: its days with their workouts, and its rows (a "DAY OFF" row for an empty day); every row carries its day.</summary>
-        private static object Week(ServerData.ProgramsArea programs, ServerData.UserProgram program, ServerData.UserWeek week)
+        private static object Week(ServerData.WorkoutsArea videos, ServerData.UserProgram program, ServerData.UserWeek week)
         {
             var today = DateTime.Today;
             var days = Enumerable.Range(0, 7).Select(d =>
@@ -252,8 +253,8 @@ namespace StubServer.Endpoints
                 };
             }).ToList();
             List<VideoRow> Rows(int day, object dayInfo) => week.Workouts.Where(x => x.Day == day).OrderBy(x => x.Ordinal)
-                .Select(x => new VideoRow(x.Id, x.VideoId, null, week.Id, day, x.Ordinal, programs.Video(x.VideoId)?.Title,
-                    programs.Video(x.VideoId)?.Difficulty, programs.Video(x.VideoId)?.IsWeeklyGuide ?? false, program.StartedOn,
+                .Select(x => new VideoRow(x.Id, x.VideoId, null, week.Id, day, x.Ordinal, videos.FindVideo(x.VideoId)?.Title,
+                    videos.FindVideo(x.VideoId)?.Difficulty, videos.FindVideo(x.VideoId)?.IsWeeklyGuide ?? false, program.StartedOn,
                     x.Completed ? Status.Completed : days[day].IsPassed ? Status.MissedDay : Status.Pending, dayInfo)).ToList();
             return new
             {
@@ -272,7 +273,7 @@ namespace StubServer.Endpoints
         }
 
         /// <summary>A workout as ProgramAlterWeekVideoModel, with the date of its day.</summary>
-        private static object EditRow(ServerData.ProgramsArea programs, ServerData.UserProgram program, ServerData.UserWeek week, ServerData.UserWorkout workout)
+        private static object EditRow(ServerData.WorkoutsArea videos, ServerData.UserProgram program, ServerData.UserWeek week, ServerData.UserWorkout workout)
         {
             return new
             {
@@ -281,7 +282,7 @@ namespace StubServer.Endpoints
                 WeekId = week.Id,
                 workout.Day,
                 workout.Ordinal,
-                VideoName = programs.Video(workout.VideoId)?.Title,
+                VideoName = videos.FindVideo(workout.VideoId)?.Title,
                 StartedOn = program.DayDate(week.Number, workout.Day)
             };
         }
@@ -296,8 +297,8 @@ namespace StubServer.Endpoints
                 IsMetric = user.IsMeasurementMetric,
                 prefs.HasMarketingMailRestriction,
                 prefs.HasSystemMailRestriction,
-                TargetHrZoneLB = user.TargetHRZoneLB ?? 110,
-                TargetHrZoneUB = user.TargetHRZoneUB ?? 150,
+                TargetHrZoneLB = user.ZoneLower,
+                TargetHrZoneUB = user.ZoneUpper,
                 prefs.PgRating,
                 prefs.IsWatchAudioAllowed,
                 PgRatedVideo = programs.PgRatedVideo,

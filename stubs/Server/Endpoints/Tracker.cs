@@ -10,9 +10,9 @@ using static StubServer.ServerData;
 namespace StubServer.Endpoints
 {
     /// <summary>
-    /// Everything is computed from the user's own stored data: the stats from the workout logs,
-    /// the scorecard and leaderboard from the points (ranked by this month's), the redeemable
-    /// points from the points less the prizes redeemed.
+    /// Everything is computed from the user's stored data: the stats from the workout logs, the
+    /// scorecard and leaderboard from the points earned (ranked by this month's), the redeemable
+    /// points from those left to spend; logs and points are the workouts area's (data.Workouts).
     /// </summary>
     public static class Tracker
     {
@@ -34,6 +34,7 @@ namespace StubServer.Endpoints
         {
             var tracker = app.MapGroup("/svc/api/tracker").RequireUser();
             var area = data.Tracker;
+            var workouts = data.Workouts;
 
             tracker.MapGet("/scorecard", (HttpContext context) =>
             {
@@ -41,18 +42,19 @@ namespace StubServer.Endpoints
                 var ranking = Ranking(data, null);
                 var place = ranking.FindIndex(e => e.User.Id == user.Id) + 1;
                 var weekAgo = DateTime.UtcNow.AddDays(-7);
+                var totalPoints = workouts.EarnedPoints(user.Id);
+                var week = workouts.LogsOf(user.Id).Where(l => l.CompletedOn >= weekAgo).ToList();
                 return Results.Json(area.Use(user.Id, t =>
                 {
-                    var level = area.RewardStep * (t.TotalPoints / area.RewardStep);
+                    var level = area.RewardStep * (totalPoints / area.RewardStep);
                     var newLevel = level > t.RewardSeen ? level : 0;
                     t.RewardSeen = Math.Max(t.RewardSeen, level);
-                    var week = t.Logs.Where(l => l.CompletedOn >= weekAgo).ToList();
                     return new
                     {
-                        t.TotalPoints,
+                        TotalPoints = totalPoints,
                         NextRewardPoint = level + area.RewardStep,
                         NewEarnedRewardPoint = newLevel,
-                        CaloriesBurned = week.Sum(l => l.CaloriesBurned),
+                        CaloriesBurned = (int)Math.Round(week.Sum(l => l.CaloriesBurned)),
                         Consistency = week.Select(l => l.CompletedOn.Date).Distinct().Count() * 100 / area.ConsistencyDaysPerWeek,
                         UserRank = place,
                         RankPercentage = (ranking.Count - place + 1) * 100 / ranking.Count,
@@ -65,7 +67,7 @@ namespace StubServer.Endpoints
             {
                 var user = context.AppUser();
                 double.TryParse(timezoneoffset, NumberStyles.Float, CultureInfo.InvariantCulture, out var hours);
-                var logs = area.Use(user.Id, t => t.Logs.OrderByDescending(l => l.CompletedOn).ToList());
+                var logs = workouts.LogsOf(user.Id).OrderByDescending(l => l.CompletedOn).ToList();
                 return Results.Json(new
                 {
                     WorkoutAllStats = new
@@ -73,7 +75,7 @@ namespace StubServer.Endpoints
                         MemberSince = user.CreatedOn,
                         WeeklyCaloriesBurned = Weekly(user, logs, l => l.CaloriesBurned, true),
                         WeeklyAvgHeartRate = Weekly(user, logs, l => l.AvgHeartRate, false),
-                        WeeklyRatings = Weekly(user, logs, l => l.Rating, false)
+                        WeeklyRatings = Weekly(user, logs, l => l.Rating > 0 ? l.Rating : null, false)
                     },
                     WorkoutEntries = logs.Count == 0 ? null
                         : logs.Select(l => new { l.Id, l.Name, l.IsCustomWorkout, FormattedCompletedOn = Format(l.CompletedOn, TimeSpan.FromHours(hours)) }).ToList()
@@ -82,31 +84,31 @@ namespace StubServer.Endpoints
 
             tracker.MapGet("/workoutstats", (HttpContext context, int id, string offset) =>
             {
-                var log = area.Use(context.AppUser().Id, t => t.Logs.FirstOrDefault(l => l.Id == id));
+                var log = workouts.LogsOf(context.AppUser().Id).FirstOrDefault(l => l.Id == id);
                 if (log == null)
                     return NotFound("The workout log");
                 TimeSpan.TryParse(offset, CultureInfo.InvariantCulture, out var span);
                 return Results.Json(new
                 {
-                    log.Id, log.Name, log.IsCustomWorkout, FormattedCompletedOn = Format(log.CompletedOn, span), log.Duration, log.CaloriesBurned,
-                    log.AvgHeartRate, log.PercentInZone, log.AboveZone, log.BelowZone, log.PercentCompleted, log.Points, log.BonusPoints,
-                    WorkoutDetails = log.HeartRates
+                    log.Id, log.Name, log.IsCustomWorkout, FormattedCompletedOn = Format(log.CompletedOn, span), log.Duration,
+                    CaloriesBurned = (int)Math.Round(log.CaloriesBurned), log.AvgHeartRate, log.PercentInZone, log.AboveZone, log.BelowZone,
+                    log.PercentCompleted, log.Points, log.BonusPoints, WorkoutDetails = log.HeartRateSamples
                 });
             });
 
             tracker.MapGet("/DeleteWorkoutLog", (HttpContext context, int workoutId) =>
-                area.Use(context.AppUser().Id, t => t.Logs.RemoveAll(l => l.Id == workoutId)) == 0 ? NotFound("The workout log") : Results.Ok());
+                workouts.DeleteLog(context.AppUser().Id, workoutId) ? Results.Ok() : NotFound("The workout log"));
 
-            tracker.MapPost("/UpdateCustomWorkoutName", (HttpContext context, RenameRequest request) => area.Use(context.AppUser().Id, t =>
+            tracker.MapPost("/UpdateCustomWorkoutName", (HttpContext context, RenameRequest request) =>
             {
-                var log = t.Logs.FirstOrDefault(l => l.Id == request.WorkoutId);
+                var log = workouts.LogsOf(context.AppUser().Id).FirstOrDefault(l => l.Id == request.WorkoutId);
                 if (log == null)
                     return NotFound("The workout log");
                 if (!log.IsCustomWorkout || string.IsNullOrWhiteSpace(request.Name))
                     return Results.Text("Only a custom workout can be renamed, and only to a name that is not empty.", statusCode: StatusCodes.Status400BadRequest);
                 log.Name = request.Name.Trim();
                 return Results.Ok();
-            }));
+            });
 
             tracker.MapGet("/weight", (HttpContext context) =>
             {
@@ -242,7 +244,7 @@ namespace StubServer.Endpoints
                 {
                     UserRank = ranking.FindIndex(e => e.User.Id == user.Id) + 1,
                     UserMonthlyPoints = Ranking(data, u => u.Id == user.Id)[0].Points,
-                    UserRedeemablePoints = area.Use(user.Id, t => t.RedeemablePoints),
+                    UserRedeemablePoints = workouts.TotalPoints(user.Id),
                     user.OrganizationName,
                     OrganizationTypeName = type,
                     Leaderboard = ranking.Select((e, i) => new
@@ -255,7 +257,7 @@ namespace StubServer.Endpoints
             tracker.MapGet("/prizes", (HttpContext context) =>
             {
                 var user = context.AppUser();
-                return Results.Json(area.Use(user.Id, t => new { RedeemablePts = t.RedeemablePoints, Prizes = area.Prizes.Select(p => PrizeJson(p, user, t)).ToList() }));
+                return Results.Json(area.Use(user.Id, t => new { RedeemablePts = workouts.TotalPoints(user.Id), Prizes = area.Prizes.Select(p => PrizeJson(p, user, t)).ToList() }));
             });
 
             tracker.MapGet("/prizedetails", (HttpContext context, int id) =>
@@ -263,7 +265,7 @@ namespace StubServer.Endpoints
                 var user = context.AppUser();
                 var prize = area.Prizes.FirstOrDefault(p => p.Id == id);
                 return prize == null ? NotFound("The prize")
-                    : Results.Json(area.Use(user.Id, t => new { Prize = PrizeJson(prize, user, t), AvailablePoints = t.RedeemablePoints }));
+                    : Results.Json(area.Use(user.Id, t => new { Prize = PrizeJson(prize, user, t), AvailablePoints = workouts.TotalPoints(user.Id) }));
             });
 
             tracker.MapPost("/prizestocknotification", (HttpContext context, PrizeRequest request) =>
@@ -297,15 +299,16 @@ namespace StubServer.Endpoints
                     return BadRequest("Please fill in the shipping address.");
                 return area.Use(user.Id, t =>
                 {
-                    if (t.RedeemablePoints < prize.Cost)
+                    if (workouts.TotalPoints(user.Id) < prize.Cost)
                         return BadRequest("You do not have enough points for this prize.");
                     var inStock = prize.Stock[size] > 0;
                     if (inStock)
                     {
                         prize.Stock[size]--;
                         t.Redemptions.Add(new Redemption { PrizeId = prize.Id, PrizeSize = size, Cost = prize.Cost, ShippingInfo = address, CreatedOn = DateTime.UtcNow });
+                        workouts.AddPoints(user.Id, -prize.Cost, "Prize " + prize.ProductName);
                     }
-                    return Results.Json(new { IsOutOfStock = !inStock, t.RedeemablePoints });
+                    return Results.Json(new { IsOutOfStock = !inStock, RedeemablePoints = workouts.TotalPoints(user.Id) });
                 });
             });
         }
@@ -314,9 +317,9 @@ namespace StubServer.Endpoints
         private static List<(User User, int Points)> Ranking(ServerData data, Func<User, bool> filter)
         {
             var now = DateTime.UtcNow;
-            var points = data.Tracker.PointsSince(new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc));
+            var month = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc);
             return data.Account.Users.ToList().Where(filter ?? (u => true))
-                .Select(u => (User: u, Points: points.GetValueOrDefault(u.Id)))
+                .Select(u => (User: u, Points: data.Workouts.EarnedPoints(u.Id, month)))
                 .OrderByDescending(e => e.Points).ThenBy(e => e.User.Id).ToList();
         }
 
@@ -372,7 +375,7 @@ namespace StubServer.Endpoints
         }
 
         /// <summary>Per week since the user joined ("0" is the first), the sum or the average of the logs' values.</summary>
-        private static List<object> Weekly(User user, List<WorkoutLog> logs, Func<WorkoutLog, int?> value, bool sum)
+        private static List<object> Weekly(User user, List<WorkoutLog> logs, Func<WorkoutLog, double?> value, bool sum)
         {
             return logs.Where(l => value(l) != null).GroupBy(l => (int)Math.Floor((l.CompletedOn - user.CreatedOn).TotalDays / 7)).OrderBy(g => g.Key)
                 .Select(g => (object)new { Week = g.Key.ToString(CultureInfo.InvariantCulture), Data = sum ? g.Sum(l => (double)value(l)) : g.Average(l => (double)value(l)) })

@@ -76,15 +76,18 @@ namespace StubServer.Endpoints
             logged.MapPost("/calculatepoints", (ServerData.WorkoutLog log, HttpContext context) =>
                 Refusal(workouts, context.AppUser(), log) ?? Results.Json(workouts.PointsFor(log)));
 
-            // Logs the workout with its rating and points; the answer carries the prize wheel's
-            // offer: the bonus to claim, the angle the wheel stops at, the points before the bonus.
+            // Logs the workout with its rating and points, and marks the program's workout it was
+            // (userProgramVideoId) finished; the answer carries the prize wheel's offer: the bonus
+            // to claim, the angle the wheel stops at, the points before the bonus.
             logged.MapPost("/completeworkout", (ServerData.WorkoutLog log, HttpContext context) =>
             {
                 var user = context.AppUser();
                 var refusal = Refusal(workouts, user, log);
                 if (refusal != null)
                     return refusal;
-                var (stored, segment) = workouts.AddLog(user.Id, log);
+                var (stored, segment) = workouts.AddLog(user, log);
+                if (stored.UserProgramVideoId > 0)
+                    data.Programs.CompleteWorkout(user, stored.UserProgramVideoId.Value);
                 return Results.Json(new
                 {
                     WorkoutLogId = stored.Id,
@@ -178,7 +181,7 @@ namespace StubServer.Endpoints
                 ["Id"] = video.Id,
                 ["Title"] = video.Title,
                 ["Description"] = video.Description,
-                ["ImageUrl"] = media + "images/" + video.File + ".jpg",
+                ["ImageUrl"] = ImageUrl(media, video),
                 ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-video.AddedDaysAgo).ToString("o"),
                 ["Duration"] = video.Duration,
                 ["PreviewDuration"] = "00:30",
@@ -204,6 +207,9 @@ namespace StubServer.Endpoints
             };
         }
 
-        private static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
+        /// <summary>The video's picture under the media root (see Media).</summary>
+        internal static string ImageUrl(string media, ServerData.Video video) => media + "images/" + video.File + ".jpg";
+
+        internal static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
     }
 }
