@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 using FenveTro.MVVM.ViewModels;
 
@@ -63,13 +66,49 @@ namespace FenveTro.MVVM
 
         #region Workouts
 
+        /// <summary>The workout being done or just finished, until its summary is left.</summary>
+        public static WorkoutsCache CachedWorkout { get; set; }
+        /// <summary>The stored resume record of the workout in progress.</summary>
+        public static UnfinishedWorkout SavedWorkout { get; set; }
+        /// <summary>The custom workout types; entry 0 stands for a name the user types.</summary>
+        public static ObservableCollection<WorkoutTypesCache> CachedWorkoutTypes { get; set; }
+        /// <summary>The video whose detail screen is open (what the download fragment downloads).</summary>
+        public static WorkoutDetailsModel WorkoutDetails { get; set; }
+        /// <summary>True when the finished workout has no heart-rate readings.</summary>
+        public static bool WithoutHRM { get; set; }
+        public static bool IsOfflineMode { get; set; }
+        public static bool StoragePermissionGranted { get; set; }
+
+        /// <summary>The prize wheel's offer after a logged workout: whether to show it, its bonus, where it stops, and the points before the bonus.</summary>
+        public static bool PrwhCanShowPopup { get; set; }
+        public static int PrwhBonusPts { get; set; }
+        public static double? PrwhPointAngle { get; set; }
+        public static double PrwhRedeemablePts { get; set; }
+
         #endregion
 
         #region Program, calendar and preferences
 
+        /// <summary>Set when the app may read and write the device calendar.</summary>
+        public static bool CalendarPermissionGranted { get; set; }
+        /// <summary>The user's reminder preference on Android (PreferencesResult.IsReminderOnAndroid).</summary>
+        public static bool IsCalendarReminderOn { get; set; }
+        /// <summary>Workouts go into the device calendar only with both the permission and the preference.</summary>
+        public static bool CanAccessCalendar => CalendarPermissionGranted && IsCalendarReminderOn;
+        /// <summary>Set when the program changed, so the dashboard rebuilds the calendar reminders.</summary>
+        public static bool ReprocessCalendar { get; set; }
+        /// <summary>The finished program the dashboard found, handed to the change-program screen.</summary>
+        public static Models.ProgramCompletionInfo ProgramComletionData { get; set; }
+
         #endregion
 
         #region Tracker
+
+        /// <summary>The progress picture shown in full size; its details view model saves it.</summary>
+        public static Models.ProgressPicModel SelectedProgressPic { get; set; }
+
+        /// <summary>The redeemable points the leaderboard showed last, so it can count down from them.</summary>
+        public static int AvailablePoints { get; set; }
 
         #endregion
 
