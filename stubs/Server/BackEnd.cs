@@ -41,8 +41,12 @@ namespace StubServer
             var app = builder.Build();
             app.UseSession(data);
             app.MapAccount(data);
+            app.MapPrograms(data);
             app.MapSignUp(data);
             app.MapNutrition(data);
+            app.MapWorkouts(data);
+            app.MapTracker(data);
+            app.MapDashboard(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }
