@@ -78,6 +78,8 @@ namespace FenveTro.MVVM
         public static bool WithoutHRM { get; set; }
         public static bool IsOfflineMode { get; set; }
         public static bool StoragePermissionGranted { get; set; }
+        /// <summary>Set when the app may scan for heart-rate monitors (location permission).</summary>
+        public static bool LocationPermissionGranted { get; set; }
 
         /// <summary>The prize wheel's offer after a logged workout: whether to show it, its bonus, where it stops, and the points before the bonus.</summary>
         public static bool PrwhCanShowPopup { get; set; }
