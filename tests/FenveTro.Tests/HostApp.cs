@@ -42,7 +42,7 @@ namespace FenveTro.Tests
         public Device Start(bool install = true, string link = null)
         {
             Device?.Stop();
-            Program.UseServer(Server.Url);
+            AndroidHost.Program.UseServer(Server.Url);
             SecurityContext.Clear();
             SessionContext.IsMaintenanceMode = false;
             SessionContext.RegisterModel = null;
