@@ -82,6 +82,19 @@ namespace FenveTro.MVVM
 
         #region TV, guide, messages, settings and background jobs
 
+        /// <summary>The link the app was opened with, until the screen of its section has handled it.</summary>
+        public static Models.DeepLinkingContent DeepLinkingMessageContent { get; set; }
+        /// <summary>The points hub client the activities share (created by the first one).</summary>
+        public static Services.SignalRClient PointsClient { get; set; }
+        /// <summary>Set while a workout is being done; cached workouts are not sent meanwhile.</summary>
+        public static bool IsWorkoutInProgress { get; set; }
+        /// <summary>Set while another part of the app sends cached workouts.</summary>
+        public static bool IsSyncingInProgress { get; set; }
+        /// <summary>Set while the resume sync sends cached workouts, so that a second resume starts none.</summary>
+        public static bool IsWorkoutSyncStarted { get; set; }
+        /// <summary>Set once the warning that cached workouts cannot be sent has been shown.</summary>
+        public static bool IsSyncingWarningShown { get; set; }
+
         #endregion
     }
 }

@@ -43,6 +43,8 @@ namespace StubServer
             app.MapAccount(data);
             app.MapSignUp(data);
             app.MapNutrition(data);
+            app.MapTv(data);
+            app.MapPointsHub(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

@@ -58,9 +58,13 @@ namespace StubServer
                     user.Id = Users.Count == 0 ? 1 : Users.Max(u => u.Id) + 1;
                     user.Email = user.Email.Trim().ToLowerInvariant();
                     Users.Add(user);
-                    return user;
                 }
+                UserAdded?.Invoke(user);
+                return user;
             }
+
+            /// <summary>Raised for each new user, for the areas that give a new account its first data.</summary>
+            public event Action<User> UserAdded;
 
             public User FindUser(string email)
             {
@@ -491,6 +495,169 @@ namespace StubServer
                     "Military" => MilitaryCanWatch,
                     _ => false
                 };
+            }
+        }
+
+        #endregion
+
+        #region TV, guide, messages, settings and background jobs
+
+        public TvArea Tv { get; set; } = new TvArea();
+
+        /// <summary>
+        /// TV shows and weekly guides (IsWeeklyGuide) by tag, the guide page, the inbox of each user
+        /// (the welcome message is put in at sign-up) and the points hub's connections.
+        /// </summary>
+        public sealed class TvArea
+        {
+            private readonly object gate = new object();
+            private readonly List<Message> messages = new List<Message>();
+
+            public List<TvTag> Tags { get; set; } = new List<TvTag>();
+            public List<Show> Shows { get; set; } = new List<Show>();
+            /// <summary>The HTML page the guide URL serves.</summary>
+            public string GuidePage { get; set; }
+            /// <summary>What each new user finds in the inbox; its File names a video under /media/videos/.</summary>
+            public Message Welcome { get; set; }
+            public PointsHub Hub { get; } = new PointsHub();
+
+            /// <summary>Puts a copy of the welcome message into the user's inbox.</summary>
+            public void AddWelcome(int userId)
+            {
+                lock (gate)
+                    messages.Add(new Message
+                    {
+                        Id = messages.Count == 0 ? 1 : messages.Max(m => m.Id) + 1, UserId = userId, CreatedOn = DateTime.UtcNow,
+                        Subject = Welcome.Subject, Body = Welcome.Body, Sender = Welcome.Sender, File = Welcome.File
+                    });
+            }
+
+            /// <summary>The user's messages, newest first.</summary>
+            public List<Message> MessagesOf(int userId)
+            {
+                lock (gate)
+                    return messages.Where(m => m.UserId == userId).OrderByDescending(m => m.CreatedOn).ThenByDescending(m => m.Id).ToList();
+            }
+
+            /// <summary>Marks the user's message read; false when the user has no such message.</summary>
+            public bool MarkRead(int userId, int messageId)
+            {
+                lock (gate)
+                {
+                    var message = messages.FirstOrDefault(m => m.Id == messageId && m.UserId == userId);
+                    if (message != null)
+                        message.IsRead = true;
+                    return message != null;
+                }
+            }
+
+            /// <summary>Deletes the user's message; false when the user has no such message.</summary>
+            public bool Delete(int userId, int messageId)
+            {
+                lock (gate)
+                    return messages.RemoveAll(m => m.Id == messageId && m.UserId == userId) > 0;
+            }
+
+            public sealed class TvTag
+            {
+                public int Id { get; set; }
+                public string Name { get; set; }
+                public int Ordinal { get; set; }
+            }
+
+            /// <summary>A TV show or weekly guide; File names its media under /media/ (as a workout video's does).</summary>
+            public sealed class Show
+            {
+                public int Id { get; set; }
+                public string Title { get; set; }
+                public string Description { get; set; }
+                public string File { get; set; }
+                public string Duration { get; set; }
+                public int AddedDaysAgo { get; set; }
+                public bool IsWeeklyGuide { get; set; }
+                public List<int> TagIds { get; set; } = new List<int>();
+                public bool SubsCanSee { get; set; }
+                public bool SubsCanWatch { get; set; }
+                public bool TrialCanSee { get; set; }
+                public bool TrialCanWatch { get; set; }
+                public bool ExpCanSee { get; set; }
+                public bool ExpCanWatch { get; set; }
+                public bool MilitaryCanSee { get; set; }
+                public bool MilitaryCanWatch { get; set; }
+
+                public bool CanSee(User user) => Flag(user, SubsCanSee, TrialCanSee, ExpCanSee, MilitaryCanSee);
+
+                public bool CanWatch(User user) => Flag(user, SubsCanWatch, TrialCanWatch, ExpCanWatch, MilitaryCanWatch);
+
+                private static bool Flag(User user, bool subscriber, bool trial, bool expired, bool military) => user.RoleType switch
+                {
+                    "Subscriber" => subscriber,
+                    "Trial" => trial,
+                    "Expired" => expired,
+                    "Military" => military,
+                    _ => false
+                };
+            }
+
+            public sealed class Message
+            {
+                public int Id { get; set; }
+                public int UserId { get; set; }
+                public string Subject { get; set; }
+                public string Body { get; set; }
+                public string Sender { get; set; }
+                public string File { get; set; }
+                public DateTime CreatedOn { get; set; }
+                public bool IsRead { get; set; }
+            }
+        }
+
+        /// <summary>
+        /// The connections of the points hub (EarnPointsHub): each has the user its negotiate
+        /// request was signed in as (none before the login) and the hub calls waiting to be sent.
+        /// </summary>
+        public sealed class PointsHub
+        {
+            private readonly object gate = new object();
+            private readonly Dictionary<string, HubConnection> connections = new Dictionary<string, HubConnection>();
+
+            public HubConnection Open(User user)
+            {
+                var connection = new HubConnection { Id = Guid.NewGuid().ToString(), UserId = user?.Id };
+                connection.Token = connection.Id + ":" + Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
+                lock (gate)
+                    connections[connection.Token] = connection;
+                return connection;
+            }
+
+            public HubConnection Find(string token)
+            {
+                lock (gate)
+                    return token != null && connections.TryGetValue(token, out var connection) ? connection : null;
+            }
+
+            public void Close(string token)
+            {
+                lock (gate)
+                    connections.Remove(token ?? string.Empty);
+            }
+
+            /// <summary>Calls messageReceived(points, popupMessage) on each connection of the user.</summary>
+            public void PointsEarned(int userId, int points, string popupMessage)
+            {
+                var call = JsonSerializer.Serialize(new { H = "EarnPointsHub", M = "messageReceived", A = new[] { points.ToString(), popupMessage } });
+                lock (gate)
+                    foreach (var connection in connections.Values.Where(c => c.UserId == userId))
+                        connection.Calls.Writer.TryWrite(call);
+            }
+
+            public sealed class HubConnection
+            {
+                public string Id { get; set; }
+                public string Token { get; set; }
+                public int? UserId { get; set; }
+                /// <summary>Hub calls (JSON) not yet sent to the client.</summary>
+                public System.Threading.Channels.Channel<string> Calls { get; } = System.Threading.Channels.Channel.CreateUnbounded<string>();
             }
         }
 

@@ -43,6 +43,7 @@ namespace FenveTro.MVVM.Models
         public bool IsDownloaded { get; set; }
         public List<TagResult> Tags { get; set; }
         public WorkoutsViewModel VideosVM { get; set; }
+        public PriverenViewModel PriveRenVM { get; set; }
 
         /// <summary>The title as lists show it, in capitals.</summary>
         public string FormattedTitle => Title?.ToUpper() ?? string.Empty;

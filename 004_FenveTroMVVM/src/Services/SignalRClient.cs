@@ -11,6 +11,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Logger = FenveTro.MVVM.Helpers.Logger;
 using System.IO;
+using System.Net;
 using MemoryStream = System.IO.MemoryStream;
 
 
@@ -23,6 +24,8 @@ namespace FenveTro.MVVM.Services
     {
         private readonly HubConnection connection;
         private readonly IHubProxy proxy;
+        private IDisposable messageSubscription;
+        private string connectedCookie;
 
         public event EventHandler<PointsEarnedMessage> OnMessageReceived;
 
@@ -36,20 +39,26 @@ namespace FenveTro.MVVM.Services
         {
             try
             {
-                if (connection.State == ConnectionState.Connected) return true;
+                // The hub knows the user by the auth cookie, so a connection made before the login
+                // (or for another user) is made again with the current one.
+                var cookie = SecurityContext.AuthCookie;
+                if (connection.State == ConnectionState.Connected && cookie?.Value == connectedCookie) return true;
 
                 // A connection that is connecting or reconnecting is stopped first, since Start is
                 // only valid from Disconnected.
                 if (connection.State != ConnectionState.Disconnected) connection.Stop();
 
+                connection.CookieContainer = new CookieContainer();
+                if (cookie != null) connection.CookieContainer.Add(new Uri(ServicesConfiguration.ServiceUrlBase), cookie);
                 await connection.Start();
                 if (connection.State == ConnectionState.Connected)
                 {
-                    SessionContext.IsRegisteredSignalRService = true;
+                    connectedCookie = cookie?.Value;
+                    // Registered for points only once a user is signed in, so that the next
+                    // screen after the login connects again.
+                    SessionContext.IsRegisteredSignalRService = cookie != null;
                     SessionContext.SignalRConnectionId = connection.ConnectionId;
 
-                    // The handler is registered on every successful connect, so reconnecting after
-                    // a disconnect registers it again.
                     SubscribeMessages();
 
                     return true;
@@ -66,8 +75,8 @@ namespace FenveTro.MVVM.Services
         private void SubscribeMessages()
         {
             // The first argument is the points value and the second is the popup text; both arrive
-            // as strings.
-            proxy.On<string, string>("messageReceived", (messagePart1, messagePart2) => {
+            // as strings. The handler is registered once: the proxy keeps it across reconnects.
+            messageSubscription ??= proxy.On<string, string>("messageReceived", (messagePart1, messagePart2) => {
                 if (OnMessageReceived != null) 
                 {
                     PointsEarnedMessage messageModel = new()

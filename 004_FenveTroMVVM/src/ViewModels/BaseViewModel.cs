@@ -375,6 +375,40 @@ namespace FenveTro.MVVM.ViewModels
 
         #region TV, guide, messages, settings and background jobs
 
+        private IMvxCommand showPriverenCommand;
+        private IMvxCommand showGuideCommand;
+        private IMvxCommand showMessagesCommand;
+        private IMvxCommand showSettingsCommand;
+        private IMvxCommand showSupportCommand;
+
+        /// <summary>Opens the TV shows and weekly guides.</summary>
+        public IMvxCommand ShowPriverenCommand => showPriverenCommand ??= new MvxCommand(() => NavigationService?.Navigate<PriverenViewModel>());
+
+        /// <summary>Opens the user guide.</summary>
+        public IMvxCommand ShowGuideCommand => showGuideCommand ??= new MvxCommand(() => NavigationService?.Navigate<GuideViewModel>());
+
+        /// <summary>Opens the inbox.</summary>
+        public IMvxCommand ShowMessagesCommand => showMessagesCommand ??= new MvxCommand(() => NavigationService?.Navigate<MessagesViewModel>());
+
+        /// <summary>Opens the settings on the downloads page.</summary>
+        public IMvxCommand ShowSettingsCommand => showSettingsCommand ??= new MvxCommand(() => NavigationService?.Navigate<SettingsViewModel>());
+
+        /// <summary>Opens the support page.</summary>
+        public IMvxCommand ShowSupportCommand => showSupportCommand ??= new MvxCommand(() => NavigationService?.Navigate<SupportViewModel>());
+
+        /// <summary>TEMP until the workouts area is merged (it has this method).</summary>
+        public static bool RoleCanWatch(IViewPermissions item)
+        {
+            switch (SecurityContext.UserRoleType)
+            {
+                case Constants.UserTypeResources.Subscribers: return item.SubsCanWatch;
+                case Constants.UserTypeResources.TrialUsers: return item.TrialCanWatch;
+                case Constants.UserTypeResources.ExpiredUsers: return item.ExpCanWatch;
+                case Constants.UserTypeResources.MilitaryUsers: return item.MilitaryCanWatch;
+                default: return false;
+            }
+        }
+
         #endregion
     }
 }

@@ -1,0 +1,131 @@
+// Stand-in for the app's back end: the TV area (TV shows and weekly guides, the user guide page, the inbox),
+// the profile picture, and the media files that all areas' answers point at.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace StubServer.Endpoints
+{
+    /// <summary>
+    /// Media URLs point at this back end as a workout video's do: /media/videos/{File}.m3u8 (play),
+    /// {File}.mp4 (download), {File}-preview.mp4 and /media/images/{File}.jpg. Any /media/ path
+    /// answers the same small placeholder bytes, with their Content-Length.
+    /// </summary>
+    public static class Tv
+    {
+        private static readonly byte[] Placeholder = Enumerable.Range(0, 16 * 1024).Select(i => (byte)(i % 251)).ToArray();
+
+        public static void MapTv(this WebApplication app, ServerData data)
+        {
+            var tv = data.Tv;
+            data.Account.UserAdded += user => tv.AddWelcome(user.Id);
+
+            var shows = app.MapGroup("/svc/api/tv").RequireUser();
+            shows.MapGet("/gettvshows", (HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var media = Media(context.Request);
+                var visible = tv.Shows.Where(s => s.CanSee(user)).ToList();
+                return Results.Json(new
+                {
+                    CategorizedVideos = tv.Tags.OrderBy(t => t.Ordinal)
+                        .Select(t => new { Tag = new { t.Id, t.Name, t.Ordinal, IsActive = true }, Videos = visible.Where(s => s.TagIds.Contains(t.Id)).Select((s, i) => ShowFields(s, i, media, s.CanWatch(user))).ToList() })
+                        .Where(g => g.Videos.Count > 0)
+                });
+            });
+            shows.MapGet("/gettvdetail", (int videoId, HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var show = tv.Shows.FirstOrDefault(s => s.Id == videoId && s.CanSee(user));
+                if (show == null)
+                    return Results.NotFound();
+                var media = Media(context.Request);
+                var watch = show.CanWatch(user);
+                var fields = ShowFields(show, 0, media, watch);
+                fields["DownloadUrl"] = watch ? media + "videos/" + show.File + ".mp4" : string.Empty;
+                fields["DownloadPreviewUrl"] = media + "videos/" + show.File + "-preview.mp4";
+                return Results.Json(fields);
+            });
+
+            app.MapGet("/svc/api/guide/getguide", (HttpContext context) =>
+                Results.Json(new { GuideUrl = context.Request.Scheme + "://" + context.Request.Host + "/guide" })).RequireUser();
+            app.MapGet("/guide", () => Results.Content(tv.GuidePage, "text/html"));
+
+            var messages = app.MapGroup("/svc/api/messages").RequireUser();
+            messages.MapGet("/getmessages", (HttpContext context) =>
+            {
+                var media = Media(context.Request);
+                return Results.Json(new
+                {
+                    AllMessages = tv.MessagesOf(context.AppUser().Id).Select(m => new
+                    {
+                        m.Id,
+                        m.Subject,
+                        m.Body,
+                        m.Sender,
+                        m.CreatedOn,
+                        m.IsRead,
+                        VideoUrl = m.File == null ? null : media + "videos/" + m.File + ".m3u8",
+                        MobileVideoUrl = m.File == null ? null : media + "videos/" + m.File + ".mp4",
+                        ThumbnailUrl = m.File == null ? null : media + "images/" + m.File + ".jpg"
+                    })
+                });
+            });
+            messages.MapPost("/read", (int messageId, HttpContext context) =>
+                tv.MarkRead(context.AppUser().Id, messageId) ? Results.Ok() : Results.NotFound());
+            messages.MapPost("/delete", (int messageId, HttpContext context) =>
+                tv.Delete(context.AppUser().Id, messageId) ? Results.Ok() : Results.NotFound());
+
+            // No screen of this version uploads a profile picture, so every user has none.
+            app.MapGet("/svc/api/usermanagement/profilepicture", () => Results.Json(new { ProfilePic = (byte[])null })).RequireUser();
+
+            app.MapMethods("/media/{**path}", new[] { HttpMethods.Get, HttpMethods.Head }, (string path) =>
+                Results.Bytes(Placeholder, Path.GetExtension(path) switch
+                {
+                    ".jpg" => "image/jpeg",
+                    ".mp4" => "video/mp4",
+                    ".m3u8" => "application/vnd.apple.mpegurl",
+                    ".pdf" => "application/pdf",
+                    _ => "application/octet-stream"
+                }));
+        }
+
+        /// <summary>A show in the app's VideoResult shape; without watch the video URLs are empty.</summary>
+        private static Dictionary<string, object> ShowFields(ServerData.TvArea.Show show, int ordinal, string media, bool watch)
+        {
+            var play = watch ? media + "videos/" + show.File + ".m3u8" : string.Empty;
+            var preview = media + "videos/" + show.File + "-preview.mp4";
+            return new Dictionary<string, object>
+            {
+                ["Id"] = show.Id,
+                ["Title"] = show.Title,
+                ["Description"] = show.Description,
+                ["ImageUrl"] = media + "images/" + show.File + ".jpg",
+                ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-show.AddedDaysAgo).ToString("o"),
+                ["Duration"] = show.Duration,
+                ["Ordinal"] = ordinal,
+                ["IsActive"] = true,
+                ["IsWeeklyGuide"] = show.IsWeeklyGuide,
+                ["VideoUrl"] = play,
+                ["MobileVideoUrl"] = play,
+                ["LowVideoUrl"] = play,
+                ["VideoPreviewUrl"] = preview,
+                ["MobileVideoPreviewUrl"] = preview,
+                ["LowVideoPreviewUrl"] = preview,
+                ["SubsCanSee"] = show.SubsCanSee,
+                ["SubsCanWatch"] = show.SubsCanWatch,
+                ["TrialCanSee"] = show.TrialCanSee,
+                ["TrialCanWatch"] = show.TrialCanWatch,
+                ["ExpCanSee"] = show.ExpCanSee,
+                ["ExpCanWatch"] = show.ExpCanWatch,
+                ["MilitaryCanSee"] = show.MilitaryCanSee,
+                ["MilitaryCanWatch"] = show.MilitaryCanWatch
+            };
+        }
+
+        private static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
+    }
+}
