@@ -144,6 +144,8 @@ namespace FenveTro.MVVM.ViewModels
                 Logger.Report(ex, null, LoggerSeverity.Warning);
             }
             SecurityContext.AuthCookie = null;
+            // The points hub connection is the signed-out user's now; the next screen connects again.
+            SessionContext.IsRegisteredSignalRService = false;
             if (NavigationService != null)
                 await NavigationService.Navigate<LoginViewModel>();
         }
