@@ -20,5 +20,11 @@ namespace FenveTro.MVVM.Helpers
                 return "The password must contain a letter and a digit.";
             return null;
         }
+
+        /// <summary>1 to 50 characters: letters, digits, spaces and - ' . , &amp; ! ( ), not only spaces.</summary>
+        public static bool IsValidCustomWorkoutName(string name)
+        {
+            return !string.IsNullOrWhiteSpace(name) && Regex.IsMatch(name, @"^[\p{L}\p{N} \-'.,&!()]{1,50}$");
+        }
     }
 }

@@ -4,7 +4,9 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using FenveTro.MVVM.Constants;
 using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
@@ -289,17 +291,216 @@ namespace FenveTro.MVVM.ViewModels
 
         #region Dashboard
 
+        private IMvxCommand showDashboardCommand;
+
+        /// <summary>Side-menu row: opens the dashboard (navigation not awaited).</summary>
+        public IMvxCommand ShowDashboardCommand => showDashboardCommand ??= new MvxCommand(() => NavigationService?.Navigate<DashboardViewModel>());
+
         #endregion
 
         #region Workouts
+
+        /// <summary>Opens the workouts list.</summary>
+        public IMvxCommand ShowWorkoutCommand => new MvxCommand(() => NavigationService.Navigate<WorkoutsViewModel>());
+
+        /// <summary>
+        /// Whether the signed-in user's role may watch the item: Subscriber, Trial, Expired and
+        /// Military each by their own flag; any other role may not.
+        /// </summary>
+        public static bool RoleCanWatch(IViewPermissions item)
+        {
+            switch (SecurityContext.UserRoleType)
+            {
+                case UserTypeResources.Subscribers: return item.SubsCanWatch;
+                case UserTypeResources.TrialUsers: return item.TrialCanWatch;
+                case UserTypeResources.ExpiredUsers: return item.ExpCanWatch;
+                case UserTypeResources.MilitaryUsers: return item.MilitaryCanWatch;
+                default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Makes the workout the one in progress (SessionContext.CachedWorkout) for the signed-in
+        /// user, starting now, and stores its resume record (SessionContext.SavedWorkout).
+        /// </summary>
+        protected void BeginWorkout(WorkoutsCache workout, WorkoutTypes type)
+        {
+            workout.UserId = SecurityContext.UserId;
+            workout.StartTime = DateTime.Now;
+            SessionContext.CachedWorkout = workout;
+            SessionContext.WithoutHRM = true;
+            SessionContext.SavedWorkout = new UnfinishedWorkout
+            {
+                UserId = workout.UserId,
+                WorkoutType = type,
+                VideoId = workout.VideoId,
+                UserProgramVideoId = workout.UserProgramVideoId,
+                PreviousSection = workout.PreviousSection
+            };
+            DBService.InsertUpdateItem(SessionContext.SavedWorkout);
+        }
+
+        /// <summary>
+        /// Logs a finished workout on the service (api/workouts/completeworkout), which stores it
+        /// and awards its points, and deletes its stored row, if any. Null when the service could
+        /// not be reached or refused it; the row then stays for a later try. Blocks until the
+        /// service answers.
+        /// </summary>
+        public CompleteWorkoutResult SynchronizeWorkoutData(WorkoutsCache workout)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var content = new StringContent(JsonBaseConverter.SerializeObject(workout), Encoding.UTF8, "application/json");
+                    var response = client.Client.PostAsync("api/workouts/completeworkout", content).Result;
+                    SessionContext.StatusCode = (int)response.StatusCode;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                        return null;
+
+                    var result = JsonBaseConverter.DeserializeObject<CompleteWorkoutResult>(response.Content.ReadAsStringAsync().Result);
+                    if (workout.Id != 0)
+                        DBService.DeleteItem(workout);
+                    return result;
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionContext.StatusCode = -1;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
 
         #endregion
 
         #region Program, calendar and preferences
 
+        private MvvmCross.Commands.IMvxCommand showMyProgramCommand;
+        private MvvmCross.Commands.IMvxCommand showPreferencesCommand;
+
+        /// <summary>Opens my program (MyProgramViewModel).</summary>
+        public MvvmCross.Commands.IMvxCommand ShowMyProgramCommand => showMyProgramCommand ??= new MvvmCross.Commands.MvxCommand(() => NavigationService.Navigate<MyProgramViewModel>());
+
+        /// <summary>Opens the preferences (PreferencesViewModel).</summary>
+        public MvvmCross.Commands.IMvxCommand ShowPreferencesCommand => showPreferencesCommand ??= new MvvmCross.Commands.MvxCommand(() => NavigationService.Navigate<PreferencesViewModel>());
+
+        /// <summary>
+        /// The user's workouts from today on, for the calendar reminders. Sends the stored
+        /// ETag.CalendarEventTag and stores the new one; null when the service has nothing newer
+        /// than that tag (the calendar holds these workouts already) or when the call failed
+        /// (HasException).
+        /// </summary>
+        public async Task<ProgramForReminderModel> GetUserProgramForCalendarReminder()
+        {
+            try
+            {
+                HasException = false;
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var eTag = DBService.GetItem<ETag>();
+                    if (!string.IsNullOrEmpty(eTag?.CalendarEventTag))
+                        client.AddETag(eTag.CalendarEventTag);
+                    var response = await client.Client.GetAsync("api/userprograms/getuserprogramforcalendarreminder");
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+
+                    var tag = client.GetEtagFromHttpResponseMessage(response);
+                    if (string.IsNullOrEmpty(tag) && !string.IsNullOrEmpty(eTag?.CalendarEventTag))
+                        return null;
+                    var program = JsonBaseConverter.DeserializeObject<ProgramForReminderModel>(await response.Content.ReadAsStringAsync());
+                    eTag ??= new ETag();
+                    eTag.CalendarEventTag = tag;
+                    DBService.InsertUpdateItem(eTag);
+                    return program;
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The user's program with its weeks (api/userprograms/getuserprogram). Blocks; on failure
+        /// sets HasException (never clears it) and returns null.
+        /// </summary>
+        protected Models.MyProgram.UserProgramModel GetUserProgram()
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var response = client.Client.GetAsync("api/userprograms/getuserprogram").Result;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+                    return JsonBaseConverter.DeserializeObject<Models.MyProgram.UserProgramModel>(response.Content.ReadAsStringAsync().Result);
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Puts the user on the program (api/userprograms/changeprogram): from week 1 this week
+        /// when restart, else at the week the current program is in. Blocks; on failure sets
+        /// HasException (never clears it) and returns false.
+        /// </summary>
+        protected bool ChangeProgram(int programId, bool restart)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var content = new System.Net.Http.StringContent(JsonBaseConverter.SerializeObject(new { ProgramId = programId, Restart = restart }), System.Text.Encoding.UTF8, "application/json");
+                    var response = client.Client.PostAsync("api/userprograms/changeprogram", content).Result;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                    {
+                        SessionContext.StatusCode = (int)response.StatusCode;
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+                    }
+                    SecurityContext.IsProgramFinished = false;
+                    SessionContext.ReprocessCalendar = true;
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                HasException = true;
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return false;
+            }
+        }
+
         #endregion
 
         #region Tracker
+
+        /// <summary>Each Show* command here opens a tracker screen through the NavigationService.</summary>
+        public IMvxCommand ShowScorecard => new MvxCommand(() => NavigationService.Navigate<ScoreCardViewModel>());
+
+        public IMvxCommand ShowStatsCommand => new MvxCommand(() => NavigationService.Navigate<StatsViewModel>());
+
+        /// <summary>Opens the measurements (weight first).</summary>
+        public IMvxCommand ShowMeasureCommand => new MvxCommand(() => NavigationService.Navigate<MeasurementsViewModel>());
+
+        public IMvxCommand ShowProgressPicsCommand => new MvxCommand(() => NavigationService.Navigate<ProgressPicsViewModel>());
+
+        public IMvxCommand ShowLeaderboardCommand => new MvxCommand(() => NavigationService.Navigate<LeaderboardViewModel>());
+
+        public IMvxCommand ShowPrizesBaseCommand => new MvxCommand(() => NavigationService.Navigate<PrizesViewModel>());
 
         #endregion
 
@@ -397,19 +598,6 @@ namespace FenveTro.MVVM.ViewModels
 
         /// <summary>Opens the support page.</summary>
         public IMvxCommand ShowSupportCommand => showSupportCommand ??= new MvxCommand(() => NavigationService?.Navigate<SupportViewModel>());
-
-        /// <summary>TEMP until the workouts area is merged (it has this method).</summary>
-        public static bool RoleCanWatch(IViewPermissions item)
-        {
-            switch (SecurityContext.UserRoleType)
-            {
-                case Constants.UserTypeResources.Subscribers: return item.SubsCanWatch;
-                case Constants.UserTypeResources.TrialUsers: return item.TrialCanWatch;
-                case Constants.UserTypeResources.ExpiredUsers: return item.ExpCanWatch;
-                case Constants.UserTypeResources.MilitaryUsers: return item.MilitaryCanWatch;
-                default: return false;
-            }
-        }
 
         #endregion
     }
