@@ -920,7 +920,12 @@ namespace StubServer
             {
                 lock (gate)
                     points.Add(new PointsEntry { UserId = userId, Points = earned, Reason = reason, On = DateTime.UtcNow });
+                if (earned > 0)
+                    PointsEarned?.Invoke(userId, earned, reason);
             }
+
+            /// <summary>Raised with the user, the points and the reason each time points are earned (the points hub pushes it).</summary>
+            public event Action<int, int, string> PointsEarned;
 
             private const string PrizeWheelReason = "Prize wheel";
 
@@ -1357,7 +1362,7 @@ namespace StubServer
         public TvArea Tv { get; set; } = new TvArea();
 
         /// <summary>
-        /// TV shows and weekly guides (IsWeeklyGuide) by tag, the guide page, the inbox of each user
+        /// TV shows by tag (the weekly guides are workout videos: WorkoutsArea), the guide page, the inbox of each user
         /// (the welcome message is put in at sign-up) and the points hub's connections.
         /// </summary>
         public sealed class TvArea
@@ -1410,15 +1415,17 @@ namespace StubServer
                     return messages.RemoveAll(m => m.Id == messageId && m.UserId == userId) > 0;
             }
 
+            /// <summary>A TV category; the weekly guides' one lists the workout videos that are weekly guides.</summary>
             public sealed class TvTag
             {
                 public int Id { get; set; }
                 public string Name { get; set; }
                 public int Ordinal { get; set; }
+                public bool WeeklyGuides { get; set; }
             }
 
-            /// <summary>A TV show or weekly guide; File names its media under /media/ (as a workout video's does).</summary>
-            public sealed class Show
+            /// <summary>A TV show; File names its media under /media/ (as a workout video's does).</summary>
+            public sealed class Show : Viewable
             {
                 public int Id { get; set; }
                 public string Title { get; set; }
@@ -1426,29 +1433,7 @@ namespace StubServer
                 public string File { get; set; }
                 public string Duration { get; set; }
                 public int AddedDaysAgo { get; set; }
-                public bool IsWeeklyGuide { get; set; }
                 public List<int> TagIds { get; set; } = new List<int>();
-                public bool SubsCanSee { get; set; }
-                public bool SubsCanWatch { get; set; }
-                public bool TrialCanSee { get; set; }
-                public bool TrialCanWatch { get; set; }
-                public bool ExpCanSee { get; set; }
-                public bool ExpCanWatch { get; set; }
-                public bool MilitaryCanSee { get; set; }
-                public bool MilitaryCanWatch { get; set; }
-
-                public bool CanSee(User user) => Flag(user, SubsCanSee, TrialCanSee, ExpCanSee, MilitaryCanSee);
-
-                public bool CanWatch(User user) => Flag(user, SubsCanWatch, TrialCanWatch, ExpCanWatch, MilitaryCanWatch);
-
-                private static bool Flag(User user, bool subscriber, bool trial, bool expired, bool military) => user.RoleType switch
-                {
-                    "Subscriber" => subscriber,
-                    "Trial" => trial,
-                    "Expired" => expired,
-                    "Military" => military,
-                    _ => false
-                };
             }
 
             public sealed class Message
@@ -1488,10 +1473,12 @@ namespace StubServer
                     return token != null && connections.TryGetValue(token, out var connection) ? connection : null;
             }
 
+            /// <summary>Forgets the connection and ends its stream.</summary>
             public void Close(string token)
             {
                 lock (gate)
-                    connections.Remove(token ?? string.Empty);
+                    if (connections.Remove(token ?? string.Empty, out var connection))
+                        connection.Calls.Writer.TryComplete();
             }
 
             /// <summary>Calls messageReceived(points, popupMessage) on each connection of the user.</summary>

@@ -107,15 +107,18 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task A_weekly_guide_opens_as_a_guide_and_search_finds_the_guides()
+        public async Task The_workouts_weekly_guides_are_listed_and_open_as_guides_and_search_finds_them()
         {
             await app.SignUpSubscriberAsync();
             var shows = Shows();
 
-            Assert.True(Open(shows, 302).TvDetails.IsWeeklyGuide);
+            Assert.Equal(new[] { 8, 9 }, shows.PriveRen.CategorizedVideos.Single(c => c.Tag.Name == "Weekly Guides").Videos.Select(v => v.Id));
+            New<WorkoutsViewModel>().ShowWeeklyGuideVideo(9);
+            var guide = Assert.IsType<PriverenDetailsViewModel>(Shown(1));
+            Assert.Equal((9, true, true), (guide.TvDetails.Id, guide.IsWeeklyGuide, guide.TvDetails.IsWeeklyGuide));
 
             shows.Search("guide");
-            Assert.Equal(new[] { 301, 302 }, shows.SearchWorkouts.Select(v => v.Id));
+            Assert.Equal(new[] { 8, 9 }, shows.SearchWorkouts.Select(v => v.Id));
             Assert.Equal(-4, shows.PriveRen.CategorizedVideos[0].Tag.Id);
 
             shows.Search("nothing like this");
@@ -235,19 +238,47 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task The_points_hub_delivers_a_message_when_points_are_earned()
+        public async Task A_cached_workout_sent_on_resume_earns_points_that_the_hub_delivers()
         {
             var user = await app.SignUpSubscriberAsync();
             var client = new SignalRClient();
             var received = new TaskCompletionSource<PointsEarnedMessage>(TaskCreationOptions.RunContinuationsAsynchronously);
             client.OnMessageReceived += (_, message) => received.TrySetResult(message);
-
             Assert.True(await client.Connect());
             Assert.True(SessionContext.IsRegisteredSignalRService);
-            app.Server.Data.Tv.Hub.PointsEarned(user.Id, 50, "Workout recorded");
 
+            var recent = new WorkoutsCache { UserId = user.Id, StartTime = DateTime.Now.AddHours(-1), VideoId = 101, Name = "Morning Flow", Duration = 1200, Rating = 5 };
+            app.Db.InsertUpdateItem(recent);
+            app.Db.InsertUpdateItem(new WorkoutsCache { UserId = user.Id, StartTime = DateTime.Now.AddDays(-40), VideoId = 101, Duration = 1200 });
+
+            // What BaseOActivity.SynchronizeWorkouts sends on resume.
+            var cached = app.Db.GetItems<WorkoutsCache>(x => x.UserId == SecurityContext.UserId && x.StartTime > DateTimeExtensions.OldestCacheDate);
+            var result = new BaseViewModel().SynchronizeWorkoutData(Assert.Single(cached));
+
+            Assert.Equal(recent.StartTime, Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id)).StartTime, TimeSpan.FromSeconds(1));
             var message = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
-            Assert.Equal(("50", "Workout recorded"), (message.PointsValue, message.PopupMessage));
+            Assert.Equal(result.PointsEarned.ToString(), message.PointsValue);
+            Assert.Equal("Workout " + result.WorkoutLogId, message.PopupMessage);
+        }
+
+        [Fact]
+        public async Task A_hub_connection_made_before_the_login_gets_no_points_until_it_connects_again()
+        {
+            var client = new SignalRClient();
+            var received = new List<PointsEarnedMessage>();
+            client.OnMessageReceived += (_, message) => received.Add(message);
+            Assert.True(await client.Connect());
+            Assert.False(SessionContext.IsRegisteredSignalRService);
+
+            var user = await app.SignUpSubscriberAsync();
+            app.Server.Data.Workouts.AddPoints(user.Id, 10, "Before");
+            Assert.True(await client.Connect());
+            Assert.True(SessionContext.IsRegisteredSignalRService);
+            app.Server.Data.Workouts.AddPoints(user.Id, 20, "After");
+
+            Assert.True(SpinWait.SpinUntil(() => received.Count > 0, TimeSpan.FromSeconds(10)));
+            Thread.Sleep(200);
+            Assert.Equal("After", received.Single().PopupMessage);
         }
 
         /// <summary>Records what navigation shows.</summary>

@@ -36,6 +36,8 @@ namespace FenveTro.MVVM.Models
             row.SubsCanSee = SubsCanSee;
             row.ExpCanWatch = ExpCanWatch;
             row.ExpCanSee = ExpCanSee;
+            row.MilitaryCanWatch = MilitaryCanWatch;
+            row.MilitaryCanSee = MilitaryCanSee;
             db.InsertUpdateItem(row);
             IsDownloaded = true;
         }

@@ -98,7 +98,9 @@ namespace FenveTro.MVVM.ViewModels
                     TrialCanSee = downloaded.TrialCanWatch,
                     TrialCanWatch = downloaded.TrialCanWatch,
                     ExpCanSee = downloaded.ExpCanSee,
-                    ExpCanWatch = downloaded.ExpCanWatch
+                    ExpCanWatch = downloaded.ExpCanWatch,
+                    MilitaryCanSee = downloaded.MilitaryCanSee,
+                    MilitaryCanWatch = downloaded.MilitaryCanWatch
                 };
             }
         }

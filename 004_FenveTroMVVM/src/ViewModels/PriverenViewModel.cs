@@ -81,6 +81,8 @@ namespace FenveTro.MVVM.ViewModels
                                 SubsCanWatch = d.SubsCanWatch,
                                 ExpCanSee = d.ExpCanSee,
                                 ExpCanWatch = d.ExpCanWatch,
+                                MilitaryCanSee = d.MilitaryCanSee,
+                                MilitaryCanWatch = d.MilitaryCanWatch,
                                 TrialCanSee = d.TrialCanWatch,
                                 TrialCanWatch = d.TrialCanWatch
                             }))

@@ -12,7 +12,7 @@ namespace StubServer.Endpoints
 {
     /// <summary>
     /// A connection belongs to the user its negotiate request was signed in as (the auth cookie);
-    /// ServerData.PointsHub.PointsEarned sends messageReceived(points, popupMessage) to that user's connections.
+    /// points earned (Workouts.AddPoints) are sent to that user's connections as messageReceived(points, reason).
     /// The hub's one server method, Send, is answered and does nothing else.
     /// </summary>
     public static class PointsHub
@@ -20,6 +20,7 @@ namespace StubServer.Endpoints
         public static void MapPointsHub(this WebApplication app, ServerData data)
         {
             var hub = data.Tv.Hub;
+            data.Workouts.PointsEarned += hub.PointsEarned;
             var signalr = app.MapGroup("/svc/signalr");
 
             // The client accepts only its own protocol version back; without a keep-alive timeout it

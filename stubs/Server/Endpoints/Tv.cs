@@ -1,5 +1,5 @@
-// Stand-in for the app's back end: the TV area (TV shows and weekly guides, the user guide page, the inbox),
-// the profile picture, and the media files that all areas' answers point at.
+// Stand-in for the app's back end: the TV area (TV shows and the workouts area's weekly guides, the user guide page,
+// the inbox), the profile picture, and the media files that all areas' answers point at.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,22 +28,26 @@ namespace StubServer.Endpoints
             {
                 var user = context.AppUser();
                 var media = Media(context.Request);
-                var visible = tv.Shows.Where(s => s.CanSee(user)).ToList();
+                var visible = Items(data).Where(s => s.Flags.CanSee(user)).ToList();
                 return Results.Json(new
                 {
                     CategorizedVideos = tv.Tags.OrderBy(t => t.Ordinal)
-                        .Select(t => new { Tag = new { t.Id, t.Name, t.Ordinal, IsActive = true }, Videos = visible.Where(s => s.TagIds.Contains(t.Id)).Select((s, i) => ShowFields(s, i, media, s.CanWatch(user))).ToList() })
+                        .Select(t => new
+                        {
+                            Tag = new { t.Id, t.Name, t.Ordinal, IsActive = true },
+                            Videos = visible.Where(s => t.WeeklyGuides ? s.IsWeeklyGuide : s.TagIds.Contains(t.Id)).Select((s, i) => ShowFields(s, i, media, s.Flags.CanWatch(user))).ToList()
+                        })
                         .Where(g => g.Videos.Count > 0)
                 });
             });
             shows.MapGet("/gettvdetail", (int videoId, HttpContext context) =>
             {
                 var user = context.AppUser();
-                var show = tv.Shows.FirstOrDefault(s => s.Id == videoId && s.CanSee(user));
+                var show = Items(data).FirstOrDefault(s => s.Id == videoId && s.Flags.CanSee(user));
                 if (show == null)
                     return Results.NotFound();
                 var media = Media(context.Request);
-                var watch = show.CanWatch(user);
+                var watch = show.Flags.CanWatch(user);
                 var fields = ShowFields(show, 0, media, watch);
                 fields["DownloadUrl"] = watch ? media + "videos/" + show.File + ".mp4" : string.Empty;
                 fields["DownloadPreviewUrl"] = media + "videos/" + show.File + "-preview.mp4";
@@ -93,8 +97,17 @@ namespace StubServer.Endpoints
                 }));
         }
 
-        /// <summary>A show in the app's VideoResult shape; without watch the video URLs are empty.</summary>
-        private static Dictionary<string, object> ShowFields(ServerData.TvArea.Show show, int ordinal, string media, bool watch)
+        /// <summary>A TV show or a weekly guide (a workout video), with who may see and watch it.</summary>
+        private sealed record Item(int Id, string Title, string Description, string File, string Duration, int AddedDaysAgo, bool IsWeeklyGuide, List<int> TagIds, ServerData.Viewable Flags);
+
+        private static IEnumerable<Item> Items(ServerData data)
+        {
+            return data.Tv.Shows.Select(s => new Item(s.Id, s.Title, s.Description, s.File, s.Duration, s.AddedDaysAgo, false, s.TagIds, s))
+                .Concat(data.Workouts.Videos.Where(v => v.IsWeeklyGuide).Select(v => new Item(v.Id, v.Title, v.Description, v.File, v.Duration, v.AddedDaysAgo, true, v.TagIds, v)));
+        }
+
+        /// <summary>An item in the app's VideoResult shape; without watch the video URLs are empty.</summary>
+        private static Dictionary<string, object> ShowFields(Item show, int ordinal, string media, bool watch)
         {
             var play = watch ? media + "videos/" + show.File + ".m3u8" : string.Empty;
             var preview = media + "videos/" + show.File + "-preview.mp4";
@@ -115,14 +128,14 @@ namespace StubServer.Endpoints
                 ["VideoPreviewUrl"] = preview,
                 ["MobileVideoPreviewUrl"] = preview,
                 ["LowVideoPreviewUrl"] = preview,
-                ["SubsCanSee"] = show.SubsCanSee,
-                ["SubsCanWatch"] = show.SubsCanWatch,
-                ["TrialCanSee"] = show.TrialCanSee,
-                ["TrialCanWatch"] = show.TrialCanWatch,
-                ["ExpCanSee"] = show.ExpCanSee,
-                ["ExpCanWatch"] = show.ExpCanWatch,
-                ["MilitaryCanSee"] = show.MilitaryCanSee,
-                ["MilitaryCanWatch"] = show.MilitaryCanWatch
+                ["SubsCanSee"] = show.Flags.SubsCanSee,
+                ["SubsCanWatch"] = show.Flags.SubsCanWatch,
+                ["TrialCanSee"] = show.Flags.TrialCanSee,
+                ["TrialCanWatch"] = show.Flags.TrialCanWatch,
+                ["ExpCanSee"] = show.Flags.ExpCanSee,
+                ["ExpCanWatch"] = show.Flags.ExpCanWatch,
+                ["MilitaryCanSee"] = show.Flags.MilitaryCanSee,
+                ["MilitaryCanWatch"] = show.Flags.MilitaryCanWatch
             };
         }
 
