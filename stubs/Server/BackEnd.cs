@@ -47,6 +47,8 @@ namespace StubServer
             app.MapWorkouts(data);
             app.MapTracker(data);
             app.MapDashboard(data);
+            app.MapTv(data);
+            app.MapPointsHub(data);
             app.StartAsync().GetAwaiter().GetResult();
             return new BackEnd(app, data);
         }

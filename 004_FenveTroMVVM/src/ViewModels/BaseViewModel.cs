@@ -146,6 +146,8 @@ namespace FenveTro.MVVM.ViewModels
                 Logger.Report(ex, null, LoggerSeverity.Warning);
             }
             SecurityContext.AuthCookie = null;
+            // The points hub connection is the signed-out user's now; the next screen connects again.
+            SessionContext.IsRegisteredSignalRService = false;
             if (NavigationService != null)
                 await NavigationService.Navigate<LoginViewModel>();
         }
@@ -575,6 +577,27 @@ namespace FenveTro.MVVM.ViewModels
         #endregion
 
         #region TV, guide, messages, settings and background jobs
+
+        private IMvxCommand showPriverenCommand;
+        private IMvxCommand showGuideCommand;
+        private IMvxCommand showMessagesCommand;
+        private IMvxCommand showSettingsCommand;
+        private IMvxCommand showSupportCommand;
+
+        /// <summary>Opens the TV shows and weekly guides.</summary>
+        public IMvxCommand ShowPriverenCommand => showPriverenCommand ??= new MvxCommand(() => NavigationService?.Navigate<PriverenViewModel>());
+
+        /// <summary>Opens the user guide.</summary>
+        public IMvxCommand ShowGuideCommand => showGuideCommand ??= new MvxCommand(() => NavigationService?.Navigate<GuideViewModel>());
+
+        /// <summary>Opens the inbox.</summary>
+        public IMvxCommand ShowMessagesCommand => showMessagesCommand ??= new MvxCommand(() => NavigationService?.Navigate<MessagesViewModel>());
+
+        /// <summary>Opens the settings on the downloads page.</summary>
+        public IMvxCommand ShowSettingsCommand => showSettingsCommand ??= new MvxCommand(() => NavigationService?.Navigate<SettingsViewModel>());
+
+        /// <summary>Opens the support page.</summary>
+        public IMvxCommand ShowSupportCommand => showSupportCommand ??= new MvxCommand(() => NavigationService?.Navigate<SupportViewModel>());
 
         #endregion
     }
