@@ -205,7 +205,7 @@ namespace AndroidHost
         /// <summary>
         /// Taps what the target names on the front window (the top dialog or menu, else the activity): a dialog button,
         /// list item or menu item by its text; "id" a view by id name (or by its text); "id N" row N of a list,
-        /// recycler view or spinner, or page N of a pager.
+        /// recycler view or spinner, page N of a pager, or else the view number N (from 0) with that id (a row's button).
         /// </summary>
         public void Tap(string target)
         {
@@ -231,6 +231,11 @@ namespace AndroidHost
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
+                if (row != null && view is not (AdapterView or AndroidX.RecyclerView.Widget.RecyclerView or AndroidX.ViewPager.Widget.ViewPager))
+                {
+                    view = Visible(window.DecorView).Where(v => v.Id == view.Id).ElementAtOrDefault(row.Value) ?? throw new InvalidOperationException($"No '{name}' number {row}.");
+                    row = null;
+                }
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
                 return row == null ? () => view.PerformClick() : TapRow(view, row.Value);

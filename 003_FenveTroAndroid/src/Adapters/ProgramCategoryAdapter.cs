@@ -6,7 +6,6 @@ using FenveTro.MVVM.Models;
 using FenveTro.MVVM.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
-using static FenveTro.Android.ProgramSelectionFragment;
 using static Android.Widget.CalendarView;
 using AndroidX.RecyclerView.Widget;
 

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using FenveTro.Android.Adapters;
-using FenveTro.Android.CustomViews;
-using FenveTro.Android.Interface;
 using FenveTro.Android.Support;
 using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Models;

@@ -11,7 +11,6 @@ using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Enums;
-using FenveTro.MVVM.Extensions;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models.MyProgram;
 using FenveTro.MVVM.ViewModels;

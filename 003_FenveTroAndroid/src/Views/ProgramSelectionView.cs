@@ -22,7 +22,7 @@ using Plugin.CurrentActivity;
 using Serilog;
 using System;
 using System.Threading.Tasks;
-using static FenveTro.MVVM.Constants;
+using static FenveTro.MVVM.Constants.Constants;
 
 namespace FenveTro.Android.Views
 {

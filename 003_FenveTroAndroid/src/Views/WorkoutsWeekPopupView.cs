@@ -16,12 +16,10 @@ using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Enums;
-using FenveTro.MVVM.Extensions;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.MyProgram;
 using FenveTro.MVVM.Services;
-using FenveTro.MVVM.Utilities;
 using FenveTro.MVVM.ViewModels;
 using Microsoft.Extensions.Logging;
 using MvvmCross;
@@ -263,7 +261,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
             }
         }
 
-        AnalyticsService.LogClick("MyProgramDeleteWorkoutButton", program?.VideoName ?? "Custom Workout");
+        xc.LogClick("MyProgramDeleteWorkoutButton", program?.VideoName ?? "Custom Workout");
 
         // If no entry matches, nothing is deleted and the confirm dialog stays open.
         if (program != null)
@@ -306,7 +304,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
 
     private async void ErrorHandling_Refresh(object sender, bool isTransactional)
     {
-        await NavigateTo<WorkoutsWeekPopupViewModel>(isTransactional: true);
+        await NavigateTo<WorkoutsWeekPopupViewModel>(true);
         Finish();
     }
 
@@ -331,7 +329,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
             CreatedOn = programCreatedOn,
             IsWeeklyGuide = video.IsWeeklyGuide
         };
-        AnalyticsService.LogClick("MyProgramAddWorkoutButton", program.VideoName);
+        xc.LogClick("MyProgramAddWorkoutButton", program.VideoName);
         // The entry is not saved here; subscribers add it to the week, and it only reaches the
         // server when Save is pressed.
         _messenger.Publish(new ShouldUpdateViewMesage(this, program));
@@ -342,7 +340,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
     private async void btnSave_Click(object sender, EventArgs e)
     {
         PopupHelper.ShowLoadingDialog(this, "Saving");
-        AnalyticsService.LogClick("EditProgramSaveButton", null);
+        xc.LogClick("EditProgramSaveButton", null);
 
         ProgramWeekEditModel result = null;
         Session.FromSelection = true;

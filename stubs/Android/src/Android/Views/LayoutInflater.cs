@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size.
+// sets id, text, visibility, orientation and the layout size; it keeps MvvmCross's MvxBind and MvxItemTemplate.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -76,6 +76,9 @@ namespace Android.Views
             var visibility = (string)element.Attribute(AndroidNs + "visibility");
             if (visibility != null)
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+            view.MvxBind = (string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxBind");
+            if ((string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxItemTemplate") is string template && view is MvvmCross.DroidX.RecyclerView.MvxRecyclerView list)
+                list.ItemTemplateId = AndroidDevice.ResourceId(template.Substring(template.IndexOf('/') + 1), "layout");
             if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
             return view;

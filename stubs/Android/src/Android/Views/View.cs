@@ -44,6 +44,9 @@ namespace Android.Views
 
         public virtual Java.Lang.Object Tag { get; set; }
 
+        /// <summary>The layout's MvvmCross MvxBind attribute of this view (bound by MvxBindingContext.BindTree).</summary>
+        internal string MvxBind { get; set; }
+
         public IViewParent Parent { get; internal set; }
 
         public View RootView => Parent is View parent ? parent.RootView : this;

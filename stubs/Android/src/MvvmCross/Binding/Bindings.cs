@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross's binding target side (MvvmCross.Binding.Bindings.Target: IMvxTargetBinding,
 // MvxTargetBinding, MvxConvertingTargetBinding and their typed forms; .Construction: IMvxTargetBindingFactoryRegistry)
-// and binding contexts (MvvmCross.Binding.BindingContext). Custom bindings are registered by name for a view type;
-// no layout uses MvxBind, so no binding engine creates them yet.
+// and binding contexts (MvvmCross.Binding.BindingContext; MvxBindingContext is in MvxLayoutBinding.cs). Custom bindings
+// are registered by name for a view type; no layout binds to them yet.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Binding.Bindings.Target;
@@ -160,8 +160,4 @@ namespace MvvmCross.Binding.BindingContext
         IMvxBindingContext BindingContext { get; set; }
     }
 
-    public class MvxBindingContext : IMvxBindingContext
-    {
-        public object DataContext { get; set; }
-    }
 }

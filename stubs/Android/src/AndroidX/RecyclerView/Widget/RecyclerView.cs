@@ -51,7 +51,12 @@ namespace AndroidX.RecyclerView.Widget
 
         public LayoutManager GetLayoutManager() => layoutManager;
 
-        public void SetLayoutManager(LayoutManager layout) => layoutManager = layout;
+        public void SetLayoutManager(LayoutManager layout)
+        {
+            layoutManager = layout;
+            if (layout != null)
+                layout.RecyclerView = this;
+        }
 
         public void SmoothScrollToPosition(int position)
         {
@@ -121,7 +126,10 @@ namespace AndroidX.RecyclerView.Widget
 
         public abstract class LayoutManager : Java.Lang.Object
         {
-            public View FindViewByPosition(int position) => null;
+            internal RecyclerView RecyclerView { get; set; }
+
+            /// <summary>The item view shown for the adapter position, or null.</summary>
+            public View FindViewByPosition(int position) => RecyclerView?.holders.Find(h => h.AdapterPosition == position)?.ItemView;
         }
     }
 

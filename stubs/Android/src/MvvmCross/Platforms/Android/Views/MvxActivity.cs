@@ -53,6 +53,13 @@ namespace MvvmCross.Platforms.Android.Views
             ViewModel ??= MvxViewModelLoader.Load(GetType(), Intent);
         }
 
+        /// <summary>Inflates the layout and binds it to the view model.</summary>
+        public override void SetContentView(int layoutResID)
+        {
+            base.SetContentView(layoutResID);
+            ((MvxBindingContext)BindingContext).BindTree(Window.DecorView);
+        }
+
         public View BindingInflate(int resourceId, ViewGroup viewGroup) =>
             ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup, false);
     }
