@@ -71,6 +71,19 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
+        /// <summary>Signs a user up and makes them a Subscriber (TestApp.SubscribeAsync, logged in through the app's log-in view model), then ends that session: the user logs in on the screens.</summary>
+        public async Task SignUpSubscriberAsync(string email, string password)
+        {
+            await SignUpAsync(email, password);
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.SubscribeAsync();
+            SecurityContext.Clear();
+        }
+
         public void Dispose()
         {
             Device?.Stop();

@@ -333,7 +333,7 @@ namespace FenveTro.Android.Views
                     strList.AddRange(vi.UserProgramVideos);
                 }
 
-                lstList.Adapter = new DraggableListAdapter(this, strList, FenveTro.MVVM.Enums.UserTagOrderFor.Workout, viewModel: viewModel);
+                lstList.Adapter = new DraggableListAdapter(this, strList, FenveTro.MVVM.Enums.UserTagOrderFor.UserProgramDays, null, viewModel);
 
                 // Current-week state comes from the converter here, but from item.IsCurrent in the
                 // full rebuild.
@@ -405,7 +405,7 @@ namespace FenveTro.Android.Views
                     }
                     txtWeek.SetTypeface(Session.FontDcc, TypefaceStyle.Normal);//set custom font
                     txtWeek.Text = item.WeekAsString;
-                    lstList.Adapter = new DraggableListAdapter(this, item.UserProgramVideosList, FenveTro.MVVM.Enums.UserTagOrderFor.Workout, viewModel: viewModel);
+                    lstList.Adapter = new DraggableListAdapter(this, item.UserProgramVideosList, FenveTro.MVVM.Enums.UserTagOrderFor.UserProgramDays, null, viewModel);
                     // On TV the list items take clicks to open workout details, since there is no
                     // touch drag.
                     if (DeviceInfo.Idiom == DeviceIdiom.TV)
