@@ -1,5 +1,5 @@
 // The Android host's part: starts the app on the stand-in device (Android.Runtime.AndroidDevice) with its UI thread,
-// and drives it as a user would: read the screen, tap, type, press back, deliver an activity's result.
+// and drives it as a user would: read the screen, tap, type, drag a list row, press back, deliver an activity's result.
 using System;
 using System.Collections.Generic;
 
@@ -290,6 +290,21 @@ namespace AndroidHost
                 NumberPicker picker => () => picker.Value = int.Parse(text),
                 SeekBar seekBar => () => seekBar.Drag(int.Parse(text)),
                 _ => throw new InvalidOperationException($"No field '{idName}' to type into on the screen."),
+            };
+        });
+
+        /// <summary>Drags row FROM of the list with the id name onto row TO: press, move, lift.</summary>
+        public void Drag(string idName, int from, int to) => Act(() =>
+        {
+            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            if (Find(window?.DecorView, idName) is not AdapterView list || list.GetChildAt(from) is not View start || list.GetChildAt(to) is not View end)
+                throw new InvalidOperationException($"No list '{idName}' with rows {from} and {to} on the screen.");
+            float startY = (start.Top + start.Bottom) / 2f, endY = (end.Top + end.Bottom) / 2f;
+            return () =>
+            {
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, startY));
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, 0, endY));
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, endY));
             };
         });
 

@@ -41,7 +41,7 @@ namespace AndroidHost
                 return 1;
             }
             Console.Write(device.Screen());
-            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | back | quit");
+            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | drag ID FROM TO | back | quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -62,6 +62,9 @@ namespace AndroidHost
                             break;
                         case "enter" when parts.Length > 1:
                             device.Enter(parts[1]);
+                            break;
+                        case "drag" when parts.Length > 2 && parts[2].Split(' ') is [var from, var to] && int.TryParse(from, out var f) && int.TryParse(to, out var t):
+                            device.Drag(parts[1], f, t);
                             break;
                         case "type" when parts.Length > 1:
                             device.Type(parts[1], parts.Length > 2 ? parts[2] : "");

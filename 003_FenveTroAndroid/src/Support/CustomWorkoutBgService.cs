@@ -16,6 +16,7 @@ using MvvmCross.Plugin.Messenger;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
+using IAdapter = Plugin.BLE.Abstractions.Contracts.IAdapter;
 using Plugin.BLE.Abstractions.EventArgs;
 using System;
 using System.Collections.Generic;

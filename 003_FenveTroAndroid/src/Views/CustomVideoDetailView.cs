@@ -32,6 +32,7 @@ using MvvmCross.Plugin.Messenger;
 
 using Plugin.BLE;
 using Plugin.BLE.Abstractions.Contracts;
+using IAdapter = Plugin.BLE.Abstractions.Contracts.IAdapter;
 using Plugin.BLE.Abstractions.EventArgs;
 using MvvmCross.Exceptions;
 using System.Linq.Expressions;
@@ -40,9 +41,8 @@ using System.Threading.Tasks;
 using Java.Lang;
 using Microsoft.Maui.Devices;
 using Plugin.BLE.Abstractions;
-using Id = Resources.Resource.Id;
+using Id = FenveTro.Android.Resource.Id;
 using static AndroidX.RecyclerView.Widget.RecyclerView;
-using Resource = Resources.Resource;
 
 namespace FenveTro.Android.Views
 {

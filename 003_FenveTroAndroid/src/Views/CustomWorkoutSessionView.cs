@@ -20,9 +20,9 @@ using Android.Widget;
 using AndroidX.Core.App;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
-using FenveTro.Android.Views.Workout_Session;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Constants;
+using static FenveTro.MVVM.Constants.Constants;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Messages;
@@ -39,6 +39,7 @@ using OxyPlot.Xamarin.Android;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
+using IAdapter = Plugin.BLE.Abstractions.Contracts.IAdapter;
 using Plugin.BLE.Abstractions.EventArgs;
 using Exception = System.Exception;
 using Thread = Java.Lang.Thread;
@@ -1075,7 +1076,6 @@ namespace FenveTro.Android.Views
                 LegendTextColor = OxyColors.DimGray
             };
 
-            nPointsSeries.Smooth = false;
             nPointsSeries.Color = OxyColors.White;
 
             viewModel.Annotations.Add(new RectangleAnnotation
@@ -1293,7 +1293,7 @@ namespace FenveTro.Android.Views
             {
                 var workoutDuration = DateTime.Now - WorkoutStartTime;
 
-                analyticsService.LogContent("Custom Workout", "DDPCustomWorkout", "CustomWorkoutSession", duration: workoutDuration.ToString(@"hh\:mm\:ss"));
+                analyticsService.LogContent("Custom Workout", "DDPCustomWorkout", "CustomWorkoutSession", duration: workoutDuration.ToString(@"hh\:mm\:ss"), percentage: null);
             }
             catch (Exception e)
             {

@@ -29,6 +29,7 @@ using AndroidX.RecyclerView.Widget;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
 using Android.Views.Animations;
+using Stream = System.IO.Stream;
 
 namespace FenveTro.Android.Views
 {

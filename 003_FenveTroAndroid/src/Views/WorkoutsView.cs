@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using FenveTro.Android.Adapters;
-using FenveTro.Android.Converters;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Messages;

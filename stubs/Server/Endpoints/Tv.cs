@@ -11,7 +11,8 @@ namespace StubServer.Endpoints
 {
     /// <summary>
     /// Media URLs point at this back end as a workout video's do: /media/videos/{File}.m3u8 (play),
-    /// {File}.mp4 (download), {File}-preview.mp4 and /media/images/{File}.jpg. Any /media/ path
+    /// {File}.mp4 (download), {File}-preview.mp4 and /media/images/{File}.jpg. A video's or show's
+    /// .m3u8 answers an HLS playlist of its duration (Workouts.Playlist); any other /media/ path
     /// answers the same small placeholder bytes, with their Content-Length.
     /// </summary>
     public static class Tv
@@ -87,7 +88,7 @@ namespace StubServer.Endpoints
             app.MapGet("/svc/api/usermanagement/profilepicture", () => Results.Json(new { ProfilePic = (byte[])null })).RequireUser();
 
             app.MapMethods("/media/{**path}", new[] { HttpMethods.Get, HttpMethods.Head }, (string path) =>
-                Results.Bytes(Placeholder, Path.GetExtension(path) switch
+                Workouts.Playlist(data, path) is string playlist ? Results.Text(playlist, "application/vnd.apple.mpegurl") : Results.Bytes(Placeholder, Path.GetExtension(path) switch
                 {
                     ".jpg" => "image/jpeg",
                     ".mp4" => "video/mp4",

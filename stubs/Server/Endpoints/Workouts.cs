@@ -211,5 +211,22 @@ namespace StubServer.Endpoints
         internal static string ImageUrl(string media, ServerData.Video video) => media + "images/" + video.File + ".jpg";
 
         internal static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
+
+        /// <summary>
+        /// The HLS playlist of videos/{File}.m3u8 for a workout video or TV show: ten-second segments
+        /// adding up to its duration ("mm:ss" or "hh:mm:ss"); null for any other path.
+        /// </summary>
+        internal static string Playlist(ServerData data, string path)
+        {
+            var file = path.StartsWith("videos/") && path.EndsWith(".m3u8") ? path[7..^5] : null;
+            var duration = data.Workouts.Videos.FirstOrDefault(v => v.File == file)?.Duration ?? data.Tv.Shows.FirstOrDefault(s => s.File == file)?.Duration;
+            if (duration == null)
+                return null;
+            var seconds = duration.Split(':').Aggregate(0, (total, part) => total * 60 + int.Parse(part));
+            var playlist = new StringBuilder("#EXTM3U\n#EXT-X-TARGETDURATION:10\n");
+            for (int start = 0; start < seconds; start += 10)
+                playlist.Append($"#EXTINF:{Math.Min(10, seconds - start)}.0,\n{file}-{start / 10}.ts\n");
+            return playlist.Append("#EXT-X-ENDLIST\n").ToString();
+        }
     }
 }

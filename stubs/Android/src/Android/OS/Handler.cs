@@ -35,6 +35,13 @@ namespace Android.OS
         }
 
         public virtual void HandleMessage(Message msg) => handleMessage?.Invoke(msg);
+
+        /// <summary>Queues the message to HandleMessage on the UI thread.</summary>
+        public bool SendMessage(Message msg)
+        {
+            Looper.MainLooper.Enqueue(() => HandleMessage(msg));
+            return true;
+        }
     }
 
     public sealed class Message : Java.Lang.Object

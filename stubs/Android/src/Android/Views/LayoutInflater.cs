@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size.
+// sets id, text, visibility, orientation and the layout size; MvvmCross's MvxBind and MvxItemTemplate are kept for
+// the binding engine.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +16,7 @@ namespace Android.Views
     public class LayoutInflater : Java.Lang.Object
     {
         static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        static readonly XNamespace AppNs = "http://schemas.android.com/apk/res-auto";
         static readonly string[] AndroidPackages = { "Android.Widget.", "Android.Views.", "Android.Webkit." };
 
         public LayoutInflater(Context context)
@@ -78,6 +80,10 @@ namespace Android.Views
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
+            if ((string)element.Attribute(AppNs + "MvxBind") is string bind)
+                MvvmCross.Binding.MvxBindingEngine.Attach(view, bind);
+            if ((string)element.Attribute(AppNs + "MvxItemTemplate") is string template)
+                view.GetType().GetProperty("ItemTemplateId")?.SetValue(view, AndroidDevice.ResourceId(template.Substring(template.IndexOf('/') + 1), "layout"));
             return view;
         }
 

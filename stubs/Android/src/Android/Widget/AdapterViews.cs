@@ -51,16 +51,31 @@ namespace Android.Widget
         {
         }
 
-        /// <summary>Builds one child per adapter item through GetView.</summary>
+        /// <summary>Builds one child per adapter item through GetView, laid out one under another (48dp without a height).</summary>
         internal void Rebuild()
         {
             RemoveAllViews();
+            int top = 0;
             for (int i = 0; adapter != null && i < adapter.Count; i++)
             {
                 var row = adapter.GetView(i, null, this);
                 if (row != null && row.Parent == null)
+                {
                     AddView(row);
+                    var height = row.Height > 0 ? row.Height : (int)(48 * Resources.DisplayMetrics.Density);
+                    row.Layout(0, top, Width, top + height);
+                    top += height;
+                }
             }
+        }
+
+        /// <summary>The row at the point (-1 if none).</summary>
+        public int PointToPosition(int x, int y)
+        {
+            for (int i = 0; i < ChildCount; i++)
+                if (GetChildAt(i).Top <= y && y < GetChildAt(i).Bottom)
+                    return i;
+            return -1;
         }
 
         /// <summary>Taps row N: raises ItemClick.</summary>

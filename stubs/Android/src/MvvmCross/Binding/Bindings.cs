@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross's binding target side (MvvmCross.Binding.Bindings.Target: IMvxTargetBinding,
 // MvxTargetBinding, MvxConvertingTargetBinding and their typed forms; .Construction: IMvxTargetBindingFactoryRegistry)
-// and binding contexts (MvvmCross.Binding.BindingContext). Custom bindings are registered by name for a view type;
-// no layout uses MvxBind, so no binding engine creates them yet.
+// and binding contexts (MvvmCross.Binding.BindingContext). Custom bindings are registered by name for a view type and
+// made by the binding engine (MvxBindingEngine) for MvxBind targets; a context binds its views to its data context.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Binding.Bindings.Target;
@@ -162,6 +162,29 @@ namespace MvvmCross.Binding.BindingContext
 
     public class MvxBindingContext : IMvxBindingContext
     {
-        public object DataContext { get; set; }
+        readonly List<Android.Views.View> roots = new List<Android.Views.View>();
+        readonly List<IDisposable> bindings = new List<IDisposable>();
+        object dataContext;
+
+        public object DataContext
+        {
+            get => dataContext;
+            set
+            {
+                dataContext = value;
+                bindings.ForEach(b => b.Dispose());
+                bindings.Clear();
+                if (value != null)
+                    roots.ForEach(root => bindings.Add(MvxBindingEngine.Bind(root, value)));
+            }
+        }
+
+        /// <summary>Binds the views under root (a layout inflated for this context) to the data context, now and after each change.</summary>
+        internal void AddRoot(Android.Views.View root)
+        {
+            roots.Add(root);
+            if (dataContext != null)
+                bindings.Add(MvxBindingEngine.Bind(root, dataContext));
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross.DroidX.RecyclerView (MvxRecyclerView, IMvxRecyclerAdapter, MvxRecyclerAdapter,
 // MvxRecyclerViewHolder): a RecyclerView whose rows come from an ItemsSource. A row is the item template inflated for
-// the item (its DataContext), or a text view with the item's text; tapping a row runs ItemClick with the item.
+// the item (its DataContext, bound), or a text view with the item's text; tapping a row runs ItemClick with the item.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -81,7 +81,10 @@ namespace MvvmCross.DroidX.RecyclerView
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var view = ItemTemplateId == 0 ? new TextView(parent.Context) : LayoutInflater.From(parent.Context).Inflate(ItemTemplateId, parent, false);
-            var holder = new MvxRecyclerViewHolder(view, new MvxBindingContext());
+            var context = new MvxBindingContext();
+            if (ItemTemplateId != 0)
+                context.AddRoot(view);
+            var holder = new MvxRecyclerViewHolder(view, context);
             view.Click += (s, e) =>
             {
                 if (ItemClick?.CanExecute(holder.DataContext) == true)

@@ -1,7 +1,8 @@
 // Stand-in for ExoPlayer 2's player (Com.Google.Android.Exoplayer2: IPlayer with its listener, Player and C
-// constants, SimpleExoPlayer and its Builder): a player that plays without decoding. Prepare makes it ready, it plays
-// while ready and PlayWhenReady is set (a clock moves the position), SeekTo moves the position, and it ends when the
-// position reaches a duration the source reports; the listeners hear each change in ExoPlayer's order.
+// constants, SimpleExoPlayer and its Builder): a player that plays without decoding. Prepare loads the source (see
+// Source) and makes it ready, it plays while ready and PlayWhenReady is set (a clock moves the position), SeekTo moves
+// the position, and it ends when the position reaches a duration the source reports; the listeners hear each change in
+// ExoPlayer's order.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
@@ -161,6 +162,7 @@ namespace Com.Google.Android.Exoplayer2
         {
             source = mediaSource;
             Change(playWhenReady, IPlayer.StateBuffering);
+            (source as BaseMediaSource)?.Load();
             Change(playWhenReady, IPlayer.StateReady);
         }
 

@@ -1,6 +1,8 @@
 // Stand-in for ExoPlayer 2's media sources and data sources (Com.Google.Android.Exoplayer2.Source, .Source.Hls,
-// .Upstream, .Util): the factories make a source that only holds its media item. No data is fetched, so a source's
-// duration is unknown (C.TimeUnset) unless the host sets DurationMs.
+// .Upstream, .Util): the factories make a source that holds its media item. Nothing is decoded: a progressive source's
+// duration is unknown (C.TimeUnset) unless set; an HLS source over HTTP reads its playlist when prepared, and its
+// duration is the sum of the segments' #EXTINF durations.
+using System.Linq;
 using Android.Content;
 
 namespace Com.Google.Android.Exoplayer2.Source
@@ -21,6 +23,11 @@ namespace Com.Google.Android.Exoplayer2.Source
 
         /// <summary>The duration the player reports for this source (C.TimeUnset: unknown).</summary>
         public long DurationMs { get; set; } = C.TimeUnset;
+
+        /// <summary>Reads what the player needs before it is ready (the player's Prepare calls it).</summary>
+        internal virtual void Load()
+        {
+        }
     }
 
     public sealed class ProgressiveMediaSource : BaseMediaSource
@@ -49,8 +56,27 @@ namespace Com.Google.Android.Exoplayer2.Source.Hls
 {
     public sealed class HlsMediaSource : BaseMediaSource
     {
+        static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = System.TimeSpan.FromSeconds(5) };
+
         HlsMediaSource(MediaItem mediaItem) : base(mediaItem)
         {
+        }
+
+        /// <summary>Fetches the playlist (http or https) and sums its segments' durations; unknown when it cannot be read.</summary>
+        internal override void Load()
+        {
+            if (DurationMs != C.TimeUnset || MediaItem.Uri?.StartsWith("http") != true)
+                return;
+            try
+            {
+                var seconds = http.GetStringAsync(MediaItem.Uri).Result.Split('\n')
+                    .Where(line => line.StartsWith("#EXTINF:"))
+                    .Sum(line => double.Parse(line.Substring(8).Split(',')[0], System.Globalization.CultureInfo.InvariantCulture));
+                DurationMs = (long)(seconds * 1000);
+            }
+            catch (System.Exception)
+            {
+            }
         }
 
         public sealed class Factory : Java.Lang.Object

@@ -87,6 +87,7 @@ namespace MvvmCross.Platforms.Android.Core
         IMvxValueConverterRegistry ValueConverters()
         {
             var registry = new MvxValueConverterRegistry();
+            registry.AddOrOverwrite("CommandParameter", new MvvmCross.Binding.MvxCommandParameterValueConverter());
             foreach (var type in AndroidViewAssemblies.SelectMany(MvvmCross.Platforms.Android.Views.MvxViewModelLoader.SafeTypes)
                 .Where(t => !t.IsAbstract && typeof(IMvxValueConverter).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null))
             {

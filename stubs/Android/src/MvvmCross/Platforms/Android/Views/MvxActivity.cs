@@ -53,6 +53,13 @@ namespace MvvmCross.Platforms.Android.Views
             ViewModel ??= MvxViewModelLoader.Load(GetType(), Intent);
         }
 
+        /// <summary>Shows the layout bound to the view model (its MvxBind attributes).</summary>
+        public override void SetContentView(int layoutResID)
+        {
+            base.SetContentView(layoutResID);
+            (BindingContext as MvxBindingContext)?.AddRoot(((ViewGroup)Window.DecorView).GetChildAt(0));
+        }
+
         public View BindingInflate(int resourceId, ViewGroup viewGroup) =>
             ((IMvxAndroidBindingContext)BindingContext).BindingInflate(resourceId, viewGroup, false);
     }

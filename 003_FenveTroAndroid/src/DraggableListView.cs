@@ -1,0 +1,49 @@
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using FenveTro.Android.Adapters;
+
+namespace FenveTro.Android
+{
+    /// <summary>
+    /// A list whose rows can be dragged to a new place: pressing a row picks it up, moving over
+    /// other rows swaps it past each of them in turn through the adapter
+    /// (IDraggableListAdapter.SwapItems), and lifting the finger drops it. Taps still raise ItemClick.
+    /// </summary>
+    public class DraggableListView : ListView
+    {
+        private int draggedPosition = -1;
+
+        public DraggableListView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (Adapter is not IDraggableListAdapter adapter)
+                return false;
+            var position = PointToPosition((int)e.GetX(), (int)e.GetY());
+            switch (e.Action)
+            {
+                case MotionEventActions.Down:
+                    draggedPosition = position;
+                    break;
+                case MotionEventActions.Move when draggedPosition >= 0 && position >= 0:
+                    // One row at a time, as the finger passes each row on its way.
+                    while (draggedPosition != position)
+                    {
+                        var next = draggedPosition + (position > draggedPosition ? 1 : -1);
+                        adapter.SwapItems(draggedPosition, next);
+                        draggedPosition = next;
+                    }
+                    break;
+                case MotionEventActions.Up:
+                case MotionEventActions.Cancel:
+                    draggedPosition = -1;
+                    break;
+            }
+            return true;
+        }
+    }
+}
