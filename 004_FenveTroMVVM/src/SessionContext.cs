@@ -57,6 +57,8 @@ namespace FenveTro.MVVM
         public static bool HasUserGiftSubscription { get; set; }
         /// <summary>Set by an "upgrade" prompt so that the subscription screen opens the tier list at once.</summary>
         public static bool RedirectToSubscriptionTier { get; set; }
+        /// <summary>The device's screen size class, noted by the subscription screen.</summary>
+        public static string ScreenSize { get; set; }
 
         #endregion
 

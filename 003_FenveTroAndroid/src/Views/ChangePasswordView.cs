@@ -4,7 +4,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using FenveTro.Android.Interface;
 using FenveTro.Android.Support;
 using FenveTro.MVVM.ViewModels;
 using System.Threading.Tasks;

@@ -10,6 +10,7 @@ using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Constants;
 using FenveTro.MVVM.Models.Subscription;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross;
@@ -378,9 +379,6 @@ namespace FenveTro.Android.Views
                     break;
                 case SignUpViews.Step1:
                     currentFragment = SignUpStep1View.NewInstance();
-                    break;
-                case SignUpViews.Step2:
-                    currentFragment = SignUpStep2View.NewInstance();
                     break;
                 case SignUpViews.PrivacyPolicy:
                     currentFragment = SignUpPrivacyAndTermsView.NewInstance(" PRIVACY POLICY ", viewModel.PrivacyPolicy);

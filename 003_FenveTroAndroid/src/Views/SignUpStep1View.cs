@@ -10,7 +10,6 @@ using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using FenveTro.Android.Support;
 using FenveTro.MVVM;
-using FenveTro.MVVM.Common;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.ViewModels;
