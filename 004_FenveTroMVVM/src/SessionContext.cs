@@ -57,8 +57,6 @@ namespace FenveTro.MVVM
         public static bool HasUserGiftSubscription { get; set; }
         /// <summary>Set by an "upgrade" prompt so that the subscription screen opens the tier list at once.</summary>
         public static bool RedirectToSubscriptionTier { get; set; }
-        /// <summary>The device's screen size class, noted by the subscription screen.</summary>
-        public static string ScreenSize { get; set; }
 
         #endregion
 
@@ -113,6 +111,9 @@ namespace FenveTro.MVVM
 
         /// <summary>The redeemable points the leaderboard showed last, so it can count down from them.</summary>
         public static int AvailablePoints { get; set; }
+
+        /// <summary>The device's screen size class as the screens report it ("FireTV" on a TV).</summary>
+        public static string ScreenSize { get; set; }
 
         #endregion
 

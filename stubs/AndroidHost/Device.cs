@@ -119,7 +119,7 @@ namespace AndroidHost
             lock (errors)
             {
                 foreach (var error in errors)
-                    text.AppendLine("error: " + error.GetType().Name + ": " + error.Message);
+                    text.AppendLine("error: " + error);
                 errors.Clear();
             }
             return text.ToString();
@@ -233,7 +233,12 @@ namespace AndroidHost
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
-                return row == null ? () => view.PerformClick() : TapRow(view, row.Value);
+                // A touch goes to the view or, when it takes no clicks (a label, an image), to the nearest ancestor that does.
+                var touched = view;
+                while (!touched.HasOnClickListeners() && touched is not Button && touched is not EditText && touched.Parent is View parent)
+                    touched = parent;
+                touched = touched.HasOnClickListeners() ? touched : view;
+                return row == null ? () => touched.PerformClick() : TapRow(view, row.Value);
             });
         }
 

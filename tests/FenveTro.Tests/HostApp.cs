@@ -46,6 +46,9 @@ namespace FenveTro.Tests
             SecurityContext.Clear();
             SessionContext.IsMaintenanceMode = false;
             SessionContext.RegisterModel = null;
+            // Statics of the app's process: a new run starts without them, as a new process would.
+            FenveTro.Android.Views.RegisterView.currentFragment = null;
+            Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {

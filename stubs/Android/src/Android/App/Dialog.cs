@@ -62,7 +62,13 @@ namespace Android.App
             SetContentView(view);
         }
 
-        public View FindViewById(int id) => Window.DecorView.FindViewById(id);
+        /// <summary>The framework's id of a dialog's title view (android:id/alertTitle).</summary>
+        internal const int AlertTitleId = 0x010201a7;
+
+        Android.Widget.TextView titleView;
+
+        /// <summary>A view of the content, or the title's view (kept beside the content the host prints).</summary>
+        public View FindViewById(int id) => id == AlertTitleId ? titleView ??= new Android.Widget.TextView(Context) { Text = Title } : Window.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 

@@ -76,6 +76,8 @@ namespace Android.Views
             var visibility = (string)element.Attribute(AndroidNs + "visibility");
             if (visibility != null)
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+            if ((string)element.Attribute(AndroidNs + "background") is string background && background.StartsWith('@'))
+                view.Background = Context.Resources.GetDrawable(AndroidDevice.ResourceId(background.Substring(background.IndexOf('/') + 1), background.Substring(1, background.IndexOf('/') - 1)));
             if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
             return view;

@@ -45,6 +45,8 @@ namespace Android.Content.Res
                 defType = name.Substring(name.IndexOf(':') + 1, slash - name.IndexOf(':') - 1);
                 name = name.Substring(slash + 1);
             }
+            if (defPackage == "android")
+                return name == "alertTitle" && defType == "id" ? Android.App.Dialog.AlertTitleId : 0;
             return defType == null ? 0 : AndroidDevice.ResourceId(name, defType);
         }
 

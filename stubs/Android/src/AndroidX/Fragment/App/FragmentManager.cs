@@ -254,6 +254,7 @@ namespace AndroidX.Fragment.App
                 f.Created = false;
                 f.OnDestroy();
                 f.OnDetach();
+                f.Activity = null;
             }
         }
     }
