@@ -119,7 +119,7 @@ namespace AndroidHost
             lock (errors)
             {
                 foreach (var error in errors)
-                    text.AppendLine("error: " + error);
+                    text.AppendLine("error: " + error.GetType().Name + ": " + error.Message);
                 errors.Clear();
             }
             return text.ToString();

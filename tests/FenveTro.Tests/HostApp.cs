@@ -48,6 +48,8 @@ namespace FenveTro.Tests
             SessionContext.RegisterModel = null;
             // Statics of the app's process: a new run starts without them, as a new process would.
             FenveTro.Android.Views.RegisterView.currentFragment = null;
+            SessionContext.LastVersionCheck = null;
+            SessionContext.IsAppVersionSupported = true;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)

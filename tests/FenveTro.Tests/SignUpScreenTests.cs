@@ -1,24 +1,30 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using AndroidHost;
+using FenveTro.MVVM;
+using FenveTro.MVVM.ViewModels;
 using Plugin.InAppBilling;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace FenveTro.Tests
 {
+    /// <summary>
+    /// Sign-up, log-in, subscriptions, the password change, log-out and the version, maintenance and session gates,
+    /// through the host as a user does them.
+    /// </summary>
     [Collection("Host")]
     public sealed class SignUpScreenTests
     {
+        private const string Password = "Secret-123";
         private readonly HostApp app;
-        private readonly ITestOutputHelper output;
 
-        public SignUpScreenTests(HostApp app, ITestOutputHelper output)
+        public SignUpScreenTests(HostApp app)
         {
             this.app = app;
-            this.output = output;
         }
 
+        /// <summary>From the intro through sign-up's first step to the subscription step.</summary>
         private Device SignUp(string email)
         {
             var device = app.Start();
@@ -26,46 +32,252 @@ namespace FenveTro.Tests
             device.Type("etFirstName", "Ann");
             device.Type("etLastName", "Example");
             device.Type("etEmail", email);
-            device.Type("etPassword", "Secret-123");
-            device.Type("etConfirmPassword", "Secret-123");
+            device.Type("etPassword", Password);
+            device.Type("etConfirmPassword", Password);
             device.Tap("btnCreateAccount");
             return device;
         }
 
+        /// <summary>A user signed up earlier logs in from the intro.</summary>
+        private async Task<Device> LogIn(string email)
+        {
+            var device = app.Start();
+            await app.SignUpAsync(email, Password);
+            device.Tap("buttonLogin");
+            device.Type("etEmail", email);
+            device.Type("etPassword", Password);
+            device.Tap("btnLogin");
+            return device;
+        }
+
+        /// <summary>
+        /// Opens the subscription screen as the settings' subscription tab and the expired banner do
+        /// (ShowSubscriptionCommand); the settings screen is not in the build yet.
+        /// </summary>
+        private static string OpenSubscription(Device device)
+        {
+            global::Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                new BaseViewModel().ShowSubscriptionCommand.Execute();
+                return 0;
+            });
+            device.WaitIdle();
+            return device.Screen();
+        }
+
         [Fact]
-        public void Scratch()
+        public void Sign_up_creates_the_account_and_shows_the_subscription_step()
+        {
+            var screen = SignUp("new@example.com").Screen();
+
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
+            Assert.Contains("tv_mail TextView \"new@example.com\"", screen);
+            Assert.Contains("rl_bestvalue TextView \"Best value\"", screen);
+            var user = app.Server.Data.Account.FindUser("new@example.com");
+            Assert.Equal(("Ann Example", "Trial", true), (user.Name, user.RoleType, user.ShouldPurchaseSubscription));
+        }
+
+        [Fact]
+        public void An_unpaid_purchase_is_refused_and_the_user_stays_on_the_subscription_step()
+        {
+            var device = SignUp("unpaid@example.com");
+
+            device.Tap("btn_startfreetrial");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
+            Assert.Contains("toast: Error message", screen);
+            Assert.Equal("Trial", app.Server.Data.Account.FindUser("unpaid@example.com").RoleType);
+        }
+
+        [Fact]
+        public void A_paid_purchase_goes_on_through_the_profile_steps_to_the_dashboard()
         {
             var device = SignUp("paid@example.com");
-            output.WriteLine(device.Screen());
             CrossInAppBilling.SetPaidForTests(true);
             device.Tap("btn_startfreetrial");
-            output.WriteLine(device.Screen());
+            CrossInAppBilling.SetPaidForTests(false);
+            Assert.Contains("fragments: SignUpBirthDayView", device.Screen());
+
             device.Tap("img_calendar");
-            output.WriteLine(device.Screen());
             device.Type("date", "1990-05-17");
-            output.WriteLine(device.Screen());
             device.Tap("OK");
-            output.WriteLine(device.Screen());
             device.Tap("btn_next");
-            output.WriteLine(device.Screen());
             device.Type("et_heightfirst", "5");
             device.Type("et_heightsecond", "7");
             device.Type("et_weight", "150");
-            output.WriteLine(device.Screen());
             device.Tap("btn_next");
-            output.WriteLine(device.Screen());
             device.Tap("Male");
             device.Tap("btn_next");
-            output.WriteLine(device.Screen());
             device.Tap("tvReferralSources");
-            output.WriteLine(device.Screen());
             device.Type("numberPicker", "2");
             device.Tap("OK");
-            output.WriteLine(device.Screen());
-            device.Type("et_phone", "555-0100");
             device.Tap("btn_save");
-            output.WriteLine(device.Screen());
-            foreach (var e in device.Errors) output.WriteLine(e.ToString());
+
+            // DashboardView is not in the build yet: the navigation to its view model is what shows.
+            Assert.Contains("Could not find view for FenveTro.MVVM.ViewModels.DashboardViewModel", device.Screen());
+            var user = app.Server.Data.Account.FindUser("paid@example.com");
+            Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
+            var profile = app.Server.Data.SignUp.ProfileOf(user.Id);
+            Assert.Equal((new DateTime(1990, 5, 17), 150d, 67, 0), (profile.BirthDate, profile.Weight, profile.Height, profile.Gender));
+        }
+
+        [Fact]
+        public void Back_asks_before_logging_out_then_shows_the_login_screen()
+        {
+            var device = SignUp("leave@example.com");
+            var session = SecurityContext.AuthCookie.Value;
+
+            device.Back();
+            Assert.Contains("Are you sure you want to log out, Ann?", device.Screen());
+            device.Tap("Yes");
+
+            Assert.StartsWith("== LoginView", device.Screen());
+            Assert.Null(app.Server.Data.Account.SessionUser(session));
+        }
+
+        [Fact]
+        public void The_side_menu_logs_out_after_the_confirmation()
+        {
+            var device = SignUp("menu@example.com");
+            OpenSubscription(device);
+
+            device.Tap("llSideMenu 10");
+            device.Tap("Yes");
+
+            Assert.StartsWith("== LoginView", device.Screen());
+        }
+
+        [Fact]
+        public async Task Logging_in_again_lands_on_the_subscription_step()
+        {
+            var device = await LogIn("again@example.com");
+
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", device.Screen());
+        }
+
+        [Fact]
+        public async Task Change_password_refuses_a_wrong_current_password_and_takes_the_right_one()
+        {
+            var device = await LogIn("password@example.com");
+            OpenSubscription(device);
+            device.Tap("btnProfile");
+            device.Tap("btnChangePassword");
+            device.Type("tvOldPasswordValue", "Wrong-123");
+            device.Type("tvNewPasswordValue", "Newer-456");
+            device.Type("tvConfPasswordValue", "Newer-456");
+
+            device.Tap("btnChange");
+            var refused = device.Screen();
+            device.Type("tvOldPasswordValue", Password);
+            device.Tap("btnChange");
+
+            Assert.StartsWith("== ChangePasswordView", refused);
+            Assert.Contains("toast: Account status wrong password", refused);
+            Assert.StartsWith("== ProfileView", device.Screen());
+            Assert.True(app.Server.Data.Account.FindUser("password@example.com").HasPassword("Newer-456"));
+        }
+
+        [Fact]
+        public async Task An_unsupported_version_logs_out_and_shows_the_update_dialog()
+        {
+            var device = await LogIn("old-version@example.com");
+            var account = app.Server.Data.Account;
+            var (minimum, latest) = (account.MinimumVersion, account.LatestVersion);
+            (account.MinimumVersion, account.LatestVersion) = ("9.0.0", "9.0.0");
+            try
+            {
+                // Half an hour later, the next screen checks the version again.
+                SessionContext.LastVersionCheck = DateTime.UtcNow.AddMinutes(-31);
+                var screen = OpenSubscription(device);
+
+                Assert.StartsWith("== LoginView", screen);
+                Assert.Contains("This version of the app is no longer supported. Please update to version 9.0.0.", screen);
+                Assert.Contains("buttons: [Update] [Go to support]", screen);
+            }
+            finally
+            {
+                (account.MinimumVersion, account.LatestVersion) = (minimum, latest);
+            }
+        }
+
+        [Fact]
+        public async Task Maintenance_shows_the_maintenance_screen_until_the_server_is_back()
+        {
+            var device = app.Start();
+            await app.SignUpAsync("maintenance@example.com", Password);
+            device.Tap("buttonLogin");
+            device.Type("etEmail", "maintenance@example.com");
+            device.Type("etPassword", Password);
+            app.Server.Data.Server.Maintenance = true;
+            try
+            {
+                device.Tap("btnLogin");
+                device.Tap("btnTryAgain");
+                Assert.Contains("tvMaintenanceMessage TextView \"We are performing maintenance. Please try again later.\"", device.Screen());
+            }
+            finally
+            {
+                app.Server.Data.Server.Maintenance = false;
+            }
+
+            device.Tap("btnTryAgain");
+
+            Assert.StartsWith("== LoginView", device.Screen());
+        }
+
+        [Fact]
+        public async Task A_session_the_server_ended_logs_the_user_out()
+        {
+            var device = await LogIn("expiry@example.com");
+            app.Server.Data.Account.EndSession(SecurityContext.AuthCookie.Value);
+
+            Assert.StartsWith("== LoginView", OpenSubscription(device));
+        }
+
+        [Fact]
+        public async Task An_expired_user_sees_the_expired_banner()
+        {
+            var device = app.Start();
+            await app.SignUpAsync("expired@example.com", Password);
+            app.Server.Data.Account.FindUser("expired@example.com").RoleType = "Expired";
+            device.Tap("buttonLogin");
+            device.Type("etEmail", "expired@example.com");
+            device.Type("etPassword", Password);
+            device.Tap("btnLogin");
+
+            var screen = OpenSubscription(device);
+
+            Assert.Contains("txtStatus TextView \"Expired\"", screen);
+            Assert.Contains("tvExpired TextView \"Your account has expired. Please update your subscription level.\"", screen);
+        }
+
+        [Fact]
+        public void Create_account_does_nothing_while_the_confirmation_differs()
+        {
+            var device = app.Start();
+            device.Tap("buttonStartFreeTrial");
+            device.Type("etFirstName", "Ann");
+            device.Type("etLastName", "Example");
+            device.Type("etEmail", "typo@example.com");
+            device.Type("etPassword", Password);
+            device.Type("etConfirmPassword", "Secret-124");
+
+            device.Tap("btnCreateAccount");
+
+            Assert.Contains("fragments: SignUpStep1View", device.Screen());
+            Assert.Null(app.Server.Data.Account.FindUser("typo@example.com"));
+        }
+
+        [Fact]
+        public void Sign_up_with_a_taken_email_shows_the_reason()
+        {
+            SignUp("taken@example.com");
+
+            var screen = SignUp("taken@example.com").Screen();
+
+            Assert.Contains("fragments: SignUpStep1View", screen);
+            Assert.Contains("tv_signup_error TextView \"An account with this e-mail address already exists.\"", screen);
         }
     }
 }
