@@ -204,7 +204,7 @@ namespace AndroidHost
 
         /// <summary>
         /// Taps what the target names on the front window (the top dialog or menu, else the activity): a dialog button,
-        /// list item or menu item by its text; "id" a view by id name (or by its text); "id N" row N of a list,
+        /// list item or menu item by its text; "id" a view by id name (or by its text, or a link's text); "id N" row N of a list,
         /// recycler view or spinner, or page N of a pager.
         /// </summary>
         public void Tap(string target)
@@ -230,6 +230,8 @@ namespace AndroidHost
                         return () => alert.ClickItem(item);
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+                if (Find(window?.DecorView, name) == null && Link(window?.DecorView, name) is var (link, linkView))
+                    return () => link.OnClick(linkView);
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
@@ -337,6 +339,17 @@ namespace AndroidHost
             int id = AndroidDevice.ResourceId(name, "id");
             return Visible(root).FirstOrDefault(v => id != 0 && v.Id == id)
                 ?? Visible(root).FirstOrDefault(v => v is TextView t && Same(t.Text, name));
+        }
+
+        /// <summary>The clickable span (a link in a text) whose text is the name, with its view; null when none.</summary>
+        static (Android.Text.Style.ClickableSpan, TextView)? Link(View root, string name)
+        {
+            foreach (var text in root == null ? Enumerable.Empty<TextView>() : Visible(root).OfType<TextView>())
+                if (text.TextFormatted is Android.Text.SpannableString spanned)
+                    foreach (var (span, start, end) in spanned.Spans)
+                        if (span is Android.Text.Style.ClickableSpan link && Same(text.Text[start..end], name))
+                            return (link, text);
+            return null;
         }
 
         static IEnumerable<View> Visible(View view)

@@ -157,6 +157,45 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_subscription_screen_buys_a_tier_only_when_the_purchase_is_paid()
+        {
+            var device = await LogIn("upgrade@example.com");
+            Assert.Contains("txtStatus TextView \"In trial\"", OpenSubscription(device));
+            device.Tap("btnBuy");
+            Assert.StartsWith("== SettingsSubscriptionView", device.Screen());
+
+            device.Tap("btn_startfreetrial");
+            var refused = device.Screen();
+            CrossInAppBilling.SetPaidForTests(true);
+            device.Tap("btn_startfreetrial");
+            CrossInAppBilling.SetPaidForTests(false);
+
+            Assert.Contains("toast: Error message", refused);
+            Assert.StartsWith("== SubscriptionView", device.Screen());
+            Assert.Equal("Subscriber", app.Server.Data.Account.FindUser("upgrade@example.com").RoleType);
+        }
+
+        [Fact]
+        public async Task Logging_in_after_another_users_sign_up_starts_at_this_users_step()
+        {
+            var device = SignUp("first@example.com");
+            CrossInAppBilling.SetPaidForTests(true);
+            device.Tap("btn_startfreetrial");
+            CrossInAppBilling.SetPaidForTests(false);
+            device.Back();
+            device.Tap("Yes");
+            await app.SignUpAsync("second@example.com", Password);
+
+            device.Type("etEmail", "second@example.com");
+            device.Type("etPassword", Password);
+            device.Tap("btnLogin");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
+            Assert.DoesNotContain("first@example.com", screen);
+        }
+
+        [Fact]
         public async Task Change_password_refuses_a_wrong_current_password_and_takes_the_right_one()
         {
             var device = await LogIn("password@example.com");
@@ -250,6 +289,20 @@ namespace FenveTro.Tests
 
             Assert.Contains("txtStatus TextView \"Expired\"", screen);
             Assert.Contains("tvExpired TextView \"Your account has expired. Please update your subscription level.\"", screen);
+        }
+
+        [Fact]
+        public void The_privacy_policy_link_shows_the_policy_and_Done_goes_back()
+        {
+            var device = app.Start();
+            device.Tap("buttonStartFreeTrial");
+
+            device.Tap("PRIVACY POLICY");
+            var policy = device.Screen();
+            device.Tap("btn_done");
+
+            Assert.Contains("tv_privacy_policy TextView \"Privacy policy placeholder", policy);
+            Assert.Contains("fragments: SignUpStep1View", device.Screen());
         }
 
         [Fact]

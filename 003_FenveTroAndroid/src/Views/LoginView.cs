@@ -98,8 +98,13 @@ namespace FenveTro.Android.Views
                 return;
             }
 
+            // RegisterView picks this account's step only when no earlier sign-up left one (or its entries).
             if (SecurityContext.ShouldPurchaseSubscription || SecurityContext.ShouldCompleteProfile)
+            {
+                RegisterView.currentFragment = null;
+                SessionContext.RegisterModel = null;
                 await NavigateTo<RegisterViewModel>();
+            }
             else
                 await NavigateTo<DashboardViewModel>();
         }
