@@ -229,6 +229,7 @@ namespace FenveTro.MVVM.ViewModels
                         // This is set last, so the view only sees the week after the rest days and
                         // the workout list are ready.
                         ProgramModel = items.UserProgramWeeks.FirstOrDefault(x => x.Id == WeekId);
+                        RaisePropertyChanged(() => SelectedWeek);
                     }
                 }
             }

@@ -1,7 +1,6 @@
 // Stand-in for MvvmCross.DroidX.RecyclerView (MvxRecyclerView, IMvxRecyclerAdapter, MvxRecyclerAdapter,
 // MvxRecyclerViewHolder): a RecyclerView whose rows come from an ItemsSource. A row is the item template inflated for
-// the item (its DataContext, to which the template's MvxBind attributes bind), or a text view with the item's text;
-// tapping a row runs ItemClick with the item.
+// the item (its DataContext, bound), or a text view with the item's text; tapping a row runs ItemClick with the item.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -83,7 +82,8 @@ namespace MvvmCross.DroidX.RecyclerView
         {
             var view = ItemTemplateId == 0 ? new TextView(parent.Context) : LayoutInflater.From(parent.Context).Inflate(ItemTemplateId, parent, false);
             var context = new MvxBindingContext();
-            context.BindTree(view);
+            if (ItemTemplateId != 0)
+                context.AddRoot(view);
             var holder = new MvxRecyclerViewHolder(view, context);
             view.Click += (s, e) =>
             {

@@ -53,11 +53,11 @@ namespace MvvmCross.Platforms.Android.Views
             ViewModel ??= MvxViewModelLoader.Load(GetType(), Intent);
         }
 
-        /// <summary>Inflates the layout and binds it to the view model.</summary>
+        /// <summary>Shows the layout bound to the view model (its MvxBind attributes).</summary>
         public override void SetContentView(int layoutResID)
         {
             base.SetContentView(layoutResID);
-            ((MvxBindingContext)BindingContext).BindTree(Window.DecorView);
+            (BindingContext as MvxBindingContext)?.AddRoot(((ViewGroup)Window.DecorView).GetChildAt(0));
         }
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) =>
