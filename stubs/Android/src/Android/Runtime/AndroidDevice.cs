@@ -64,7 +64,8 @@ namespace Android.Runtime
             return new Java.IO.File(path);
         }
 
-        public static ISharedPreferences Preferences(string name) => preferences.GetOrAdd(name, _ => new MemoryPreferences());
+        /// <summary>The named preferences of the app installed in DeviceFolder (a new install starts without any).</summary>
+        public static ISharedPreferences Preferences(string name) => preferences.GetOrAdd(DeviceFolder + "|" + name, _ => new MemoryPreferences());
 
         /// <summary>The device grants what the manifest asks for.</summary>
         public static Android.Content.PM.Permission CheckPermission(string permission) =>

@@ -1,0 +1,203 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using AndroidHost;
+using FenveTro.MVVM.Messages;
+using FenveTro.MVVM.Models;
+using FenveTro.MVVM.ViewModels;
+using MvvmCross;
+using MvvmCross.Plugin.Messenger;
+using StubServer;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>My program, its week editor, program selection and change, calendar reminders and preferences through the host as a user does them.</summary>
+    [Collection("Host")]
+    public sealed class ProgramScreenTests
+    {
+        private const string Password = "Secret-123";
+        private readonly HostApp app;
+
+        public ProgramScreenTests(HostApp app)
+        {
+            this.app = app;
+        }
+
+        /// <summary>A Subscriber (paid by the test) logs in on the login screen; arrange changes the server's data first.</summary>
+        private async Task<(Device, ServerData.User)> LogIn(string email, Action<ServerData.User> arrange = null)
+        {
+            var device = app.Start();
+            await app.SignUpSubscriberAsync(email, Password);
+            arrange?.Invoke(app.Server.Data.Account.FindUser(email));
+            device.Tap("buttonLogin");
+            device.Type("etEmail", email);
+            device.Type("etPassword", Password);
+            device.Tap("btnLogin");
+            return (device, app.Server.Data.Account.FindUser(email));
+        }
+
+        /// <summary>Opens my program as the side menu's row does (ShowMyProgramCommand) and closes the first visit's introduction.</summary>
+        private static string OpenMyProgram(Device device)
+        {
+            global::Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                new BaseViewModel().ShowMyProgramCommand.Execute();
+                return 0;
+            });
+            device.WaitIdle();
+            var screen = device.Screen();
+            if (screen.Contains("cancelBtn"))
+                device.Tap("cancelBtn");
+            return screen;
+        }
+
+        /// <summary>The rows of week column n (from 1) of my program's screen as "day name", e.g. "W Core Basics".</summary>
+        private static string[] Column(string screen, int n)
+        {
+            var lines = screen.Split('\n').Select(l => l.Trim()).ToList();
+            var start = lines.FindIndex(l => l.StartsWith("txt_week TextView \"WEEK " + n + "\""));
+            var rows = lines.Skip(start + 1).TakeWhile(l => !l.StartsWith("cellButton") && !l.StartsWith("img_drag_drop")).ToList();
+            return rows.Where(l => l.StartsWith("txtDay")).Select((l, i) => l.Split('"')[1] + " " + rows.Where(r => r.StartsWith("txtVideoName")).ElementAt(i).Split('"')[1]).ToArray();
+        }
+
+        private ServerData.UserWeek Week(ServerData.User user, int number) => app.Server.Data.Programs.ProgramOf(user).Weeks.Single(w => w.Number == number);
+
+        private string[] Day(ServerData.User user, int week, int day) =>
+            Week(user, week).Workouts.Where(w => w.Day == day).OrderBy(w => w.Ordinal).Select(w => app.Server.Data.Workouts.FindVideo(w.VideoId).Title).ToArray();
+
+        [Fact]
+        public async Task A_subscriber_sees_its_program_week_by_week()
+        {
+            var (device, user) = await LogIn("weeks@example.com");
+
+            var screen = OpenMyProgram(device);
+
+            Assert.StartsWith("== MyProgramView", screen);
+            Assert.Contains("dlg_title TextView \"MY PROGRAM\"", screen);
+            Assert.True(app.Server.Data.Programs.PreferencesOf(user).MyProgramPopupSeen);
+            screen = device.Screen();
+            Assert.Equal(new[] { "WEEK 1", "WEEK 2", "WEEK 3" }, screen.Split('\n').Where(l => l.Contains("txt_week")).Select(l => l.Split('"')[1]));
+            Assert.Equal(3, screen.Split('\n').Count(l => l.Contains("cellButton Button \"Open week\"")));
+            Assert.Equal(new[] { "S Weekly Guide", "M Morning Flow", "T DAY OFF", "W Core Basics", "T DAY OFF", "F Morning Flow", "F Deep Stretch", "S DAY OFF" }, Column(screen, 1));
+        }
+
+        [Fact]
+        public async Task A_week_opened_from_my_program_is_changed_and_saved()
+        {
+            var (device, user) = await LogIn("edit-week@example.com");
+            OpenMyProgram(device);
+
+            device.Tap("cellButton 1");
+            Assert.Contains("txtWorkoutName TextView \"Core Basics\"", device.Screen());
+            device.Tap("btnDeleteWorkout 1");
+            Assert.Contains("TO DELETE THIS WORKOUT?", device.Screen());
+            device.Tap("buttonYes");
+            device.Tap("btnAddWorkout 4");
+            device.Tap("Core Burn");
+            device.Tap("btnSave");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== MyProgramView", screen);
+            Assert.Contains("toast: My program loaded", screen);
+            Assert.Contains("txtVideoName TextView \"Core Burn\"", screen);
+            Assert.Empty(Day(user, 2, 1));
+            Assert.Equal(new[] { "Core Burn" }, Day(user, 2, 4));
+            Assert.Equal(new[] { "Deep Stretch" }, Day(user, 2, 5));
+        }
+
+        [Fact]
+        public async Task A_workout_dragged_to_another_day_is_saved_and_the_server_returns_the_changed_week()
+        {
+            var (device, user) = await LogIn("drag@example.com");
+            OpenMyProgram(device);
+            ProgramWeekEditModel returned = null;
+            using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<ProcessCalendarDragDropMessage>(m => returned = m.Result);
+
+            device.Drag("lst_wrokouts", 3, 4);
+            device.WaitIdle();
+
+            Assert.Equal(new[] { "S Weekly Guide", "M Morning Flow", "T DAY OFF", "W DAY OFF", "T Core Basics", "F Morning Flow", "F Deep Stretch", "S DAY OFF" }, Column(device.Screen(), 1));
+            Assert.Equal(new[] { "Core Basics" }, Day(user, 1, 4));
+            Assert.Empty(Day(user, 1, 3));
+            var moved = Week(user, 1).Workouts.Single(w => w.VideoId == 2).Id;
+            Assert.Equal(Week(user, 1).Id, returned.Id);
+            Assert.Equal((moved, 4), returned.AddedVideoList.Select(v => (v.Id, v.Day)).Single());
+            Assert.Equal((moved, 3), returned.DeletedVideoList.Select(v => (v.Id, v.Day)).Single());
+        }
+
+        [Fact]
+        public async Task The_program_chosen_from_my_program_replaces_the_weeks()
+        {
+            var (device, user) = await LogIn("choose@example.com");
+            OpenMyProgram(device);
+
+            device.Tap("img_fitness_level");
+            Assert.StartsWith("== ProgramSelectionView", device.Screen());
+            device.Tap("Strength");
+            var screen = device.Screen();
+            Assert.Contains("txtProgramName TextView \"POWER BUILDER\"", screen);
+            Assert.DoesNotContain("FOUNDATIONS", screen);
+            device.Tap("btnSelectProgram 0");
+
+            screen = device.Screen();
+            Assert.StartsWith("== MyProgramView", screen);
+            Assert.Contains("toast: My program loaded", screen);
+            Assert.Equal(new[] { "WEEK 1", "WEEK 2" }, screen.Split('\n').Where(l => l.Contains("txt_week")).Select(l => l.Split('"')[1]));
+            Assert.Contains("txtVideoName TextView \"Power Hour\"", screen);
+            Assert.Equal("Power Builder", app.Server.Data.Programs.ProgramOf(user).Program.Name);
+        }
+
+        [Fact]
+        public async Task A_passed_week_cannot_be_opened()
+        {
+            var (device, _) = await LogIn("passed@example.com", user => app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-7));
+
+            var screen = OpenMyProgram(device);
+            screen = device.Screen();
+
+            Assert.Equal(2, screen.Split('\n').Count(l => l.Contains("cellButton Button \"Open week\"")));
+            device.Tap("cellButton 0");
+            Assert.Contains("txtWorkoutName TextView \"Core Basics\"", device.Screen());
+            Assert.Contains("txtWorkoutDay TextView \"" + DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek + 1).ToString("dddd, MMMM d", System.Globalization.CultureInfo.InvariantCulture) + "\"", device.Screen());
+        }
+
+        [Fact]
+        public async Task After_week_one_another_program_asks_to_restart_or_continue_the_week()
+        {
+            var (device, user) = await LogIn("continue@example.com", user =>
+            {
+                app.Server.Data.Programs.Change(user, 2, true);
+                app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-7);
+            });
+            var started = app.Server.Data.Programs.ProgramOf(user).StartedOn;
+            OpenMyProgram(device);
+            device.Tap("img_fitness_level");
+
+            device.Tap("btnSelectProgram 2");
+            var screen = device.Screen();
+            Assert.Contains("You are in WEEK 2 of your program. Restart the week or continue?", screen);
+            Assert.Contains("[Restart week]", screen);
+            device.Tap("Continue week");
+
+            var program = app.Server.Data.Programs.ProgramOf(user);
+            Assert.Equal(("Open Body", started), (program.Program.Name, program.StartedOn));
+            Assert.StartsWith("== MyProgramView", device.Screen());
+        }
+
+        [Fact]
+        public async Task A_harder_program_is_confirmed_first_and_cancel_keeps_the_program()
+        {
+            var (device, user) = await LogIn("harder@example.com", user => app.Server.Data.Programs.Change(user, 3, true));
+            OpenMyProgram(device);
+            device.Tap("img_fitness_level");
+
+            device.Tap("btnSelectProgram 1");
+            Assert.Contains("Power Builder is more difficult than your current level.", device.Screen());
+            device.Tap("Cancel");
+
+            Assert.StartsWith("== ProgramSelectionView", device.Screen());
+            Assert.Equal("Open Body", app.Server.Data.Programs.ProgramOf(user).Program.Name);
+        }
+    }
+}
