@@ -140,7 +140,7 @@ namespace AndroidHost
                 text.AppendLine("   date " + picker.Date.ToString("yyyy-MM-dd"));
             Describe(dialog.Window.DecorView, text, 2);
             if (dialog is AlertDialog { Items: not null } list)
-                text.AppendLine("   items: " + string.Join(" | ", list.Items));
+                text.AppendLine("   items: " + string.Join(" | ", list.Items.Select(Words)));
             if (dialog is AlertDialog withButtons && withButtons.Buttons.Count > 0)
                 text.AppendLine("   buttons: " + string.Join(" ", withButtons.Buttons.OrderBy(b => -b.Key).Select(b => "[" + b.Value + "]")));
         }
@@ -383,6 +383,9 @@ namespace AndroidHost
                         yield return child;
         }
 
-        static bool Same(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
+        /// <summary>The same text, ignoring case and how the words are spaced or broken over lines.</summary>
+        static bool Same(string a, string b) => string.Equals(Words(a), Words(b), StringComparison.OrdinalIgnoreCase);
+
+        static string Words(string text) => text == null ? null : string.Join(" ", text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
     }
 }
