@@ -1,9 +1,11 @@
 // The start: runs the app on the stand-in device and reads commands from standard input.
-//   dotnet run --project stubs/AndroidHost [server-url]
-// Without a server URL the back end stand-in (stubs/Server) runs in-process on a free 127.0.0.1 port.
+//   dotnet run --project stubs/AndroidHost [server-url] [link]
+// Without a server URL the back end stand-in (stubs/Server) runs in-process on a free 127.0.0.1 port. A link (any other
+// URI, e.g. fenvetro://fenvetronow/priveren) starts the launcher with it as the intent's data, as a deep link does.
 // The device folder (files, database) is ~/.fenvetro-device unless FENVETRO_DEVICE names another.
 using System;
 using System.IO;
+using System.Linq;
 using FenveTro.MVVM.Services;
 using StubServer;
 
@@ -24,8 +26,10 @@ namespace AndroidHost
 
         public static int Main(string[] args)
         {
-            using var server = args.Length > 0 ? null : BackEnd.Start();
-            UseServer(server?.Url ?? args[0]);
+            var url = args.FirstOrDefault(a => a.StartsWith("http://") || a.StartsWith("https://"));
+            var link = args.FirstOrDefault(a => a != url);
+            using var server = url != null ? null : BackEnd.Start();
+            UseServer(server?.Url ?? url);
             if (server != null)
                 Console.WriteLine("back end: " + server.Url);
             var folder = Environment.GetEnvironmentVariable("FENVETRO_DEVICE")
@@ -33,7 +37,7 @@ namespace AndroidHost
             Device device;
             try
             {
-                device = Device.Start(folder);
+                device = Device.Start(folder, link);
             }
             catch (InvalidOperationException e)
             {

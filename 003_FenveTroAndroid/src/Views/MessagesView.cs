@@ -64,7 +64,7 @@ namespace FenveTro.Android.Views
             xc.LogScreen("Messages");
             Session.SetupMessageImages(this);
 
-            CustomAdapter.SelectedMenu = (int)MenuItems.Messages;
+            CustomAdapter.SelectedMenu = (int)SideMenuItem.Messages;
 
             // Alle FindViewById-Aufrufe in OnCreate starten
             TextView tvHeader = this.FindViewById<TextView>(Resource.Id.messages_header);

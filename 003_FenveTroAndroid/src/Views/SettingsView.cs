@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
 using FenveTro.Android.Adapters;
-using FenveTro.Android.Helpers;
 using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
@@ -20,7 +19,6 @@ using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross.Platforms.Android.Views;
-using XC = FenveTro.MVVM.Models.XamarinCrashlyticsHelper;
 using Exception = System.Exception;
 using String = System.String;
 
@@ -52,8 +50,8 @@ namespace FenveTro.Android.Views
                 AppRestartHelper.RestartApp(this);
             } else {
                 SetContentView(Resource.Layout.SettingsLayout);
-                XC.LogScreen("Settings");
-                XC.LogScreen("MyDownloads");
+                xc.LogScreen("Settings");
+                xc.LogScreen("MyDownloads");
 
                 vm = (SettingsViewModel)base.ViewModel;
                 CustomAdapter.SelectedMenu = 9;
@@ -286,7 +284,7 @@ namespace FenveTro.Android.Views
 
         private void btnClear_Click(object sender, EventArgs e)
         {
-            XC.LogClick("ClearMyDownloadsButton");
+            xc.LogClick("ClearMyDownloadsButton");
             AlertDialog.Builder dialog = new AlertDialog.Builder(this, Resource.Style.AlertDialogTheme);
             dialog.SetMessage("Are you sure?");
 

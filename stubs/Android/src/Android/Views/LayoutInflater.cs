@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size.
+// sets id, text, visibility, orientation and the layout size; MvxBind and MvxItemTemplate go to the binding engine.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -78,6 +78,9 @@ namespace Android.Views
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
+            var template = (string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxItemTemplate");
+            MvvmCross.Binding.Binders.MvxBindingEngine.Describe(view, (string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxBind"),
+                template == null ? 0 : AndroidDevice.ResourceId(template.Substring(template.IndexOf('/') + 1), "layout"));
             return view;
         }
 

@@ -72,6 +72,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                 return new TextView(context) { Text = item?.ToString() };
             var view = LayoutInflater.From(context).Inflate(ItemTemplateId, parent, false);
             view.Tag = Java.Lang.Object.FromObject(item);
+            MvvmCross.Binding.Binders.MvxBindingEngine.Bind(view, item);
             return view;
         }
     }

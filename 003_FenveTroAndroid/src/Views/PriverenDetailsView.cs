@@ -1,0 +1,85 @@
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using FenveTro.Android.Support;
+using FenveTro.MVVM;
+using FenveTro.MVVM.ViewModels;
+
+namespace FenveTro.Android.Views
+{
+    /// <summary>
+    /// One TV show or weekly guide (PriverenDetailsViewModel): its title, length and description; Watch plays it here
+    /// when the user's role may watch it, else offers the upgrade.
+    /// </summary>
+    [Activity(Label = "DDP TV", ScreenOrientation = ScreenOrientation.SensorLandscape)]
+    public class PriverenDetailsView : BaseOActivity
+    {
+        private PriverenDetailsViewModel viewModel;
+        private Button btnWatch;
+        private VideoView videoView;
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+
+            if (!((FenveTroApplication)Application).isAppInitialized && !IsFinishing)
+            {
+                AppRestartHelper.RestartApp(this);
+                return;
+            }
+
+            SetContentView(Resource.Layout.PriverenDetailsView);
+            xc.LogScreen("PRIVERENDetails");
+            viewModel = (PriverenDetailsViewModel)ViewModel;
+            btnWatch = FindViewById<Button>(Resource.Id.btnWatch);
+            videoView = FindViewById<VideoView>(Resource.Id.videoView);
+
+            // Navigation loaded the show before this screen was created.
+            if (viewModel.HasException)
+                ErrorHandling.ShowErrorMessage("DDP TV", this);
+        }
+
+        /// <summary>Back returns to the list instead of asking to log out.</summary>
+        public override void OnBackPressed()
+        {
+            Finish();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            btnWatch.Click += BtnWatch_Click;
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            btnWatch.Click -= BtnWatch_Click;
+            videoView.StopPlayback();
+        }
+
+        private void BtnWatch_Click(object sender, EventArgs e)
+        {
+            if (viewModel.TvDetails == null)
+                return;
+            if (!viewModel.CanWatch)
+            {
+                ShowUpgrade();
+                return;
+            }
+            xc.LogClick("PRIVERENWatchButton", viewModel.TvDetails.Title);
+            videoView.SetVideoURI(global::Android.Net.Uri.Parse(viewModel.TvDetails.MobileVideoUrl));
+            videoView.Start();
+        }
+
+        /// <summary>The user's role may not watch the show: offers the subscription's tiers, as the list does.</summary>
+        private void ShowUpgrade()
+        {
+            PopupHelper.ShowAlertDialog(this, "", string.Format(GetString(Resource.String.do_not_have_permission_to_view_the_content_message), SecurityContext.UserRoleType?.ToLower()), GetString(Resource.String.ok_button), delegate
+            {
+                SessionContext.RedirectToSubscriptionTier = true;
+                viewModel.ShowSubscriptionCommand.Execute(null);
+            }, GetString(Resource.String.cancel_button));
+        }
+    }
+}
