@@ -46,6 +46,7 @@ namespace FenveTro.Tests
             SecurityContext.Clear();
             SessionContext.IsMaintenanceMode = false;
             SessionContext.RegisterModel = null;
+            SessionContext.IsRegisteredSignalRService = false;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {
@@ -69,6 +70,29 @@ namespace FenveTro.Tests
                 Birthdate = DateTime.MinValue, Gender = -1, HeightMeterFeetPart = "0", HeightCmInchPart = "0"
             });
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
+        }
+
+        /// <summary>Signs a user up and makes them a Subscriber by the test's own paid purchase, then logs out (the app shows no session).</summary>
+        public async Task SignUpSubscriberAsync(string email, string password = "secret-1")
+        {
+            await SignUpAsync(email, password);
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.SubscribeAsync();
+            SecurityContext.Clear();
+        }
+
+        /// <summary>Logs the user in on the login screen the app shows after its start (from the intro on a first run).</summary>
+        public void LogIn(string email, string password = "secret-1")
+        {
+            if (Device.TopActivity?.GetType().Name == "IntroCarouselView")
+                Device.Tap("buttonLogin");
+            Device.Type("etEmail", email);
+            Device.Type("etPassword", password);
+            Device.Tap("btnLogin");
         }
 
         public void Dispose()

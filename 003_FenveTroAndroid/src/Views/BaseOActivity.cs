@@ -226,8 +226,8 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// Creates the shared points client once and reuses it afterwards. Each registration
-        /// rebinds the message handler to the activity doing the registering.
+        /// Creates the shared points client once and reuses it afterwards. Its one message handler
+        /// shows the toast on the current activity.
         /// </summary>
         private async Task RegisterSignalRService()
         {
@@ -242,8 +242,8 @@ namespace FenveTro.Android.Views
                     SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived;
                 }
                 // Removing a handler that is not subscribed does nothing. Removing first and then
-                // adding guarantees this instance ends up with exactly one subscription.
-                SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived; // For some reason it's subscribe multiple times. We just want to make sure there is only 1
+                // adding guarantees the client ends up with exactly one subscription.
+                SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived;
                 SessionContext.PointsClient.OnMessageReceived += HandleOnMessageReceived;
 
                 // A failed connect is only written to the console. The finally block still clears
@@ -350,11 +350,11 @@ namespace FenveTro.Android.Views
             return true;
         }
 
-        private void HandleOnMessageReceived(object sender, PointsEarnedMessage message)
+        private static void HandleOnMessageReceived(object sender, PointsEarnedMessage message)
         {
             Console.WriteLine("got message from points signalR server: " + message.PointsValue + " " + message.PopupMessage);
 
-            PopupHelper.ShowPointsToast(this, message.PointsValue, message.PopupMessage);
+            PopupHelper.ShowPointsToast(null, message.PointsValue, message.PopupMessage);
         }
 
         private void TvExpired_Click(object sender, EventArgs e)

@@ -1,0 +1,188 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using FenveTro.MVVM;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.ViewModels;
+using MvvmCross;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>
+    /// TV shows, the user guide, messages, settings and downloads, deep links, points toasts and the resume sync, as a
+    /// user does them on the screens (through the host), from the side menu after the login.
+    /// </summary>
+    [Collection("Host")]
+    public sealed class TvScreenTests
+    {
+        private const int Guide = 4, Tv = 7, Messages = 8, Settings = 9;
+        private readonly HostApp app;
+
+        public TvScreenTests(HostApp app)
+        {
+            this.app = app;
+        }
+
+        private AndroidHost.Device Device => app.Device;
+
+        private IDatabaseService Db => Mvx.IoCProvider.Resolve<IDatabaseService>();
+
+        /// <summary>A new install where a subscriber (of the given role on the back end) has logged in.</summary>
+        private async Task<int> LogIn(string email, string role = "Subscriber", string link = null)
+        {
+            app.Start(link: link);
+            await app.SignUpSubscriberAsync(email);
+            var user = app.Server.Data.Account.FindUser(email);
+            user.RoleType = role;
+            app.LogIn(email);
+            return user.Id;
+        }
+
+        /// <summary>Taps the side menu's row (the menu of every screen after the login).</summary>
+        private string Open(int row)
+        {
+            Device.Tap("llSideMenu " + row);
+            return Device.Screen();
+        }
+
+        /// <summary>The screens seen until one shows the text (a toast the points hub brings comes a moment later).</summary>
+        private string WaitFor(string text)
+        {
+            var seen = new StringBuilder();
+            var clock = Stopwatch.StartNew();
+            while (!seen.ToString().Contains(text) && clock.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(50);
+                seen.Append(Device.Screen());
+            }
+            return seen.ToString();
+        }
+
+        private static WorkoutsCache Workout(int userId) =>
+            new WorkoutsCache { UserId = userId, StartTime = DateTime.Now.AddHours(-1), VideoId = 101, Name = "Morning Flow", Duration = 1200, Rating = 5 };
+
+        [Fact]
+        public async Task A_subscriber_lists_tv_shows_and_opens_one()
+        {
+            await LogIn("tv-shows@example.com");
+
+            var list = Open(Tv);
+            Device.Tap("BEHIND THE STUDIO");
+            var details = Device.Screen();
+            Device.Tap("btnWatch");
+
+            Assert.StartsWith("== PriverenView", list);
+            Assert.Contains("tvCategory TextView \"Weekly Guides\"", list);
+            Assert.Contains("tvVideoTitle TextView \"MEMBERS Q AND A\"", list);
+            Assert.StartsWith("== PriverenDetailsView", details);
+            Assert.Contains("tvTitle TextView \"BEHIND THE STUDIO\"", details);
+            Assert.Contains("videoView VideoView video " + app.Server.Url + "media/videos/tv-behind-the-studio", Device.Screen());
+        }
+
+        [Fact]
+        public async Task A_trial_user_is_refused_a_locked_show_and_offered_the_upgrade()
+        {
+            await LogIn("tv-trial@example.com", "Trial");
+            var list = Open(Tv);
+
+            Device.Tap("BEHIND THE STUDIO");
+
+            var screen = Device.Screen();
+            Assert.DoesNotContain("MEMBERS Q AND A", list);
+            Assert.StartsWith("== PriverenView", screen);
+            Assert.Contains("As a trial member you do not have permission to view this content.", screen);
+        }
+
+        [Fact]
+        public async Task Search_lists_the_shows_found_first_and_says_when_none_is()
+        {
+            await LogIn("tv-search@example.com");
+            Open(Tv);
+
+            Device.Tap("btnSearch");
+            Device.Type("etSearch", "guide");
+            Device.Enter("etSearch");
+            var found = Device.Screen();
+            Device.Type("etSearch", "nothing like this");
+            Device.Enter("etSearch");
+
+            Assert.Matches("listView CorrectMvxRecyclerView 4 rows\\s+\\[0\\]\\s+tvCategory TextView \"Search Results\"", found);
+            Assert.Contains("tvNoResult TextView \"No result\"", Device.Screen());
+        }
+
+        [Fact]
+        public async Task The_user_guide_opens_in_the_web_view()
+        {
+            await LogIn("guide@example.com");
+
+            var screen = Open(Guide);
+
+            Assert.StartsWith("== GuideView", screen);
+            Assert.Contains("wvGuide WebView loaded " + app.Server.Url + "guide", screen);
+        }
+
+        [Theory]
+        [InlineData("settings", "SettingsView")]
+        [InlineData("userguide", "GuideView")]
+        [InlineData("priveren", "PriverenView")]
+        public async Task A_link_started_through_the_host_opens_its_section_after_the_login(string path, string screen)
+        {
+            await LogIn("link-" + path + "@example.com", link: "fenvetro://fenvetronow/" + path);
+
+            Assert.StartsWith("== " + screen, Device.Screen());
+            Assert.Null(SessionContext.DeepLinkingMessageContent);
+        }
+
+        [Fact]
+        public async Task A_link_to_a_show_opens_its_details()
+        {
+            await LogIn("link-show@example.com", link: "fenvetro://fenvetronow/priveren/201");
+
+            var screen = Device.Screen();
+            Assert.StartsWith("== PriverenDetailsView", screen);
+            Assert.Contains("tvTitle TextView \"MORNING MOTIVATION\"", screen);
+        }
+
+        [Fact]
+        public async Task Logging_a_workout_brings_a_points_toast()
+        {
+            var userId = await LogIn("points@example.com");
+            Open(Guide);
+
+            var result = await Task.Run(() => new BaseViewModel().SynchronizeWorkoutData(Workout(userId)));
+
+            Assert.Contains($"toast: +{result.PointsEarned} POINTS Workout {result.WorkoutLogId}", WaitFor("POINTS"));
+        }
+
+        [Fact]
+        public async Task A_cached_workout_is_sent_on_resume()
+        {
+            var userId = await LogIn("sync@example.com");
+            Db.InsertUpdateItem(Workout(userId));
+
+            var screen = Open(Guide) + WaitFor("POINTS");
+
+            Assert.Contains("toast: Saving your recent workouts", screen);
+            Assert.Equal(101, Assert.Single(app.Server.Data.Workouts.LogsOf(userId)).VideoId);
+            Assert.Empty(Db.GetItems<WorkoutsCache>());
+        }
+
+        [Fact]
+        public async Task An_expired_user_gets_the_warning_and_the_cached_workout_stays()
+        {
+            var userId = await LogIn("sync-expired@example.com", "Expired");
+            Db.InsertUpdateItem(Workout(userId));
+
+            var screen = Open(Guide);
+
+            Assert.Contains("-- dialog \"Saving your recent workouts\"", screen);
+            Assert.Contains("Your recent workouts stay on this device until your subscription is renewed.", screen);
+            Assert.Empty(app.Server.Data.Workouts.LogsOf(userId));
+            Assert.Single(Db.GetItems<WorkoutsCache>());
+        }
+    }
+}
