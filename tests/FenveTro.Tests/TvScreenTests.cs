@@ -1,11 +1,13 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
+using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross;
 using Xunit;
@@ -123,6 +125,57 @@ namespace FenveTro.Tests
 
             Assert.StartsWith("== GuideView", screen);
             Assert.Contains("wvGuide WebView loaded " + app.Server.Url + "guide", screen);
+        }
+
+        [Fact]
+        public async Task A_show_is_downloaded_into_the_app_files_listed_and_cleared_in_the_settings()
+        {
+            await LogIn("downloads@example.com");
+            var limit = DownloadHelper.SizeSuffix(Db.GetItem<DownloadLimit>().Limit);
+            var before = Open(Settings);
+            Open(Tv);
+            Device.Tap("BEHIND THE STUDIO");
+            Device.Tap("ibDownload");
+            var ask = Device.Screen();
+            Device.Tap("OK");
+            var downloaded = Device.Screen();
+            var row = Assert.Single(Db.GetItems<DownloadedContent>());
+            var bytes = new FileInfo(row.VideoUrl).Length;
+            Device.Back();
+            var list = Open(Tv);
+            var settings = Open(Settings);
+            Device.Tap("btnClear");
+            Device.Tap("Yes");
+
+            Assert.Contains($"txtLimit TextView \"0.0 bytes / {limit}\"", before);
+            Assert.Contains("This download needs 48.0 KB. Download now?", ask);
+            Assert.Contains("ibDownload ImageButton image ic_delete_primary", downloaded);
+            Assert.Equal((202, 16384L), (row.RemoteId, bytes));
+            Assert.Equal(Path.Combine(Device.TopActivity.FilesDir.AbsolutePath, Path.GetFileName(row.VideoUrl)), row.VideoUrl);
+            Assert.Matches("tvCategory TextView \"Downloaded\"\\s+lvVideos CorrectMvxRecyclerView 1 rows\\s+\\[0\\]\\s+tvVideoTitle TextView \"BEHIND THE STUDIO\"", list);
+            Assert.Contains("txtCurrentUsage TextView \"48.0 KB\nCURRENT USAGE\"", settings);
+            Assert.Contains("txtCurrentUsage TextView \"0 MB\nCURRENT USAGE\"", Device.Screen());
+            Assert.Empty(Db.GetItems<DownloadedContent>());
+            Assert.False(File.Exists(row.VideoUrl));
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(row.VideoUrl), DatabaseService.DatabaseName)));
+            Assert.DoesNotContain("Downloaded", Open(Tv));
+        }
+
+        [Fact]
+        public async Task A_download_past_the_limit_asks_to_raise_it()
+        {
+            await LogIn("download-limit@example.com");
+            Db.InsertUpdateItem(new DownloadLimit { Id = Db.GetItem<DownloadLimit>().Id, Limit = 1024 });
+            Open(Tv);
+            Device.Tap("MORNING MOTIVATION");
+
+            Device.Tap("ibDownload");
+            var ask = Device.Screen();
+            Device.Tap("Cancel");
+
+            Assert.Contains("This exceeds your download limit of 1.0 KB.", ask);
+            Assert.Empty(Db.GetItems<DownloadedContent>());
+            Assert.Equal(1024, Db.GetItem<DownloadLimit>().Limit);
         }
 
         [Theory]

@@ -16,7 +16,8 @@ namespace FenveTro.MVVM.Database
     /// </summary>
     public class DatabaseService : IDatabaseService
     {
-        public const string DatabaseName = "FenveTro.db3";
+        /// <summary>Ends in "sql": clearing the downloads keeps such files of the files folder.</summary>
+        public const string DatabaseName = "FenveTro.sql";
 
         /// <summary>
         /// Folder of the database file; null means the app's personal folder (the app's files
