@@ -128,6 +128,30 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_subscriber_reads_and_deletes_the_welcome_video_message()
+        {
+            var userId = await LogIn("messages@example.com");
+            var inbox = Open(Messages);
+
+            Device.Tap("messages_rvMessageList 0");
+            var read = Device.Screen();
+            var readOnServer = app.Server.Data.Tv.MessagesOf(userId).Single().IsRead;
+            Device.Tap("btnDelete");
+            Device.Tap("btn_yes");
+
+            var deleted = Device.Screen();
+            Assert.Contains("tvMessageSubject TextView \"Welcome to the studio\"", inbox);
+            Assert.DoesNotContain("messages_subject", inbox);
+            Assert.Contains("messages_subject TextView \"Welcome to the studio\"", read);
+            Assert.Contains("messages_meditation BindableWebView loaded <p>Welcome! Watch this short video to get started.</p>", read);
+            Assert.Contains("messages_play Button \"Play\"", read);
+            Assert.True(readOnServer);
+            Assert.Contains("toast: Message Deleted", deleted);
+            Assert.Contains("messages_tvNoMsg TextView \"You have no messages.\"", deleted);
+            Assert.Empty(app.Server.Data.Tv.MessagesOf(userId));
+        }
+
+        [Fact]
         public async Task A_show_is_downloaded_into_the_app_files_listed_and_cleared_in_the_settings()
         {
             await LogIn("downloads@example.com");
