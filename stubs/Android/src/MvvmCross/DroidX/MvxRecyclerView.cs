@@ -81,7 +81,10 @@ namespace MvvmCross.DroidX.RecyclerView
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var view = ItemTemplateId == 0 ? new TextView(parent.Context) : LayoutInflater.From(parent.Context).Inflate(ItemTemplateId, parent, false);
-            var holder = new MvxRecyclerViewHolder(view, new MvxBindingContext());
+            var context = new MvxBindingContext();
+            if (ItemTemplateId != 0)
+                context.AddRoot(view);
+            var holder = new MvxRecyclerViewHolder(view, context);
             view.Click += (s, e) =>
             {
                 if (ItemClick?.CanExecute(holder.DataContext) == true)
@@ -96,8 +99,6 @@ namespace MvvmCross.DroidX.RecyclerView
             ((MvxRecyclerViewHolder)holder).DataContext = item;
             if (holder.ItemView is TextView text && ItemTemplateId == 0)
                 text.Text = item?.ToString();
-            else
-                MvvmCross.Binding.Binders.MvxBindingEngine.Bind(holder.ItemView, item);
         }
     }
 
