@@ -136,6 +136,9 @@ namespace FenveTro.Tests
             Device.Tap("messages_rvMessageList 0");
             var read = Device.Screen();
             var readOnServer = app.Server.Data.Tv.MessagesOf(userId).Single().IsRead;
+            Device.Tap("messages_play");
+            var video = Device.Screen();
+            Device.Back();
             Device.Tap("btnDelete");
             Device.Tap("btn_yes");
 
@@ -146,6 +149,8 @@ namespace FenveTro.Tests
             Assert.Contains("messages_meditation BindableWebView loaded <p>Welcome! Watch this short video to get started.</p>", read);
             Assert.Contains("messages_play Button \"Play\"", read);
             Assert.True(readOnServer);
+            Assert.StartsWith("== VideoPlayer", video);
+            Assert.Contains("txtVideoTitle TextView \"Welcome to the studio\"", video);
             Assert.Contains("toast: Message Deleted", deleted);
             Assert.Contains("messages_tvNoMsg TextView \"You have no messages.\"", deleted);
             Assert.Empty(app.Server.Data.Tv.MessagesOf(userId));
