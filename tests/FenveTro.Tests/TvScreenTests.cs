@@ -211,6 +211,7 @@ namespace FenveTro.Tests
         [InlineData("settings", "SettingsView")]
         [InlineData("userguide", "GuideView")]
         [InlineData("priveren", "PriverenView")]
+        [InlineData("workouts", "WorkoutsView")]
         public async Task A_link_started_through_the_host_opens_its_section_after_the_login(string path, string screen)
         {
             await LogIn("link-" + path + "@example.com", link: "fenvetro://fenvetronow/" + path);
@@ -219,14 +220,17 @@ namespace FenveTro.Tests
             Assert.Null(SessionContext.DeepLinkingMessageContent);
         }
 
-        [Fact]
-        public async Task A_link_to_a_show_opens_its_details()
+        [Theory]
+        [InlineData("priveren/201", "MORNING MOTIVATION")]
+        [InlineData("workouts/weeklyguide/8", "WEEKLY GUIDE")]
+        public async Task A_link_to_a_show_or_weekly_guide_opens_its_details(string path, string title)
         {
-            await LogIn("link-show@example.com", link: "fenvetro://fenvetronow/priveren/201");
+            await LogIn("link-" + path.Replace('/', '-') + "@example.com", link: "fenvetro://fenvetronow/" + path);
 
             var screen = Device.Screen();
             Assert.StartsWith("== PriverenDetailsView", screen);
-            Assert.Contains("tvTitle TextView \"MORNING MOTIVATION\"", screen);
+            Assert.Contains("tvTitle TextView \"" + title + "\"", screen);
+            Assert.True(UrbanAirship.Autopilot.TookOff);
         }
 
         [Fact]
