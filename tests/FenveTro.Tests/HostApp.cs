@@ -52,6 +52,7 @@ namespace FenveTro.Tests
             SessionContext.IsAppVersionSupported = true;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             SessionContext.IsRegisteredSignalRService = false;
+            SessionContext.DeepLinkingMessageContent = null;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {

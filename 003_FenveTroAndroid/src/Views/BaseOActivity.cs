@@ -369,7 +369,8 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// Does nothing when deep linking is switched off for this screen or nothing is pending.
+        /// Does nothing when deep linking is switched off for this screen, nothing is pending or no
+        /// user is logged in yet (the link waits for the screen after the login).
         /// Any pending content finishes this activity at the end, including an unrecognised
         /// section. Only dashboard, userguide and myprogram clear the content here. The other
         /// sections leave it in SessionContext with its id, type and subsection for the target
@@ -377,7 +378,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         private void ProcessDeepLinking()
         {
-            if (doSkipProcessDeepLinking || SessionContext.DeepLinkingMessageContent == null) return;
+            if (doSkipProcessDeepLinking || SessionContext.DeepLinkingMessageContent == null || SecurityContext.AuthCookie == null) return;
             if (xd == null) xd = new BaseViewModel();
             //For navigation via deeplink that go to dashboard.
             if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("dashboard"))

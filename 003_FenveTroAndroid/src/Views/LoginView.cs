@@ -30,8 +30,6 @@ namespace FenveTro.Android.Views
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            // A pending deep link waits for the screen after the login.
-            doSkipProcessDeepLinking = true;
             base.OnCreate(savedInstanceState);
 
             if (!((FenveTroApplication)Application).isAppInitialized && !IsFinishing)
