@@ -9,6 +9,7 @@ using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.ViewModels;
+using Microsoft.Maui.Networking;
 using MvvmCross;
 using Xunit;
 
@@ -188,6 +189,33 @@ namespace FenveTro.Tests
             Assert.False(File.Exists(row.VideoUrl));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(row.VideoUrl), DatabaseService.DatabaseName)));
             Assert.DoesNotContain("Downloaded", Open(Tv));
+        }
+
+        [Fact]
+        public async Task Offline_the_tv_screen_lists_the_downloaded_shows_and_plays_them_from_the_app_files()
+        {
+            await LogIn("offline@example.com");
+            Open(Tv);
+            Device.Tap("BEHIND THE STUDIO");
+            Device.Tap("ibDownload");
+            Device.Tap("OK");
+            Device.Back();
+            var video = Assert.Single(Db.GetItems<DownloadedContent>()).VideoUrl;
+
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            try
+            {
+                var list = Open(Tv);
+                Device.Tap("BEHIND THE STUDIO");
+                Device.Tap("btnWatch");
+
+                Assert.Matches("listView CorrectMvxRecyclerView 1 rows\\s+\\[0\\]\\s+tvCategory TextView \"Downloaded\"", list);
+                Assert.Contains("videoView VideoView video " + video, Device.Screen());
+            }
+            finally
+            {
+                Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+            }
         }
 
         [Fact]
