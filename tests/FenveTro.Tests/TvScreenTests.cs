@@ -42,6 +42,20 @@ namespace FenveTro.Tests
             var user = app.Server.Data.Account.FindUser(email);
             user.RoleType = role;
             app.LogIn(email);
+            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test
+            // does what the dashboard's start does (its session images, which set the downloads' folder) and opens
+            // the user guide with the side menu's command (a screen after the login, with the menu).
+            if (Device.TopActivity?.GetType().Name == "LoginView")
+            {
+                global::Android.OS.Looper.MainLooper.Invoke(() =>
+                {
+                    FenveTro.Android.Session.SetupDashboardImages(Device.TopActivity);
+                    new BaseViewModel().ShowGuideCommand.Execute(null);
+                    return 0;
+                });
+                Device.WaitIdle();
+                Device.Screen();
+            }
             return user.Id;
         }
 
