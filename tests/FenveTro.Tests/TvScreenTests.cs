@@ -254,9 +254,11 @@ namespace FenveTro.Tests
         [InlineData("userguide", "GuideView")]
         [InlineData("priveren", "PriverenView")]
         [InlineData("workouts", "WorkoutsView")]
+        [InlineData("settings/subscription", "SubscriptionView")]
+        [InlineData("settings/profile", "ProfileView")]
         public async Task A_link_started_through_the_host_opens_its_section_after_the_login(string path, string screen)
         {
-            await LogIn("link-" + path + "@example.com", link: "fenvetro://fenvetronow/" + path);
+            await LogIn("link-" + path.Replace('/', '-') + "@example.com", link: "fenvetro://fenvetronow/" + path);
 
             Assert.StartsWith("== " + screen, Device.Screen());
             Assert.Null(SessionContext.DeepLinkingMessageContent);
