@@ -82,8 +82,8 @@ namespace FenveTro.Tests
             return user;
         }
 
-        /// <summary>The logged-in Trial buys the annual tier as InAppBillingService does (billing stand-in set paid for this purchase only) and completes the profile.</summary>
-        internal static async Task SubscribeAsync()
+        /// <summary>The logged-in user buys the annual tier (billing stand-in set paid for this purchase only) and completes the profile.</summary>
+        public static async Task SubscribeAsync()
         {
             var register = new RegisterViewModel();
             await register.GetProductList((int)SubscriptionPlatform.Android);
