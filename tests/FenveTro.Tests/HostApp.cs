@@ -71,6 +71,27 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
+        /// <summary>Signs a user up as SignUpAsync does and makes them a Subscriber with the test's own paid purchase (not logged in).</summary>
+        public async Task SignUpSubscriberAsync(string email, string password)
+        {
+            await SignUpAsync(email, password);
+            var login = new LoginViewModel { Email = email, Password = password };
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.BuySubscriptionAsync();
+            SecurityContext.Clear();
+        }
+
+        /// <summary>Logs the user in on the login screen (from the intro on a first run).</summary>
+        public void LogIn(string email, string password)
+        {
+            if (Device.Screen().StartsWith("== IntroCarouselView"))
+                Device.Tap("buttonLogin");
+            Device.Type("etEmail", email);
+            Device.Type("etPassword", password);
+            Device.Tap("btnLogin");
+        }
+
         public void Dispose()
         {
             Device?.Stop();

@@ -71,9 +71,11 @@ namespace Android.Content
 
         public virtual bool StopService(Intent service) => AndroidDevice.StopService(service);
 
-        /// <summary>No broadcasts are sent here; a sticky filter (battery) answers an intent with no extras.</summary>
+        /// <summary>No broadcasts are sent here; a sticky filter answers its last intent (the battery's: full, not charging).</summary>
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) =>
-            receiver == null ? new Intent(filter?.Action) : null;
+            receiver != null ? null
+            : filter?.Action == Intent.ActionBatteryChanged ? new Intent(filter.Action).PutExtra("level", 100).PutExtra("scale", 100).PutExtra("status", 3)
+            : new Intent(filter?.Action);
 
         public virtual void UnregisterReceiver(BroadcastReceiver receiver)
         {

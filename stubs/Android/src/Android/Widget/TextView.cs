@@ -148,14 +148,17 @@ namespace Android.Widget
         public virtual IInputConnection OnCreateInputConnection(EditorInfo outAttrs) => null;
     }
 
+    /// <summary>A button; as with the theme's button style, it starts with a background drawable.</summary>
     public class Button : TextView
     {
         public Button(Context context) : base(context)
         {
+            Background = new Android.Graphics.Drawables.Drawable();
         }
 
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            Background = new Android.Graphics.Drawables.Drawable();
         }
 
         protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
