@@ -76,25 +76,23 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
-        /// <summary>Signs a user up as SignUpAsync does and makes them a Subscriber with the test's own paid purchase (not logged in).</summary>
-        public async Task SignUpSubscriberAsync(string email, string password)
+        /// <summary>
+        /// Signs a user up and makes them a Subscriber through the app's view models (log in, a purchase the billing
+        /// stand-in answers paid for this call only, the profile completed), then ends that session: the test logs in
+        /// on the screens.
+        /// </summary>
+        public async Task<ServerData.User> SignUpSubscriberAsync(string email, string password)
         {
             await SignUpAsync(email, password);
-            var login = new LoginViewModel { Email = email, Password = password };
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Init(null);
+            login.Email = email;
+            login.Password = password;
             await login.DoLogin();
             Assert.True(login.IsAuthorized, login.ErrorText);
-            await TestApp.BuySubscriptionAsync();
+            await TestApp.PaySubscriptionAsync();
             SecurityContext.Clear();
-        }
-
-        /// <summary>Logs the user in on the login screen (from the intro on a first run).</summary>
-        public void LogIn(string email, string password)
-        {
-            if (Device.Screen().StartsWith("== IntroCarouselView"))
-                Device.Tap("buttonLogin");
-            Device.Type("etEmail", email);
-            Device.Type("etPassword", password);
-            Device.Tap("btnLogin");
+            return Server.Data.Account.FindUser(email);
         }
 
         public void Dispose()

@@ -78,12 +78,12 @@ namespace FenveTro.Tests
         public async Task<ServerData.User> SignUpSubscriberAsync(string email = "sub@example.com", string password = "secret-1")
         {
             var user = await SignUpAsync(email, password);
-            await BuySubscriptionAsync();
+            await PaySubscriptionAsync();
             return user;
         }
 
-        /// <summary>For the logged-in Trial: buys the annual tier (billing set paid for this purchase only) and completes the profile.</summary>
-        public static async Task BuySubscriptionAsync()
+        /// <summary>The logged-in user buys the annual tier as InAppBillingService does (billing stand-in set paid for this purchase only) and completes the profile.</summary>
+        public static async Task PaySubscriptionAsync()
         {
             var register = new RegisterViewModel();
             await register.GetProductList((int)SubscriptionPlatform.Android);

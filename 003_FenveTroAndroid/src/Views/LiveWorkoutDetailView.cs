@@ -25,5 +25,8 @@ namespace FenveTro.Android.Views
             if (((LiveWorkoutDetailViewModel)ViewModel).LiveWorkoutDetails == null)
                 ErrorHandling.ShowErrorMessage("Live Workout", this);
         }
+
+        /// <summary>Back returns to the screen the detail was opened from.</summary>
+        public override void OnBackPressed() => Finish();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -17,6 +18,7 @@ namespace FenveTro.Android.Views
     /// A workout video's detail (VideosDetailViewModel): title, duration and description, play, download,
     /// favourite and add to my program. Play checks the role (a locked video publishes the upgrade
     /// prompt) and opens the VideoPlayer; when the video ends the workout is finished and rated.
+    /// Ticking favourite reloads the workouts list (the view model's AlertMessage).
     /// </summary>
     [Activity(Label = "Workout", ScreenOrientation = ScreenOrientation.SensorLandscape, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.KeyboardHidden)]
     public class VideosDetailView : BaseOActivity
@@ -41,6 +43,8 @@ namespace FenveTro.Android.Views
             txtDownloaded = FindViewById<TextView>(Resource.Id.txtDownloaded);
             FindViewById(Resource.Id.btnPlay).Click += BtnPlay_Click;
             ibDownload.Click += IbDownload_Click;
+            // The favourite call blocks on the network, so it runs off the UI thread.
+            FindViewById(Resource.Id.chkFavorite).Click += async (s, e) => await Task.Run(() => vm.ToggleFavoriteCommand.Execute(null));
             closeToken = Mvx.IoCProvider.Resolve<IMvxMessenger>().SubscribeOnMainThread<CloseSessionMessage>(m =>
             {
                 if (m.UserRoleType == UserRoleType.Viewer)
@@ -50,6 +54,9 @@ namespace FenveTro.Android.Views
             if (vm.HasException)
                 ErrorHandling.ShowErrorMessage("Workout", this);
         }
+
+        /// <summary>Back returns to the screen the detail was opened from.</summary>
+        public override void OnBackPressed() => Finish();
 
         protected override void OnDestroy()
         {

@@ -1,0 +1,271 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.OS;
+using AndroidHost;
+using FenveTro.MVVM;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.ViewModels;
+using Microsoft.Maui.Networking;
+using MvvmCross;
+using MvvmCross.Navigation;
+using StubServer;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>
+    /// The workouts screens through the host: a Subscriber (paid by the test's own billing call) logs in on the screens,
+    /// browses, filters and searches the workouts, orders the categories, does a video, a custom and a live workout to
+    /// the summary, downloads one; an expired user is refused a locked video.
+    /// </summary>
+    [Collection("Host")]
+    public sealed class WorkoutsScreenTests : IDisposable
+    {
+        private const string Password = "secret-1";
+        private readonly HostApp app;
+        private Device device;
+
+        public WorkoutsScreenTests(HostApp app)
+        {
+            this.app = app;
+        }
+
+        public void Dispose() => Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+
+        private IDatabaseService Db => Mvx.IoCProvider.Resolve<IDatabaseService>();
+
+        /// <summary>A new install; a Subscriber (or a role the back end then gives them) logs in and opens the workouts.</summary>
+        private async Task<ServerData.User> OpenWorkouts(string email, string role = "Subscriber")
+        {
+            SessionContext.DeepLinkingMessageContent = null;
+            SessionContext.CachedWorkout = null;
+            device = app.Start();
+            var user = await app.SignUpSubscriberAsync(email, Password);
+            user.RoleType = role;
+            device.Tap("buttonLogin");
+            device.Type("etEmail", email);
+            device.Type("etPassword", Password);
+            device.Tap("btnLogin");
+            SessionContext.DownloadedContentBasePath = device.TopActivity.FilesDir.AbsolutePath;
+            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<WorkoutsViewModel>());
+            Wait("txtTagName TextView \"Strength\"");
+            return user;
+        }
+
+        /// <summary>The screen once it shows the text, or no longer shows it (the screens load and animate after the host is idle).</summary>
+        private string Wait(string text, bool shown = true)
+        {
+            var screen = device.Screen();
+            for (int i = 0; i < 100 && screen.Contains(text) != shown; i++)
+            {
+                Thread.Sleep(150);
+                device.WaitIdle();
+                screen = device.Screen();
+            }
+            Assert.True(screen.Contains(text) == shown, $"{(shown ? "Not" : "Still")} on the screen: {text}\n{screen}");
+            return screen;
+        }
+
+        private static string[] Groups(string screen) =>
+            screen.Split('\n').Where(l => l.Contains("txtTagName")).Select(l => l.Split('"')[1]).ToArray();
+
+        /// <summary>Plays the open workout to its end (the time bar dragged to the end), rates it and waits for the summary.</summary>
+        private string PlayRateAndSummarize(int rating)
+        {
+            device.Tap("btnPlay");
+            Wait("== VideoPlayer");
+            device.Type("exo_progress", "100000");
+            Wait("== RateWorkoutView");
+            device.Tap("btnRating" + rating);
+            return Wait("btnComplete Button \"Complete\"\n");
+        }
+
+        [Fact]
+        public async Task A_subscriber_lists_the_workouts_by_tag_filters_them_by_difficulty_and_searches()
+        {
+            await OpenWorkouts("workouts-browse@example.com");
+
+            var all = device.Screen();
+            device.Tap("yellowDiamond");
+            var intermediate = Wait("txtVideoTitle TextView \"Power Strength\"");
+            device.Tap("yellowDiamond");
+            Wait("txtTagName TextView \"Yoga\"");
+            device.Tap("btnSearch");
+            device.Type("srchText", "cardio");
+            device.Enter("srchText");
+            var found = device.Screen();
+            device.Tap("btnClearText");
+
+            Assert.Equal(new[] { "Recently Added", "Strength", "Cardio", "Yoga" }, Groups(all));
+            Assert.Contains("txtVideoTitle TextView \"Core Burn\"", all);
+            Assert.Equal(new[] { "Strength" }, Groups(intermediate));
+            Assert.DoesNotContain("Core Burn", intermediate);
+            Assert.Equal("Search Results", Groups(found)[0]);
+            Assert.Contains("txtVideoTitle TextView \"Extreme Circuit\"", found.Split("txtTagName")[1]);
+            Assert.DoesNotContain("Search Results", device.Screen());
+        }
+
+        [Fact]
+        public async Task A_favourite_ticked_on_the_detail_is_kept_and_listed_first()
+        {
+            var user = await OpenWorkouts("workouts-favourite@example.com");
+
+            device.Tap("Core Burn");
+            device.Tap("chkFavorite");
+            Wait("tv_loading", false);
+            device.Back();
+
+            Assert.True(app.Server.Data.Workouts.IsFavorite(user.Id, 104));
+            Assert.Equal("Favorites", Groups(Wait("\"Favorites\""))[0]);
+        }
+
+        [Fact]
+        public async Task Categories_moved_and_saved_reorder_the_list_and_reset_restores_them()
+        {
+            var user = await OpenWorkouts("workouts-categories@example.com");
+
+            device.Tap("btnEdit");
+            Assert.Contains("CategoryName TextView \"STRENGTH\"", device.Screen());
+            device.Drag("workoutList", 0, 1);
+            device.Tap("btnSave");
+            var moved = Wait("== WorkoutsView");
+            device.Tap("btnEdit");
+            device.Tap("btnReset");
+            device.Tap("Save");
+            var reset = Wait("== WorkoutsView");
+
+            Assert.Equal(new[] { "Recently Added", "Cardio", "Strength", "Yoga" }, Groups(moved));
+            Assert.Equal(new[] { "Recently Added", "Strength", "Cardio", "Yoga" }, Groups(reset));
+            Assert.Equal("Strength", app.Server.Data.Workouts.TagsFor(user.Id).OrderBy(t => t.Ordinal).First().Name);
+        }
+
+        [Fact]
+        public async Task A_workout_played_to_the_end_is_rated_summarised_and_logged_with_its_points()
+        {
+            var user = await OpenWorkouts("workouts-workout@example.com");
+
+            device.Tap("Core Burn");
+            device.Tap("btnPlay");
+            var playing = Wait("== VideoPlayer");
+            var resume = Db.GetItems<UnfinishedWorkout>();
+            device.Type("exo_progress", "100000");
+            Wait("== RateWorkoutView");
+            device.Tap("btnRating4");
+            var summary = Wait("btnComplete Button \"Complete\"\n");
+            device.Tap("btnComplete");
+            Wait("== PrizeWheelView");
+            device.Tap("btnSkipPrizewheel");
+
+            Assert.Contains("exo_position TextView \"00:00 / 25:00\"", playing);
+            Assert.Equal(104, Assert.Single(resume).VideoId);
+            Assert.Contains("txtWorkoutName EditText \"Core Burn\"", summary);
+            Assert.Contains("txtTotalTime TextView \"00:25:00\"", summary);
+            Assert.Contains("txtPoints TextView \"50\"", summary);
+            var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
+            Assert.Equal((104, 4, 1500, 50), (log.VideoId, log.Rating, log.Duration, log.Points));
+            Assert.Empty(Db.GetItems<UnfinishedWorkout>());
+            Assert.Empty(Db.GetItems<WorkoutsCache>());
+            Assert.StartsWith("== WorkoutsView", Wait("== WorkoutsView"));
+        }
+
+        [Fact]
+        public async Task A_workout_completed_offline_is_kept_on_the_device_for_a_later_sync()
+        {
+            var user = await OpenWorkouts("workouts-offline@example.com");
+
+            device.Tap("Morning Flow");
+            PlayRateAndSummarize(5);
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            device.Tap("btnComplete");
+
+            Assert.Contains("-- dialog", Wait(device.TopActivity.GetString(FenveTro.Android.Resource.String.workout_sync_error)));
+            Assert.Equal(101, Assert.Single(Db.GetItems<WorkoutsCache>()).VideoId);
+            Assert.Empty(app.Server.Data.Workouts.LogsOf(user.Id));
+        }
+
+        [Fact]
+        public async Task A_downloaded_workout_is_stored_on_the_device_and_listed_when_offline()
+        {
+            await OpenWorkouts("workouts-download@example.com");
+
+            device.Tap("Core Burn");
+            device.Tap("ibDownload");
+            var downloaded = Wait("ibDownload ImageButton image ic_delete_primary");
+            device.Back();
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<WorkoutsViewModel>());
+            var offline = Wait("txtTagName TextView \"Downloaded\"");
+
+            var content = Assert.Single(Db.GetItems<DownloadedContent>());
+            Assert.Equal(104, content.RemoteId);
+            Assert.True(File.Exists(Path.Combine(SessionContext.DownloadedContentBasePath, content.MobileVideoUrl)));
+            Assert.Equal(new[] { "Downloaded" }, Groups(offline));
+            Assert.Contains("txtVideoTitle TextView \"Core Burn\"", offline);
+            Assert.Contains("btnEdit Button \"Edit categories\" (disabled)", offline);
+        }
+
+        [Fact]
+        public async Task An_expired_user_is_refused_a_locked_video_with_the_upgrade_dialog()
+        {
+            await OpenWorkouts("workouts-expired@example.com", "Expired");
+
+            device.Tap("Power Strength");
+            device.Tap("btnPlay");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== VideosDetailView", screen);
+            Assert.Contains("Update your expired subscription to see this workout.", screen);
+            Assert.Contains("buttons: [Upgrade] [Not now]", screen);
+            Assert.Empty(Db.GetItems<UnfinishedWorkout>());
+        }
+
+        [Fact]
+        public async Task A_custom_workout_without_a_monitor_counts_time_and_is_logged()
+        {
+            var user = await OpenWorkouts("workouts-custom@example.com");
+
+            device.Tap("btnCustomWorkout");
+            var detail = device.Screen();
+            device.Tap("btnStartSession");
+            Wait("tvTimer TextView \"00:00:02\"");
+            device.Tap("button_complete");
+            device.Tap("buttonYes");
+            device.Tap("btnRating5");
+            var summary = Wait("btnComplete Button \"Complete\"\n");
+            device.Tap("btnComplete");
+            Wait("== PrizeWheelView");
+
+            Assert.Contains("lvDevice RecyclerView 0 rows", detail);
+            Assert.Contains("txtPoints TextView \"25\"", summary);
+            var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
+            Assert.Equal(("CUSTOM WORKOUT", null, 5, 25), (log.Name, log.VideoId, log.Rating, log.Points));
+            Assert.True(log.Duration >= 2);
+        }
+
+        [Fact]
+        public async Task A_live_class_joined_from_its_detail_is_logged_as_live()
+        {
+            var user = await OpenWorkouts("workouts-live@example.com");
+
+            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LiveWorkoutDetailViewModel, object>(new { liveWorkoutId = 2 }));
+            var detail = Wait("== LiveWorkoutDetailView");
+            device.Tap("btnJoin");
+            device.Tap("btnPlay");
+            Thread.Sleep(1500);
+            device.Tap("btnComplete");
+            device.Tap("btnYes");
+            device.Tap("btnRating3");
+            Wait("btnComplete Button \"Complete\"\n");
+            device.Tap("btnComplete");
+            Wait("== PrizeWheelView");
+
+            Assert.Contains("txtTitle TextView \"Live Yoga\"", detail);
+            var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
+            Assert.True(log.IsLiveWorkout);
+            Assert.Equal(("Live Yoga", 3), (log.Name, log.Rating));
+        }
+    }
+}
