@@ -123,13 +123,16 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task Categories_moved_and_saved_reorder_the_list_and_reset_restores_them()
+        public async Task Categories_moved_and_saved_reorder_the_list_leaving_unsaved_asks_and_reset_restores_them()
         {
             var user = await OpenWorkouts("workouts-categories@example.com");
 
             device.Tap("btnEdit");
             Assert.Contains("CategoryName TextView \"STRENGTH\"", device.Screen());
             device.Drag("workoutList", 0, 1);
+            device.Tap("btnCancel");
+            var unsaved = device.Screen();
+            device.Tap("No");
             device.Tap("btnSave");
             var moved = Wait("== WorkoutsView");
             device.Tap("btnEdit");
@@ -137,6 +140,7 @@ namespace FenveTro.Tests
             device.Tap("Save");
             var reset = Wait("== WorkoutsView");
 
+            Assert.Contains("You have unsaved changes. Are you sure you want to exit?", unsaved);
             Assert.Equal(new[] { "Recently Added", "Cardio", "Strength", "Yoga" }, Groups(moved));
             Assert.Equal(new[] { "Recently Added", "Strength", "Cardio", "Yoga" }, Groups(reset));
             Assert.Equal("Strength", app.Server.Data.Workouts.TagsFor(user.Id).OrderBy(t => t.Ordinal).First().Name);
