@@ -200,7 +200,7 @@ namespace FenveTro.Tests
             var downloaded = Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();
             Connectivity.SetNetworkAccess(NetworkAccess.None);
-            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<WorkoutsViewModel>());
+            device.Tap("llSideMenu 2");
             var offline = Wait("txtTagName TextView \"Downloaded\"");
 
             var content = Assert.Single(Db.GetItems<DownloadedContent>());
