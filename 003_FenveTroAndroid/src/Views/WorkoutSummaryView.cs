@@ -520,7 +520,7 @@ namespace FenveTro.Android.Views
                 // Analytics falls back to "Custom Workout" when the workout has no name.
                 string toLog = vm.LogWorkout == true ? "Logged" : "Not logged";
                 var workout = SessionContext.CachedWorkout.Name ?? "Custom Workout";
-                AnalyticsHelper.LogClick("CompleteWorkoutButton( " + toLog + " )", workout);
+                xc.LogClick("CompleteWorkoutButton( " + toLog + " )", workout);
             }
 
             // The null-conditional check above is not repeated here, so CachedWorkout must be

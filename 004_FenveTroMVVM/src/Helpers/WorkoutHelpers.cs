@@ -3,23 +3,13 @@ using FenveTro.MVVM.Services;
 using MvvmCross;
 using MvvmCross.Base;
 
-// JsonHelper and AnalyticsHelper are in FenveTro.MVVM, where the summary screen finds them.
+// JsonHelper is in FenveTro.MVVM, where the summary screen finds it.
 namespace FenveTro.MVVM
 {
     /// <summary>The registered JSON converter, for screens that keep a model in their saved state.</summary>
     public static class JsonHelper
     {
         public static IMvxJsonConverter JsonBaseConverter => Mvx.IoCProvider.Resolve<IMvxJsonConverter>();
-    }
-
-    /// <summary>Click events through the registered IAnalyticsService; nothing when none is registered.</summary>
-    public static class AnalyticsHelper
-    {
-        public static void LogClick(string itemName, string itemValue = null)
-        {
-            if (Mvx.IoCProvider.TryResolve(out IAnalyticsService analytics))
-                analytics.LogClick(itemName, itemValue);
-        }
     }
 }
 
