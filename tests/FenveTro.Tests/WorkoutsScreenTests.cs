@@ -37,20 +37,27 @@ namespace FenveTro.Tests
 
         private IDatabaseService Db => Mvx.IoCProvider.Resolve<IDatabaseService>();
 
-        /// <summary>A new install; a Subscriber (or a role the back end then gives them) logs in and opens the workouts.</summary>
+        /// <summary>A new install; a Subscriber (or a role the back end then gives them) logs in and opens the workouts from the side menu.</summary>
         private async Task<ServerData.User> OpenWorkouts(string email, string role = "Subscriber")
         {
-            SessionContext.DeepLinkingMessageContent = null;
             SessionContext.CachedWorkout = null;
             device = app.Start();
-            var user = await app.SignUpSubscriberAsync(email, Password);
+            await app.SignUpSubscriberAsync(email, Password);
+            var user = app.Server.Data.Account.FindUser(email);
             user.RoleType = role;
-            device.Tap("buttonLogin");
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
-            SessionContext.DownloadedContentBasePath = device.TopActivity.FilesDir.AbsolutePath;
-            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<WorkoutsViewModel>());
+            app.LogIn(email, Password);
+            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test
+            // does what the dashboard's start does (its session images, which set the downloads' folder) and runs the
+            // side menu's command for the workouts.
+            if (device.TopActivity?.GetType().Name == "LoginView")
+                Looper.MainLooper.Invoke(() =>
+                {
+                    FenveTro.Android.Session.SetupDashboardImages(device.TopActivity);
+                    new BaseViewModel().ShowWorkoutCommand.Execute(null);
+                    return 0;
+                });
+            else
+                device.Tap("llSideMenu 2");
             Wait("txtTagName TextView \"Strength\"");
             return user;
         }
@@ -254,7 +261,11 @@ namespace FenveTro.Tests
         {
             var user = await OpenWorkouts("workouts-live@example.com");
 
-            Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LiveWorkoutDetailViewModel, object>(new { liveWorkoutId = 2 }));
+            // The dashboard's next-live tile opens the class (its command, while the dashboard is not in the build).
+            if (device.TopActivity?.GetType().Name == "DashboardView")
+                device.Tap("ibShowLiveDetails");
+            else
+                Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LiveWorkoutDetailViewModel, object>(new { liveWorkoutId = 1 }));
             var detail = Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
             device.Tap("btnPlay");
@@ -266,10 +277,10 @@ namespace FenveTro.Tests
             device.Tap("btnComplete");
             Wait("== PrizeWheelView");
 
-            Assert.Contains("txtTitle TextView \"Live Yoga\"", detail);
+            Assert.Contains("txtTitle TextView \"Live HIIT\"", detail);
             var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
             Assert.True(log.IsLiveWorkout);
-            Assert.Equal(("Live Yoga", 3), (log.Name, log.Rating));
+            Assert.Equal(("Live HIIT", 3), (log.Name, log.Rating));
         }
     }
 }
