@@ -19,6 +19,7 @@ CLASSES = {
     'layout': ['Layout'], 'menu': ['Menu'], 'mipmap': ['Mipmap'], 'plurals': ['Plurals'], 'raw': ['Raw'],
     'string': ['String'], 'style': ['Style'], 'styleable': ['Styleable'], 'transition': ['Transition'], 'xml': ['Xml'],
 }
+REFERENCE = re.compile(r'(@(?:anim|animator|drawable|font|layout|menu|mipmap|raw|xml)/)(\w+)')
 KEYWORDS = set('''abstract as base bool break byte case catch char checked class const continue decimal default
     delegate do double else enum event explicit extern false finally fixed float for foreach goto if implicit in int
     interface internal is lock long namespace new null object operator out override params private protected public
@@ -36,7 +37,15 @@ def prepare(res, manifest, out):
         os.makedirs(os.path.join(target, folder))
         for name in sorted(os.listdir(os.path.join(res, folder))):
             stem, ext = os.path.splitext(name)
-            shutil.copyfile(os.path.join(res, folder, name), os.path.join(target, folder, stem.lower() + ext))
+            source, copy = os.path.join(res, folder, name), os.path.join(target, folder, stem.lower() + ext)
+            if ext != '.xml':
+                shutil.copyfile(source, copy)
+                continue
+            # As the .NET Android build does, references to file-based resources get the lower-case file names.
+            with open(source, encoding='utf-8') as f:
+                text = REFERENCE.sub(lambda m: m.group(1) + m.group(2).lower(), f.read())
+            with open(copy, 'w', encoding='utf-8') as f:
+                f.write(text)
     with open(manifest, encoding='utf-8') as f:
         text = f.read()
     # aapt checks android: values against its framework (API 29), which has no "health" service type (API 34).

@@ -183,7 +183,7 @@ namespace AndroidHost
                 AndroidX.ViewPager.Widget.ViewPager pager => $"page {pager.CurrentItem}",
                 _ => "",
             };
-            if (state.Length == 0 && (id == null || view is ViewGroup || !view.HasOnClickListeners() && view is not EditText))
+            if (state.Length == 0 && (id == null || !view.HasOnClickListeners() && view is not EditText))
                 return null;
             return $"{id ?? "-"} {view.GetType().Name} {state}".TrimEnd() + (view.Enabled ? "" : " (disabled)");
         }
@@ -205,7 +205,7 @@ namespace AndroidHost
         /// <summary>
         /// Taps what the target names on the front window (the top dialog or menu, else the activity): a dialog button,
         /// list item or menu item by its text; "id" a view by id name (or by its text); "id N" row N of a list,
-        /// recycler view or spinner, or page N of a pager.
+        /// recycler view or spinner, page N of a pager, or the view with the id in row N of a list.
         /// </summary>
         public void Tap(string target)
         {
@@ -231,6 +231,13 @@ namespace AndroidHost
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
+                if (row != null && view is not (AdapterView or AndroidX.RecyclerView.Widget.RecyclerView or AndroidX.ViewPager.Widget.ViewPager))
+                {
+                    // "id N" of a view in list rows: the one in row N (the Nth on the screen).
+                    var id = view.Id;
+                    view = Visible(window.DecorView).Where(v => v.Id == id).ElementAtOrDefault(row.Value) ?? throw new InvalidOperationException($"No row {row} with '{name}'.");
+                    row = null;
+                }
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
                 return row == null ? () => view.PerformClick() : TapRow(view, row.Value);

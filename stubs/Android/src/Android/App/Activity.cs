@@ -118,7 +118,7 @@ namespace Android.App
         /// <summary>The back key: finishes the activity.</summary>
         public virtual void OnBackPressed() => Finish();
 
-        public void SetContentView(int layoutResID)
+        public virtual void SetContentView(int layoutResID)
         {
             var decor = (ViewGroup)Window.DecorView;
             decor.RemoveAllViews();

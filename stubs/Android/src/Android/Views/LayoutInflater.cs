@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size.
+// sets id, text, visibility, orientation and the layout size; a view's local:MvxBind is kept for MvvmCross's binding.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +15,7 @@ namespace Android.Views
     public class LayoutInflater : Java.Lang.Object
     {
         static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        internal const string AppNs = "http://schemas.android.com/apk/res-auto";
         static readonly string[] AndroidPackages = { "Android.Widget.", "Android.Views.", "Android.Webkit." };
 
         public LayoutInflater(Context context)
@@ -67,6 +68,8 @@ namespace Android.Views
             var view = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) is ConstructorInfo withAttrs
                 ? (View)withAttrs.Invoke(new object[] { Context, attrs })
                 : (View)Activator.CreateInstance(type, Context);
+            if (attrs.GetAttributeValue(AppNs, "MvxBind") is string bind)
+                MvvmCross.Platforms.Android.Binding.MvxLayoutBindings.Remember(view, bind);
             var id = (string)element.Attribute(AndroidNs + "id");
             if (id != null)
                 view.Id = AndroidDevice.ResourceId(id.Substring(id.IndexOf('/') + 1), "id");
@@ -80,6 +83,10 @@ namespace Android.Views
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
             return view;
         }
+
+        /// <summary>The layout a list's local:MvxItemTemplate names ("@layout/name"), or 0.</summary>
+        internal static int ItemTemplate(IAttributeSet attrs) =>
+            attrs?.GetAttributeValue(AppNs, "MvxItemTemplate") is string template ? AndroidDevice.ResourceId(template.Substring(template.IndexOf('/') + 1), "layout") : 0;
 
         /// <summary>The view class for a layout tag: an Android simple name or a full type name.</summary>
         internal static Type FindViewType(string tag)

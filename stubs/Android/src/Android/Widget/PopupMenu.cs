@@ -9,6 +9,9 @@ namespace Android.Widget
 {
     public class PopupMenu : Java.Lang.Object
     {
+        /// <summary>Android's private popup helper, which apps reach by reflection to show item icons.</summary>
+        readonly MenuPopupHelper mPopup = new MenuPopupHelper();
+
         public PopupMenu(Context context, View anchor)
         {
         }
@@ -44,5 +47,13 @@ namespace Android.Widget
 
             public IMenuItem Item { get; }
         }
+    }
+
+    /// <summary>Stand-in for Android's internal MenuPopupHelper: whether the popup shows item icons.</summary>
+    sealed class MenuPopupHelper : Java.Lang.Object
+    {
+        internal bool ForceShowIcon { get; private set; }
+
+        void setForceShowIcon(bool forceShow) => ForceShowIcon = forceShow;
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Java.Lang.Class, Boolean, Integer and Java.Lang.Reflect: reflection on Java classes.
-// There are no Java classes here: a Class wraps the .NET type and finds no declared fields or methods.
+// There are no Java classes here: a Class wraps the .NET type, whose fields and methods of the Java names (the
+// stand-ins of Android's private members) are its declared fields and methods.
 namespace Java.Lang
 {
     public sealed class Class : Object
@@ -15,10 +16,13 @@ namespace Java.Lang
 
         public string Name => type.FullName;
 
-        /// <summary>Java fields do not exist here: always NoSuchFieldException.</summary>
-        public Reflect.Field GetDeclaredField(string name) => throw new NoSuchFieldException(name);
+        const System.Reflection.BindingFlags Declared = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
-        public Reflect.Method GetDeclaredMethod(string name, params Class[] parameterTypes) => throw new NoSuchMethodException(name);
+        public Reflect.Field GetDeclaredField(string name) =>
+            type.GetField(name, Declared) is { } field ? new Reflect.Field(field) : throw new NoSuchFieldException(name);
+
+        public Reflect.Method GetDeclaredMethod(string name, params Class[] parameterTypes) =>
+            type.GetMethod(name, Declared) is { } method ? new Reflect.Method(method) : throw new NoSuchMethodException(name);
     }
 
     public class NoSuchFieldException : Exception
@@ -50,15 +54,30 @@ namespace Java.Lang.Reflect
 {
     public sealed class Field : Object
     {
+        readonly System.Reflection.FieldInfo field;
+
+        internal Field(System.Reflection.FieldInfo field)
+        {
+            this.field = field;
+        }
+
         public bool Accessible { get; set; }
 
-        public Object Get(Object obj) => null;
+        public Object Get(Object obj) => FromObject(field.GetValue(obj));
     }
 
     public sealed class Method : Object
     {
+        readonly System.Reflection.MethodInfo method;
+
+        internal Method(System.Reflection.MethodInfo method)
+        {
+            this.method = method;
+        }
+
         public bool Accessible { get; set; }
 
-        public Object Invoke(Object obj, params Object[] args) => null;
+        public Object Invoke(Object obj, params Object[] args) =>
+            FromObject(method.Invoke(obj, System.Array.ConvertAll(args ?? new Object[0], a => a?.Unwrapped)));
     }
 }

@@ -29,6 +29,9 @@ namespace Java.Lang
 
         public static explicit operator string(Object value) => value?.ToString();
 
+        /// <summary>The .NET value this object boxes, else the object itself.</summary>
+        internal object Unwrapped => boxed ?? this;
+
         /// <summary>Wraps any .NET object (what JavaObjectExtensions.ToJavaObject does on Android).</summary>
         public static Object FromObject(object value) => value == null ? null : value as Object ?? new Object { boxed = value };
 

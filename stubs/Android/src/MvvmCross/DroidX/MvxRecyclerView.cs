@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross.DroidX.RecyclerView (MvxRecyclerView, IMvxRecyclerAdapter, MvxRecyclerAdapter,
 // MvxRecyclerViewHolder): a RecyclerView whose rows come from an ItemsSource. A row is the item template inflated for
-// the item (its DataContext), or a text view with the item's text; tapping a row runs ItemClick with the item.
+// the item (its DataContext, its MvxBind bound to it), or a text view with the item's text; tapping a row runs ItemClick
+// with the item. The layout's local:MvxItemTemplate names the template.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -96,19 +97,20 @@ namespace MvvmCross.DroidX.RecyclerView
             ((MvxRecyclerViewHolder)holder).DataContext = item;
             if (holder.ItemView is TextView text && ItemTemplateId == 0)
                 text.Text = item?.ToString();
+            else
+                Platforms.Android.Binding.MvxLayoutBindings.Bind(holder.ItemView, item);
         }
     }
 
     public class MvxRecyclerView : AndroidX.RecyclerView.Widget.RecyclerView
     {
-        public MvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
+        public MvxRecyclerView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
-            SetAdapter(new MvxRecyclerAdapter());
         }
 
         public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
-            SetAdapter(new MvxRecyclerAdapter());
+            SetAdapter(new MvxRecyclerAdapter { ItemTemplateId = LayoutInflater.ItemTemplate(attrs) });
         }
 
         protected MvxRecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

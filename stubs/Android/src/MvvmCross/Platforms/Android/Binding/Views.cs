@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross's Android list views (MvvmCross.Platforms.Android.Binding.Views: IMvxAdapter, MvxAdapter,
 // MvxListView, MvxSpinner): lists whose rows come from an ItemsSource. A row is the item template inflated for the item
-// (its DataContext), or a text view with the item's text when there is no template.
+// (its DataContext, its MvxBind bound to it), or a text view with the item's text when there is no template.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -72,6 +72,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                 return new TextView(context) { Text = item?.ToString() };
             var view = LayoutInflater.From(context).Inflate(ItemTemplateId, parent, false);
             view.Tag = Java.Lang.Object.FromObject(item);
+            MvxLayoutBindings.Bind(view, item);
             return view;
         }
     }
@@ -80,7 +81,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     {
         public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Adapter = new MvxAdapter(context);
+            Adapter = new MvxAdapter(context) { ItemTemplateId = LayoutInflater.ItemTemplate(attrs) };
         }
 
         public new IMvxAdapter Adapter
