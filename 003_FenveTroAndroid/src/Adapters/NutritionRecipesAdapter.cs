@@ -12,20 +12,14 @@ using FFImageLoading.Cross;
 using FFImageLoading.Transformations;
 using System;
 using static Android.Widget.CalendarView;
-using FenveTro.MVVM.ViewModels.ViewModelsResults;
-using FenveTro.MVVM.ViewModels.Order;
-using FenveTro.MVVM.DTO;
 using AndroidApp = Android.App.Application;
 using System.CodeDom;
-using System.Reactive;
 using Android.Content;
 using Android.App;
-using FenveTro.Sdk.Extensions.Storage.SecureStorage;
 using System.Collections.Generic;
 using Android.Text;
 using FenveTro.MVVM.Models.Nutrition;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.ViewModels.Result;
 
 namespace FenveTro.Android.Adapters
 {

@@ -9,12 +9,11 @@ using Android.OS;
 using Android.Provider;
 using Android.Views;
 using Android.Widget;
-using FenveTro.Android.Helpers;
+using Android.Runtime;
 using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.Models.Exercises;
 using FenveTro.MVVM.Models.Nutrition;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross;
@@ -22,6 +21,7 @@ using MvvmCross.Plugin.Messenger;
 using OxyPlot;
 using OxyPlot.Series;
 using OxyPlot.Xamarin.Android;
+using NutritionPlanWeeks = FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks;
 
 namespace FenveTro.Android.Views
 {

@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;

@@ -29,7 +29,6 @@ namespace FenveTro.Android.Views
     using System.Threading.Channels;
     using FenveTro.MVVM.Database;
     using MvvmCross;
-    using FenveTro.Android.Support.Downloader;
 
     [Activity(ScreenOrientation = ScreenOrientation.SensorLandscape, Label = "Nutrition")]
     public class NutritionView : BaseOActivity

@@ -9,7 +9,6 @@ using FenveTro.Android.Support;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition;
-using FenveTro.MVVM.Models.Video;
 using FenveTro.MVVM.Resources;
 using FenveTro.MVVM.Services;
 using FenveTro.MVVM.ViewModels;

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;
 using FenveTro.MVVM.Models.Nutrition;
+using MvvmCross;
+using MvvmCross.Plugin.Messenger;
 
 namespace FenveTro.MVVM.ViewModels
 {
@@ -16,6 +19,17 @@ namespace FenveTro.MVVM.ViewModels
     public class NutritionRecipesViewModel : NutritionBaseViewModel
     {
         private List<NutritionNewestRecipeModel> nutritionNewestRecipeModels = new List<NutritionNewestRecipeModel>();
+        private readonly MvxSubscriptionToken likedToken;
+
+        public NutritionRecipesViewModel()
+        {
+            // A like given on the recipe's own screen marks the cached copy, so lists from the cache show it.
+            likedToken = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<HasLikedMessage>(m =>
+            {
+                if (m.isFinished && !m.HasException && m.Sender is NutritionRecipeDetailViewModel detail)
+                    AllRecipes?.Where(r => r.Id == detail.RecipeId).ToList().ForEach(r => r.HasLiked = m.HasLiked);
+            });
+        }
 
         public bool ShowAllRecipes { get; set; } = true;
 
@@ -62,8 +76,8 @@ namespace FenveTro.MVVM.ViewModels
         public void GetAllFavoriteRecipesFromCache() => Show(r => r.HasLiked);
         public void GetFavoriteRecipesWithTagsFromCache() => Show(r => r.HasLiked && IsTagged(r));
 
-        /// <summary>Reloads the favourites after a like changed elsewhere (the recipe's own screen).</summary>
-        public void UpdateFavoriteRecipes() => GetAllFavoriteRecipes();
+        /// <summary>Shows the favourites again after a like changed on the recipe's own screen (from the cache, which the like marked; the screen calls it on the UI thread).</summary>
+        public void UpdateFavoriteRecipes() => GetAllFavoriteRecipesFromCache();
 
         /// <summary>Shows the recipes of the current list whose name holds the text; an empty text shows them all.</summary>
         public void Search(string text)

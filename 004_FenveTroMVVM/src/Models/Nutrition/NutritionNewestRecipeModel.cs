@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using FenveTro.MVVM.Messages;
+using FenveTro.MVVM.ViewModels;
 using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 
@@ -27,5 +29,9 @@ namespace FenveTro.MVVM.Models.Nutrition
 
         /// <summary>Chooses this recipe in the swap list: publishes a SwapRecipeMessage with its Id.</summary>
         public IMvxCommand ChooseRecipeCommand => new MvxCommand(() => Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new SwapRecipeMessage(this, Id)));
+
+        /// <summary>Opens the recipe's own screen (NutritionRecipeDetailViewModel) from a list's cell.</summary>
+        public IMvxCommand ShowRecipeDetailCommand => new MvxCommand(() =>
+            Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<NutritionRecipeDetailViewModel, object>(new { IdRecipe = Id }));
     }
 }
