@@ -71,6 +71,23 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
+        /// <summary>
+        /// Signs a user up and makes them a Subscriber by the test's own paid purchase (TestApp.BuySubscriptionAsync),
+        /// then logs out, so the user logs in on the screens; needs a started app.
+        /// </summary>
+        public async Task SignUpSubscriberAsync(string email, string password)
+        {
+            await SignUpAsync(email, password);
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Init(null);
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.BuySubscriptionAsync();
+            SecurityContext.Clear();
+        }
+
         public void Dispose()
         {
             Device?.Stop();

@@ -186,12 +186,13 @@ namespace FenveTro.Tests
             Assert.Equal("20g", detail.Recipe.NutritionFacts.First().ValueText);
             var messages = new List<HasLikedMessage>();
             using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<HasLikedMessage>(messages.Add);
+            var recipes = New<NutritionRecipesViewModel>();
+            recipes.GetAllRecipes();
 
             await detail.ToggleLike();
 
             Assert.True(detail.Recipe.HasLiked);
             Assert.Equal(new[] { false, true }, messages.Select(m => m.isFinished));
-            var recipes = New<NutritionRecipesViewModel>();
             recipes.UpdateFavoriteRecipes();
             Assert.Equal(10, recipes.NutritionNewestRecipeModels.Single().Id);
         }
