@@ -428,7 +428,11 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowLoadingDialog(this, GetString(Resource.String.nutrition_title));
 
                 CustomAdapter.SelectedMenu = 5;
-                xd.ShowNutritionPlanSelectionCommand.Execute(null);
+                // A link to a content type and id is handled by the nutrition library (NutritionView).
+                if (SessionContext.DeepLinkingMessageContent.ContentType != null)
+                    xd.NavigationService.Navigate<NutritionViewModel>();
+                else
+                    xd.ShowNutritionPlanSelectionCommand.Execute(null);
             }
             //For navigation via deeplink that go to priveren.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("priveren"))
