@@ -1,5 +1,5 @@
 // The Android host's part: starts the app on the stand-in device (Android.Runtime.AndroidDevice) with its UI thread,
-// and drives it as a user would: read the screen, tap, type, press back, deliver an activity's result.
+// and drives it as a user would: read the screen, tap, type, drag a list row, press back, deliver an activity's result.
 using System;
 using System.Collections.Generic;
 
@@ -204,7 +204,7 @@ namespace AndroidHost
 
         /// <summary>
         /// Taps what the target names on the front window (the top dialog or menu, else the activity): a dialog button,
-        /// list item or menu item by its text; "id" a view by id name (or by its text); "id N" row N of a list,
+        /// list item or menu item by its text; "id" a view by id name (or by its text, or a link's text); "id N" row N of a list,
         /// recycler view or spinner, page N of a pager, or the view with the id in row N of a list.
         /// </summary>
         public void Tap(string target)
@@ -230,6 +230,8 @@ namespace AndroidHost
                         return () => alert.ClickItem(item);
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+                if (Find(window?.DecorView, name) == null && Link(window?.DecorView, name) is var (link, linkView))
+                    return () => link.OnClick(linkView);
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
                 if (row != null && view is not (AdapterView or AndroidX.RecyclerView.Widget.RecyclerView or AndroidX.ViewPager.Widget.ViewPager))
                 {
@@ -240,7 +242,12 @@ namespace AndroidHost
                 }
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
-                return row == null ? () => view.PerformClick() : TapRow(view, row.Value);
+                // A touch goes to the view or, when it takes no clicks (a label, an image), to the nearest ancestor that does.
+                var touched = view;
+                while (!touched.HasOnClickListeners() && touched is not Button && touched is not EditText && touched.Parent is View parent)
+                    touched = parent;
+                touched = touched.HasOnClickListeners() ? touched : view;
+                return row == null ? () => touched.PerformClick() : TapRow(view, row.Value);
             });
         }
 
@@ -300,6 +307,21 @@ namespace AndroidHost
             };
         });
 
+        /// <summary>Drags row FROM of the list with the id name onto row TO: press, move, lift.</summary>
+        public void Drag(string idName, int from, int to) => Act(() =>
+        {
+            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            if (Find(window?.DecorView, idName) is not AdapterView list || list.GetChildAt(from) is not View start || list.GetChildAt(to) is not View end)
+                throw new InvalidOperationException($"No list '{idName}' with rows {from} and {to} on the screen.");
+            float startY = (start.Top + start.Bottom) / 2f, endY = (end.Top + end.Bottom) / 2f;
+            return () =>
+            {
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, startY));
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, 0, endY));
+                list.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, endY));
+            };
+        });
+
         /// <summary>The keyboard's Done / Enter key on the field with the id name (EditorAction, then KeyPress).</summary>
         public void Enter(string idName) => Act(() =>
         {
@@ -339,6 +361,17 @@ namespace AndroidHost
             int id = AndroidDevice.ResourceId(name, "id");
             return Visible(root).FirstOrDefault(v => id != 0 && v.Id == id)
                 ?? Visible(root).FirstOrDefault(v => v is TextView t && Same(t.Text, name));
+        }
+
+        /// <summary>The clickable span (a link in a text) whose text is the name, with its view; null when none.</summary>
+        static (Android.Text.Style.ClickableSpan, TextView)? Link(View root, string name)
+        {
+            foreach (var text in root == null ? Enumerable.Empty<TextView>() : Visible(root).OfType<TextView>())
+                if (text.TextFormatted is Android.Text.SpannableString spanned)
+                    foreach (var (span, start, end) in spanned.Spans)
+                        if (span is Android.Text.Style.ClickableSpan link && Same(text.Text[start..end], name))
+                            return (link, text);
+            return null;
         }
 
         static IEnumerable<View> Visible(View view)

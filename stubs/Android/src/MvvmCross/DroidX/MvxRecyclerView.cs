@@ -1,7 +1,6 @@
 // Stand-in for MvvmCross.DroidX.RecyclerView (MvxRecyclerView, IMvxRecyclerAdapter, MvxRecyclerAdapter,
 // MvxRecyclerViewHolder): a RecyclerView whose rows come from an ItemsSource. A row is the item template inflated for
-// the item (its DataContext, its MvxBind bound to it), or a text view with the item's text; tapping a row runs ItemClick
-// with the item. The layout's local:MvxItemTemplate names the template.
+// the item (its DataContext, bound), or a text view with the item's text; tapping a row runs ItemClick with the item.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -82,7 +81,10 @@ namespace MvvmCross.DroidX.RecyclerView
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var view = ItemTemplateId == 0 ? new TextView(parent.Context) : LayoutInflater.From(parent.Context).Inflate(ItemTemplateId, parent, false);
-            var holder = new MvxRecyclerViewHolder(view, new MvxBindingContext());
+            var context = new MvxBindingContext();
+            if (ItemTemplateId != 0)
+                context.AddRoot(view);
+            var holder = new MvxRecyclerViewHolder(view, context);
             view.Click += (s, e) =>
             {
                 if (ItemClick?.CanExecute(holder.DataContext) == true)
@@ -97,20 +99,19 @@ namespace MvvmCross.DroidX.RecyclerView
             ((MvxRecyclerViewHolder)holder).DataContext = item;
             if (holder.ItemView is TextView text && ItemTemplateId == 0)
                 text.Text = item?.ToString();
-            else
-                Platforms.Android.Binding.MvxLayoutBindings.Bind(holder.ItemView, item);
         }
     }
 
     public class MvxRecyclerView : AndroidX.RecyclerView.Widget.RecyclerView
     {
-        public MvxRecyclerView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        public MvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            SetAdapter(new MvxRecyclerAdapter());
         }
 
         public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
-            SetAdapter(new MvxRecyclerAdapter { ItemTemplateId = LayoutInflater.ItemTemplate(attrs) });
+            SetAdapter(new MvxRecyclerAdapter());
         }
 
         protected MvxRecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

@@ -14,7 +14,7 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
-    /// <summary>Inflates layouts with the owner's context and binds them to the data context.</summary>
+    /// <summary>Inflates layouts with the owner's context, bound to the data context.</summary>
     public class MvxAndroidBindingContext : MvxBindingContext, IMvxAndroidBindingContext
     {
         readonly Context context;
@@ -28,7 +28,7 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
         {
             var view = LayoutInflater.From(context).Inflate(resourceId, viewGroup, attachToRoot);
-            MvxLayoutBindings.Bind(view, DataContext);
+            AddRoot(attachToRoot && viewGroup != null ? viewGroup.GetChildAt(viewGroup.ChildCount - 1) : view);
             return view;
         }
     }
