@@ -3,7 +3,7 @@
 // AllWorkouts.CategorizedVideos, "." the context itself), optionally ", Converter=Name, ConverterParameter=Value", or
 // "Target Name(Path[, Parameter])" with a registered value converter (Parameter a path, or a quoted or numeric
 // literal). Targets: a registered custom binding, Click (runs the command), Visible / Hidden, or a property of the
-// view; Text on an EditText and Checked are two-way. The view is updated on the UI thread whenever a property along
+// view; Text on an EditText and Checked are two-way unless ", Mode=OneWay". The view is updated on the UI thread whenever a property along
 // the path changes. MvxItemTemplate (@layout/name) is the row layout of a list (LayoutInflater sets ItemTemplateId).
 using System;
 using System.Collections.Generic;
@@ -54,6 +54,7 @@ namespace MvvmCross.Binding
             var rest = text.Substring(space + 1).Trim();
             IMvxValueConverter converter = null;
             object parameter = null;
+            var oneWay = false;
             string path;
             var call = System.Text.RegularExpressions.Regex.Match(rest, @"^(\w+)\((.*)\)$");
             if (call.Success)
@@ -74,6 +75,8 @@ namespace MvvmCross.Binding
                         converter = Converter(option[1].Trim());
                     else if (option[0].Trim() == "ConverterParameter")
                         parameter = option[1].Trim().Trim('\'', '"');
+                    else if (option[0].Trim() == "Mode")
+                        oneWay = option[1].Trim() == "OneWay";
             }
 
             object Value() => converter == null ? Evaluate(source, path) : converter.Convert(Evaluate(source, path), typeof(object), parameter, CultureInfo.CurrentUICulture);
@@ -102,7 +105,7 @@ namespace MvvmCross.Binding
             });
             var watch = new PathWatcher(source, path, Apply);
             Apply();
-            var back = TwoWay(view, target, source, path);
+            var back = oneWay ? null : TwoWay(view, target, source, path);
             return new Unbinder(() =>
             {
                 watch.Dispose();
