@@ -39,10 +39,11 @@ namespace MvvmCross.Binding
             return new Unbinder(() => bindings.ForEach(b => b.Dispose()));
         }
 
+        /// <summary>The view and its descendants, except a list's rows (its adapter binds them to their items).</summary>
         static void Walk(View view, Action<View> visit)
         {
             visit(view);
-            if (view is ViewGroup group)
+            if (view is ViewGroup group && view is not AdapterView && view is not AndroidX.RecyclerView.Widget.RecyclerView)
                 for (int i = 0; i < group.ChildCount; i++)
                     Walk(group.GetChildAt(i), visit);
         }
