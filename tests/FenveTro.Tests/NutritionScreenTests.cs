@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using AndroidHost;
 using Com.Artifex.Mupdf.Fitz;
 using FenveTro.MVVM.Database;
+using FenveTro.MVVM.ViewModels;
 using MvvmCross;
 using StubServer;
 using Xunit;
@@ -28,22 +29,31 @@ namespace FenveTro.Tests
         }
 
         /// <summary>
-        /// A subscriber (or, with a role, a member the server holds as that role) logs in from the intro; with a link the
-        /// app starts from it. The dashboard follows.
+        /// A new install (started from the link, if any) where a subscriber, or with a role a member the server holds as
+        /// that role, has logged in: the screen after the login, with the side menu.
         /// </summary>
         private async Task<(Device, ServerData.User)> LogIn(string email, string link = null, string role = null)
         {
-            app.Start();
+            var device = app.Start(link: link);
             await app.SignUpSubscriberAsync(email, Password);
-            if (role != null)
-                app.Server.Data.Account.FindUser(email).RoleType = role;
-            var device = link == null ? app.Device : app.Start(install: false, link: link);
-            if (device.Screen().StartsWith("== IntroCarouselView"))
-                device.Tap("buttonLogin");
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
-            return (device, app.Server.Data.Account.FindUser(email));
+            var user = app.Server.Data.Account.FindUser(email);
+            user.RoleType = role ?? user.RoleType;
+            app.LogIn(email, Password);
+            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test does
+            // what the dashboard's start does (its session images, which set the downloads' folder) and opens the user
+            // guide with the side menu's command (a screen after the login, with the menu).
+            if (device.TopActivity?.GetType().Name == "LoginView")
+            {
+                global::Android.OS.Looper.MainLooper.Invoke(() =>
+                {
+                    FenveTro.Android.Session.SetupDashboardImages(device.TopActivity);
+                    new BaseViewModel().ShowGuideCommand.Execute(null);
+                    return 0;
+                });
+                device.WaitIdle();
+                device.Screen();
+            }
+            return (device, user);
         }
 
         /// <summary>Logs in, opens NUTRITION and picks the first plan ("Balanced Start"): the plan's dashboard.</summary>

@@ -226,8 +226,8 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// Creates the shared points client once and reuses it afterwards. Each registration
-        /// rebinds the message handler to the activity doing the registering.
+        /// Creates the shared points client once and reuses it afterwards. Its one message handler
+        /// shows the toast on the current activity.
         /// </summary>
         private async Task RegisterSignalRService()
         {
@@ -242,8 +242,8 @@ namespace FenveTro.Android.Views
                     SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived;
                 }
                 // Removing a handler that is not subscribed does nothing. Removing first and then
-                // adding guarantees this instance ends up with exactly one subscription.
-                SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived; // For some reason it's subscribe multiple times. We just want to make sure there is only 1
+                // adding guarantees the client ends up with exactly one subscription.
+                SessionContext.PointsClient.OnMessageReceived -= HandleOnMessageReceived;
                 SessionContext.PointsClient.OnMessageReceived += HandleOnMessageReceived;
 
                 // A failed connect is only written to the console. The finally block still clears
@@ -350,11 +350,11 @@ namespace FenveTro.Android.Views
             return true;
         }
 
-        private void HandleOnMessageReceived(object sender, PointsEarnedMessage message)
+        private static void HandleOnMessageReceived(object sender, PointsEarnedMessage message)
         {
             Console.WriteLine("got message from points signalR server: " + message.PointsValue + " " + message.PopupMessage);
 
-            PopupHelper.ShowPointsToast(this, message.PointsValue, message.PopupMessage);
+            PopupHelper.ShowPointsToast(null, message.PointsValue, message.PopupMessage);
         }
 
         private void TvExpired_Click(object sender, EventArgs e)
@@ -369,7 +369,8 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// Does nothing when deep linking is switched off for this screen or nothing is pending.
+        /// Does nothing when deep linking is switched off for this screen, nothing is pending or no
+        /// user is logged in yet (the link waits for the screen after the login).
         /// Any pending content finishes this activity at the end, including an unrecognised
         /// section. Only dashboard, userguide and myprogram clear the content here. The other
         /// sections leave it in SessionContext with its id, type and subsection for the target
@@ -377,7 +378,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         private void ProcessDeepLinking()
         {
-            if (doSkipProcessDeepLinking || SessionContext.DeepLinkingMessageContent == null) return;
+            if (doSkipProcessDeepLinking || SessionContext.DeepLinkingMessageContent == null || SecurityContext.AuthCookie == null) return;
             if (xd == null) xd = new BaseViewModel();
             //For navigation via deeplink that go to dashboard.
             if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("dashboard"))

@@ -3,8 +3,9 @@
 // AllWorkouts.CategorizedVideos, "." the context itself), optionally ", Converter=Name, ConverterParameter=Value", or
 // "Target Name(Path[, Parameter])" with a registered value converter (Parameter a path, or a quoted or numeric
 // literal). Targets: a registered custom binding, Click (runs the command), Visible / Hidden, or a property of the
-// view; Text on an EditText and Checked are two-way unless ", Mode=OneWay". The view is updated on the UI thread whenever a property along
-// the path changes. MvxItemTemplate (@layout/name) is the row layout of a list (LayoutInflater sets ItemTemplateId).
+// view; Text on an EditText and Checked are two-way unless ", Mode=OneWay". The view is updated on the UI thread
+// whenever a property along the path changes. MvxItemTemplate (@layout/name) is the row layout of a list
+// (LayoutInflater sets ItemTemplateId).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -39,10 +40,10 @@ namespace MvvmCross.Binding
             return new Unbinder(() => bindings.ForEach(b => b.Dispose()));
         }
 
-        /// <summary>The view and its descendants, except a list's rows (its adapter binds them to their items).</summary>
         static void Walk(View view, Action<View> visit)
         {
             visit(view);
+            // A list's rows are bound to their items by its adapter.
             if (view is ViewGroup group && view is not AdapterView && view is not AndroidX.RecyclerView.Widget.RecyclerView)
                 for (int i = 0; i < group.ChildCount; i++)
                     Walk(group.GetChildAt(i), visit);
