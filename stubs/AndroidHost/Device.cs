@@ -177,6 +177,7 @@ namespace AndroidHost
                 NumberPicker n => "value " + n.Value,
                 Android.Webkit.WebView w => w.Loaded != null ? "loaded " + Shorten(w.Loaded) : "",
                 VideoView v => v.VideoUri != null ? "video " + v.VideoUri : "",
+                OxyPlot.Xamarin.Android.PlotView plot => plot.Model == null ? "" : "chart " + string.Join(" | ", plot.Model.Series.Select(Points)),
                 Spinner s => $"{s.ChildCount} items, selected {s.SelectedItemPosition}",
                 AdapterView a => a.ChildCount + " rows",
                 AndroidX.RecyclerView.Widget.RecyclerView r => r.ChildCount + " rows",
@@ -186,6 +187,18 @@ namespace AndroidHost
             if (state.Length == 0 && (id == null || view is ViewGroup || !view.HasOnClickListeners() && view is not EditText))
                 return null;
             return $"{id ?? "-"} {view.GetType().Name} {state}".TrimEnd() + (view.Enabled ? "" : " (disabled)");
+        }
+
+        /// <summary>A chart series' values: the points' y values, or the pie's slice values; "-" for none.</summary>
+        static string Points(OxyPlot.Series.Series series)
+        {
+            var values = series switch
+            {
+                OxyPlot.Series.DataPointSeries line => line.Points.Select(p => p.Y),
+                OxyPlot.Series.PieSeries pie => pie.Slices.Select(s => s.Value),
+                _ => Enumerable.Empty<double>(),
+            };
+            return values.Any() ? string.Join(" ", values.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) : "-";
         }
 
         static string Image(Android.Graphics.Drawables.Drawable drawable) => drawable switch

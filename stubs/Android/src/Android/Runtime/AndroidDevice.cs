@@ -108,10 +108,11 @@ namespace Android.Runtime
                 .SelectMany(f => XDocument.Load(f).Root.Elements(element))
                 .GroupBy(e => (string)e.Attribute("name")).ToDictionary(g => g.Key, g => g.Last().Value);
 
-        /// <summary>The value of a string resource (unescaped as aapt does), or null.</summary>
+        /// <summary>The value of a string resource (unquoted and unescaped as aapt does), or null.</summary>
         internal static string ResourceValue(int id, string kind)
         {
-            strings ??= Values("string").ToDictionary(p => p.Key, p => p.Value.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n"));
+            strings ??= Values("string").ToDictionary(p => p.Key, p => System.Text.RegularExpressions.Regex.Replace(p.Value, "(?<!\\\\)\"", "")
+                .Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n"));
             var name = ResourceName(id, kind);
             return name != null && strings.TryGetValue(name, out var value) ? value : null;
         }

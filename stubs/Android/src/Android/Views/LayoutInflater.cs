@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size.
+// sets id, text, visibility, orientation and the layout size; MvvmCross's MvxBind and MvxItemTemplate are kept.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -78,6 +78,7 @@ namespace Android.Views
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
+            MvvmCross.Binding.Bindings.MvxLayoutBinder.Read(view, name => element.Attributes().FirstOrDefault(a => a.Name.LocalName == name)?.Value);
             return view;
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross's binding target side (MvvmCross.Binding.Bindings.Target: IMvxTargetBinding,
 // MvxTargetBinding, MvxConvertingTargetBinding and their typed forms; .Construction: IMvxTargetBindingFactoryRegistry)
 // and binding contexts (MvvmCross.Binding.BindingContext). Custom bindings are registered by name for a view type;
-// no layout uses MvxBind, so no binding engine creates them yet.
+// MvxLayoutBinder creates them for the MvxBind attributes of layouts.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Binding.Bindings.Target;

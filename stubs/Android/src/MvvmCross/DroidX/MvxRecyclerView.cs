@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross.DroidX.RecyclerView (MvxRecyclerView, IMvxRecyclerAdapter, MvxRecyclerAdapter,
 // MvxRecyclerViewHolder): a RecyclerView whose rows come from an ItemsSource. A row is the item template inflated for
-// the item (its DataContext), or a text view with the item's text; tapping a row runs ItemClick with the item.
+// the item (its DataContext, bound to it), or a text view with the item's text; tapping a row runs ItemClick with the
+// item.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -96,6 +97,8 @@ namespace MvvmCross.DroidX.RecyclerView
             ((MvxRecyclerViewHolder)holder).DataContext = item;
             if (holder.ItemView is TextView text && ItemTemplateId == 0)
                 text.Text = item?.ToString();
+            else
+                MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(holder.ItemView, item);
         }
     }
 

@@ -14,7 +14,7 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
-    /// <summary>Inflates layouts with the owner's context; the layouts carry no MvxBind attributes.</summary>
+    /// <summary>Inflates layouts with the owner's context and binds them to the data context.</summary>
     public class MvxAndroidBindingContext : MvxBindingContext, IMvxAndroidBindingContext
     {
         readonly Context context;
@@ -25,8 +25,15 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
             DataContext = dataContext;
         }
 
-        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot) =>
-            LayoutInflater.From(context).Inflate(resourceId, viewGroup, attachToRoot);
+        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
+        {
+            var view = LayoutInflater.From(context).Inflate(resourceId, viewGroup, false);
+            MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(view, DataContext);
+            if (!attachToRoot || viewGroup == null)
+                return view;
+            viewGroup.AddView(view);
+            return viewGroup;
+        }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross's Android list views (MvvmCross.Platforms.Android.Binding.Views: IMvxAdapter, MvxAdapter,
 // MvxListView, MvxSpinner): lists whose rows come from an ItemsSource. A row is the item template inflated for the item
-// (its DataContext), or a text view with the item's text when there is no template.
+// (bound to it), or a text view with the item's text when there is no template.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -72,6 +72,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                 return new TextView(context) { Text = item?.ToString() };
             var view = LayoutInflater.From(context).Inflate(ItemTemplateId, parent, false);
             view.Tag = Java.Lang.Object.FromObject(item);
+            MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(view, item);
             return view;
         }
     }

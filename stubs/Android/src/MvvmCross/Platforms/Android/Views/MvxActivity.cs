@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross's Android activity (MvvmCross.Platforms.Android.Views: MvxActivity, IMvxSingleViewModelCache):
 // an activity with a view model. OnCreate takes the view model the presenter put in the child view-model cache (the
 // intent extra names it), or else creates the view model its name implies (XxxView -> XxxViewModel) and runs its
-// Start, Prepare and Initialize.
+// Start, Prepare and Initialize. SetContentView binds the layout to it.
 using System;
 using System.Linq;
 using Android.OS;
@@ -51,6 +51,13 @@ namespace MvvmCross.Platforms.Android.Views
         {
             base.OnCreate(bundle);
             ViewModel ??= MvxViewModelLoader.Load(GetType(), Intent);
+        }
+
+        /// <summary>Shows the layout bound to the view model.</summary>
+        public new void SetContentView(int layoutResID)
+        {
+            base.SetContentView(layoutResID);
+            MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(Window.DecorView, DataContext);
         }
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) =>
