@@ -112,6 +112,9 @@ namespace FenveTro.MVVM
         /// <summary>The redeemable points the leaderboard showed last, so it can count down from them.</summary>
         public static int AvailablePoints { get; set; }
 
+        /// <summary>The device's screen size class as the screens report it ("FireTV" on a TV).</summary>
+        public static string ScreenSize { get; set; }
+
         #endregion
 
         #region Nutrition

@@ -13,6 +13,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using AndroidX.AppCompat.App;
+using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using AndroidX.Fragment.App;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;

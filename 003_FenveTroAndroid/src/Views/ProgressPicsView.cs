@@ -13,6 +13,7 @@ using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Constants;
+using static FenveTro.MVVM.Constants.Constants;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reactive.Linq;
 
 using Android.Animation;
 using Android.App;

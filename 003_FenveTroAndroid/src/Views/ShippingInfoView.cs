@@ -10,7 +10,6 @@ using Android.OS;
 using AndroidX.Core.Content.Resources;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
-using FenveTro.Android.Support.Animations;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Messages;
 using FenveTro.MVVM.Models;
@@ -382,7 +381,7 @@ namespace FenveTro.Android.Views
             }
             else
             {
-                var state = (State)spinnerState.Adapter.GetRawItem(e.Position);
+                var state = (MVVM.Models.State)spinnerState.Adapter.GetRawItem(e.Position);
                 if (state != null)
                     vm.ShippingInfo.StateName = state.Value.Name;
             }

@@ -13,12 +13,9 @@ using Android.Widget;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
 using AndroidX.RecyclerView.Widget;
-using FenveTro.Android.XamarinBindings;
 using FenveTro.MVVM;
-using FenveTro.MVVM.Architectures.XamarinAndroid;
 using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.Models.Enums;
 using FenveTro.MVVM.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using OxyPlot;
@@ -34,11 +31,10 @@ using Color = Android.Graphics.Color;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using Android.Text.Method;
 using Android.Views.InputMethods;
-using FirebaseAdapter;
 using FenveTro.MVVM.Constants;
+using static FenveTro.MVVM.Constants.Constants;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Services;
-using FenveTro.MVVM.Models.Helpers;
 
 namespace FenveTro.Android.Views
 {
@@ -83,7 +79,7 @@ namespace FenveTro.Android.Views
             }
 
             SetContentView(Resource.Layout.stats_new);
-            analyticsService.LogScreen("Logs");
+            xc.LogScreen("Logs");
             CustomAdapter.SelectedMenu = 3;
 
             Color orange = Color.ParseColor("#f1511a");
@@ -575,17 +571,17 @@ namespace FenveTro.Android.Views
             // decide which filter is used.
             if (selected.Text.Contains("ALL"))
             {
-                analyticsService.LogScreen("Logs");
+                xc.LogScreen("Logs");
                 filter = currentCheck = (int)WorkoutType.All;
             }
             else if (selected.Text.Contains("DDP"))
             {
-                analyticsService.LogScreen("LogsDDPWorkoutScreen");
+                xc.LogScreen("LogsDDPWorkoutScreen");
                 filter = currentCheck = (int)WorkoutType.FenveTroWorkout;
             }
             else
             {
-                analyticsService.LogScreen("LogsCustomWorkoutScreen");
+                xc.LogScreen("LogsCustomWorkoutScreen");
                 filter = currentCheck = (int)WorkoutType.CustomWorkout;
             }
 
@@ -697,7 +693,7 @@ namespace FenveTro.Android.Views
 
         void BtnDelete_Click(object sender, EventArgs e)
         {
-            analyticsService.LogClick(TrackingNames.DeleteWorkoutStatsButton, vm?.WorkoutModel?.Id.ToString());
+            xc.LogClick(TrackingNames.DeleteWorkoutStatsButton, vm?.WorkoutModel?.Id.ToString());
             var alertDialog = new AlertDialog.Builder(this);
             int newPosition = 0;
             alertDialog.SetTitle(GetString(Resource.String.GenericYesNoPopupTitle));
@@ -781,7 +777,7 @@ namespace FenveTro.Android.Views
 
             }
 
-            analyticsService.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel.Name);
+            xc.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel.Name);
 
             // workoutId is read from model before the null check below, so a null WorkoutModel
             // throws here and not at that check. The LogClick call above already reads
@@ -1276,7 +1272,7 @@ namespace FenveTro.Android.Views
         //Sets the Following values for the line.
         private void SetMarkerTypes(LineSeries nSeries, bool isSmooth, double mSize, MarkerType mType, OxyColor mFill, OxyColor mStroke)
         {
-            nSeries.Smooth = isSmooth;
+            nSeries.InterpolationAlgorithm = isSmooth ? InterpolationAlgorithms.CanonicalSpline : null;
             nSeries.MarkerSize = mSize;
             nSeries.MarkerType = mType;
             nSeries.MarkerFill = mFill;
@@ -1291,7 +1287,7 @@ namespace FenveTro.Android.Views
                 LegendTextColor = OxyColors.DimGray,
             };
 
-            normalPointsSeries.Smooth = true;
+            normalPointsSeries.InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline;
             normalPointsSeries.Color = OxyColors.White;
 
             LinearAxis yAxisLeft = new LinearAxis();

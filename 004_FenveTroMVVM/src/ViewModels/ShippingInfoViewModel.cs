@@ -16,12 +16,23 @@ namespace FenveTro.MVVM.ViewModels
         /// <summary>The address; null for a custom prize.</summary>
         public ShippingInfoModel ShippingInfo { get; set; } = new ShippingInfoModel();
 
-        public List<Country> Countries { get; set; } = new List<Country>();
+        private List<Country> countries = new List<Country>();
+        private List<State> filteredStates = new List<State>();
+
+        public List<Country> Countries
+        {
+            get => countries;
+            set => SetProperty(ref countries, value);
+        }
 
         public List<State> States { get; set; } = new List<State>();
 
         /// <summary>The states of the chosen country.</summary>
-        public List<State> FilteredStates { get; set; } = new List<State>();
+        public List<State> FilteredStates
+        {
+            get => filteredStates;
+            set => SetProperty(ref filteredStates, value);
+        }
 
         /// <summary>The chosen country's name.</summary>
         public string SelectedCountry { get; set; }
