@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using FenveTro.MVVM.Helpers;
 using MvvmCross;
 using MvvmCross.Base;
@@ -28,9 +29,10 @@ namespace FenveTro.MVVM.Services
                 var json = Mvx.IoCProvider.Resolve<IMvxJsonConverter>();
                 using (var client = new ServicesClient(SecurityContext.AuthCookie))
                 {
-                    var message = body == null
-                        ? client.Client.GetAsync(url).Result
-                        : client.Client.PostAsync(url, new StringContent(json.SerializeObject(body), Encoding.UTF8, "application/json")).Result;
+                    // Sent from a pool thread, so a caller on the UI thread does not wait on its own queue.
+                    var message = Task.Run(() => body == null
+                        ? client.Client.GetAsync(url)
+                        : client.Client.PostAsync(url, new StringContent(json.SerializeObject(body), Encoding.UTF8, "application/json"))).Result;
                     var text = message.Content.ReadAsStringAsync().Result;
                     SessionContext.StatusCode = (int)message.StatusCode;
                     if (message.StatusCode != HttpStatusCode.OK)

@@ -19,7 +19,7 @@ namespace ModernHttpClient
             Interlocked.Increment(ref inFlight);
             try
             {
-                return await base.SendAsync(request, cancellationToken);
+                return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
             }
             finally
             {

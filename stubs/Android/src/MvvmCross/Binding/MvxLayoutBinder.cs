@@ -66,7 +66,7 @@ namespace MvvmCross.Binding.Bindings
                 path = head.Length < 2 || head[1].Trim() == "." ? Array.Empty<string>() : head[1].Trim().Split('.');
                 foreach (var (key, value) in parts.Skip(1).Select(p => p.Split('=', 2)).Where(p => p.Length == 2).Select(p => (p[0].Trim(), p[1].Trim())))
                     if (key == "Converter")
-                        converter = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>().Find(value);
+                        converter = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>().Find(value) ?? throw new InvalidOperationException("MvxBind: no converter " + value);
                     else if (key == "ConverterParameter")
                         parameter = value.Trim('\'');
                 if (Mvx.IoCProvider.TryResolve(out IMvxTargetBindingFactoryRegistry registry) && registry.TryCreateBinding(target, targetName, out custom))
@@ -98,12 +98,25 @@ namespace MvvmCross.Binding.Bindings
                     value = value?.GetType().GetProperty(name)?.GetValue(value);
                 }
                 if (converter != null)
-                    value = converter.Convert(value, typeof(object), parameter, CultureInfo.CurrentUICulture);
+                    value = Convert(value);
                 if (value != MvxValueConverter.UnsetValue)
                     Android.OS.Looper.MainLooper.Post(() => Set(value));
             }
 
             void OnChanged(object sender, PropertyChangedEventArgs e) => Update();
+
+            /// <summary>The converter's value; as in MvvmCross, a converter that fails gives no value.</summary>
+            object Convert(object value)
+            {
+                try
+                {
+                    return converter.Convert(value, typeof(object), parameter, CultureInfo.CurrentUICulture);
+                }
+                catch (Exception)
+                {
+                    return MvxValueConverter.UnsetValue;
+                }
+            }
 
             void Set(object value)
             {
@@ -124,9 +137,9 @@ namespace MvvmCross.Binding.Bindings
                 }
                 var property = target.GetType().GetProperty(targetName) ?? throw new InvalidOperationException($"MvxBind: {target.GetType().Name} has no {targetName}.");
                 if (property.PropertyType == typeof(string))
-                    value = value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
+                    value = value == null ? "" : System.Convert.ToString(value, CultureInfo.CurrentCulture);
                 else if (value is IConvertible && property.PropertyType.IsPrimitive)
-                    value = Convert.ChangeType(value, property.PropertyType, CultureInfo.CurrentCulture);
+                    value = System.Convert.ChangeType(value, property.PropertyType, CultureInfo.CurrentCulture);
                 if (!Equals(property.GetValue(target), value))
                     property.SetValue(target, value);
             }
