@@ -4,7 +4,7 @@ using MvvmCross.DroidX.RecyclerView;
 
 namespace FenveTro.Android
 {
-    /// <summary>The app's recycler view of bound items (an MvxRecyclerView the layouts name).</summary>
+    /// <summary>The app's MvxRecyclerView, as the layouts name it.</summary>
     public class CorrectMvxRecyclerView : MvxRecyclerView
     {
         public CorrectMvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)

@@ -1,37 +1,36 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Util;
+using Android.Views;
 
 namespace FenveTro.Android
 {
     /// <summary>
-    /// The scorecard's crescent gauge: a progress bar drawn as an arc, with a pointer the user could drag when touch
-    /// is on.
+    /// A progress arc (the score card's gauges): a value out of a maximum, with its colours and a
+    /// pointer the user may drag when touch is enabled.
     /// </summary>
-    public class CrescentProgressBar : ProgressBar
+    public class CrescentProgressBar : View
     {
         public CrescentProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
-        public bool IsTouchEnabled { get; private set; } = true;
+        private int max = 100;
+        private int progress;
+        private Color circleProgressColor, pointerColor;
+        private int pointerAlpha = 255;
+        private bool isTouchEnabled = true;
 
-        public Color CircleProgressColor { get; private set; }
+        public void SetMax(int max) => this.max = max;
 
-        public void SetProgress(int value) => Progress = value;
+        public void SetProgress(int progress) => this.progress = System.Math.Min(progress, max);
 
-        public void SetMax(int value) => Max = value;
+        public void SetCircleProgressColor(Color color) => circleProgressColor = color;
 
-        public void SetIsTouchEnabled(bool enabled) => IsTouchEnabled = enabled;
+        public void SetPointerColor(Color color) => pointerColor = color;
 
-        public void SetPointerAlpha(int alpha)
-        {
-        }
+        public void SetPointerAlpha(int alpha) => pointerAlpha = alpha;
 
-        public void SetPointerColor(Color color)
-        {
-        }
-
-        public void SetCircleProgressColor(Color color) => CircleProgressColor = color;
+        public void SetIsTouchEnabled(bool enabled) => isTouchEnabled = enabled;
     }
 }

@@ -14,7 +14,7 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
-    /// <summary>Inflates layouts with the owner's context and binds them to the data context.</summary>
+    /// <summary>Inflates layouts with the owner's context, bound to the data context.</summary>
     public class MvxAndroidBindingContext : MvxBindingContext, IMvxAndroidBindingContext
     {
         readonly Context context;
@@ -27,12 +27,9 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
         {
-            var view = LayoutInflater.From(context).Inflate(resourceId, viewGroup, false);
-            MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(view, DataContext);
-            if (!attachToRoot || viewGroup == null)
-                return view;
-            viewGroup.AddView(view);
-            return viewGroup;
+            var view = LayoutInflater.From(context).Inflate(resourceId, viewGroup, attachToRoot);
+            AddRoot(attachToRoot && viewGroup != null ? viewGroup.GetChildAt(viewGroup.ChildCount - 1) : view);
+            return view;
         }
     }
 }

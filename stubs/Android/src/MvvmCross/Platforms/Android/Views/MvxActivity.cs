@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross's Android activity (MvvmCross.Platforms.Android.Views: MvxActivity, IMvxSingleViewModelCache):
 // an activity with a view model. OnCreate takes the view model the presenter put in the child view-model cache (the
 // intent extra names it), or else creates the view model its name implies (XxxView -> XxxViewModel) and runs its
-// Start, Prepare and Initialize. SetContentView binds the layout to it.
+// Start, Prepare and Initialize.
 using System;
 using System.Linq;
 using Android.OS;
@@ -53,11 +53,11 @@ namespace MvvmCross.Platforms.Android.Views
             ViewModel ??= MvxViewModelLoader.Load(GetType(), Intent);
         }
 
-        /// <summary>Shows the layout bound to the view model.</summary>
-        public new void SetContentView(int layoutResID)
+        /// <summary>Shows the layout bound to the view model (its MvxBind attributes).</summary>
+        public override void SetContentView(int layoutResID)
         {
             base.SetContentView(layoutResID);
-            MvvmCross.Binding.Bindings.MvxLayoutBinder.Bind(Window.DecorView, DataContext);
+            (BindingContext as MvxBindingContext)?.AddRoot(((ViewGroup)Window.DecorView).GetChildAt(0));
         }
 
         public View BindingInflate(int resourceId, ViewGroup viewGroup) =>
