@@ -50,6 +50,7 @@ namespace FenveTro.Tests
             FenveTro.Android.Views.RegisterView.currentFragment = null;
             SessionContext.LastVersionCheck = null;
             SessionContext.IsAppVersionSupported = true;
+            SessionContext.AvailablePoints = 0;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
@@ -74,6 +75,29 @@ namespace FenveTro.Tests
                 Birthdate = DateTime.MinValue, Gender = -1, HeightMeterFeetPart = "0", HeightCmInchPart = "0"
             });
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
+        }
+
+        /// <summary>Signs a user up and makes it a Subscriber (its own paid purchase, profile completed), then logs it out; needs a started app.</summary>
+        public async Task SignUpSubscriberAsync(string email, string password)
+        {
+            await SignUpAsync(email, password);
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.BuySubscriptionAsync();
+            SecurityContext.Clear();
+        }
+
+        /// <summary>Logs in on the login screen from the intro, as a user does.</summary>
+        public string LogIn(string email, string password)
+        {
+            Device.Tap("buttonLogin");
+            Device.Type("etEmail", email);
+            Device.Type("etPassword", password);
+            Device.Tap("btnLogin");
+            return Device.Screen();
         }
 
         public void Dispose()

@@ -1,0 +1,313 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using AndroidHost;
+using FenveTro.MVVM.Database;
+using FenveTro.MVVM.ViewModels;
+using StubServer;
+using Xunit;
+
+namespace FenveTro.Tests
+{
+    /// <summary>
+    /// The tracker through the host: a subscriber (its own paid purchase) logs in on the screens and opens the
+    /// scorecard, from whose buttons it reaches stats, measurements, progress pictures, the leaderboard and prizes.
+    /// </summary>
+    [Collection("Host")]
+    public sealed class TrackerScreenTests
+    {
+        private const string Password = "secret-1";
+        private readonly HostApp app;
+
+        public TrackerScreenTests(HostApp app)
+        {
+            this.app = app;
+        }
+
+        private ServerData.User user;
+
+        /// <summary>A subscriber with these points and workouts logged (as the workout summary logs them), on the scorecard.</summary>
+        private async Task<Device> Tracker(string email, int points = 0, (string Name, bool Custom)[] workouts = null, System.Func<Task> first = null)
+        {
+            var device = app.Start();
+            if (first != null)
+                await first();
+            await app.SignUpSubscriberAsync(email, Password);
+            user = app.Server.Data.Account.FindUser(email);
+            if (points > 0)
+                app.Server.Data.Workouts.AddPoints(user.Id, points, "workout");
+            app.LogIn(email, Password);
+            foreach (var (name, custom) in workouts ?? new (string, bool)[0])
+                new WorkoutSummaryViewModel().SynchronizeWorkoutData(new WorkoutsCache
+                {
+                    Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
+                });
+            // The side menu's TRACKER row runs ShowScorecard; DashboardView, which shows the menu after log-in, is not in the build yet.
+            global::Android.OS.Looper.MainLooper.Invoke(() =>
+            {
+                new BaseViewModel().ShowScorecard.Execute();
+                return 0;
+            });
+            device.WaitIdle();
+            return device;
+        }
+
+        private T Tracked<T>(System.Func<ServerData.UserTracker, T> read) => app.Server.Data.Tracker.Use(user.Id, read);
+
+        [Fact]
+        public async Task The_scorecard_shows_points_rank_and_a_new_reward_then_its_info()
+        {
+            var device = await Tracker("score@example.com", points: 1200);
+            Assert.StartsWith("== ClaimPrizePopupView", device.Screen());
+
+            device.Tap("btnClose");
+            var screen = device.Screen();
+            Assert.StartsWith("== ScoreCardView", screen);
+            Assert.Contains("txt_reward_num TextView \"1,200\"", screen);
+            Assert.Contains("txt_reward_limit TextView \"/ 2,000\nPOINTS\"", screen);
+            // The rank among every user of the back end, which other tests share.
+            Assert.Matches("txt_intime_num TextView \"[0-9]+\"\n  txt_intime TextView \"YOUR RANK\"\n  txt_intime_ordinal TextView \"(st|nd|rd|th)\"", screen);
+
+            device.Tap("btnInfo");
+            Assert.StartsWith("== InfoPopupView", device.Screen());
+            device.Tap("infoPopupX");
+            Assert.StartsWith("== ScoreCardView", device.Screen());
+        }
+
+        [Fact]
+        public async Task The_stats_show_a_logged_workout_overall_and_in_detail()
+        {
+            var device = await Tracker("stats@example.com", workouts: new[] { ("Morning flow", false) });
+            device.Tap("btnStats");
+            var overall = device.Screen();
+            device.Tap("workoutList 1");
+            var detail = device.Screen();
+
+            Assert.Contains("textView TextView \"Morning flow\"", overall);
+            Assert.Contains("plotCal PlotView chart 310", overall);
+            Assert.Contains("plotHr PlotView chart 128", overall);
+            Assert.Contains("txtHeader EditText \"Morning flow\" (disabled)", detail);
+            Assert.Contains("txtCal TextView \"310\"", detail);
+            Assert.Contains("txtDuration TextView \"30:05\"", detail);
+            Assert.Contains("txtHr TextView \"128 bpm\"", detail);
+        }
+
+        [Fact]
+        public async Task A_deleted_log_leaves_the_list_and_the_server()
+        {
+            var device = await Tracker("delete@example.com", workouts: new[] { ("Morning flow", false), ("Evening flow", false) });
+            device.Tap("btnStats");
+            device.Tap("workoutList 1");
+            device.Tap("btnDelete");
+            device.Tap("Yes");
+
+            var screen = device.Screen();
+            Assert.Contains("workoutList RecyclerView 2 rows", screen);
+            Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
+        }
+
+        [Fact]
+        public async Task A_custom_workout_is_renamed_from_its_header()
+        {
+            var device = await Tracker("rename@example.com", workouts: new[] { ("My mix", true) });
+            device.Tap("btnStats");
+            device.Tap("workoutList 1");
+            device.Tap("imgEditCustomWorkoutName");
+            device.Type("txtHeader", "Evening mix");
+            device.Enter("txtHeader");
+            device.Tap("Yes");
+
+            Assert.Contains("textView TextView \"Evening mix\"", device.Screen());
+            Assert.Equal("Evening mix", app.Server.Data.Workouts.LogsOf(user.Id).Single().Name);
+        }
+
+        [Fact]
+        public async Task A_weight_and_a_blood_pressure_are_listed_and_charted()
+        {
+            var device = await Tracker("weight@example.com");
+            device.Tap("btnViewMsr");
+            device.Tap("btnWeightin");
+            device.Type("CurrentWeightEdit", "182.5");
+            device.Enter("CurrentWeightEdit");
+            var weight = device.Screen();
+            device.Tap("lvSubMainList 3");
+            device.Tap("btnUpdateSystValue");
+            device.Type("etSystEdit", "121");
+            device.Enter("etSystEdit");
+            device.Tap("btnUpdateDiaValue");
+            device.Type("etDiasEdit", "79");
+            device.Enter("etDiasEdit");
+            device.Tap("lvSubMainList 0");
+            device.Tap("lvSubMainList 3");
+            var pressure = device.Screen();
+
+            Assert.Contains("CurrentWeight TextView \"182.5\"", weight);
+            Assert.Contains("plot_view PlotView chart 182.5", weight);
+            Assert.Contains("fragments: BpView", pressure);
+            Assert.Contains("etSystEdit EditText \"121\"", pressure);
+            Assert.Contains("etDiasEdit EditText \"79\"", pressure);
+            Assert.Contains("plotview PlotView chart 121", pressure);
+            Assert.Contains("plotview2 PlotView chart 79", pressure);
+        }
+
+        [Fact]
+        public async Task The_other_measurement_screens_open_and_save()
+        {
+            var device = await Tracker("measure@example.com");
+            device.Tap("btnViewMsr");
+            device.Tap("lvSubMainList 1");
+            device.Tap("btn_waist");
+            device.Tap("btn_update");
+            device.Type("et_current_edit", "32");
+            device.Enter("et_current_edit");
+            Assert.Contains("tv_current TextView \"32\"", device.Screen());
+            device.Tap("lvSubMainList 2");
+            device.Tap("btnLeftKnee");
+            device.Tap("btnAddNote");
+            device.Type("etCurrent", "Twisted it running.");
+            device.Tap("btnAddNote");
+            device.Tap("lvSubMainList 4");
+            device.Tap("btnUpdateBefore");
+            device.Type("etBeforeEdit", "95");
+            device.Enter("etBeforeEdit");
+            device.Tap("lvSubMainList 5");
+            device.Tap("btnUpdate");
+            device.Type("tv_estEdit", "5.6");
+            device.Enter("tv_estEdit");
+            Assert.Contains("plotView PlotView chart 5.6", device.Screen());
+
+            Assert.Equal(new[] { ("body", 25, 32.0), ("bloodsugar", 4, 95.0), ("a1c", 1, 5.6) },
+                Tracked(t => t.Measurements.Select(m => (m.Kind, m.MeasurementTypeId, m.Value)).ToArray()));
+            Assert.Equal("Twisted it running.", Tracked(t => t.Notes.Single(n => n.Kind == "pain").Note));
+        }
+
+        [Fact]
+        public async Task A_picked_picture_is_uploaded_shown_and_deleted()
+        {
+            var device = await Tracker("pictures@example.com");
+            device.Tap("btnProgpic");
+            device.Tap("btnUploadPicture");
+            Assert.Contains("waiting for a result (9876): android.intent.action.PICK image/*", device.Screen());
+            device.DeliverPickedFile(Png(2000, 1500));
+            Assert.Contains("btnDeletePicture Button \"Delete\"", device.Screen());
+            var picture = Tracked(t => t.Pictures.Single());
+            Assert.Equal(1, picture.PositionId);
+
+            device.Tap("ivPictureThumbnail");
+            Assert.Contains("ivFullScreen ImageView image 2000x1500", device.Screen());
+            device.Tap("ivClose");
+            device.Tap("btnDeletePicture");
+            device.Tap("btnOk");
+
+            Assert.DoesNotContain("btnDeletePicture", device.Screen());
+            Assert.Empty(Tracked(t => t.Pictures));
+        }
+
+        [Fact]
+        public async Task The_user_is_on_the_leaderboard_of_all_and_of_its_organization()
+        {
+            var device = await Tracker("leader@example.com", points: 200, first: async () =>
+            {
+                await app.SignUpAsync("rival@example.com", Password);
+                var rival = app.Server.Data.Account.FindUser("rival@example.com");
+                app.Server.Data.Workouts.AddPoints(rival.Id, 300, "workout");
+                rival.OrganizationName = "Camp Sample";
+            });
+            user.OrganizationName = "Fort Example";
+            device.Tap("btnLeaderboard");
+            var overall = device.Screen();
+            device.Tap("spinnerLeaderBoard 1");
+            var organization = device.Screen();
+
+            Assert.DoesNotContain("lvLeader CorrectMvxRecyclerView 1 rows", overall);
+            Assert.Contains("tvLeaderPoints TextView \"200\"", overall);
+            Assert.Single(overall.Split("tvLeaderYou TextView \"YOU\"").Skip(1));
+            Assert.Contains("text1 TextView \"Fort Example\"", organization);
+            Assert.Contains("lvLeader CorrectMvxRecyclerView 1 rows", organization);
+            Assert.Contains("tvRank TextView \"1\"", organization);
+        }
+
+        [Fact]
+        public async Task A_prize_is_redeemed_with_the_shipping_details()
+        {
+            var device = await Tracker("prize@example.com", points: 900);
+            device.Tap("btnLeaderboard");
+            device.Tap("btnRedeem");
+            device.Tap("prizesRecyclerView 0");
+            Assert.Contains("txtPrize TextView \"WATER BOTTLE\"", device.Screen());
+            device.Tap("btnRedeem");
+            device.Type("txtName", "Ann Example");
+            device.Type("txtAd1", "1 Main St");
+            device.Type("txtCity", "Springfield");
+            device.Type("txtZip", "12345");
+            device.Tap("spinnerCountry 0");
+            device.Tap("spinState 1");
+            device.Tap("btnSubmit");
+
+            Assert.Contains("successImg ImageView image bg_submit_received", device.Screen());
+            var redemption = Tracked(t => t.Redemptions.Single());
+            Assert.Equal((1, "One Size", 500), (redemption.PrizeId, redemption.PrizeSize, redemption.Cost));
+            var address = redemption.ShippingInfo;
+            Assert.Equal(("Ann Example", "1 Main St", "Springfield", "Ohio", "12345", 1), (address.Fullname, address.Address1, address.City, address.StateName, address.Zip, address.CountryId));
+            device.Tap("btnBackToLeader");
+            Assert.Contains("tvRdmPts TextView \"Redeemable points: 400\"", device.Screen());
+        }
+
+        [Fact]
+        public async Task An_expired_user_is_refused_a_prize()
+        {
+            var device = await Tracker("lapsed@example.com", points: 900);
+            user.RoleType = "Expired";
+            device.Tap("btnLeaderboard");
+            device.Tap("btnRedeem");
+            device.Tap("prizesRecyclerView 0");
+            var screen = device.Screen();
+            device.Tap("btnRedeem");
+
+            Assert.Contains("txtRedeem TextView \"Prizes are not available during the trial.\"", screen);
+            Assert.Contains("btnRedeem Button \"Insufficient points\"", screen);
+            Assert.StartsWith("== PrizesView", device.Screen());
+            Assert.Empty(Tracked(t => t.Redemptions));
+        }
+
+        [Fact]
+        public async Task Too_few_points_leave_the_prize_unredeemable()
+        {
+            var device = await Tracker("short@example.com", points: 100);
+            device.Tap("btnLeaderboard");
+            device.Tap("btnRedeem");
+            device.Tap("prizesRecyclerView 0");
+
+            Assert.Contains("btnRedeem Button \"Insufficient points\"", device.Screen());
+            device.Tap("btnRedeem");
+            Assert.StartsWith("== PrizesView", device.Screen());
+        }
+
+        [Fact]
+        public async Task The_shipping_form_names_the_missing_fields()
+        {
+            var device = await Tracker("form@example.com", points: 900);
+            device.Tap("btnLeaderboard");
+            device.Tap("btnRedeem");
+            device.Tap("prizesRecyclerView 0");
+            device.Tap("btnRedeem");
+            device.Type("txtName", "Ann Example");
+            device.Tap("btnSubmit");
+
+            var screen = device.Screen();
+            Assert.StartsWith("== ShippingInfoView", screen);
+            Assert.Contains("toast: Please fill in the name, address, city, country.", screen);
+            Assert.Empty(Tracked(t => t.Redemptions));
+        }
+
+        /// <summary>A PNG file of the size (its header only, which is all the device reads).</summary>
+        private static string Png(int width, int height)
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"picked-{width}x{height}.png");
+            byte[] size(int v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+            File.WriteAllBytes(path, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52 }
+                .Concat(size(width)).Concat(size(height)).Concat(new byte[8]).ToArray());
+            return path;
+        }
+    }
+}
