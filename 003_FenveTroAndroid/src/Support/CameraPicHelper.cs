@@ -3,6 +3,8 @@ using Android.Graphics;
 using Android.Net;
 using Java.IO;
 using Java.Lang;
+using File = Java.IO.File;
+using Uri = Android.Net.Uri;
 
 namespace FenveTro.Android.Support
 {

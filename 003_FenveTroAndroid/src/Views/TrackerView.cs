@@ -9,7 +9,6 @@ using Android.Widget;
 using AndroidX.Core.Content;
 using FenveTro.Android.Support;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.Resources.Languages;
 using FenveTro.MVVM.Services;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross;
