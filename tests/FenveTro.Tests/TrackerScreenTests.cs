@@ -57,7 +57,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_scorecard_shows_points_rank_and_a_new_reward_then_its_info()
         {
-            var device = await Tracker("score@example.com", points: 1200);
+            var device = await Tracker("tracker-score@example.com", points: 1200);
             Assert.StartsWith("== ClaimPrizePopupView", device.Screen());
 
             device.Tap("btnClose");
@@ -77,7 +77,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_stats_show_a_logged_workout_overall_and_in_detail()
         {
-            var device = await Tracker("stats@example.com", workouts: new[] { ("Morning flow", false) });
+            var device = await Tracker("tracker-stats@example.com", workouts: new[] { ("Morning flow", false) });
             device.Tap("btnStats");
             var overall = device.Screen();
             device.Tap("workoutList 1");
@@ -95,7 +95,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_deleted_log_leaves_the_list_and_the_server()
         {
-            var device = await Tracker("delete@example.com", workouts: new[] { ("Morning flow", false), ("Evening flow", false) });
+            var device = await Tracker("tracker-delete@example.com", workouts: new[] { ("Morning flow", false), ("Evening flow", false) });
             device.Tap("btnStats");
             device.Tap("workoutList 1");
             device.Tap("btnDelete");
@@ -109,7 +109,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_custom_workout_is_renamed_from_its_header()
         {
-            var device = await Tracker("rename@example.com", workouts: new[] { ("My mix", true) });
+            var device = await Tracker("tracker-rename@example.com", workouts: new[] { ("My mix", true) });
             device.Tap("btnStats");
             device.Tap("workoutList 1");
             device.Tap("imgEditCustomWorkoutName");
@@ -124,7 +124,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_weight_and_a_blood_pressure_are_listed_and_charted()
         {
-            var device = await Tracker("weight@example.com");
+            var device = await Tracker("tracker-weight@example.com");
             device.Tap("btnViewMsr");
             device.Tap("btnWeightin");
             device.Type("CurrentWeightEdit", "182.5");
@@ -153,7 +153,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_other_measurement_screens_open_and_save()
         {
-            var device = await Tracker("measure@example.com");
+            var device = await Tracker("tracker-measure@example.com");
             device.Tap("btnViewMsr");
             device.Tap("lvSubMainList 1");
             device.Tap("btn_waist");
@@ -184,7 +184,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_picked_picture_is_uploaded_shown_and_deleted()
         {
-            var device = await Tracker("pictures@example.com");
+            var device = await Tracker("tracker-pictures@example.com");
             device.Tap("btnProgpic");
             device.Tap("btnUploadPicture");
             Assert.Contains("waiting for a result (9876): android.intent.action.PICK image/*", device.Screen());
@@ -206,10 +206,10 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_user_is_on_the_leaderboard_of_all_and_of_its_organization()
         {
-            var device = await Tracker("leader@example.com", points: 200, first: async () =>
+            var device = await Tracker("tracker-leader@example.com", points: 200, first: async () =>
             {
-                await app.SignUpAsync("rival@example.com", Password);
-                var rival = app.Server.Data.Account.FindUser("rival@example.com");
+                await app.SignUpAsync("tracker-rival@example.com", Password);
+                var rival = app.Server.Data.Account.FindUser("tracker-rival@example.com");
                 app.Server.Data.Workouts.AddPoints(rival.Id, 300, "workout");
                 rival.OrganizationName = "Camp Sample";
             });
@@ -230,7 +230,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_prize_is_redeemed_with_the_shipping_details()
         {
-            var device = await Tracker("prize@example.com", points: 900);
+            var device = await Tracker("tracker-prize@example.com", points: 900);
             device.Tap("btnLeaderboard");
             device.Tap("btnRedeem");
             device.Tap("prizesRecyclerView 0");
@@ -256,7 +256,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task An_expired_user_is_refused_a_prize()
         {
-            var device = await Tracker("lapsed@example.com", points: 900);
+            var device = await Tracker("tracker-lapsed@example.com", points: 900);
             user.RoleType = "Expired";
             device.Tap("btnLeaderboard");
             device.Tap("btnRedeem");
@@ -273,7 +273,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Too_few_points_leave_the_prize_unredeemable()
         {
-            var device = await Tracker("short@example.com", points: 100);
+            var device = await Tracker("tracker-short@example.com", points: 100);
             device.Tap("btnLeaderboard");
             device.Tap("btnRedeem");
             device.Tap("prizesRecyclerView 0");
@@ -286,7 +286,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_shipping_form_names_the_missing_fields()
         {
-            var device = await Tracker("form@example.com", points: 900);
+            var device = await Tracker("tracker-form@example.com", points: 900);
             device.Tap("btnLeaderboard");
             device.Tap("btnRedeem");
             device.Tap("prizesRecyclerView 0");
