@@ -52,6 +52,8 @@ namespace FenveTro.Tests
             SessionContext.IsAppVersionSupported = true;
             SessionContext.AvailablePoints = 0;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
+            SessionContext.IsRegisteredSignalRService = false;
+            SessionContext.DeepLinkingMessageContent = null;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {
@@ -77,8 +79,8 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
-        /// <summary>Signs a user up and makes it a Subscriber (its own paid purchase, profile completed), then logs it out; needs a started app.</summary>
-        public async Task SignUpSubscriberAsync(string email, string password)
+        /// <summary>Signs a user up and makes them a Subscriber by the test's own paid purchase, then logs out (the app shows no session).</summary>
+        public async Task SignUpSubscriberAsync(string email, string password = "secret-1")
         {
             await SignUpAsync(email, password);
             var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
@@ -86,18 +88,18 @@ namespace FenveTro.Tests
             login.Password = password;
             await login.DoLogin();
             Assert.True(login.IsAuthorized, login.ErrorText);
-            await TestApp.BuySubscriptionAsync();
+            await TestApp.SubscribeAsync();
             SecurityContext.Clear();
         }
 
-        /// <summary>Logs in on the login screen from the intro, as a user does.</summary>
-        public string LogIn(string email, string password)
+        /// <summary>Logs the user in on the login screen the app shows after its start (from the intro on a first run).</summary>
+        public void LogIn(string email, string password = "secret-1")
         {
-            Device.Tap("buttonLogin");
+            if (Device.TopActivity?.GetType().Name == "IntroCarouselView")
+                Device.Tap("buttonLogin");
             Device.Type("etEmail", email);
             Device.Type("etPassword", password);
             Device.Tap("btnLogin");
-            return Device.Screen();
         }
 
         public void Dispose()

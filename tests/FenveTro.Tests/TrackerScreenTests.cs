@@ -42,13 +42,19 @@ namespace FenveTro.Tests
                 {
                     Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
                 });
-            // The side menu's TRACKER row runs ShowScorecard; DashboardView, which shows the menu after log-in, is not in the build yet.
-            global::Android.OS.Looper.MainLooper.Invoke(() =>
+            if (device.TopActivity?.GetType().Name == "LoginView")
             {
-                new BaseViewModel().ShowScorecard.Execute();
-                return 0;
-            });
-            device.WaitIdle();
+                // Until DashboardView (the screen after the login, with the side menu) is in the build, the login
+                // stays on screen: the test runs what the menu's TRACKER row runs.
+                global::Android.OS.Looper.MainLooper.Invoke(() =>
+                {
+                    new BaseViewModel().ShowScorecard.Execute();
+                    return 0;
+                });
+                device.WaitIdle();
+            }
+            else
+                device.Tap("llSideMenu 3");
             return device;
         }
 
