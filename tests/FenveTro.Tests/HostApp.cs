@@ -50,6 +50,7 @@ namespace FenveTro.Tests
             FenveTro.Android.Views.RegisterView.currentFragment = null;
             SessionContext.LastVersionCheck = null;
             SessionContext.IsAppVersionSupported = true;
+            SessionContext.AvailablePoints = 0;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             SessionContext.IsRegisteredSignalRService = false;
             SessionContext.DeepLinkingMessageContent = null;

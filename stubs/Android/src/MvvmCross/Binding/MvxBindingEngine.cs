@@ -3,9 +3,9 @@
 // AllWorkouts.CategorizedVideos, "." the context itself), optionally ", Converter=Name, ConverterParameter=Value", or
 // "Target Name(Path[, Parameter])" with a registered value converter (Parameter a path, or a quoted or numeric
 // literal). Targets: a registered custom binding, Click (runs the command), Visible / Hidden, or a property of the
-// view; Text on an EditText and Checked are two-way unless ", Mode=OneWay". The view is updated on the UI thread
-// whenever a property along the path changes. MvxItemTemplate (@layout/name) is the row layout of a list
-// (LayoutInflater sets ItemTemplateId).
+// view; Text on an EditText and Checked are two-way (back through the converter's ConvertBack) unless ", Mode=OneWay".
+// The view is updated on the UI thread whenever a property along the path changes. MvxItemTemplate (@layout/name) is
+// the row layout of a list (LayoutInflater sets ItemTemplateId).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -107,7 +107,7 @@ namespace MvvmCross.Binding
             });
             var watch = new PathWatcher(source, path, Apply);
             Apply();
-            var back = oneWay ? null : TwoWay(view, target, source, path);
+            var back = oneWay ? null : TwoWay(view, target, source, path, value => converter == null ? value : ConvertBack(converter, value, parameter));
             return new Unbinder(() =>
             {
                 watch.Dispose();
@@ -143,18 +143,18 @@ namespace MvvmCross.Binding
 
         static bool Truthy(object value) => value is bool b ? b : value != null;
 
-        /// <summary>Text typed into an EditText and a checked state go back to the source property.</summary>
-        static IDisposable TwoWay(View view, string target, object source, string path)
+        /// <summary>Text typed into an EditText and a checked state go back to the source property (through the converter).</summary>
+        static IDisposable TwoWay(View view, string target, object source, string path, Func<object, object> back)
         {
             if (target == "Text" && view is EditText edit)
             {
-                EventHandler<Android.Text.TextChangedEventArgs> changed = (s, e) => SetSource(source, path, edit.Text);
+                EventHandler<Android.Text.TextChangedEventArgs> changed = (s, e) => SetSource(source, path, back(edit.Text));
                 edit.TextChanged += changed;
                 return new Unbinder(() => edit.TextChanged -= changed);
             }
             if (target == "Checked" && view is CompoundButton box)
             {
-                EventHandler<CompoundButton.CheckedChangeEventArgs> changed = (s, e) => SetSource(source, path, e.IsChecked);
+                EventHandler<CompoundButton.CheckedChangeEventArgs> changed = (s, e) => SetSource(source, path, back(e.IsChecked));
                 box.CheckedChange += changed;
                 return new Unbinder(() => box.CheckedChange -= changed);
             }
@@ -166,8 +166,21 @@ namespace MvvmCross.Binding
             var dot = path.LastIndexOf('.');
             var owner = dot < 0 ? source : Evaluate(source, path.Substring(0, dot));
             var property = owner?.GetType().GetProperty(path.Substring(dot + 1));
-            if (property?.CanWrite == true && !Equals(property.GetValue(owner), value))
+            if (value != MvxValueConverter.UnsetValue && property?.CanWrite == true && !Equals(property.GetValue(owner), value))
                 property.SetValue(owner, value);
+        }
+
+        /// <summary>The converter's value for the source; as in MvvmCross, none (UnsetValue) when it has no way back.</summary>
+        static object ConvertBack(IMvxValueConverter converter, object value, object parameter)
+        {
+            try
+            {
+                return converter.ConvertBack(value, typeof(object), parameter, CultureInfo.CurrentUICulture);
+            }
+            catch (NotImplementedException)
+            {
+                return MvxValueConverter.UnsetValue;
+            }
         }
 
         /// <summary>The value at the property path (null when a step is null or missing).</summary>
