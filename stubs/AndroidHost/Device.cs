@@ -177,6 +177,7 @@ namespace AndroidHost
                 NumberPicker n => "value " + n.Value,
                 Android.Webkit.WebView w => w.Loaded != null ? "loaded " + Shorten(w.Loaded) : "",
                 VideoView v => v.VideoUri != null ? "video " + v.VideoUri : "",
+                Com.Google.Android.Exoplayer2.UI.PlayerView p => p.Player is Com.Google.Android.Exoplayer2.SimpleExoPlayer { CurrentMediaItem: { } media } player ? (player.IsPlaying ? "playing " : "paused ") + media : "",
                 Spinner s => $"{s.ChildCount} items, selected {s.SelectedItemPosition}",
                 AdapterView a => a.ChildCount + " rows",
                 AndroidX.RecyclerView.Widget.RecyclerView r => r.ChildCount + " rows",
@@ -231,6 +232,8 @@ namespace AndroidHost
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
                 var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
+                if (row == null)
+                    view = Clicked(view) ?? view;
                 if (!view.Enabled)
                     throw new InvalidOperationException($"'{name}' is disabled.");
                 return row == null ? () => view.PerformClick() : TapRow(view, row.Value);
@@ -260,6 +263,9 @@ namespace AndroidHost
             });
             WaitIdle();
         }
+
+        /// <summary>The view a tap on this one reaches, as a touch does: it or the nearest parent that handles clicks.</summary>
+        static View Clicked(View view) => view == null || view.HasOnClickListeners() ? view : Clicked(view.Parent as View);
 
         static Action TapRow(View view, int row) => view switch
         {

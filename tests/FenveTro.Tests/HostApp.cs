@@ -71,6 +71,25 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
+        /// <summary>
+        /// Signs a user up and makes them a Subscriber through the app's view models (log in, a purchase the billing
+        /// stand-in answers paid for this call only, the profile completed), then ends that session: the test logs in
+        /// on the screens.
+        /// </summary>
+        public async Task<ServerData.User> SignUpSubscriberAsync(string email, string password)
+        {
+            await SignUpAsync(email, password);
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Init(null);
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            Assert.True(login.IsAuthorized, login.ErrorText);
+            await TestApp.PaySubscriptionAsync();
+            SecurityContext.Clear();
+            return Server.Data.Account.FindUser(email);
+        }
+
         public void Dispose()
         {
             Device?.Stop();

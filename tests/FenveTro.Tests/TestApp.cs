@@ -78,6 +78,13 @@ namespace FenveTro.Tests
         public async Task<ServerData.User> SignUpSubscriberAsync(string email = "sub@example.com", string password = "secret-1")
         {
             var user = await SignUpAsync(email, password);
+            await PaySubscriptionAsync();
+            return user;
+        }
+
+        /// <summary>The logged-in user buys the annual tier as InAppBillingService does (billing stand-in set paid for this purchase only) and completes the profile.</summary>
+        public static async Task PaySubscriptionAsync()
+        {
             var register = new RegisterViewModel();
             await register.GetProductList((int)SubscriptionPlatform.Android);
             var tier = register.RetrievedSignupTiers.First(t => t.IsBestValue);
@@ -113,7 +120,6 @@ namespace FenveTro.Tests
             };
             await register.UpdateMissingProfilePropertiesAsync();
             Assert.False(register.HasException, register.ErrorBaseMessage);
-            return user;
         }
 
         public void Dispose()

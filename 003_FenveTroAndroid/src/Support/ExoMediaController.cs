@@ -21,6 +21,8 @@ using System;
 using static Android.Media.AudioManager;
 using Exception = System.Exception;
 using View = Android.Views.View;
+using AudioAttributes = Com.Google.Android.Exoplayer2.Audio.AudioAttributes;
+using Stream = Android.Media.Stream;
 
 namespace FenveTro.Android.Support
 {

@@ -49,7 +49,6 @@ using MvvmCross;
 using MvvmCross.Platforms.Android.Binding.Views;
 using AndroidX.Work;
 using Microsoft.Maui.ApplicationModel;
-using FenveTro.Android.Views.Dialogs;
 using AndroidX.RecyclerView.Widget;
 using AlertDialog = Android.App.AlertDialog;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
@@ -294,7 +293,7 @@ namespace FenveTro.Android.Views
             await ShowReferralDialog();
 
             if(viewModel.ShouldRatePopupDisplay()) {
-                AppRater.ShowLoveDialog(this, viewModel, GoogleCrashlyticsHelper);
+                AppRater.ShowLoveDialog(this, viewModel, xc);
             }
 
         }
@@ -1011,7 +1010,7 @@ namespace FenveTro.Android.Views
             {
                 try
                 {
-                    GoogleCrashlyticsHelper.LogClick("AlarmAppDownloadButton");
+                    xc.LogClick("AlarmAppDownloadButton");
                     StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("market://details?id=com.fenvetro.alarm.android")));
                 }
                 catch (ActivityNotFoundException)
@@ -1021,7 +1020,7 @@ namespace FenveTro.Android.Views
             }
             else
             {
-                GoogleCrashlyticsHelper.LogClick("AlarmAppSetAlarmButton");
+                xc.LogClick("AlarmAppSetAlarmButton");
                 var setAlarmOrTimerPackage = "com.fenvetro.alarm.android";
                 var intent = new Intent(Intent.ActionMain);
                 intent.AddCategory(Intent.CategoryLauncher);
@@ -1082,7 +1081,7 @@ namespace FenveTro.Android.Views
         }
         private void BtnScoreCard_Click(object sender, EventArgs e)
         {
-            GoogleCrashlyticsHelper.LogClick("ScoreCardButton");
+            xc.LogClick("ScoreCardButton");
 
             CustomAdapter.SelectedMenu = 3;
             viewModel.ShowScorecard.Execute();
@@ -1097,7 +1096,7 @@ namespace FenveTro.Android.Views
             wvDash.SetWebViewClient(new WebViewClient());
             wvDash.Settings.JavaScriptEnabled = true;
             wvDash.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
-            GoogleCrashlyticsHelper.LogClick("DDPNewsHyperLink");
+            xc.LogClick("DDPNewsHyperLink");
             wvDash.LoadUrl(ddpNews.News.Hyperlink);
         }
         private void IbCloseWeb_Click(object sender, EventArgs e)
@@ -1587,6 +1586,7 @@ namespace FenveTro.Android.Views
             pbGetStarted.Visibility = ViewStates.Visible;
             playerViewGetStarted.SetBackgroundColor(Color.Transparent);
 
+            contentUri = global::Android.Net.Uri.Parse(getStarted.GetStarted.MobileCDNObjectName);
             wmcGetStart = new ExoMediaController(this, rlVidFrame, simpleExoPlayer, playerViewGetStarted, getStarted.GetStarted.MobileCDNObjectName, getStarted.GetStarted.Title, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl);
 
             if (!getStarted.GetStarted.MobileCDNObjectName.Contains("m3u8"))
@@ -2884,7 +2884,7 @@ namespace FenveTro.Android.Views
                 var totalDuration2 = totalDuration;
                 var completionRate = CalculationHelper.CalculateCompletedPercentage(playedDurationInSeconds, totalDuration2);
 
-                GoogleCrashlyticsHelper.LogContent(itemName, itemType, "Dashboard", playedDurationFormat.ToString(@"hh\:mm\:ss"), completionRate, viewDuration.ToString(@"hh\:mm\:ss"));
+                xc.LogContent(itemName, itemType, "Dashboard", playedDurationFormat.ToString(@"hh\:mm\:ss"), completionRate, viewDuration.ToString(@"hh\:mm\:ss"));
             }
             catch (Exception ex)
             {
@@ -2967,7 +2967,7 @@ namespace FenveTro.Android.Views
                 await Task.Run(() => referralViewModel.SendSelectedReferral(selectedReferral.Id));
                 PopupHelper.DismissLoadingDialog(this);
 
-                if (viewModel.HasException) {
+                if (referralViewModel.HasException) {
                     PopupHelper.ShowAlertDialog(this,
                         "",
                         GetString(Resource.String.there_was_an_error_processing_that_request),

@@ -62,7 +62,7 @@ namespace Android.App
             SetContentView(view);
         }
 
-        public View FindViewById(int id) => Window.DecorView.FindViewById(id);
+        public virtual View FindViewById(int id) => Window.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
@@ -120,7 +120,15 @@ namespace Android.App
         {
         }
 
+        /// <summary>The framework's id of the title view (android:id/alertTitle), as Resources.GetIdentifier gives it.</summary>
+        internal const int TitleId = 0x01020400;
+
+        Android.Widget.TextView titleView;
+
         public string Message { get; set; }
+
+        /// <summary>The view with the id; for android:id/alertTitle the title view (the host shows Title).</summary>
+        public override View FindViewById(int id) => id == TitleId ? titleView ??= new Android.Widget.TextView(Context) { Text = Title } : base.FindViewById(id);
 
         /// <summary>The list items (SetItems / SetSingleChoiceItems) and their click handler.</summary>
         public string[] Items { get; internal set; }

@@ -45,6 +45,8 @@ namespace Android.Content.Res
                 defType = name.Substring(name.IndexOf(':') + 1, slash - name.IndexOf(':') - 1);
                 name = name.Substring(slash + 1);
             }
+            if (defPackage == "android" && defType == "id" && name == "alertTitle")
+                return Android.App.AlertDialog.TitleId;
             return defType == null ? 0 : AndroidDevice.ResourceId(name, defType);
         }
 

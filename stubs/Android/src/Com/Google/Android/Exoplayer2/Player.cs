@@ -137,6 +137,9 @@ namespace Com.Google.Android.Exoplayer2
             }
         }
 
+        /// <summary>The media item of the prepared source (null before Prepare).</summary>
+        public MediaItem CurrentMediaItem => (source as BaseMediaSource)?.MediaItem;
+
         public int AudioSessionId => 0;
 
         public int BufferedPercentage => 0;
