@@ -63,7 +63,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_subscriber_sees_the_tiles_points_and_rank_from_the_server()
         {
-            var (device, _) = await LogIn("tiles@example.com", arrange: user => app.Server.Data.Workouts.AddPoints(user.Id, 1250, "Welcome"));
+            var (device, _) = await LogIn("dash-tiles@example.com", arrange: user => app.Server.Data.Workouts.AddPoints(user.Id, 1250, "Welcome"));
 
             var screen = device.Screen();
             Assert.StartsWith("== DashboardView", screen);
@@ -84,7 +84,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_tiles_open_the_workout_the_live_class_the_custom_workout_the_recipe_and_the_scorecard()
         {
-            var (device, user) = await LogIn("routes@example.com");
+            var (device, user) = await LogIn("dash-routes@example.com");
             var next = app.Server.Data.Programs.ProgramOf(user).Weeks.Single(w => w.Number == 1).Workouts.OrderBy(x => x.Day).ThenBy(x => x.Ordinal).First();
             var live = app.Server.Data.Workouts.LiveWorkouts.First();
             shown.PassOn = false;
@@ -109,7 +109,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_news_link_opens_its_page_over_the_tiles_and_back_closes_it()
         {
-            var (device, _) = await LogIn("news@example.com");
+            var (device, _) = await LogIn("dash-news@example.com");
 
             device.Tap("ibNewsLink");
             var page = device.Screen();
@@ -123,7 +123,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Without_the_alarm_app_the_alarm_tile_links_to_its_store_page()
         {
-            var (device, _) = await LogIn("alarm@example.com");
+            var (device, _) = await LogIn("dash-alarm@example.com");
             Assert.Contains("tvAlarmText TextView \"AVAILABLE ON GOOGLE PLAY:\"", device.Screen());
 
             device.Tap("DOWNLOAD APP");
@@ -134,7 +134,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task Offline_the_dashboard_shows_the_last_tiles_or_the_offline_tile_when_none_are_kept()
         {
-            var (device, user) = await LogIn("offline@example.com");
+            var (device, user) = await LogIn("dash-offline@example.com");
             Connectivity.SetNetworkAccess(NetworkAccess.None);
 
             device.Tap("llSideMenu 0");
@@ -152,7 +152,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_stored_unfinished_workout_is_offered_and_resumed_at_its_detail()
         {
-            var (device, user) = await LogIn("resume@example.com", arrange: user => Store(user, WorkoutTypes.NextUp, 5, 77));
+            var (device, user) = await LogIn("dash-resume@example.com", arrange: user => Store(user, WorkoutTypes.NextUp, 5, 77));
 
             Assert.Contains("You did not finish your last workout. Do you want to resume it?", device.Screen());
             device.Tap("Yes");
@@ -167,7 +167,7 @@ namespace FenveTro.Tests
         [InlineData(WorkoutTypes.Live, "No", typeof(DashboardViewModel))]
         public async Task The_resume_prompt_opens_a_custom_or_live_workout_or_forgets_it(WorkoutTypes type, string answer, Type opened)
         {
-            var (device, user) = await LogIn("resume-" + type + answer + "@example.com", arrange: user => Store(user, type, 9, null));
+            var (device, user) = await LogIn("dash-resume-" + type + answer + "@example.com", arrange: user => Store(user, type, 9, null));
 
             device.Tap(answer);
 
@@ -189,7 +189,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_referral_question_is_answered_once_and_the_server_keeps_the_answer()
         {
-            var (device, user) = await LogIn("referral@example.com", arrange: ForgetReferral);
+            var (device, user) = await LogIn("dash-referral@example.com", arrange: ForgetReferral);
             var source = app.Server.Data.SignUp.ReferralSources[1];
 
             Assert.Contains("How did you hear about us?", device.Screen());
@@ -205,7 +205,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_referral_answer_that_fails_to_send_offers_a_retry()
         {
-            var (device, _) = await LogIn("referral-retry@example.com", arrange: ForgetReferral);
+            var (device, _) = await LogIn("dash-referral-retry@example.com", arrange: ForgetReferral);
             device.Tap("rlReferralSources");
             device.Tap("OK");
             Connectivity.SetNetworkAccess(NetworkAccess.None);
@@ -227,8 +227,8 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_gift_subscription_is_announced_once()
         {
-            app.Server.Data.SignUp.GiftEmails.Add("gift@example.com");
-            var (device, _) = await LogIn("gift@example.com");
+            app.Server.Data.SignUp.GiftEmails.Add("dash-gift@example.com");
+            var (device, _) = await LogIn("dash-gift@example.com");
 
             var screen = device.Screen();
             device.Tap("Yes");
@@ -242,7 +242,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_completed_program_leads_to_the_program_change()
         {
-            var (device, _) = await LogIn("completed@example.com", arrange: user => app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-15));
+            var (device, _) = await LogIn("dash-completed@example.com", arrange: user => app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-15));
 
             Assert.True(shown.Last<ChangeProgramViewModel>().IsFromDashboard);
             Assert.True(SessionContext.ProgramComletionData.IsProgramCompleted);
@@ -251,7 +251,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_user_on_the_default_program_is_sent_to_program_selection()
         {
-            var (device, _) = await LogIn("default@example.com", programId: 1);
+            var (device, _) = await LogIn("dash-default@example.com", programId: 1);
 
             Assert.True(shown.Last<ProgramSelectionViewModel>().IsFromDashboard);
         }
@@ -259,8 +259,8 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_gifted_user_on_the_default_program_goes_to_program_selection_from_the_gift_notice()
         {
-            app.Server.Data.SignUp.GiftEmails.Add("gift-default@example.com");
-            var (device, _) = await LogIn("gift-default@example.com", programId: 1);
+            app.Server.Data.SignUp.GiftEmails.Add("dash-gift-default@example.com");
+            var (device, _) = await LogIn("dash-gift-default@example.com", programId: 1);
             Assert.IsType<DashboardViewModel>(shown.Latest);
 
             device.Tap("Yes");
@@ -271,7 +271,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task After_three_workouts_the_user_is_asked_to_rate_the_app_and_the_answer_is_kept()
         {
-            var (device, user) = await LogIn("rate@example.com", arrange: LogThreeWorkouts);
+            var (device, user) = await LogIn("dash-rate@example.com", arrange: LogThreeWorkouts);
 
             device.Tap("Yeah, I love it!");
             device.Tap("Absolutely!");
@@ -283,7 +283,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_user_who_does_not_love_the_app_is_offered_the_feedback_page()
         {
-            var (device, user) = await LogIn("feedback@example.com", arrange: LogThreeWorkouts);
+            var (device, user) = await LogIn("dash-feedback@example.com", arrange: LogThreeWorkouts);
 
             device.Tap("It could be better");
             device.Tap("Send Feedback");
@@ -306,7 +306,7 @@ namespace FenveTro.Tests
             SessionContext.IsVersionAlreadyChecked = false;
             try
             {
-                var (device, _) = await LogIn("newer@example.com");
+                var (device, _) = await LogIn("dash-newer@example.com");
                 Assert.Contains("-- dialog \"New Version\"", device.Screen());
 
                 device.Tap("Update");
@@ -323,7 +323,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_version_no_longer_supported_offers_the_update_and_the_support_page()
         {
-            var (device, _) = await LogIn("unsupported@example.com");
+            var (device, _) = await LogIn("dash-unsupported@example.com");
             var minimum = app.Server.Data.Account.MinimumVersion;
             app.Server.Data.Account.MinimumVersion = "9.0.0";
             SessionContext.LastVersionCheck = null;
@@ -348,7 +348,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_support_screen_opens_the_help_page()
         {
-            var (device, _) = await LogIn("support@example.com");
+            var (device, _) = await LogIn("dash-support@example.com");
 
             var dashboard = (BaseViewModel)((MvvmCross.Platforms.Android.Views.MvxActivity)device.TopActivity).ViewModel;
             global::Android.OS.Looper.MainLooper.Invoke(() =>
@@ -372,11 +372,11 @@ namespace FenveTro.Tests
                 typeof(GuideViewModel), typeof(NutritionPlanSelectionViewModel), typeof(NutritionRecipesViewModel),
                 typeof(PriverenViewModel), typeof(MessagesViewModel), typeof(SettingsViewModel)
             };
-            var (device, _) = await LogIn("menu@example.com");
+            var (device, _) = await LogIn("dash-menu@example.com");
             for (int row = 0; row < rows.Length; row++)
             {
                 if (device.TopActivity is not FenveTro.Android.Views.DashboardView)
-                    device = LogInAgain("menu@example.com");
+                    device = LogInAgain("dash-menu@example.com");
                 device.Tap("llSideMenu " + row);
 
                 Assert.IsType(rows[row], shown.Latest);
@@ -385,7 +385,7 @@ namespace FenveTro.Tests
                     Assert.StartsWith("== " + view.Name, device.Screen());
             }
 
-            device = LogInAgain("menu@example.com");
+            device = LogInAgain("dash-menu@example.com");
             device.Tap("llSideMenu 10");
             Assert.Contains("Are you sure you want to log out, Ann?", device.Screen());
             device.Tap("Yes");
@@ -406,7 +406,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task The_get_started_video_plays_in_its_tile_and_is_kept_as_watched()
         {
-            var (device, user) = await LogIn("get-started@example.com");
+            var (device, user) = await LogIn("dash-get-started@example.com");
             OnATablet();
 
             device.Tap("GET STARTED");
@@ -418,7 +418,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_custom_video_tile_plays_in_its_tile()
         {
-            var (device, _) = await LogIn("custom-video@example.com");
+            var (device, _) = await LogIn("dash-custom-video@example.com");
             OnATablet();
 
             device.Tap("STRETCH BREAK");
@@ -429,7 +429,7 @@ namespace FenveTro.Tests
         [Fact]
         public async Task With_no_cast_device_found_the_tv_tile_plays_on_the_device()
         {
-            var (device, user) = await LogIn("cast@example.com");
+            var (device, user) = await LogIn("dash-cast@example.com");
             OnATablet();
 
             device.Tap("BEFORE YOU START POWER BUILDER");
@@ -438,6 +438,20 @@ namespace FenveTro.Tests
             Assert.Contains("playerViewDdpCustom PlayerView playing https://cdn.fitstream.example/prod-cdn/beginner-basics-intro.m3u8", screen);
             Assert.DoesNotContain("mediaRouteButtonCustom", screen);
             Assert.True(app.Server.Data.Dashboard.HasWatched(user.Id, 401));
+        }
+
+        [Fact]
+        public async Task On_a_phone_a_tiles_video_plays_in_the_full_screen_player_and_back_returns_to_the_tiles()
+        {
+            var (device, _) = await LogIn("dash-phone@example.com");
+
+            device.Tap("STRETCH BREAK");
+            var player = device.Screen();
+            device.Back();
+
+            Assert.StartsWith("== VideoPlayer", player);
+            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/stretch-break.m3u8", player);
+            Assert.Contains("tvCustomTitle TextView \"STRETCH BREAK\"", device.Screen());
         }
 
         /// <summary>The screen is a tablet's (the app read a phone's at its start): the tiles play their videos in place.</summary>

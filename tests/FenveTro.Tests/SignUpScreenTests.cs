@@ -114,8 +114,7 @@ namespace FenveTro.Tests
             device.Tap("OK");
             device.Tap("btn_save");
 
-            // DashboardView is not in the build yet: the navigation to its view model is what shows.
-            Assert.Contains("Could not find view for FenveTro.MVVM.ViewModels.DashboardViewModel", device.Screen());
+            Assert.StartsWith("== DashboardView", device.Screen());
             var user = app.Server.Data.Account.FindUser("paid@example.com");
             Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
             var profile = app.Server.Data.SignUp.ProfileOf(user.Id);

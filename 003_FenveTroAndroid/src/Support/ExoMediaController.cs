@@ -301,7 +301,7 @@ namespace FenveTro.Android.Support
                 context.GetType() == typeof(DashboardView)
                 )
             {
-                Intent intent = new Intent(context, typeof(VideoPlayer));
+                Intent intent = new Intent(context, typeof(Views.VideoPlayer));
                 intent.PutExtra("title", title);
                 intent.PutExtra("cast", chromecastUrl);
                 intent.PutExtra("img", imageUrl);
