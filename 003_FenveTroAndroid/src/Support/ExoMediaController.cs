@@ -295,7 +295,6 @@ namespace FenveTro.Android.Support
             // Exact type checks are used, so subclasses of these views take the in-place path
             // instead of opening VideoPlayer.
             if (context.GetType() == typeof(PriverenDetailsView) ||
-                context.GetType() == typeof(NutritionPlanDetailView) ||
                 context.GetType() == typeof(NutritionRecipeDetailView) ||
                 context.GetType() == typeof(NutritionRecipeSummaryView) ||
                 context.GetType() == typeof(DashboardView)
