@@ -49,14 +49,12 @@ namespace FenveTro.Tests
             SessionContext.HasUserGiftSubscription = false;
             SessionContext.DeepLinkingMessageContent = null;
             var device = app.Start();
-            var user = await app.SignUpSubscriberAsync(email, Password);
+            await app.SignUpSubscriberAsync(email, Password);
+            var user = app.Server.Data.Account.FindUser(email);
             app.Server.Data.Programs.Change(user, programId, true);
             arrange?.Invoke(user);
             shown = Shown.Install(true);
-            device.Tap("buttonLogin");
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn(email, Password);
             return (device, user);
         }
 
@@ -397,9 +395,7 @@ namespace FenveTro.Tests
         {
             var device = app.Start(install: false);
             shown = Shown.Install(true);
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn(email, Password);
             return device;
         }
 

@@ -51,6 +51,8 @@ namespace FenveTro.Tests
             SessionContext.LastVersionCheck = null;
             SessionContext.IsAppVersionSupported = true;
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
+            SessionContext.IsRegisteredSignalRService = false;
+            SessionContext.DeepLinkingMessageContent = null;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {
@@ -76,23 +78,27 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
-        /// <summary>
-        /// Signs a user up and makes them a Subscriber through the app's view models (log in, a purchase the billing
-        /// stand-in answers paid for this call only, the profile completed), then ends that session: the test logs in
-        /// on the screens.
-        /// </summary>
-        public async Task<ServerData.User> SignUpSubscriberAsync(string email, string password)
+        /// <summary>Signs a user up and makes them a Subscriber by the test's own paid purchase, then logs out (the app shows no session).</summary>
+        public async Task SignUpSubscriberAsync(string email, string password = "secret-1")
         {
             await SignUpAsync(email, password);
             var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Init(null);
             login.Email = email;
             login.Password = password;
             await login.DoLogin();
             Assert.True(login.IsAuthorized, login.ErrorText);
-            await TestApp.PaySubscriptionAsync();
+            await TestApp.SubscribeAsync();
             SecurityContext.Clear();
-            return Server.Data.Account.FindUser(email);
+        }
+
+        /// <summary>Logs the user in on the login screen the app shows after its start (from the intro on a first run).</summary>
+        public void LogIn(string email, string password = "secret-1")
+        {
+            if (Device.TopActivity?.GetType().Name == "IntroCarouselView")
+                Device.Tap("buttonLogin");
+            Device.Type("etEmail", email);
+            Device.Type("etPassword", password);
+            Device.Tap("btnLogin");
         }
 
         public void Dispose()

@@ -42,7 +42,8 @@ namespace MvvmCross.Binding
         static void Walk(View view, Action<View> visit)
         {
             visit(view);
-            if (view is ViewGroup group)
+            // A list's rows are bound to their items by its adapter.
+            if (view is ViewGroup group && view is not AdapterView && view is not AndroidX.RecyclerView.Widget.RecyclerView)
                 for (int i = 0; i < group.ChildCount; i++)
                     Walk(group.GetChildAt(i), visit);
         }
