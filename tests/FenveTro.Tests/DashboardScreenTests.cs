@@ -41,13 +41,10 @@ namespace FenveTro.Tests
 
         /// <summary>
         /// A new install: a Subscriber on the program (2: "Power Builder" from this week) logs in on the screens and the
-        /// dashboard opens (with no gift or link left from other tests). The arrangement runs on the server before the
-        /// login; the screens shown are recorded.
+        /// dashboard opens. The arrangement runs on the server before the login; the screens shown are recorded.
         /// </summary>
         private async Task<(Device Device, ServerData.User User)> LogIn(string email, int programId = 2, Action<ServerData.User> arrange = null)
         {
-            SessionContext.HasUserGiftSubscription = false;
-            SessionContext.DeepLinkingMessageContent = null;
             var device = app.Start();
             await app.SignUpSubscriberAsync(email, Password);
             var user = app.Server.Data.Account.FindUser(email);

@@ -53,6 +53,8 @@ namespace FenveTro.Tests
             Plugin.InAppBilling.CrossInAppBilling.SetPaidForTests(false);
             SessionContext.IsRegisteredSignalRService = false;
             SessionContext.DeepLinkingMessageContent = null;
+            SessionContext.HasUserGiftSubscription = false;
+            FenveTro.Android.Session.AreImagesCreated = false;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
             {

@@ -34,28 +34,16 @@ namespace FenveTro.Tests
 
         private IDatabaseService Db => Mvx.IoCProvider.Resolve<IDatabaseService>();
 
-        /// <summary>A new install where a subscriber (of the given role on the back end) has logged in.</summary>
+        /// <summary>A new install where a subscriber (of the given role on the back end) has logged in: the dashboard shows.</summary>
         private async Task<int> LogIn(string email, string role = "Subscriber", string link = null)
         {
             app.Start(link: link);
             await app.SignUpSubscriberAsync(email);
             var user = app.Server.Data.Account.FindUser(email);
             user.RoleType = role;
+            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
+            app.Server.Data.Programs.Change(user, 2, true);
             app.LogIn(email);
-            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test
-            // does what the dashboard's start does (its session images, which set the downloads' folder) and opens
-            // the user guide with the side menu's command (a screen after the login, with the menu).
-            if (Device.TopActivity?.GetType().Name == "LoginView")
-            {
-                global::Android.OS.Looper.MainLooper.Invoke(() =>
-                {
-                    FenveTro.Android.Session.SetupDashboardImages(Device.TopActivity);
-                    new BaseViewModel().ShowGuideCommand.Execute(null);
-                    return 0;
-                });
-                Device.WaitIdle();
-                Device.Screen();
-            }
             return user.Id;
         }
 
