@@ -341,17 +341,12 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task The_support_screen_opens_the_help_page()
+        public async Task The_settings_support_screen_opens_the_help_page()
         {
             var (device, _) = await LogIn("dash-support@example.com");
 
-            var dashboard = (BaseViewModel)((MvvmCross.Platforms.Android.Views.MvxActivity)device.TopActivity).ViewModel;
-            global::Android.OS.Looper.MainLooper.Invoke(() =>
-            {
-                dashboard.ShowSupportCommand.Execute(null);
-                return 0;
-            });
-            device.WaitIdle();
+            device.Tap("llSideMenu 9");
+            device.Tap("btnSupport");
             Assert.StartsWith("== SupportView", device.Screen());
             device.Tap("btnContactSupport");
 

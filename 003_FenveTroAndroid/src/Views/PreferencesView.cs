@@ -18,7 +18,6 @@ using Com.Google.Android.Exoplayer2.Upstream;
 using Com.Google.Android.Exoplayer2.UI;
 using Com.Google.Android.Exoplayer2.Util;
 using FenveTro.Android.Adapters;
-using FenveTro.Android.MvxBindingClasses;
 using FenveTro.Android.Support;
 using FenveTro.Android.Support.VideoPlayer;
 using FenveTro.MVVM;
