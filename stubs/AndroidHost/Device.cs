@@ -178,6 +178,7 @@ namespace AndroidHost
                 Android.Webkit.WebView w => w.Loaded != null ? "loaded " + Shorten(w.Loaded) : "",
                 VideoView v => v.VideoUri != null ? "video " + v.VideoUri : "",
                 OxyPlot.Xamarin.Android.PlotView plot => plot.Model == null ? "" : "chart " + string.Join(" | ", plot.Model.Series.Select(Points)),
+                Com.Google.Android.Exoplayer2.UI.PlayerView p => p.Player is Com.Google.Android.Exoplayer2.SimpleExoPlayer { CurrentMediaItem: { } media } player ? (player.IsPlaying ? "playing " : "paused ") + media : "",
                 Spinner s => $"{s.ChildCount} items, selected {s.SelectedItemPosition}",
                 AdapterView a => a.ChildCount + " rows",
                 AndroidX.RecyclerView.Widget.RecyclerView r => r.ChildCount + " rows",

@@ -38,21 +38,9 @@ namespace FenveTro.Tests
             await app.SignUpSubscriberAsync(email, Password);
             var user = app.Server.Data.Account.FindUser(email);
             user.RoleType = role ?? user.RoleType;
+            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
+            app.Server.Data.Programs.Change(user, 2, true);
             app.LogIn(email, Password);
-            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test does
-            // what the dashboard's start does (its session images, which set the downloads' folder) and opens the user
-            // guide with the side menu's command (a screen after the login, with the menu).
-            if (device.TopActivity?.GetType().Name == "LoginView")
-            {
-                global::Android.OS.Looper.MainLooper.Invoke(() =>
-                {
-                    FenveTro.Android.Session.SetupDashboardImages(device.TopActivity);
-                    new BaseViewModel().ShowGuideCommand.Execute(null);
-                    return 0;
-                });
-                device.WaitIdle();
-                device.Screen();
-            }
             return (device, user);
         }
 

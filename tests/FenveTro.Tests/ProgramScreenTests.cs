@@ -24,28 +24,23 @@ namespace FenveTro.Tests
             this.app = app;
         }
 
-        /// <summary>A Subscriber (paid by the test) logs in on the login screen; arrange changes the server's data first.</summary>
+        /// <summary>A Subscriber (paid by the test) logs in on the login screen and is on the dashboard; arrange changes the server's data first.</summary>
         private async Task<(Device, ServerData.User)> LogIn(string email, Action<ServerData.User> arrange = null)
         {
             var device = app.Start();
             await app.SignUpSubscriberAsync(email, Password);
             arrange?.Invoke(app.Server.Data.Account.FindUser(email));
-            device.Tap("buttonLogin");
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn(email, Password);
+            // The dashboard sends a user on the default program to the program selection; Back returns to the dashboard.
+            if (device.Screen().StartsWith("== ProgramSelectionView"))
+                device.Back();
             return (device, app.Server.Data.Account.FindUser(email));
         }
 
-        /// <summary>Opens my program as the side menu's row does (ShowMyProgramCommand) and closes the first visit's introduction.</summary>
+        /// <summary>Opens my program from the side menu and closes the first visit's introduction.</summary>
         private static string OpenMyProgram(Device device)
         {
-            global::Android.OS.Looper.MainLooper.Invoke(() =>
-            {
-                new BaseViewModel().ShowMyProgramCommand.Execute();
-                return 0;
-            });
-            device.WaitIdle();
+            device.Tap("llSideMenu 1");
             var screen = device.Screen();
             if (screen.Contains("cancelBtn"))
                 device.Tap("cancelBtn");
@@ -59,6 +54,14 @@ namespace FenveTro.Tests
             var start = lines.FindIndex(l => l.StartsWith("txt_week TextView \"WEEK " + n + "\""));
             var rows = lines.Skip(start + 1).TakeWhile(l => !l.StartsWith("cellButton") && !l.StartsWith("img_drag_drop")).ToList();
             return rows.Where(l => l.StartsWith("txtDay")).Select((l, i) => l.Split('"')[1] + " " + rows.Where(r => r.StartsWith("txtVideoName")).ElementAt(i).Split('"')[1]).ToArray();
+        }
+
+        /// <summary>Opens the settings from the side menu, then their preferences tab.</summary>
+        private static string OpenPreferences(Device device)
+        {
+            device.Tap("llSideMenu 9");
+            device.Tap("prefBtn");
+            return device.Screen();
         }
 
         private ServerData.UserWeek Week(ServerData.User user, int number) => app.Server.Data.Programs.ProgramOf(user).Weeks.Single(w => w.Number == number);
@@ -198,6 +201,36 @@ namespace FenveTro.Tests
 
             Assert.StartsWith("== ProgramSelectionView", device.Screen());
             Assert.Equal("Open Body", app.Server.Data.Programs.ProgramOf(user).Program.Name);
+        }
+
+        [Fact]
+        public async Task Preferences_are_saved_and_shown_again()
+        {
+            var (device, user) = await LogIn("prefs@example.com");
+            var screen = OpenPreferences(device);
+            Assert.Contains("btnSettingSave Button \"Save\" (disabled)", screen);
+            Assert.Contains("cbPg CheckBox [x] \"PG\"", screen);
+
+            device.Tap("cbR");
+            device.Tap("cbMetric");
+            device.Tap("cbForceWebBandwidth");
+            device.Tap("cbEmailPromotions");
+            device.Tap("tvHrMinValue");
+            device.Type("np", "100");
+            device.Tap("OK");
+            device.Tap("btnSettingSave");
+            Assert.Contains("toast: Settings saved", device.Screen());
+
+            var prefs = app.Server.Data.Programs.PreferencesOf(user);
+            Assert.Equal((false, true, true, true, 100), (prefs.PgRating, user.IsMeasurementMetric, prefs.LowBandwithWeb, prefs.HasMarketingMailRestriction, user.ZoneLower));
+            device.Tap("btnPref");
+            screen = device.Screen();
+            Assert.StartsWith("== PreferencesView", screen);
+            Assert.Contains("cbR CheckBox [x] \"R\"", screen);
+            Assert.Contains("cbMetric CheckBox [x] \"Metric\"", screen);
+            Assert.Contains("cbForceWebBandwidth CheckBox [x] \"On the web\"", screen);
+            Assert.Contains("cbEmailPromotions CheckBox [ ] \"Promotions\"", screen);
+            Assert.Contains("tvHrMinValue TextView \"100 bpm\"", screen);
         }
     }
 }

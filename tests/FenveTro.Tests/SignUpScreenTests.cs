@@ -52,7 +52,7 @@ namespace FenveTro.Tests
 
         /// <summary>
         /// Opens the subscription screen as the settings' subscription tab and the expired banner do
-        /// (ShowSubscriptionCommand); the settings screen is not in the build yet.
+        /// (ShowSubscriptionCommand).
         /// </summary>
         private static string OpenSubscription(Device device)
         {
@@ -114,8 +114,8 @@ namespace FenveTro.Tests
             device.Tap("OK");
             device.Tap("btn_save");
 
-            // DashboardView is not in the build yet: the navigation to its view model is what shows.
-            Assert.Contains("Could not find view for FenveTro.MVVM.ViewModels.DashboardViewModel", device.Screen());
+            // The dashboard sends the new user, on the default program, on to the program selection.
+            Assert.StartsWith("== ProgramSelectionView", device.Screen());
             var user = app.Server.Data.Account.FindUser("paid@example.com");
             Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
             var profile = app.Server.Data.SignUp.ProfileOf(user.Id);

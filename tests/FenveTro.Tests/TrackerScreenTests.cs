@@ -36,25 +36,15 @@ namespace FenveTro.Tests
             user = app.Server.Data.Account.FindUser(email);
             if (points > 0)
                 app.Server.Data.Workouts.AddPoints(user.Id, points, "workout");
+            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
+            app.Server.Data.Programs.Change(user, 2, true);
             app.LogIn(email, Password);
             foreach (var (name, custom) in workouts ?? new (string, bool)[0])
                 new WorkoutSummaryViewModel().SynchronizeWorkoutData(new WorkoutsCache
                 {
                     Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
                 });
-            if (device.TopActivity?.GetType().Name == "LoginView")
-            {
-                // Until DashboardView (the screen after the login, with the side menu) is in the build, the login
-                // stays on screen: the test runs what the menu's TRACKER row runs.
-                global::Android.OS.Looper.MainLooper.Invoke(() =>
-                {
-                    new BaseViewModel().ShowScorecard.Execute();
-                    return 0;
-                });
-                device.WaitIdle();
-            }
-            else
-                device.Tap("llSideMenu 3");
+            device.Tap("llSideMenu 3");
             return device;
         }
 

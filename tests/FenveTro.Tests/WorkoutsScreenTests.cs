@@ -45,19 +45,10 @@ namespace FenveTro.Tests
             await app.SignUpSubscriberAsync(email, Password);
             var user = app.Server.Data.Account.FindUser(email);
             user.RoleType = role;
+            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
+            app.Server.Data.Programs.Change(user, 2, true);
             app.LogIn(email, Password);
-            // Until DashboardView (the screen after the login) is in the build, the login stays on screen: the test
-            // does what the dashboard's start does (its session images, which set the downloads' folder) and runs the
-            // side menu's command for the workouts.
-            if (device.TopActivity?.GetType().Name == "LoginView")
-                Looper.MainLooper.Invoke(() =>
-                {
-                    FenveTro.Android.Session.SetupDashboardImages(device.TopActivity);
-                    new BaseViewModel().ShowWorkoutCommand.Execute(null);
-                    return 0;
-                });
-            else
-                device.Tap("llSideMenu 2");
+            device.Tap("llSideMenu 2");
             Wait("txtTagName TextView \"Strength\"");
             return user;
         }

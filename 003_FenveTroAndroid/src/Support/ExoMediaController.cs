@@ -21,6 +21,8 @@ using System;
 using static Android.Media.AudioManager;
 using Exception = System.Exception;
 using View = Android.Views.View;
+using AudioAttributes = Com.Google.Android.Exoplayer2.Audio.AudioAttributes;
+using Stream = Android.Media.Stream;
 
 namespace FenveTro.Android.Support
 {
@@ -293,13 +295,13 @@ namespace FenveTro.Android.Support
             // Exact type checks are used, so subclasses of these views take the in-place path
             // instead of opening VideoPlayer.
             if (context.GetType() == typeof(PriverenDetailsView) ||
-                context.GetType() == typeof(NutritionPlanDetailView) ||
+                context.GetType() == typeof(NutritionPlanDailyDetailsView) ||
                 context.GetType() == typeof(NutritionRecipeDetailView) ||
                 context.GetType() == typeof(NutritionRecipeSummaryView) ||
                 context.GetType() == typeof(DashboardView)
                 )
             {
-                Intent intent = new Intent(context, typeof(VideoPlayer));
+                Intent intent = new Intent(context, typeof(Views.VideoPlayer));
                 intent.PutExtra("title", title);
                 intent.PutExtra("cast", chromecastUrl);
                 intent.PutExtra("img", imageUrl);
