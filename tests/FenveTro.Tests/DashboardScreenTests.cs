@@ -354,7 +354,7 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task Each_side_menu_row_runs_its_command_and_opens_its_screen_when_in_the_build()
+        public async Task Each_side_menu_row_runs_its_command_and_opens_its_screen()
         {
             var rows = new[]
             {
@@ -370,9 +370,7 @@ namespace FenveTro.Tests
                 device.Tap("llSideMenu " + row);
 
                 Assert.IsType(rows[row], shown.Latest);
-                var view = typeof(FenveTro.Android.Views.DashboardView).Assembly.GetType("FenveTro.Android.Views." + rows[row].Name.Replace("ViewModel", "View"));
-                if (view != null)
-                    Assert.StartsWith("== " + view.Name, device.Screen());
+                Assert.StartsWith("== " + rows[row].Name.Replace("ViewModel", "View"), device.Screen());
             }
 
             device = LogInAgain("dash-menu@example.com");

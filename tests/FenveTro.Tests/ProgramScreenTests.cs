@@ -232,5 +232,22 @@ namespace FenveTro.Tests
             Assert.Contains("cbEmailPromotions CheckBox [ ] \"Promotions\"", screen);
             Assert.Contains("tvHrMinValue TextView \"100 bpm\"", screen);
         }
+
+        [Fact]
+        public async Task Reminders_turned_on_put_the_programs_workouts_from_today_in_the_calendar()
+        {
+            var (device, user) = await LogIn("reminders@example.com");
+            OpenPreferences(device);
+            device.Tap("cbReminder");
+            device.Tap("btnSettingSave");
+            // The dashboard's start syncs the calendar with the program's reminder data.
+            device.Tap("llSideMenu 0");
+
+            var calendars = Plugin.Calendars.CrossCalendars.Current;
+            var events = await calendars.GetEventsAsync((await calendars.GetCalendarsAsync()).Single(), DateTime.Today.AddDays(-7), DateTime.Today.AddDays(7));
+            var expected = Enumerable.Range(0, 7).Select(d => DateTime.Today.AddDays(d))
+                .SelectMany(date => Day(user, 1 + (date - DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek)).Days / 7, (int)date.DayOfWeek).Select(name => name + " " + date.ToString("MM-dd")));
+            Assert.Equal(expected, events.Select(e => e.Name + " " + e.Start.ToString("MM-dd")));
+        }
     }
 }

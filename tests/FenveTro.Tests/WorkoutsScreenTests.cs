@@ -252,11 +252,9 @@ namespace FenveTro.Tests
         {
             var user = await OpenWorkouts("workouts-live@example.com");
 
-            // The dashboard's next-live tile opens the class (its command, while the dashboard is not in the build).
-            if (device.TopActivity?.GetType().Name == "DashboardView")
-                device.Tap("ibShowLiveDetails");
-            else
-                Looper.MainLooper.Invoke(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LiveWorkoutDetailViewModel, object>(new { liveWorkoutId = 1 }));
+            // The dashboard's next-live tile opens the class.
+            device.Tap("llSideMenu 0");
+            device.Tap("ibShowLiveDetails");
             var detail = Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
             device.Tap("btnPlay");

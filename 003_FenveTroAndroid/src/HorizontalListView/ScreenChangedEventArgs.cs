@@ -1,0 +1,11 @@
+using System;
+
+namespace HorizontalListView
+{
+    /// <summary>
+    /// The event data that ScreenChangedEventHandler carries.
+    /// </summary>
+    public class ScreenChangedEventArgs : EventArgs
+    {
+    }
+}
