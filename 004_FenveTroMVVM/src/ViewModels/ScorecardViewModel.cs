@@ -1,14 +1,10 @@
 using System.Runtime.CompilerServices;
+using FenveTro.MVVM.Models;
+using FenveTro.MVVM.Services;
 
 namespace FenveTro.MVVM.ViewModels
 {
     internal delegate void TimerCallback(object? state);
-}
-
-namespace FenveTro.MVVM.ViewModels
-{
-    using FenveTro.MVVM.Models;
-    using FenveTro.MVVM.Services;
 
     /// <summary>The scorecard: the user's points, reward levels, rank and this week's effort.</summary>
     public class ScoreCardViewModel : BaseViewModel
