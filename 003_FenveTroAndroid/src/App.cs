@@ -1,5 +1,3 @@
-using Plugin.BLE.Abstractions.Contracts;
-
 namespace FenveTro.Android
 {
     /// <summary>
@@ -16,13 +14,6 @@ namespace FenveTro.Android
 
         public static App Current { get; private set; }
 
-        public MonitorState State { get; } = new MonitorState();
-
-        public class MonitorState
-        {
-            public IDevice SelectedDevice { get; set; }
-
-            public IService SelectedService { get; set; }
-        }
+        public State State { get; } = new State();
     }
 }

@@ -244,9 +244,11 @@ namespace AndroidHost
                         return () => alert.ClickItem(item);
                 }
                 var window = front is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
-                if (Find(window?.DecorView, name) == null && Link(window?.DecorView, name) is var (link, linkView))
+                var view = Find(window?.DecorView, name);
+                if (view == null && Link(window?.DecorView, name) is var (link, linkView))
                     return () => link.OnClick(linkView);
-                var view = Find(window?.DecorView, name) ?? throw new InvalidOperationException($"No view '{name}' on the screen.");
+                if (view == null)
+                    throw new InvalidOperationException($"No view '{name}' on the screen.");
                 if (row != null && view is not (AdapterView or AndroidX.RecyclerView.Widget.RecyclerView or AndroidX.ViewPager.Widget.ViewPager))
                 {
                     view = Visible(window.DecorView).Where(v => v.Id == view.Id).ElementAtOrDefault(row.Value) ?? throw new InvalidOperationException($"No '{name}' number {row}.");
@@ -304,7 +306,7 @@ namespace AndroidHost
         {
             if (idName == "date" && AndroidDevice.Dialogs.LastOrDefault() is DatePickerDialog datePicker)
                 return () => datePicker.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
-            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            var window = FrontWindow();
             return Find(window?.DecorView, idName) switch
             {
                 TextView field => () =>
@@ -322,7 +324,7 @@ namespace AndroidHost
         /// <summary>Drags row FROM of the list with the id name onto row TO: press, move, lift.</summary>
         public void Drag(string idName, int from, int to) => Act(() =>
         {
-            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            var window = FrontWindow();
             if (Find(window?.DecorView, idName) is not AdapterView list || list.GetChildAt(from) is not View start || list.GetChildAt(to) is not View end)
                 throw new InvalidOperationException($"No list '{idName}' with rows {from} and {to} on the screen.");
             float startY = (start.Top + start.Bottom) / 2f, endY = (end.Top + end.Bottom) / 2f;
@@ -337,7 +339,7 @@ namespace AndroidHost
         /// <summary>The keyboard's Done / Enter key on the field with the id name (EditorAction, then KeyPress).</summary>
         public void Enter(string idName) => Act(() =>
         {
-            var window = AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
+            var window = FrontWindow();
             if (Find(window?.DecorView, idName) is not TextView field)
                 throw new InvalidOperationException($"No text field '{idName}' on the screen.");
             return () =>
@@ -364,6 +366,9 @@ namespace AndroidHost
             DeliverResult(Result.Ok, new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(path))));
 
         public void DeliverResult(Result resultCode, Intent data) => Act(() => () => AndroidDevice.DeliverResult(resultCode, data));
+
+        /// <summary>The front window: the top dialog's, else the top activity's.</summary>
+        static Window FrontWindow() => AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;
 
         /// <summary>The visible view with the id name, else the visible view showing the text.</summary>
         static View Find(View root, string name)

@@ -6,7 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using FenveTro.Android.Support.VideoPlayer;
+using MediaContentType = FenveTro.Android.Views.VideoPlayer.MediaContentType;
 using FenveTro.MVVM.ViewModels;
 using MvvmCross.Navigation;
 

@@ -19,7 +19,7 @@ using Com.Google.Android.Exoplayer2.UI;
 using Com.Google.Android.Exoplayer2.Util;
 using FenveTro.Android.Adapters;
 using FenveTro.Android.Support;
-using FenveTro.Android.Support.VideoPlayer;
+using MediaContentType = FenveTro.Android.Views.VideoPlayer.MediaContentType;
 using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Models;
