@@ -118,19 +118,9 @@ namespace Android.App
         /// <summary>The back key: finishes the activity.</summary>
         public virtual void OnBackPressed() => Finish();
 
-        public virtual void SetContentView(int layoutResID)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            LayoutInflater.Inflate(layoutResID, decor, true);
-        }
+        public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
 
-        public void SetContentView(View view)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            decor.AddView(view);
-        }
+        public void SetContentView(View view) => Window.SetContentView(view);
 
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
 

@@ -42,19 +42,9 @@ namespace Android.App
 
         public void SetTitle(int titleId) => SetTitle(Context.GetString(titleId));
 
-        public void SetContentView(int layoutResID)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            LayoutInflater.From(Context).Inflate(layoutResID, decor, true);
-        }
+        public void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
 
-        public void SetContentView(View view)
-        {
-            var decor = (ViewGroup)Window.DecorView;
-            decor.RemoveAllViews();
-            decor.AddView(view);
-        }
+        public void SetContentView(View view) => Window.SetContentView(view);
 
         public void SetContentView(View view, ViewGroup.LayoutParams @params)
         {

@@ -103,13 +103,10 @@ namespace Android.Runtime
             _ => Enumerable.Empty<string>(),
         };
 
-        internal static void ShowDialog(Dialog dialog) => Looper.MainLooper.Post(() => shown.Add(dialog));
+        /// <summary>Records a shown dialog or popup menu (see Dialogs).</summary>
+        internal static void ShowDialog(Java.Lang.Object dialogOrMenu) => Looper.MainLooper.Post(() => shown.Add(dialogOrMenu));
 
-        internal static void DismissDialog(Dialog dialog) => Looper.MainLooper.Post(() => shown.Remove(dialog));
-
-        internal static void ShowPopupMenu(Android.Widget.PopupMenu menu) => Looper.MainLooper.Post(() => shown.Add(menu));
-
-        internal static void DismissPopupMenu(Android.Widget.PopupMenu menu) => Looper.MainLooper.Post(() => shown.Remove(menu));
+        internal static void DismissDialog(Java.Lang.Object dialogOrMenu) => Looper.MainLooper.Post(() => shown.Remove(dialogOrMenu));
 
         #region Activities
 
@@ -193,12 +190,7 @@ namespace Android.Runtime
         {
             Pause(previous);
             activity.PerformNewIntent(intent);
-            if (activity.State == ActivityState.Stopped)
-            {
-                activity.PerformRestart();
-                Run(activity, ActivityState.Started, activity.PerformStart);
-            }
-            Resume(activity);
+            ReturnTo(activity);
             Settle();
         }
 
@@ -239,14 +231,7 @@ namespace Android.Runtime
             foreach (var activity in finishing.Where(a => a.ResultTo != null && stack.Contains(a.ResultTo)))
                 activity.ResultTo.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
             if (below != null && below.State != ActivityState.Resumed)
-            {
-                if (below.State == ActivityState.Stopped)
-                {
-                    below.PerformRestart();
-                    Run(below, ActivityState.Started, below.PerformStart);
-                }
-                Resume(below);
-            }
+                ReturnTo(below);
             foreach (var activity in finishing)
             {
                 if (activity.State != ActivityState.Created)
@@ -262,6 +247,17 @@ namespace Android.Runtime
         {
             if (activity?.State == ActivityState.Resumed)
                 Run(activity, ActivityState.Paused, activity.PerformPause);
+        }
+
+        /// <summary>Brings the activity back to the front: restarts and starts it when stopped, then resumes it.</summary>
+        static void ReturnTo(Activity activity)
+        {
+            if (activity.State == ActivityState.Stopped)
+            {
+                activity.PerformRestart();
+                Run(activity, ActivityState.Started, activity.PerformStart);
+            }
+            Resume(activity);
         }
 
         /// <summary>Resumes the activity, makes it the current activity, then gives its window focus and a layout pass.</summary>

@@ -15,7 +15,9 @@ namespace Android.Runtime
 {
     public static partial class AndroidDevice
     {
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        /// <summary>The android: XML namespace of manifests, layouts and menus.</summary>
+        internal static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+
         static readonly ConcurrentDictionary<string, MemoryPreferences> preferences = new();
         static Assembly appAssembly;
         static Dictionary<string, Dictionary<string, int>> ids;
@@ -95,6 +97,13 @@ namespace Android.Runtime
         /// <summary>The id of a named resource of a kind ("layout", "id", "string", ...), or 0.</summary>
         public static int ResourceId(string name, string kind) =>
             Ids.TryGetValue(kind, out var names) && names.TryGetValue(name.Replace('.', '_'), out var id) ? id : 0;
+
+        /// <summary>The id an "@+id/name" or "@id/name" attribute names.</summary>
+        internal static int ReferenceId(string reference) => ResourceId(reference.Substring(reference.IndexOf('/') + 1), "id");
+
+        /// <summary>The text of an attribute: the string resource of "@string/name", else the literal.</summary>
+        internal static string ReferenceText(string value) =>
+            value.StartsWith("@string/") ? Resources.GetString(ResourceId(value.Substring(8), "string")) : value;
 
         /// <summary>The name of a resource id of a kind, or null.</summary>
         public static string ResourceName(int id, string kind) =>

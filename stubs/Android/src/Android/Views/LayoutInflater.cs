@@ -4,6 +4,7 @@
 // sets id, text, visibility, orientation and the layout size; MvvmCross's MvxBind and MvxItemTemplate are kept for
 // the binding engine.
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -15,9 +16,12 @@ namespace Android.Views
 {
     public class LayoutInflater : Java.Lang.Object
     {
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         static readonly XNamespace AppNs = "http://schemas.android.com/apk/res-auto";
         static readonly string[] AndroidPackages = { "Android.Widget.", "Android.Views.", "Android.Webkit." };
+
+        /// <summary>The parsed layouts by file (only read, never changed) and the view types found by tag.</summary>
+        static readonly ConcurrentDictionary<string, XElement> layouts = new();
+        static readonly ConcurrentDictionary<string, Type> viewTypes = new();
 
         public LayoutInflater(Context context)
         {
@@ -34,7 +38,7 @@ namespace Android.Views
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
             var name = AndroidDevice.ResourceName(resource, "layout") ?? throw new Android.Content.Res.Resources.NotFoundException("Layout resource ID #0x" + resource.ToString("x"));
-            var element = XDocument.Load(AndroidDevice.LayoutFile(name)).Root;
+            var element = layouts.GetOrAdd(AndroidDevice.LayoutFile(name), file => XDocument.Load(file).Root);
             var view = Create(element, name);
             var size = Size(element);
             if (root != null)
@@ -69,18 +73,18 @@ namespace Android.Views
             var view = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) is ConstructorInfo withAttrs
                 ? (View)withAttrs.Invoke(new object[] { Context, attrs })
                 : (View)Activator.CreateInstance(type, Context);
-            var id = (string)element.Attribute(AndroidNs + "id");
+            var id = (string)element.Attribute(AndroidDevice.AndroidNs + "id");
             if (id != null)
-                view.Id = AndroidDevice.ResourceId(id.Substring(id.IndexOf('/') + 1), "id");
-            var text = (string)element.Attribute(AndroidNs + "text");
+                view.Id = AndroidDevice.ReferenceId(id);
+            var text = (string)element.Attribute(AndroidDevice.AndroidNs + "text");
             if (text != null && view is Android.Widget.TextView textView)
-                textView.Text = text.StartsWith("@string/") ? Context.Resources.GetString(AndroidDevice.ResourceId(text.Substring(8), "string")) : text;
-            var visibility = (string)element.Attribute(AndroidNs + "visibility");
+                textView.Text = AndroidDevice.ReferenceText(text);
+            var visibility = (string)element.Attribute(AndroidDevice.AndroidNs + "visibility");
             if (visibility != null)
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
-            if ((string)element.Attribute(AndroidNs + "background") is string background && background.StartsWith('@'))
+            if ((string)element.Attribute(AndroidDevice.AndroidNs + "background") is string background && background.StartsWith('@'))
                 view.Background = Context.Resources.GetDrawable(AndroidDevice.ResourceId(background.Substring(background.IndexOf('/') + 1), background.Substring(1, background.IndexOf('/') - 1)));
-            if ((string)element.Attribute(AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
+            if ((string)element.Attribute(AndroidDevice.AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
             if ((string)element.Attribute(AppNs + "MvxBind") is string bind)
                 MvvmCross.Binding.MvxBindingEngine.Attach(view, bind);
@@ -89,17 +93,22 @@ namespace Android.Views
             return view;
         }
 
-        /// <summary>The view class for a layout tag: an Android simple name or a full type name.</summary>
+        /// <summary>The view class for a layout tag: an Android simple name or a full type name (kept once found).</summary>
         internal static Type FindViewType(string tag)
         {
+            if (viewTypes.TryGetValue(tag, out var found))
+                return found;
             var names = tag.Contains('.') ? new[] { tag } : AndroidPackages.Select(p => p + tag).ToArray();
-            return AppDomain.CurrentDomain.GetAssemblies()
+            var type = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(a => names.Select(n => a.GetType(n)))
                 .FirstOrDefault(t => t != null && typeof(View).IsAssignableFrom(t));
+            if (type != null)
+                viewTypes[tag] = type;
+            return type;
         }
 
         static (int, int) Size(XElement element) =>
-            (Dimension((string)element.Attribute(AndroidNs + "layout_width")), Dimension((string)element.Attribute(AndroidNs + "layout_height")));
+            (Dimension((string)element.Attribute(AndroidDevice.AndroidNs + "layout_width")), Dimension((string)element.Attribute(AndroidDevice.AndroidNs + "layout_height")));
 
         static int Dimension(string value) => value switch
         {

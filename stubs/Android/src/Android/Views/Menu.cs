@@ -23,19 +23,15 @@ namespace Android.Views
 
     public class MenuInflater : Java.Lang.Object
     {
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
-
         /// <summary>Adds the menu resource's items to the menu.</summary>
         public void Inflate(int menuRes, IMenu menu)
         {
             var name = AndroidDevice.ResourceName(menuRes, "menu");
             foreach (var item in XDocument.Load(AndroidDevice.ResourceFile("menu", name)).Descendants("item"))
             {
-                var id = (string)item.Attribute(AndroidNs + "id") ?? "";
-                var title = (string)item.Attribute(AndroidNs + "title") ?? "";
-                if (title.StartsWith("@string/"))
-                    title = AndroidDevice.Resources.GetString(AndroidDevice.ResourceId(title.Substring(8), "string"));
-                ((Menu)menu).Items.Add(new MenuItem(AndroidDevice.ResourceId(id.Substring(id.IndexOf('/') + 1), "id"), title));
+                var id = (string)item.Attribute(AndroidDevice.AndroidNs + "id") ?? "";
+                var title = (string)item.Attribute(AndroidDevice.AndroidNs + "title") ?? "";
+                ((Menu)menu).Items.Add(new MenuItem(AndroidDevice.ReferenceId(id), AndroidDevice.ReferenceText(title)));
             }
         }
     }

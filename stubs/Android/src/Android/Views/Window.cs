@@ -8,8 +8,11 @@ namespace Android.Views
 {
     public class Window : Java.Lang.Object
     {
+        readonly Android.Content.Context context;
+
         internal Window(Android.Content.Context context)
         {
+            this.context = context;
             DecorView = new Android.Widget.FrameLayout(context) { Id = Android.Resource.Id.Content };
             var metrics = AndroidDevice.Resources.DisplayMetrics;
             DecorView.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);
@@ -49,6 +52,22 @@ namespace Android.Views
         public void SetGravity(GravityFlags gravity) => Attributes.Gravity = gravity;
 
         public View FindViewById(int id) => DecorView.FindViewById(id);
+
+        /// <summary>Inflates the layout (with the window's context) as the only content.</summary>
+        public void SetContentView(int layoutResID)
+        {
+            var decor = (ViewGroup)DecorView;
+            decor.RemoveAllViews();
+            LayoutInflater.From(context).Inflate(layoutResID, decor, true);
+        }
+
+        /// <summary>Makes the view the only content.</summary>
+        public void SetContentView(View view)
+        {
+            var decor = (ViewGroup)DecorView;
+            decor.RemoveAllViews();
+            decor.AddView(view);
+        }
     }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams

@@ -24,9 +24,9 @@ namespace Android.Widget
 
         public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
 
-        public void Show() => AndroidDevice.ShowPopupMenu(this);
+        public void Show() => AndroidDevice.ShowDialog(this);
 
-        public void Dismiss() => AndroidDevice.DismissPopupMenu(this);
+        public void Dismiss() => AndroidDevice.DismissDialog(this);
 
         /// <summary>Taps item N: MenuItemClick is raised and the menu closes.</summary>
         public void ClickItem(int index)

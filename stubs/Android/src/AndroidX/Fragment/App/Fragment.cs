@@ -53,9 +53,6 @@ namespace AndroidX.Fragment.App
         /// <summary>How far the fragment is in its lifecycle: 0 none, 1 created (view made), 2 started, 3 resumed.</summary>
         internal int Level { get; set; }
 
-        /// <summary>Between OnCreate and OnDestroy.</summary>
-        internal bool Created { get; set; }
-
         internal FragmentManager ChildManager => childFragmentManager;
 
         public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to an activity.");

@@ -166,7 +166,6 @@ namespace AndroidX.Fragment.App
                 return;
             fragment.IsRemoving = true;
             MoveTo(fragment, 0);
-            fragment.Activity = null;
             fragment.FragmentManager = null;
         }
 
@@ -197,7 +196,6 @@ namespace AndroidX.Fragment.App
                 f.Activity = activity;
                 f.OnAttach(activity);
                 f.OnCreate(null);
-                f.Created = true;
             }
             if (f.Level < 1 && level >= 1 && f.Activity != null)
             {
@@ -249,9 +247,8 @@ namespace AndroidX.Fragment.App
                     parent.RemoveView(f.View);
                 f.View = null;
             }
-            if (level <= 0 && !detachOnly && f.Created)
+            if (level <= 0 && !detachOnly && f.Activity != null)
             {
-                f.Created = false;
                 f.OnDestroy();
                 f.OnDetach();
                 f.Activity = null;
