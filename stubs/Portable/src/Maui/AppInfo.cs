@@ -1,6 +1,5 @@
 // Stand-in for Microsoft.Maui Essentials' app information (Microsoft.Maui.ApplicationModel: AppInfo, VersionTracking),
 // Microsoft.Maui.Storage.FileResult and the Microsoft.Maui.Media namespace (MediaPicker).
-using System.Collections.Generic;
 
 namespace Microsoft.Maui.ApplicationModel
 {
@@ -15,15 +14,11 @@ namespace Microsoft.Maui.ApplicationModel
 
     public static class VersionTracking
     {
-        private static readonly List<string> history = new List<string>();
-
         public static string CurrentVersion => AppInfo.VersionString;
 
-        /// <summary>Records the running version in the version history.</summary>
+        /// <summary>Records the running version (stand-in only: nothing reads the history, so nothing is kept).</summary>
         public static void Track()
         {
-            if (!history.Contains(CurrentVersion))
-                history.Add(CurrentVersion);
         }
     }
 }

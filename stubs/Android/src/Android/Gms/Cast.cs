@@ -75,15 +75,17 @@ namespace Android.Gms.Cast.Framework
 
     public sealed class SessionManager : Java.Lang.Object
     {
-        readonly List<ISessionManagerListener> listeners = new List<ISessionManagerListener>();
-
         /// <summary>The connected cast session: none, as no device is found.</summary>
         public CastSession CurrentCastSession => null;
 
         /// <summary>Listens for sessions; none starts here.</summary>
-        public void AddSessionManagerListener(ISessionManagerListener listener) => listeners.Add(listener);
+        public void AddSessionManagerListener(ISessionManagerListener listener)
+        {
+        }
 
-        public void RemoveSessionManagerListener(ISessionManagerListener listener) => listeners.Remove(listener);
+        public void RemoveSessionManagerListener(ISessionManagerListener listener)
+        {
+        }
     }
 
     public sealed class CastSession : Java.Lang.Object

@@ -12,6 +12,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 
 namespace MvvmCross.DroidX.RecyclerView
 {
@@ -80,10 +81,8 @@ namespace MvvmCross.DroidX.RecyclerView
 
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var view = ItemTemplateId == 0 ? new TextView(parent.Context) : LayoutInflater.From(parent.Context).Inflate(ItemTemplateId, parent, false);
-            var context = new MvxBindingContext();
-            if (ItemTemplateId != 0)
-                context.AddRoot(view);
+            var context = new MvxAndroidBindingContext(parent.Context);
+            var view = ItemTemplateId == 0 ? new TextView(parent.Context) : context.BindingInflate(ItemTemplateId, parent, false);
             var holder = new MvxRecyclerViewHolder(view, context);
             view.Click += (s, e) =>
             {
@@ -99,6 +98,12 @@ namespace MvvmCross.DroidX.RecyclerView
             ((MvxRecyclerViewHolder)holder).DataContext = item;
             if (holder.ItemView is TextView text && ItemTemplateId == 0)
                 text.Text = item?.ToString();
+        }
+
+        /// <summary>Drops the discarded row's bindings (they no longer watch its item).</summary>
+        public override void OnViewRecycled(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder)
+        {
+            ((MvxRecyclerViewHolder)holder).DataContext = null;
         }
     }
 

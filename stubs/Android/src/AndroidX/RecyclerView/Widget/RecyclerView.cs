@@ -1,6 +1,7 @@
 // Stand-in for AndroidX.RecyclerView.Widget (Xamarin.AndroidX.RecyclerView): RecyclerView with its Adapter,
 // ViewHolder and layout managers. Every item is bound (no recycling): the adapter's view holders are created and
-// bound for each position and their item views added as children, again on each NotifyDataSetChanged.
+// bound for each position and their item views added as children, again on each NotifyDataSetChanged (the discarded
+// holders go to the adapter's OnViewRecycled).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -43,6 +44,7 @@ namespace AndroidX.RecyclerView.Widget
         {
             if (this.adapter != null)
                 this.adapter.Changed -= Rebuild;
+            RecycleAll();
             this.adapter = adapter;
             if (adapter != null)
                 adapter.Changed += Rebuild;
@@ -68,10 +70,7 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>Creates and binds a view holder for every item and shows their item views.</summary>
         void Rebuild()
         {
-            foreach (var holder in holders)
-                holder.AdapterPosition = -1;
-            holders.Clear();
-            RemoveAllViews();
+            RecycleAll();
             for (int i = 0; adapter != null && i < adapter.ItemCount; i++)
             {
                 var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(i));
@@ -81,6 +80,18 @@ namespace AndroidX.RecyclerView.Widget
                 if (holder.ItemView.Parent == null)
                     AddView(holder.ItemView);
             }
+        }
+
+        /// <summary>Removes the item views and hands their view holders back to the adapter that made them.</summary>
+        void RecycleAll()
+        {
+            RemoveAllViews();
+            foreach (var holder in holders)
+            {
+                holder.AdapterPosition = -1;
+                adapter?.OnViewRecycled(holder);
+            }
+            holders.Clear();
         }
 
         public abstract class Adapter : Java.Lang.Object
@@ -104,6 +115,11 @@ namespace AndroidX.RecyclerView.Widget
             public virtual int GetItemViewType(int position) => 0;
 
             public virtual long GetItemId(int position) => -1;
+
+            /// <summary>Called when a view holder is discarded, to release what it holds.</summary>
+            public virtual void OnViewRecycled(ViewHolder holder)
+            {
+            }
 
             public void NotifyDataSetChanged() => Changed?.Invoke();
         }

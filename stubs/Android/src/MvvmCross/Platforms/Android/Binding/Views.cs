@@ -1,5 +1,5 @@
 // Stand-in for MvvmCross's Android list views (MvvmCross.Platforms.Android.Binding.Views: IMvxAdapter, MvxAdapter,
-// MvxListView, MvxSpinner): lists whose rows come from an ItemsSource. A row is the item template inflated for the item
+// MvxSpinner): lists whose rows come from an ItemsSource. A row is the item template inflated for the item
 // (its DataContext, bound), or a text view with the item's text when there is no template.
 using System;
 using System.Collections;
@@ -9,6 +9,7 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 
 namespace MvvmCross.Platforms.Android.Binding.Views
 {
@@ -18,11 +19,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
         int ItemTemplateId { get; set; }
 
-        int DropDownItemTemplateId { get; set; }
-
         object GetRawItem(int position);
-
-        int GetPosition(object value);
     }
 
     public class MvxAdapter : BaseAdapter, IMvxAdapter
@@ -53,13 +50,9 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
         public int ItemTemplateId { get; set; }
 
-        public int DropDownItemTemplateId { get; set; }
-
         public override int Count => itemsSource?.Cast<object>().Count() ?? 0;
 
         public object GetRawItem(int position) => itemsSource?.Cast<object>().ElementAtOrDefault(position);
-
-        public int GetPosition(object value) => itemsSource == null ? -1 : itemsSource.Cast<object>().ToList().IndexOf(value);
 
         public override Java.Lang.Object GetItem(int position) => Java.Lang.Object.FromObject(GetRawItem(position));
 
@@ -70,38 +63,9 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             var item = GetRawItem(position);
             if (ItemTemplateId == 0)
                 return new TextView(context) { Text = item?.ToString() };
-            var view = LayoutInflater.From(context).Inflate(ItemTemplateId, parent, false);
+            var view = new MvxAndroidBindingContext(context, item).BindingInflate(ItemTemplateId, parent, false);
             view.Tag = Java.Lang.Object.FromObject(item);
-            var binding = new MvvmCross.Binding.BindingContext.MvxBindingContext();
-            binding.AddRoot(view);
-            binding.DataContext = item;
             return view;
-        }
-    }
-
-    public class MvxListView : ListView
-    {
-        public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            Adapter = new MvxAdapter(context);
-        }
-
-        public new IMvxAdapter Adapter
-        {
-            get => base.Adapter as IMvxAdapter;
-            set => base.Adapter = value;
-        }
-
-        public IEnumerable ItemsSource
-        {
-            get => Adapter?.ItemsSource;
-            set => Adapter.ItemsSource = value;
-        }
-
-        public int ItemTemplateId
-        {
-            get => Adapter?.ItemTemplateId ?? 0;
-            set => Adapter.ItemTemplateId = value;
         }
     }
 
@@ -128,12 +92,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         {
             get => Adapter?.ItemTemplateId ?? 0;
             set => Adapter.ItemTemplateId = value;
-        }
-
-        public int DropDownItemTemplateId
-        {
-            get => Adapter?.DropDownItemTemplateId ?? 0;
-            set => Adapter.DropDownItemTemplateId = value;
         }
     }
 }

@@ -29,6 +29,7 @@ namespace MvvmCross.Platforms.Android.Presenters
     {
         static readonly ConcurrentDictionary<int, IMvxViewModel> childViewModels = new();
         static int lastKey;
+        readonly ConcurrentDictionary<Type, Type> viewTypes = new();
 
         public MvxAndroidViewPresenter(IEnumerable<Assembly> androidViewAssemblies)
         {
@@ -41,7 +42,10 @@ namespace MvvmCross.Platforms.Android.Presenters
         internal static IMvxViewModel TakeCached(int key) => childViewModels.TryRemove(key, out var viewModel) ? viewModel : null;
 
         /// <summary>The view class for a view-model type: by name, then by presentation attribute.</summary>
-        protected virtual Type FindViewType(Type viewModelType)
+        protected virtual Type FindViewType(Type viewModelType) => viewTypes.GetOrAdd(viewModelType, ScanViewType);
+
+        /// <summary>Searches the view assemblies (a fixed list) for the view of a view-model type.</summary>
+        Type ScanViewType(Type viewModelType)
         {
             var views = AndroidViewAssemblies.SelectMany(MvxViewModelLoader.SafeTypes)
                 .Where(t => !t.IsAbstract && (typeof(global::Android.App.Activity).IsAssignableFrom(t) || typeof(AndroidX.Fragment.App.Fragment).IsAssignableFrom(t)))

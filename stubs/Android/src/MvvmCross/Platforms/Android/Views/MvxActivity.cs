@@ -3,6 +3,7 @@
 // intent extra names it), or else creates the view model its name implies (XxxView -> XxxViewModel) and runs its
 // Start, Prepare and Initialize.
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using Android.OS;
 using Android.Runtime;
@@ -69,6 +70,8 @@ namespace MvvmCross.Platforms.Android.Views
     {
         public const string SubViewModelKey = "MvxSubViewModelKey";
 
+        static readonly ConcurrentDictionary<Type, Type> viewModelTypes = new();
+
         public static IMvxViewModel Load(Type viewType, global::Android.Content.Intent intent)
         {
             if (intent?.HasExtra(SubViewModelKey) == true && Presenters.MvxAndroidViewPresenter.TakeCached(intent.GetIntExtra(SubViewModelKey, 0)) is IMvxViewModel cached)
@@ -86,10 +89,16 @@ namespace MvvmCross.Platforms.Android.Views
         /// <summary>The concrete view model named after the view (XxxView -> XxxViewModel), or null.</summary>
         static Type ViewModelType(Type viewType)
         {
+            if (viewModelTypes.TryGetValue(viewType, out var cached))
+                return cached;
             var name = viewType.Name.EndsWith("View") ? viewType.Name + "Model" : viewType.Name + "ViewModel";
-            return AppDomain.CurrentDomain.GetAssemblies()
+            var found = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(a => a.IsDynamic ? Type.EmptyTypes : SafeTypes(a))
                 .FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(IMvxViewModel).IsAssignableFrom(t));
+            // Only a found type is kept: an assembly loaded later may still bring the view model.
+            if (found != null)
+                viewModelTypes[viewType] = found;
+            return found;
         }
 
         internal static Type[] SafeTypes(System.Reflection.Assembly assembly)
