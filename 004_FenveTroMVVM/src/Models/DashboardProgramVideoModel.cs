@@ -21,14 +21,7 @@ namespace FenveTro.MVVM.Models
         public bool MilitaryCanWatch { get; set; }
 
         /// <summary>Whether the signed-in user's role may open the workout; unknown roles may not.</summary>
-        public bool CanWatch => SecurityContext.UserRoleType switch
-        {
-            "Subscriber" => SubsCanWatch,
-            "Trial" => TrialCanWatch,
-            "Expired" => ExpCanWatch,
-            "Military" => MilitaryCanWatch,
-            _ => false,
-        };
+        public bool CanWatch => ViewModels.BaseViewModel.RoleCanWatch(SubsCanWatch, TrialCanWatch, ExpCanWatch, MilitaryCanWatch);
 
         public string FormattedName => Name?.ToUpper() ?? string.Empty;
         public string FormattedDuration => DashboardVideoModel.FormatDuration(Duration);

@@ -1,9 +1,6 @@
-using System;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using FenveTro.MVVM.Helpers;
 using MvvmCross;
 using MvvmCross.Base;
 
@@ -22,35 +19,17 @@ namespace FenveTro.MVVM.Services
         /// </summary>
         public static bool Send<T>(string url, object body, out T result, out string error)
         {
-            result = default;
-            error = null;
-            try
+            // Sent from a pool thread, so a caller on the UI thread does not wait on its own queue.
+            var (status, answer, failure) = Task.Run(() => ServiceCalls.SendAsync(body == null ? HttpMethod.Get : HttpMethod.Post, url, body, async message =>
             {
-                var json = Mvx.IoCProvider.Resolve<IMvxJsonConverter>();
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    // Sent from a pool thread, so a caller on the UI thread does not wait on its own queue.
-                    var message = Task.Run(() => body == null
-                        ? client.Client.GetAsync(url)
-                        : client.Client.PostAsync(url, new StringContent(json.SerializeObject(body), Encoding.UTF8, "application/json"))).Result;
-                    var text = message.Content.ReadAsStringAsync().Result;
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    if (message.StatusCode != HttpStatusCode.OK)
-                    {
-                        error = text;
-                        return false;
-                    }
-                    result = json.DeserializeObject<T>(text);
-                    return true;
-                }
-            }
-            catch (Exception ex)
-            {
-                SessionContext.StatusCode = -1;
-                error = ex.Message;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-                return false;
-            }
+                var text = await message.Content.ReadAsStringAsync().ConfigureAwait(false);
+                return message.StatusCode == HttpStatusCode.OK
+                    ? (Result: Mvx.IoCProvider.Resolve<IMvxJsonConverter>().DeserializeObject<T>(text), Text: (string)null)
+                    : (Result: default(T), Text: text);
+            })).Result;
+            result = answer.Result;
+            error = failure ?? answer.Text;
+            return status == (int)HttpStatusCode.OK;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -17,6 +18,7 @@ using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 
 namespace FenveTro.MVVM.ViewModels
@@ -261,24 +263,8 @@ namespace FenveTro.MVVM.ViewModels
         /// </summary>
         protected async Task<(int Status, string Text)> CallService(HttpMethod method, string url, object body = null)
         {
-            try
-            {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                using (var request = new HttpRequestMessage(method, url))
-                {
-                    if (body != null)
-                        request.Content = new StringContent(JsonBaseConverter.SerializeObject(body), Encoding.UTF8, "application/json");
-                    var message = await client.Client.SendAsync(request).ConfigureAwait(false);
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    return ((int)message.StatusCode, await message.Content.ReadAsStringAsync().ConfigureAwait(false));
-                }
-            }
-            catch (Exception ex)
-            {
-                SessionContext.StatusCode = -1;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-                return (-1, null);
-            }
+            var (status, text, _) = await ServiceCalls.SendAsync(method, url, body, message => message.Content.ReadAsStringAsync()).ConfigureAwait(false);
+            return (status, text);
         }
 
         /// <summary>The service's reason for a refusal (the text of a 4xx answer), else ConnectionProblemMessage.</summary>
@@ -309,12 +295,18 @@ namespace FenveTro.MVVM.ViewModels
         /// </summary>
         public static bool RoleCanWatch(IViewPermissions item)
         {
+            return RoleCanWatch(item.SubsCanWatch, item.TrialCanWatch, item.ExpCanWatch, item.MilitaryCanWatch);
+        }
+
+        /// <summary>RoleCanWatch for an item that has the four watch flags but not IViewPermissions.</summary>
+        public static bool RoleCanWatch(bool subsCanWatch, bool trialCanWatch, bool expCanWatch, bool militaryCanWatch)
+        {
             switch (SecurityContext.UserRoleType)
             {
-                case UserTypeResources.Subscribers: return item.SubsCanWatch;
-                case UserTypeResources.TrialUsers: return item.TrialCanWatch;
-                case UserTypeResources.ExpiredUsers: return item.ExpCanWatch;
-                case UserTypeResources.MilitaryUsers: return item.MilitaryCanWatch;
+                case UserTypeResources.Subscribers: return subsCanWatch;
+                case UserTypeResources.TrialUsers: return trialCanWatch;
+                case UserTypeResources.ExpiredUsers: return expCanWatch;
+                case UserTypeResources.MilitaryUsers: return militaryCanWatch;
                 default: return false;
             }
         }
@@ -484,6 +476,41 @@ namespace FenveTro.MVVM.ViewModels
             }
         }
 
+        /// <summary>
+        /// Saves a week's rows (api/userprograms/alterprogramweeklatest) and publishes
+        /// SetCalendarEventsMesage; blocks. Week is the saved week with its new ids (null when the
+        /// service sent none); Failed, with Week null, when the call was refused or threw.
+        /// </summary>
+        protected (bool Failed, ProgramWeekEditModel Week) PostWeek(Func<object> programToWeekSave)
+        {
+            try
+            {
+                using (var client = new ServicesClient(SecurityContext.AuthCookie))
+                {
+                    var content = new StringContent(JsonBaseConverter.SerializeObject(programToWeekSave()), Encoding.UTF8, "application/json");
+                    var response = client.Client.PostAsync("api/userprograms/alterprogramweeklatest", content).Result;
+                    if (response.StatusCode != HttpStatusCode.OK)
+                        throw new InvalidOperationException(response.StatusCode.ToString());
+
+                    var week = JsonBaseConverter.DeserializeObject<ProgramWeekEditModel>(response.Content.ReadAsStringAsync().Result);
+                    // The calendar refresh is published before the answer is checked for a week.
+                    Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new Messages.SetCalendarEventsMesage(this));
+                    return (false, week);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Report(ex, null, LoggerSeverity.Warning);
+                return (true, null);
+            }
+        }
+
+        /// <summary>What PostWeek sends for a week: its UserProgramVideosList, "DAY OFF" rows included.</summary>
+        protected static object WeekRows(UserProgramWeeks week)
+        {
+            return new { weekId = week.Id, programVideos = week.UserProgramVideosList.Select(x => new { x.Id, Day = x.DayNumber, x.Ordinal, x.VideoId }) };
+        }
+
         #endregion
 
         #region Tracker
@@ -549,29 +576,15 @@ namespace FenveTro.MVVM.ViewModels
         /// </summary>
         protected async Task<T> NutritionRequest<T>(HttpMethod method, string url, object body = null)
         {
-            try
+            var (status, answer, _) = await ServiceCalls.SendAsync(method, url, body, async message =>
             {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var request = new HttpRequestMessage(method, url);
-                    if (body != null)
-                        request.Content = new StringContent(JsonBaseConverter.SerializeObject(body), Encoding.UTF8, "application/json");
-                    var message = await client.Client.SendAsync(request).ConfigureAwait(false);
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    HasException = !message.IsSuccessStatusCode;
-                    var bytes = HasException ? null : await message.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    if (bytes == null || bytes.Length == 0)
-                        return default;
-                    return typeof(T) == typeof(byte[]) ? (T)(object)bytes : JsonBaseConverter.DeserializeObject<T>(Encoding.UTF8.GetString(bytes));
-                }
-            }
-            catch (Exception ex)
-            {
-                HasException = true;
-                SessionContext.StatusCode = -1;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-                return default;
-            }
+                var bytes = message.IsSuccessStatusCode ? await message.Content.ReadAsByteArrayAsync().ConfigureAwait(false) : null;
+                if (bytes == null || bytes.Length == 0)
+                    return default;
+                return typeof(T) == typeof(byte[]) ? (T)(object)bytes : JsonBaseConverter.DeserializeObject<T>(Encoding.UTF8.GetString(bytes));
+            }).ConfigureAwait(false);
+            HasException = status < 200 || status > 299;
+            return answer;
         }
 
         #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Enums;
@@ -71,25 +70,20 @@ namespace FenveTro.MVVM.ViewModels
         {
             HasException = false;
             ServerError = false;
+            var (status, json) = await CallService(HttpMethod.Get, "api/dashboard/getdashboard");
+            if (status != 200)
+            {
+                HasException = true;
+                ServerError = status != (int)HttpStatusCode.Unauthorized && status != (int)HttpStatusCode.ExpectationFailed;
+                return;
+            }
+
             try
             {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var message = await client.Client.GetAsync("api/dashboard/getdashboard");
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    if (message.StatusCode != HttpStatusCode.OK)
-                    {
-                        HasException = true;
-                        ServerError = message.StatusCode != HttpStatusCode.Unauthorized && message.StatusCode != HttpStatusCode.ExpectationFailed;
-                        return;
-                    }
-
-                    var json = await message.Content.ReadAsStringAsync();
-                    AllDashboardData = Read(json);
-                    var userId = SecurityContext.UserId;
-                    DBService.DeleteItems<DashboardCache>(x => x.UserId == userId);
-                    DBService.InsertUpdateItem(new DashboardCache { UserId = userId, Json = json });
-                }
+                AllDashboardData = Read(json);
+                var userId = SecurityContext.UserId;
+                DBService.DeleteItems<DashboardCache>(x => x.UserId == userId);
+                DBService.InsertUpdateItem(new DashboardCache { UserId = userId, Json = json });
             }
             catch (Exception ex)
             {
@@ -137,22 +131,8 @@ namespace FenveTro.MVVM.ViewModels
         {
             rateSelected = true;
             HasException = false;
-            try
-            {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var json = JsonBaseConverter.SerializeObject(new { RateType = selection.ToString() });
-                    var message = await client.Client.PostAsync("api/dashboard/rateselection", new StringContent(json, Encoding.UTF8, "application/json"));
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    HasException = message.StatusCode != HttpStatusCode.OK;
-                }
-            }
-            catch (Exception ex)
-            {
-                HasException = true;
-                SessionContext.StatusCode = -1;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-            }
+            var (status, _) = await CallService(HttpMethod.Post, "api/dashboard/rateselection", new { RateType = selection.ToString() });
+            HasException = status != 200;
         }
 
         /// <summary>Reads a dashboard answer into the tiles, their order and the tiles' ids.</summary>

@@ -21,8 +21,6 @@ namespace FenveTro.MVVM.ViewModels
     /// </summary>
     public class LoginViewModel : BaseViewModel
     {
-        private const string ConnectionProblem = "Unable to connect to the server. Please try again later.";
-
         private string email;
         private string password;
         private string errorText;
@@ -138,7 +136,7 @@ namespace FenveTro.MVVM.ViewModels
 
             DBService?.DeleteItems<Login>();
             HasException = LoginResult.Reason == null;
-            LoginResult.Reason ??= ConnectionProblem;
+            LoginResult.Reason ??= ConnectionProblemMessage;
             ErrorText = LoginResult.Reason;
         }
 
@@ -160,13 +158,13 @@ namespace FenveTro.MVVM.ViewModels
                     SessionContext.StatusCode = (int)message.StatusCode;
                     IsSuccess = message.StatusCode == HttpStatusCode.OK;
                     var text = message.Content.ReadAsStringAsync().Result;
-                    ErrorText = IsSuccess ? string.Empty : string.IsNullOrEmpty(text) ? ConnectionProblem : text;
+                    ErrorText = IsSuccess ? string.Empty : string.IsNullOrEmpty(text) ? ConnectionProblemMessage : text;
                 }
             }
             catch (Exception ex)
             {
                 HasException = true;
-                ErrorText = ConnectionProblem;
+                ErrorText = ConnectionProblemMessage;
                 Logger.Report(ex, null, LoggerSeverity.Warning);
             }
         }

@@ -78,10 +78,9 @@ namespace FenveTro.MVVM.ViewModels
         /// <summary>Saves the week (blocks); null with HasException when that failed.</summary>
         public ProgramWeekEditModel SaveProgramWeeks(UserProgramWeeks week)
         {
-            var popup = new WorkoutsWeekPopupViewModel { UserProgramModel = UserProgramModel, SelectedWeekId = week.Id };
-            var result = popup.SaveWeek();
-            HasException = popup.HasException;
-            return result;
+            var (failed, saved) = PostWeek(() => WeekRows(week));
+            HasException = failed;
+            return saved;
         }
 
         private void AddWorkout(UserProgramVideos row)

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Enums;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.Services;
 
 namespace FenveTro.MVVM.ViewModels
 {
@@ -44,8 +41,7 @@ namespace FenveTro.MVVM.ViewModels
         public void DoSave()
         {
             var tags = Categories.Select(t => new { t.Id, t.Name, t.Ordinal, t.IsActive });
-            Send("api/videos/savetagorder?userTagOrderFor=" + (int)UserTagOrderFor,
-                new StringContent(JsonBaseConverter.SerializeObject(tags), Encoding.UTF8, "application/json")).Wait();
+            Send("api/videos/savetagorder?userTagOrderFor=" + (int)UserTagOrderFor, tags).Wait();
         }
 
         /// <summary>Drops the user's order of the given list kind, so its default order applies again.</summary>
@@ -54,24 +50,11 @@ namespace FenveTro.MVVM.ViewModels
             return Send("api/videos/resettagorder?userTagOrderFor=" + userTagOrderFor, null);
         }
 
-        private async Task Send(string url, HttpContent content)
+        private async Task Send(string url, object body)
         {
-            try
-            {
-                HasException = false;
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var response = await client.Client.PostAsync(url, content);
-                    SessionContext.StatusCode = (int)response.StatusCode;
-                    HasException = response.StatusCode != HttpStatusCode.OK;
-                }
-            }
-            catch (Exception ex)
-            {
-                HasException = true;
-                SessionContext.StatusCode = -1;
-                Logger.Report(ex, severity: LoggerSeverity.Warning);
-            }
+            HasException = false;
+            var (status, _) = await CallService(HttpMethod.Post, url, body);
+            HasException = status != 200;
         }
     }
 }

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Helpers;
 using FenveTro.MVVM.Models;
-using FenveTro.MVVM.Services;
 
 namespace FenveTro.MVVM.ViewModels
 {
@@ -26,23 +23,19 @@ namespace FenveTro.MVVM.ViewModels
             HasException = false;
             if (DBService.GetItem<Preferences>()?.IsReferralSelected == true)
                 return null;
+            var (status, text) = await CallService(HttpMethod.Get, "api/dashboard/referrals");
+            if (status != 200)
+            {
+                HasException = true;
+                return null;
+            }
+
             try
             {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var message = await client.Client.GetAsync("api/dashboard/referrals");
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    if (message.StatusCode != HttpStatusCode.OK)
-                    {
-                        HasException = true;
-                        return null;
-                    }
-
-                    var referrals = JsonBaseConverter.DeserializeObject<List<ReferralModel>>(await message.Content.ReadAsStringAsync());
-                    if (referrals == null)
-                        MarkReferralSelected();
-                    return referrals;
-                }
+                var referrals = JsonBaseConverter.DeserializeObject<List<ReferralModel>>(text);
+                if (referrals == null)
+                    MarkReferralSelected();
+                return referrals;
             }
             catch (Exception ex)
             {
@@ -57,25 +50,10 @@ namespace FenveTro.MVVM.ViewModels
         public async Task SendSelectedReferral(int referralId)
         {
             HasException = false;
-            try
-            {
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    var json = JsonBaseConverter.SerializeObject(new { ReferralId = referralId });
-                    var message = await client.Client.PostAsync("api/dashboard/referral", new StringContent(json, Encoding.UTF8, "application/json"));
-                    SessionContext.StatusCode = (int)message.StatusCode;
-                    if (message.StatusCode == HttpStatusCode.OK)
-                        MarkReferralSelected();
-                    else
-                        HasException = true;
-                }
-            }
-            catch (Exception ex)
-            {
-                HasException = true;
-                SessionContext.StatusCode = -1;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-            }
+            var (status, _) = await CallService(HttpMethod.Post, "api/dashboard/referral", new { ReferralId = referralId });
+            HasException = status != 200;
+            if (!HasException)
+                MarkReferralSelected();
         }
 
         private void MarkReferralSelected()

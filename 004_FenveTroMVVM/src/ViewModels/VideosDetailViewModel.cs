@@ -14,7 +14,7 @@ using MvvmCross.Plugin.Messenger;
 namespace FenveTro.MVVM.ViewModels
 {
     /// <summary>
-    /// Detail of one workout video, opened with videoId and userProgramVideoId (and videoType,
+    /// Detail of one workout video, opened with videoId and userProgramVideoId (and
     /// previousSection). Initialize loads VideoDetails. Play: StartWorkout checks the role, then
     /// the screen plays VideoDetails.MobileVideoUrl and calls FinishWorkout at the end, which leads
     /// on to rating the workout.
@@ -25,7 +25,6 @@ namespace FenveTro.MVVM.ViewModels
 
         public int VideoId { get; set; }
         public int UserProgramVideoId { get; set; }
-        public int VideoType { get; set; }
         /// <summary>Where the workout was opened from: 0 dashboard, 1 my program, 2 workouts.</summary>
         public int PreviousSection { get; set; }
 
@@ -47,7 +46,6 @@ namespace FenveTro.MVVM.ViewModels
             base.Prepare(parameter);
             VideoId = Read("videoId");
             UserProgramVideoId = Read("userProgramVideoId");
-            VideoType = Read("videoType");
             PreviousSection = dictionaryParams.ContainsKey("previousSection") ? Read("previousSection") : UserProgramVideoId > 0 ? 1 : 2;
         }
 

@@ -266,7 +266,7 @@ namespace FenveTro.MVVM.ViewModels
             // With WeekId 0, the week id is taken from the first entry. This needs
             // ProgramModel to have at least one entry. Rest-day placeholders are sent too,
             // with Id 0.
-            return PostWeek(() => new { weekId = WeekId == 0 ? ProgramModel.ProgramVideos[0].WeekId : WeekId, programVideos = ProgramModel.ProgramVideos.Select(x => new { x.Id, x.Day, x.Ordinal, x.VideoId })});
+            return Save(() => new { weekId = WeekId == 0 ? ProgramModel.ProgramVideos[0].WeekId : WeekId, programVideos = ProgramModel.ProgramVideos.Select(x => new { x.Id, x.Day, x.Ordinal, x.VideoId })});
         }
 
         /// <summary>
@@ -275,46 +275,18 @@ namespace FenveTro.MVVM.ViewModels
         /// </summary>
         public ProgramWeekEditModel SaveWeek()
         {
-            return PostWeek(() => new { weekId = SelectedWeek.Id, programVideos = SelectedWeek.UserProgramVideosList.Select(x => new { x.Id, Day = x.DayNumber, x.Ordinal, x.VideoId }) });
+            return Save(() => WeekRows(SelectedWeek));
         }
 
-        private ProgramWeekEditModel PostWeek(Func<object> programToWeekSave)
+        /// <summary>PostWeek with IsSaved (a week came back) and HasException (the save failed).</summary>
+        private ProgramWeekEditModel Save(Func<object> programToWeekSave)
         {
-            try
-            {
-                IsSaved = false;
-                HasException = false;
-
-                using (var client = new ServicesClient(SecurityContext.AuthCookie))
-                {
-                    string jsonString = JsonBaseConverter.SerializeObject(programToWeekSave());
-                    HttpContent content = new StringContent(jsonString, Encoding.UTF8, "application/json");
-
-                    HttpResponseMessage response = client.Client.PostAsync("api/userprograms/alterprogramweeklatest", content).Result;
-                    if (response.StatusCode != HttpStatusCode.OK)
-                    {
-                        throw new InvalidOperationException(response.StatusCode.ToString());
-                    }
-
-                    string jsonStringOfPostedWeek = response.Content.ReadAsStringAsync().Result;
-                    var weekWithNewProgramIds = JsonBaseConverter.DeserializeObject<ProgramWeekEditModel>(jsonStringOfPostedWeek);
-
-                    //refresh calendar
-                    messenger.Publish(new Messages.SetCalendarEventsMesage(this));
-                    // The calendar refresh is published before the response is checked for null.
-                    // IsSaved turns true only when a week came back.
-                    IsSaved = weekWithNewProgramIds != null;
-
-                    return weekWithNewProgramIds;
-                }
-            }
-            catch (Exception ex)
-            {
-                HasException = true;
-                Logger.Report(ex, null, LoggerSeverity.Warning);
-
-                return null;
-            }
+            IsSaved = false;
+            HasException = false;
+            var (failed, saved) = PostWeek(programToWeekSave);
+            HasException = failed;
+            IsSaved = saved != null;
+            return saved;
         }
     }
 }
