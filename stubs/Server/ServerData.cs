@@ -703,7 +703,7 @@ namespace StubServer
             }
 
             /// <summary>An item of the older nutrition library (Type: 0 recipe, 1 video, 2 PDF) and who may see and open it.</summary>
-            public sealed class LibraryItem
+            public sealed class LibraryItem : Viewable
             {
                 public int Id { get; set; }
                 public int Type { get; set; }
@@ -714,23 +714,6 @@ namespace StubServer
                 public string Video { get; set; }
                 public string Instructions { get; set; }
                 public string Facts { get; set; }
-                public bool SubsCanSee { get; set; }
-                public bool SubsCanWatch { get; set; }
-                public bool TrialCanSee { get; set; }
-                public bool TrialCanWatch { get; set; }
-                public bool ExpCanSee { get; set; }
-                public bool ExpCanWatch { get; set; }
-                public bool MilitaryCanSee { get; set; }
-                public bool MilitaryCanWatch { get; set; }
-
-                public bool CanWatch(string roleType) => roleType switch
-                {
-                    "Subscriber" => SubsCanWatch,
-                    "Trial" => TrialCanWatch,
-                    "Expired" => ExpCanWatch,
-                    "Military" => MilitaryCanWatch,
-                    _ => false
-                };
             }
         }
 

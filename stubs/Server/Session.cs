@@ -1,4 +1,7 @@
 // Stand-in for the app's back end: the rules every request passes through (maintenance, cookie session, userdata).
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -50,6 +53,20 @@ namespace StubServer
         public static void SetAppUser(this HttpContext context, ServerData.User user)
         {
             context.Items[UserKey] = user;
+        }
+
+        /// <summary>
+        /// Answers the value as JSON with an ETag of its hash, or a 200 without body or ETag (which the
+        /// app reads as "unchanged") when If-None-Match names that tag.
+        /// </summary>
+        public static IResult JsonWithETag(this HttpContext context, object value)
+        {
+            var body = JsonSerializer.Serialize(value);
+            var tag = "\"" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body)))[..16] + "\"";
+            if (context.Request.Headers.IfNoneMatch.ToString().Contains(tag))
+                return Results.Ok();
+            context.Response.Headers.ETag = tag;
+            return Results.Text(body, "application/json");
         }
 
         /// <summary>Answers 401 to requests without a valid session cookie.</summary>

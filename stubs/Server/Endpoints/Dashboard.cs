@@ -49,7 +49,6 @@ namespace StubServer.Endpoints
                     return Results.BadRequest("There is no such referral.");
                 var profile = data.SignUp.ProfileOf(context.AppUser().Id);
                 profile.ReferralId = request.ReferralId;
-                data.SignUp.SaveProfile(context.AppUser().Id, profile);
                 return Results.Ok();
             });
 

@@ -63,18 +63,16 @@ namespace StubServer.Endpoints
 
             api.MapGet("/UserEatingPlan/GetDailyDetails", (int weekNumber, int dayNumber, HttpContext context) =>
             {
-                var plan = nutrition.CurrentPlan(context.AppUser().Id);
-                var day = weekNumber * 7 + dayNumber - 1;
-                if (plan == null || dayNumber < 1 || dayNumber > 7 || day < 0 || day >= Days(nutrition, plan))
+                var (plan, day) = PlanDay(nutrition, context.AppUser(), weekNumber, dayNumber);
+                if (plan == null)
                     return Results.NotFound();
                 return Results.Json(new { plan.Id, plan.EatingPlanId, EatingPlanName = PlanName(nutrition, plan), Day = DayJson(context, nutrition, plan, day) });
             });
 
             api.MapGet("/UserEatingPlan/GetDailyDetailsPdf", (int weekNumber, int dayNumber, HttpContext context) =>
             {
-                var plan = nutrition.CurrentPlan(context.AppUser().Id);
-                var day = weekNumber * 7 + dayNumber - 1;
-                if (plan == null || dayNumber < 1 || dayNumber > 7 || day < 0 || day >= Days(nutrition, plan))
+                var (plan, day) = PlanDay(nutrition, context.AppUser(), weekNumber, dayNumber);
+                if (plan == null)
                     return Results.NotFound();
                 var lines = new List<string> { $"Week {weekNumber + 1}, day {dayNumber}: {plan.StartDate.AddDays(day):MMMM d, yyyy}" };
                 foreach (var slot in plan.Slots.Where(s => s.Day == day))
@@ -150,7 +148,7 @@ namespace StubServer.Endpoints
                 var i = nutrition.Library.FirstOrDefault(item => item.Id == id);
                 if (i == null)
                     return Results.NotFound();
-                if (!i.CanWatch(context.AppUser().RoleType))
+                if (!i.CanWatch(context.AppUser()))
                     return Results.StatusCode(StatusCodes.Status403Forbidden);
                 return Results.Json(new
                 {
@@ -179,6 +177,14 @@ namespace StubServer.Endpoints
             app.MapGet("/svc/api/Nutrition/File/{name}", (string name) => name.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)
                 ? Results.Bytes(Pdf(name, Array.Empty<string>()), "application/pdf")
                 : Results.Bytes(Encoding.UTF8.GetBytes(name), "application/octet-stream"));
+        }
+
+        /// <summary>The user's current plan and its day (from 0) for a week (from 0) and day (1 to 7); a null plan when none or the day is not in it.</summary>
+        private static (Area.UserPlan Plan, int Day) PlanDay(Area nutrition, ServerData.User user, int weekNumber, int dayNumber)
+        {
+            var plan = nutrition.CurrentPlan(user.Id);
+            var day = weekNumber * 7 + dayNumber - 1;
+            return plan == null || dayNumber < 1 || dayNumber > 7 || day < 0 || day >= Days(nutrition, plan) ? (null, day) : (plan, day);
         }
 
         private static int Days(Area nutrition, Area.UserPlan plan) =>

@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
-using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 
@@ -93,17 +90,21 @@ namespace StubServer.Endpoints
                             week.Number,
                             Name = "WEEK " + week.Number,
                             CreatedOn = program.StartedOn,
-                            ProgramVideos = week.Workouts.OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x => new
+                            ProgramVideos = week.Workouts.OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x =>
                             {
-                                x.Id,
-                                VideoId = (int?)x.VideoId,
-                                WeekId = week.Id,
-                                x.Day,
-                                x.Ordinal,
-                                VideoName = videos.FindVideo(x.VideoId)?.Title,
-                                VideoDifficulty = videos.FindVideo(x.VideoId)?.Difficulty,
-                                IsWeeklyGuide = videos.FindVideo(x.VideoId)?.IsWeeklyGuide ?? false,
-                                IsCompleted = x.Completed ? 1 : 0
+                                var video = videos.FindVideo(x.VideoId);
+                                return new
+                                {
+                                    x.Id,
+                                    VideoId = (int?)x.VideoId,
+                                    WeekId = week.Id,
+                                    x.Day,
+                                    x.Ordinal,
+                                    VideoName = video?.Title,
+                                    VideoDifficulty = video?.Difficulty,
+                                    IsWeeklyGuide = video?.IsWeeklyGuide ?? false,
+                                    IsCompleted = x.Completed ? 1 : 0
+                                };
                             })
                         }
                     },
@@ -146,12 +147,7 @@ namespace StubServer.Endpoints
                     ProgramVideos = w.Workouts.Where(x => program.DayDate(w.Number, x.Day) >= DateTime.Today)
                         .OrderBy(x => x.Day).ThenBy(x => x.Ordinal).Select(x => EditRow(videos, program, w, x)).ToList()
                 }).Where(w => w.ProgramVideos.Count > 0);
-                var body = JsonSerializer.Serialize(new { UserProgramWeeks = weeks });
-                var tag = "\"" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body)))[..16] + "\"";
-                if (context.Request.Headers.IfNoneMatch.Contains(tag))
-                    return Results.Ok();
-                context.Response.Headers.ETag = tag;
-                return Results.Text(body, "application/json");
+                return context.JsonWithETag(new { UserProgramWeeks = weeks });
             });
 
             user.MapGet("/GetUserPreferencesForMyProgramSection", (HttpContext context) =>
@@ -252,10 +248,13 @@ namespace StubServer.Endpoints
                     IsCurrent = date == today
                 };
             }).ToList();
-            List<VideoRow> Rows(int day, object dayInfo) => week.Workouts.Where(x => x.Day == day).OrderBy(x => x.Ordinal)
-                .Select(x => new VideoRow(x.Id, x.VideoId, null, week.Id, day, x.Ordinal, videos.FindVideo(x.VideoId)?.Title,
-                    videos.FindVideo(x.VideoId)?.Difficulty, videos.FindVideo(x.VideoId)?.IsWeeklyGuide ?? false, program.StartedOn,
-                    x.Completed ? Status.Completed : days[day].IsPassed ? Status.MissedDay : Status.Pending, dayInfo)).ToList();
+            List<VideoRow> Rows(int day, object dayInfo) => week.Workouts.Where(x => x.Day == day).OrderBy(x => x.Ordinal).Select(x =>
+            {
+                var video = videos.FindVideo(x.VideoId);
+                return new VideoRow(x.Id, x.VideoId, null, week.Id, day, x.Ordinal, video?.Title, video?.Difficulty, video?.IsWeeklyGuide ?? false,
+                    program.StartedOn, x.Completed ? Status.Completed : days[day].IsPassed ? Status.MissedDay : Status.Pending, dayInfo);
+            }).ToList();
+            var rows = days.Select(d => Rows(d.DayNumber, d)).ToList();
             return new
             {
                 week.Id,
@@ -263,12 +262,9 @@ namespace StubServer.Endpoints
                 WeekAsString = "WEEK " + week.Number,
                 IsPassed = days[6].IsPassed,
                 IsCurrent = days[0].DayAsDate <= today && today <= days[6].DayAsDate,
-                UserProgramDays = days.Select(d => new { d.DayNumber, d.DayAsDate, d.DayAsString, d.DayAbbreviation, d.IsPassed, d.IsCurrent, UserProgramVideos = Rows(d.DayNumber, d) }),
-                UserProgramVideosList = days.SelectMany(d =>
-                {
-                    var rows = Rows(d.DayNumber, d);
-                    return rows.Count > 0 ? rows : new List<VideoRow> { new VideoRow(0, null, null, week.Id, d.DayNumber, 0, "DAY OFF", null, false, program.StartedOn, Status.NotStarted, d) };
-                })
+                UserProgramDays = days.Select(d => new { d.DayNumber, d.DayAsDate, d.DayAsString, d.DayAbbreviation, d.IsPassed, d.IsCurrent, UserProgramVideos = rows[d.DayNumber] }),
+                UserProgramVideosList = days.SelectMany(d => rows[d.DayNumber].Count > 0 ? rows[d.DayNumber]
+                    : new List<VideoRow> { new VideoRow(0, null, null, week.Id, d.DayNumber, 0, "DAY OFF", null, false, program.StartedOn, Status.NotStarted, d) })
             };
         }
 

@@ -1,6 +1,5 @@
 // Stand-in for the app's back end: the TV area (TV shows and the workouts area's weekly guides, the user guide page,
 // the inbox), the profile picture, and the media files that all areas' answers point at.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,7 +27,7 @@ namespace StubServer.Endpoints
             shows.MapGet("/gettvshows", (HttpContext context) =>
             {
                 var user = context.AppUser();
-                var media = Media(context.Request);
+                var media = Workouts.Media(context.Request);
                 var visible = Items(data).Where(s => s.Flags.CanSee(user)).ToList();
                 return Results.Json(new
                 {
@@ -47,11 +46,10 @@ namespace StubServer.Endpoints
                 var show = Items(data).FirstOrDefault(s => s.Id == videoId && s.Flags.CanSee(user));
                 if (show == null)
                     return Results.NotFound();
-                var media = Media(context.Request);
+                var media = Workouts.Media(context.Request);
                 var watch = show.Flags.CanWatch(user);
                 var fields = ShowFields(show, 0, media, watch);
-                fields["DownloadUrl"] = watch ? media + "videos/" + show.File + ".mp4" : string.Empty;
-                fields["DownloadPreviewUrl"] = media + "videos/" + show.File + "-preview.mp4";
+                Workouts.AddDownloads(fields, media, show.File, watch);
                 return Results.Json(fields);
             });
 
@@ -62,7 +60,7 @@ namespace StubServer.Endpoints
             var messages = app.MapGroup("/svc/api/messages").RequireUser();
             messages.MapGet("/getmessages", (HttpContext context) =>
             {
-                var media = Media(context.Request);
+                var media = Workouts.Media(context.Request);
                 return Results.Json(new
                 {
                     AllMessages = tv.MessagesOf(context.AppUser().Id).Select(m => new
@@ -108,38 +106,7 @@ namespace StubServer.Endpoints
         }
 
         /// <summary>An item in the app's VideoResult shape; without watch the video URLs are empty.</summary>
-        private static Dictionary<string, object> ShowFields(Item show, int ordinal, string media, bool watch)
-        {
-            var play = watch ? media + "videos/" + show.File + ".m3u8" : string.Empty;
-            var preview = media + "videos/" + show.File + "-preview.mp4";
-            return new Dictionary<string, object>
-            {
-                ["Id"] = show.Id,
-                ["Title"] = show.Title,
-                ["Description"] = show.Description,
-                ["ImageUrl"] = media + "images/" + show.File + ".jpg",
-                ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-show.AddedDaysAgo).ToString("o"),
-                ["Duration"] = show.Duration,
-                ["Ordinal"] = ordinal,
-                ["IsActive"] = true,
-                ["IsWeeklyGuide"] = show.IsWeeklyGuide,
-                ["VideoUrl"] = play,
-                ["MobileVideoUrl"] = play,
-                ["LowVideoUrl"] = play,
-                ["VideoPreviewUrl"] = preview,
-                ["MobileVideoPreviewUrl"] = preview,
-                ["LowVideoPreviewUrl"] = preview,
-                ["SubsCanSee"] = show.Flags.SubsCanSee,
-                ["SubsCanWatch"] = show.Flags.SubsCanWatch,
-                ["TrialCanSee"] = show.Flags.TrialCanSee,
-                ["TrialCanWatch"] = show.Flags.TrialCanWatch,
-                ["ExpCanSee"] = show.Flags.ExpCanSee,
-                ["ExpCanWatch"] = show.Flags.ExpCanWatch,
-                ["MilitaryCanSee"] = show.Flags.MilitaryCanSee,
-                ["MilitaryCanWatch"] = show.Flags.MilitaryCanWatch
-            };
-        }
-
-        private static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
+        private static Dictionary<string, object> ShowFields(Item show, int ordinal, string media, bool watch) =>
+            Workouts.ItemFields(show.Flags, show.Id, show.Title, show.Description, show.File, show.Duration, show.AddedDaysAgo, show.IsWeeklyGuide, ordinal, media, watch);
     }
 }

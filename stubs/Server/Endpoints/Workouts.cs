@@ -4,9 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 
@@ -28,12 +26,7 @@ namespace StubServer.Endpoints
             videos.MapGet("/gettaggedvideos", (HttpContext context) =>
             {
                 var user = context.AppUser();
-                var body = JsonSerializer.Serialize(TaggedVideos(workouts, user, context.Request, workouts.TagsFor(user.Id), true));
-                var etag = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(body)))[..16];
-                if (context.Request.Headers.IfNoneMatch.ToString().Contains("\"" + etag + "\""))
-                    return Results.Ok();
-                context.Response.Headers.ETag = "\"" + etag + "\"";
-                return Results.Text(body, "application/json");
+                return context.JsonWithETag(TaggedVideos(workouts, user, context.Request, workouts.TagsFor(user.Id), true));
             });
 
             videos.MapGet("/getavailabletaggedvideos", (HttpContext context) =>
@@ -42,20 +35,19 @@ namespace StubServer.Endpoints
             videos.MapGet("/getvideodetail", (int videoId, HttpContext context) =>
             {
                 var user = context.AppUser();
-                var video = workouts.Videos.FirstOrDefault(v => v.Id == videoId && v.CanSee(user));
-                if (video == null)
+                var video = workouts.FindVideo(videoId);
+                if (video == null || !video.CanSee(user))
                     return Results.NotFound();
                 var media = Media(context.Request);
                 var watch = video.CanWatch(user);
                 var fields = VideoFields(video, 0, media, watch);
                 fields["IsFavorite"] = workouts.IsFavorite(user.Id, video.Id);
-                fields["DownloadUrl"] = watch ? media + "videos/" + video.File + ".mp4" : string.Empty;
-                fields["DownloadPreviewUrl"] = media + "videos/" + video.File + "-preview.mp4";
+                AddDownloads(fields, media, video.File, watch);
                 return Results.Json(fields);
             });
 
             videos.MapPost("/togglefavorite", (int videoId, HttpContext context) =>
-                workouts.Videos.Any(v => v.Id == videoId)
+                workouts.FindVideo(videoId) != null
                     ? Results.Json(new { IsFavorite = workouts.ToggleFavorite(context.AppUser().Id, videoId) })
                     : Results.NotFound());
 
@@ -151,7 +143,7 @@ namespace StubServer.Endpoints
                 return null;
             ServerData.Viewable item = log.IsLiveWorkout
                 ? workouts.LiveWorkouts.FirstOrDefault(l => l.Id == log.VideoId)
-                : workouts.Videos.FirstOrDefault(v => v.Id == log.VideoId);
+                : workouts.FindVideo(log.VideoId.Value);
             return item == null ? Results.NotFound() : item.CanWatch(user) ? null : Results.StatusCode(StatusCodes.Status403Forbidden);
         }
 
@@ -174,37 +166,51 @@ namespace StubServer.Endpoints
         /// <summary>A video in the app's VideoResult shape; without watch the video URLs are empty.</summary>
         private static Dictionary<string, object> VideoFields(ServerData.Video video, int ordinal, string media, bool watch)
         {
-            var play = watch ? media + "videos/" + video.File + ".m3u8" : string.Empty;
-            var preview = media + "videos/" + video.File + "-preview.mp4";
+            var fields = ItemFields(video, video.Id, video.Title, video.Description, video.File, video.Duration, video.AddedDaysAgo, video.IsWeeklyGuide, ordinal, media, watch);
+            fields["PreviewDuration"] = "00:30";
+            fields["Difficulty"] = video.Difficulty;
+            fields["PgRating"] = video.PgRating;
+            return fields;
+        }
+
+        /// <summary>The VideoResult fields a workout video and a TV show share; without watch the video URLs are empty.</summary>
+        internal static Dictionary<string, object> ItemFields(ServerData.Viewable flags, int id, string title, string description, string file, string duration, int addedDaysAgo, bool isWeeklyGuide, int ordinal, string media, bool watch)
+        {
+            var play = watch ? media + "videos/" + file + ".m3u8" : string.Empty;
+            var preview = media + "videos/" + file + "-preview.mp4";
             return new Dictionary<string, object>
             {
-                ["Id"] = video.Id,
-                ["Title"] = video.Title,
-                ["Description"] = video.Description,
-                ["ImageUrl"] = ImageUrl(media, video),
-                ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-video.AddedDaysAgo).ToString("o"),
-                ["Duration"] = video.Duration,
-                ["PreviewDuration"] = "00:30",
-                ["Difficulty"] = video.Difficulty,
+                ["Id"] = id,
+                ["Title"] = title,
+                ["Description"] = description,
+                ["ImageUrl"] = media + "images/" + file + ".jpg",
+                ["CreatedOn"] = DateTime.UtcNow.Date.AddDays(-addedDaysAgo).ToString("o"),
+                ["Duration"] = duration,
                 ["Ordinal"] = ordinal,
-                ["PgRating"] = video.PgRating,
                 ["IsActive"] = true,
-                ["IsWeeklyGuide"] = video.IsWeeklyGuide,
+                ["IsWeeklyGuide"] = isWeeklyGuide,
                 ["VideoUrl"] = play,
                 ["MobileVideoUrl"] = play,
                 ["LowVideoUrl"] = play,
                 ["VideoPreviewUrl"] = preview,
                 ["MobileVideoPreviewUrl"] = preview,
                 ["LowVideoPreviewUrl"] = preview,
-                ["SubsCanSee"] = video.SubsCanSee,
-                ["SubsCanWatch"] = video.SubsCanWatch,
-                ["TrialCanSee"] = video.TrialCanSee,
-                ["TrialCanWatch"] = video.TrialCanWatch,
-                ["ExpCanSee"] = video.ExpCanSee,
-                ["ExpCanWatch"] = video.ExpCanWatch,
-                ["MilitaryCanSee"] = video.MilitaryCanSee,
-                ["MilitaryCanWatch"] = video.MilitaryCanWatch
+                ["SubsCanSee"] = flags.SubsCanSee,
+                ["SubsCanWatch"] = flags.SubsCanWatch,
+                ["TrialCanSee"] = flags.TrialCanSee,
+                ["TrialCanWatch"] = flags.TrialCanWatch,
+                ["ExpCanSee"] = flags.ExpCanSee,
+                ["ExpCanWatch"] = flags.ExpCanWatch,
+                ["MilitaryCanSee"] = flags.MilitaryCanSee,
+                ["MilitaryCanWatch"] = flags.MilitaryCanWatch
             };
+        }
+
+        /// <summary>Adds a detail answer's download URLs; without watch the video's is empty.</summary>
+        internal static void AddDownloads(Dictionary<string, object> fields, string media, string file, bool watch)
+        {
+            fields["DownloadUrl"] = watch ? media + "videos/" + file + ".mp4" : string.Empty;
+            fields["DownloadPreviewUrl"] = media + "videos/" + file + "-preview.mp4";
         }
 
         /// <summary>The video's picture under the media root (see Media).</summary>
