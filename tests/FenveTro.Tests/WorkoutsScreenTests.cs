@@ -132,11 +132,14 @@ namespace FenveTro.Tests
             var unsaved = device.Screen();
             device.Tap("No");
             device.Tap("btnSave");
-            var moved = Wait("== WorkoutsView");
+            // The list reloads behind the loading dialog once the category screen has closed.
+            Wait("== WorkoutsView");
+            var moved = Wait("tv_loading", false);
             device.Tap("btnEdit");
             device.Tap("btnReset");
             device.Tap("Save");
-            var reset = Wait("== WorkoutsView");
+            Wait("== WorkoutsView");
+            var reset = Wait("tv_loading", false);
 
             Assert.Contains("You have unsaved changes. Are you sure you want to exit?", unsaved);
             Assert.Equal(new[] { "Recently Added", "Cardio", "Strength", "Yoga" }, Groups(moved));
