@@ -45,14 +45,12 @@ namespace FenveTro.Tests
         /// </summary>
         private async Task<(Device Device, ServerData.User User)> LogIn(string email, int programId = 2, Action<ServerData.User> arrange = null)
         {
-            var device = app.Start();
-            await app.SignUpSubscriberAsync(email, Password);
-            var user = app.Server.Data.Account.FindUser(email);
-            app.Server.Data.Programs.Change(user, programId, true);
-            arrange?.Invoke(user);
-            shown = Shown.Install(true);
-            app.LogIn(email, Password);
-            return (device, user);
+            var user = await app.LogInSubscriberAsync(email, Password, user =>
+            {
+                arrange?.Invoke(user);
+                shown = Shown.Install(true);
+            }, programId: programId);
+            return (app.Device, user);
         }
 
         [Fact]

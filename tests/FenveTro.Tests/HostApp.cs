@@ -55,6 +55,7 @@ namespace FenveTro.Tests
             SessionContext.IsRegisteredSignalRService = false;
             SessionContext.DeepLinkingMessageContent = null;
             SessionContext.HasUserGiftSubscription = false;
+            SessionContext.CachedWorkout = null;
             FenveTro.Android.Session.AreImagesCreated = false;
             Mvx.IoCProvider = appIoC ??= new MvxIoCProvider();
             if (install || folder == null)
@@ -81,17 +82,34 @@ namespace FenveTro.Tests
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
         }
 
-        /// <summary>Signs a user up and makes them a Subscriber by the test's own paid purchase, then logs out (the app shows no session).</summary>
-        public async Task SignUpSubscriberAsync(string email, string password = "secret-1")
+        /// <summary>Signs a user up and makes them a Subscriber by the test's own paid purchase, then logs out (the app shows no session): the server's user.</summary>
+        public async Task<ServerData.User> SignUpSubscriberAsync(string email, string password = "secret-1")
         {
             await SignUpAsync(email, password);
-            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Email = email;
-            login.Password = password;
-            await login.DoLogin();
+            var login = await TestApp.LogInAsync(email, password);
             Assert.True(login.IsAuthorized, login.ErrorText);
             await TestApp.SubscribeAsync();
             SecurityContext.Clear();
+            return Server.Data.Account.FindUser(email);
+        }
+
+        /// <summary>
+        /// A new install (started from the link, if any; started runs next) where a Subscriber signed up by the test logs
+        /// in on the login screen: the server's user, put on the program (null: left on the default one), then arranged.
+        /// </summary>
+        public async Task<ServerData.User> LogInSubscriberAsync(string email, string password = "secret-1", Action<ServerData.User> arrange = null,
+            string link = null, int? programId = 2, Func<Task> started = null)
+        {
+            Start(link: link);
+            if (started != null)
+                await started();
+            var user = await SignUpSubscriberAsync(email, password);
+            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
+            if (programId != null)
+                Server.Data.Programs.Change(user, programId.Value, true);
+            arrange?.Invoke(user);
+            LogIn(email, password);
+            return user;
         }
 
         /// <summary>Logs the user in on the login screen the app shows after its start (from the intro on a first run).</summary>

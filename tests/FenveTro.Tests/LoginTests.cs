@@ -4,7 +4,6 @@ using FenveTro.MVVM;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.Services;
 using FenveTro.MVVM.ViewModels;
-using MvvmCross;
 using Xunit;
 
 namespace FenveTro.Tests
@@ -16,22 +15,12 @@ namespace FenveTro.Tests
 
         public void Dispose() => app.Dispose();
 
-        private async Task<LoginViewModel> LogIn(string email, string password)
-        {
-            var vm = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            vm.Init(null);
-            vm.Email = email;
-            vm.Password = password;
-            await vm.DoLogin();
-            return vm;
-        }
-
         [Fact]
         public async Task DoLogin_keeps_the_user_in_SecurityContext_and_the_Login_row()
         {
             var user = await app.SignUpAsync("ann@example.com", "secret-1");
 
-            var vm = await LogIn(" Ann@Example.com", "secret-1");
+            var vm = await TestApp.LogInAsync(" Ann@Example.com", "secret-1");
 
             Assert.True(vm.IsAuthorized);
             Assert.Equal(".MOBILEAUTH", SecurityContext.AuthCookie.Name);
@@ -48,7 +37,7 @@ namespace FenveTro.Tests
         {
             await app.SignUpAsync("ann@example.com", "secret-1");
 
-            var vm = await LogIn("ann@example.com", "wrong");
+            var vm = await TestApp.LogInAsync("ann@example.com", "wrong");
 
             Assert.False(vm.IsAuthorized);
             Assert.False(vm.HasException);
@@ -61,7 +50,7 @@ namespace FenveTro.Tests
         public async Task Every_OK_answer_to_a_logged_in_request_refreshes_SecurityContext()
         {
             var user = await app.SignUpAsync("ann@example.com", "secret-1");
-            await LogIn("ann@example.com", "secret-1");
+            await TestApp.LogInAsync("ann@example.com", "secret-1");
             user.Name = "Ann Renamed";
 
             new BaseViewModel().GetVersionCheckParams(null, "1.0.0", null);
@@ -74,7 +63,7 @@ namespace FenveTro.Tests
         public async Task Logout_ends_the_server_session_and_deletes_the_Login_row()
         {
             await app.SignUpAsync("ann@example.com", "secret-1");
-            await LogIn("ann@example.com", "secret-1");
+            await TestApp.LogInAsync("ann@example.com", "secret-1");
             var cookie = SecurityContext.AuthCookie;
             Assert.NotNull(cookie);
 

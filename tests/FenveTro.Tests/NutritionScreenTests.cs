@@ -34,14 +34,8 @@ namespace FenveTro.Tests
         /// </summary>
         private async Task<(Device, ServerData.User)> LogIn(string email, string link = null, string role = null)
         {
-            var device = app.Start(link: link);
-            await app.SignUpSubscriberAsync(email, Password);
-            var user = app.Server.Data.Account.FindUser(email);
-            user.RoleType = role ?? user.RoleType;
-            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
-            app.Server.Data.Programs.Change(user, 2, true);
-            app.LogIn(email, Password);
-            return (device, user);
+            var user = await app.LogInSubscriberAsync(email, Password, user => user.RoleType = role ?? user.RoleType, link);
+            return (app.Device, user);
         }
 
         /// <summary>Logs in, opens NUTRITION and picks the first plan ("Balanced Start"): the plan's dashboard.</summary>

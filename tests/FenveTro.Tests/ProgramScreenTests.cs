@@ -27,14 +27,12 @@ namespace FenveTro.Tests
         /// <summary>A Subscriber (paid by the test) logs in on the login screen and is on the dashboard; arrange changes the server's data first.</summary>
         private async Task<(Device, ServerData.User)> LogIn(string email, Action<ServerData.User> arrange = null)
         {
-            var device = app.Start();
-            await app.SignUpSubscriberAsync(email, Password);
-            arrange?.Invoke(app.Server.Data.Account.FindUser(email));
-            app.LogIn(email, Password);
+            var user = await app.LogInSubscriberAsync(email, Password, arrange, programId: null);
+            var device = app.Device;
             // The dashboard sends a user on the default program to the program selection; Back returns to the dashboard.
             if (device.Screen().StartsWith("== ProgramSelectionView"))
                 device.Back();
-            return (device, app.Server.Data.Account.FindUser(email));
+            return (device, user);
         }
 
         /// <summary>Opens my program from the side menu and closes the first visit's introduction.</summary>

@@ -43,10 +43,7 @@ namespace FenveTro.Tests
         {
             var device = app.Start();
             await app.SignUpAsync(email, Password);
-            device.Tap("buttonLogin");
-            device.Type("etEmail", email);
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn(email, Password);
             return device;
         }
 
@@ -186,9 +183,7 @@ namespace FenveTro.Tests
             device.Tap("Yes");
             await app.SignUpAsync("second@example.com", Password);
 
-            device.Type("etEmail", "second@example.com");
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn("second@example.com", Password);
 
             var screen = device.Screen();
             Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
@@ -280,10 +275,7 @@ namespace FenveTro.Tests
             var device = app.Start();
             await app.SignUpAsync("expired@example.com", Password);
             app.Server.Data.Account.FindUser("expired@example.com").RoleType = "Expired";
-            device.Tap("buttonLogin");
-            device.Type("etEmail", "expired@example.com");
-            device.Type("etPassword", Password);
-            device.Tap("btnLogin");
+            app.LogIn("expired@example.com", Password);
 
             var screen = OpenSubscription(device);
 

@@ -31,10 +31,7 @@ namespace FenveTro.Tests
             var device = app.Start();
             await app.SignUpAsync("wrong-password@example.com", "secret-1");
 
-            device.Tap("buttonLogin");
-            device.Type("etEmail", "wrong-password@example.com");
-            device.Type("etPassword", "wrong");
-            device.Tap("btnLogin");
+            app.LogIn("wrong-password@example.com", "wrong");
 
             var screen = device.Screen();
             Assert.StartsWith("== LoginView", screen);

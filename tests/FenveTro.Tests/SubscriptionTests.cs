@@ -22,17 +22,6 @@ namespace FenveTro.Tests
 
         public void Dispose() => app.Dispose();
 
-        private static GooglePlayRequestModel Receipt(InAppBillingPurchase purchase) => new GooglePlayRequestModel
-        {
-            DeveloperPayload = SecurityContext.UserId,
-            OrderId = purchase.Id,
-            PackageName = AppInfo.PackageName,
-            ProductId = purchase.ProductId,
-            PurchaseTime = purchase.TransactionDateUtc,
-            PurchaseToken = purchase.PurchaseToken,
-            IsRenewal = true
-        };
-
         [Fact]
         public async Task Unpaid_purchase_fails_and_the_user_stays_a_Trial_on_the_subscription_step()
         {
@@ -101,7 +90,7 @@ namespace FenveTro.Tests
             app.Server.Data.Server.Maintenance = true;
             var vm = new BaseViewModel();
 
-            await vm.SendGooglePlayReceipt(Receipt(purchase));
+            await vm.SendGooglePlayReceipt(TestApp.Receipt(purchase));
             Assert.False(vm.IsPurchaseBaseCompleted);
             Assert.Equal(1, app.Db.Count<SubscriptionReceipt>());
 

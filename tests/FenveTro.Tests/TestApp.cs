@@ -13,7 +13,6 @@ using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.IoC;
 using MvvmCross.Navigation;
-using Newtonsoft.Json;
 using Plugin.InAppBilling;
 using StubServer;
 using Xunit;
@@ -22,8 +21,7 @@ namespace FenveTro.Tests
 {
     /// <summary>
     /// The services the view models resolve, registered as the app's setup does (a database in a
-    /// temp folder; a Newtonsoft JSON converter until 003's is in the build), and a fresh back end
-    /// that ServicesConfiguration points at.
+    /// temp folder; 003's JSON converter), and a fresh back end that ServicesConfiguration points at.
     /// </summary>
     public sealed class TestApp : IDisposable
     {
@@ -32,7 +30,7 @@ namespace FenveTro.Tests
         public TestApp()
         {
             Mvx.IoCProvider = new MvxIoCProvider();
-            Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new JsonConverter());
+            Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new FenveTro.Android.MyJsonConverter());
             new MvvmCross.Plugin.Messenger.Plugin().Load();
             Mvx.IoCProvider.RegisterSingleton<IMvxNavigationService>(new MvxNavigationService());
             DatabaseService.DatabaseFolder = folder;
@@ -65,11 +63,7 @@ namespace FenveTro.Tests
             await register.SendRegistrationInfo(Server.Data.SignUp.RecaptchaToken, "android", SessionContext.RegisterModel);
             Assert.False(register.HasRegisterException, register.ErrorBaseMessage);
 
-            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
-            login.Init(null);
-            login.Email = email;
-            login.Password = password;
-            await login.DoLogin();
+            var login = await LogInAsync(email, password);
             Assert.True(login.IsAuthorized, login.ErrorText);
             return Server.Data.Account.FindUser(email);
         }
@@ -81,6 +75,29 @@ namespace FenveTro.Tests
             await SubscribeAsync();
             return user;
         }
+
+        /// <summary>Logs the user in through the app's login view model; the caller checks IsAuthorized.</summary>
+        internal static async Task<LoginViewModel> LogInAsync(string email, string password)
+        {
+            var login = Mvx.IoCProvider.IoCConstruct<LoginViewModel>();
+            login.Init(null);
+            login.Email = email;
+            login.Password = password;
+            await login.DoLogin();
+            return login;
+        }
+
+        /// <summary>The receipt InAppBillingService sends for the purchase, for the logged-in user.</summary>
+        internal static GooglePlayRequestModel Receipt(InAppBillingPurchase purchase) => new GooglePlayRequestModel
+        {
+            DeveloperPayload = SecurityContext.UserId,
+            OrderId = purchase.Id,
+            PackageName = AppInfo.PackageName,
+            ProductId = purchase.ProductId,
+            PurchaseTime = purchase.TransactionDateUtc,
+            PurchaseToken = purchase.PurchaseToken,
+            IsRenewal = true
+        };
 
         /// <summary>The logged-in user buys the annual tier (billing stand-in set paid for this purchase only) and completes the profile.</summary>
         public static async Task SubscribeAsync()
@@ -94,16 +111,7 @@ namespace FenveTro.Tests
             {
                 await CrossInAppBilling.Current.ConnectAsync(true);
                 var purchase = await CrossInAppBilling.Current.PurchaseAsync(tier.ProductId, ItemType.Subscription, null, null, null);
-                var receipt = new GooglePlayRequestModel
-                {
-                    DeveloperPayload = SecurityContext.UserId,
-                    OrderId = purchase.Id,
-                    PackageName = AppInfo.PackageName,
-                    ProductId = purchase.ProductId,
-                    PurchaseTime = purchase.TransactionDateUtc,
-                    PurchaseToken = purchase.PurchaseToken,
-                    IsRenewal = true
-                };
+                var receipt = Receipt(purchase);
                 Assert.All(await CrossInAppBilling.Current.FinalizePurchaseAsync(receipt.PurchaseToken), r => Assert.True(r.Success));
                 await register.SendGooglePlayReceipt(receipt);
                 Assert.True(register.IsPurchaseBaseCompleted, register.ErrorBaseMessage);
@@ -128,13 +136,6 @@ namespace FenveTro.Tests
             DatabaseService.DatabaseFolder = null;
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
-        }
-
-        private sealed class JsonConverter : IMvxJsonConverter
-        {
-            public string SerializeObject(object toSerialise) => JsonConvert.SerializeObject(toSerialise);
-            public T DeserializeObject<T>(string inputText) => JsonConvert.DeserializeObject<T>(inputText);
-            public object DeserializeObject(Type type, string inputText) => JsonConvert.DeserializeObject(inputText, type);
         }
     }
 }

@@ -29,16 +29,12 @@ namespace FenveTro.Tests
         /// <summary>A subscriber with these points and workouts logged (as the workout summary logs them), on the scorecard.</summary>
         private async Task<Device> Tracker(string email, int points = 0, (string Name, bool Custom)[] workouts = null, System.Func<Task> first = null)
         {
-            var device = app.Start();
-            if (first != null)
-                await first();
-            await app.SignUpSubscriberAsync(email, Password);
-            user = app.Server.Data.Account.FindUser(email);
-            if (points > 0)
-                app.Server.Data.Workouts.AddPoints(user.Id, points, "workout");
-            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
-            app.Server.Data.Programs.Change(user, 2, true);
-            app.LogIn(email, Password);
+            user = await app.LogInSubscriberAsync(email, Password, user =>
+            {
+                if (points > 0)
+                    app.Server.Data.Workouts.AddPoints(user.Id, points, "workout");
+            }, started: first);
+            var device = app.Device;
             foreach (var (name, custom) in workouts ?? new (string, bool)[0])
                 new WorkoutSummaryViewModel().SynchronizeWorkoutData(new WorkoutsCache
                 {

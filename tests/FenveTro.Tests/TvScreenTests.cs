@@ -37,13 +37,7 @@ namespace FenveTro.Tests
         /// <summary>A new install where a subscriber (of the given role on the back end) has logged in: the dashboard shows.</summary>
         private async Task<int> LogIn(string email, string role = "Subscriber", string link = null)
         {
-            app.Start(link: link);
-            await app.SignUpSubscriberAsync(email);
-            var user = app.Server.Data.Account.FindUser(email);
-            user.RoleType = role;
-            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
-            app.Server.Data.Programs.Change(user, 2, true);
-            app.LogIn(email);
+            var user = await app.LogInSubscriberAsync(email, arrange: user => user.RoleType = role, link: link);
             return user.Id;
         }
 

@@ -40,14 +40,8 @@ namespace FenveTro.Tests
         /// <summary>A new install; a Subscriber (or a role the back end then gives them) logs in and opens the workouts from the side menu.</summary>
         private async Task<ServerData.User> OpenWorkouts(string email, string role = "Subscriber")
         {
-            SessionContext.CachedWorkout = null;
-            device = app.Start();
-            await app.SignUpSubscriberAsync(email, Password);
-            var user = app.Server.Data.Account.FindUser(email);
-            user.RoleType = role;
-            // On a program of their own, so the dashboard (the screen after the login, with the menu) shows its tiles.
-            app.Server.Data.Programs.Change(user, 2, true);
-            app.LogIn(email, Password);
+            var user = await app.LogInSubscriberAsync(email, Password, user => user.RoleType = role);
+            device = app.Device;
             device.Tap("llSideMenu 2");
             Wait("txtTagName TextView \"Strength\"");
             return user;
