@@ -235,10 +235,18 @@ namespace FenveTro.Tests
         [Fact]
         public async Task A_completed_program_leads_to_the_program_change()
         {
-            var (device, _) = await LogIn("dash-completed@example.com", arrange: user => app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Now.AddDays(-15));
+            var (device, user) = await LogIn("dash-completed@example.com", arrange: user => app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts).ToList().ForEach(w => w.Completed = true));
+
+            var screen = device.Screen();
+            device.Tap("btnChangePrgramSelect");
 
             Assert.True(shown.Last<ChangeProgramViewModel>().IsFromDashboard);
             Assert.True(SessionContext.ProgramComletionData.IsProgramCompleted);
+            Assert.StartsWith("== ChangeProgramView", screen);
+            Assert.Contains("tvChangePrgramHeading TextView \"CONGRATULATIONS!!! YOU'VE COMPLETED\"", screen);
+            Assert.Contains("tvChangePrgramProgramName TextView \"Power Builder\"", screen);
+            Assert.Contains("toast: Your program was updated.", device.Screen());
+            Assert.DoesNotContain(app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts), w => w.Completed);
         }
 
         [Fact]
