@@ -220,6 +220,17 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task Without_an_organization_the_leaderboard_offers_no_other_board()
+        {
+            var device = await Tracker("tracker-no-org@example.com");
+            device.Tap("btnLeaderboard");
+
+            var screen = device.Screen();
+            Assert.Contains("tvLeaderYou TextView \"YOU\"", screen);
+            Assert.DoesNotContain("spinnerLeaderBoard", screen);
+        }
+
+        [Fact]
         public async Task A_prize_is_redeemed_with_the_shipping_details()
         {
             var device = await Tracker("tracker-prize@example.com", points: 900);
