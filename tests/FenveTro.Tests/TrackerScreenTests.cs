@@ -76,6 +76,9 @@ namespace FenveTro.Tests
             var detail = device.Screen();
 
             Assert.Contains("textView TextView \"Morning flow\"", overall);
+            Assert.Contains($"txtMemSince TextView \"{user.CreatedOn:MM/dd/yyyy}\"", overall);
+            Assert.Contains("txtWork TextView \"1\"", overall);
+            Assert.Contains("txtSumHr TextView \"0.5\"", overall);
             Assert.Contains("plotCal PlotView chart 310", overall);
             Assert.Contains("plotHr PlotView chart 128", overall);
             Assert.Contains("txtHeader EditText \"Morning flow\" (disabled)", detail);

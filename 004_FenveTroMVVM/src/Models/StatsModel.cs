@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 
 namespace FenveTro.MVVM.Models
 {
@@ -16,6 +17,9 @@ namespace FenveTro.MVVM.Models
     public class WorkoutAllStatsModel
     {
         public DateTime MemberSince { get; set; }
+        public string FormattedMemberSince => MemberSince.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+        public int TotalWorkouts { get; set; }
+        public double TotalHours { get; set; }
         public List<WeeklyDataModel> WeeklyCaloriesBurned { get; set; }
         public List<WeeklyDataModel> WeeklyAvgHeartRate { get; set; }
         public List<WeeklyDataModel> WeeklyRatings { get; set; }

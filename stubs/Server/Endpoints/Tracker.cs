@@ -73,6 +73,8 @@ namespace StubServer.Endpoints
                     WorkoutAllStats = new
                     {
                         MemberSince = user.CreatedOn,
+                        TotalWorkouts = logs.Count,
+                        TotalHours = Math.Round(logs.Sum(l => l.Duration) / 3600.0, 1),
                         WeeklyCaloriesBurned = Weekly(user, logs, l => l.CaloriesBurned, true),
                         WeeklyAvgHeartRate = Weekly(user, logs, l => l.AvgHeartRate, false),
                         WeeklyRatings = Weekly(user, logs, l => l.Rating > 0 ? l.Rating : null, false)
