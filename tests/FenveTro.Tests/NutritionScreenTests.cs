@@ -153,6 +153,19 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_closed_library_pdf_lets_the_next_item_open()
+        {
+            var (device, _) = await LogIn("reopen@example.com", "https://fenvetronow/nutritions/pdf/4");
+            device.Back();
+            device.Tap("Grocery guide");
+            device.Back();
+
+            device.Tap("Grocery guide");
+
+            Assert.StartsWith("== NutritionPdfDetailsView", device.Screen());
+        }
+
+        [Fact]
         public async Task A_library_pdf_is_downloaded_for_offline_use()
         {
             var (device, _) = await LogIn("download@example.com", "https://fenvetronow/nutritions/pdf/4");
