@@ -215,6 +215,25 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_downloaded_show_is_deleted_from_its_details()
+        {
+            await LogIn("tv-delete@example.com");
+            Open(Tv);
+            Device.Tap("BEHIND THE STUDIO");
+            Device.Tap("ibDownload");
+            Device.Tap("OK");
+            var row = Assert.Single(Db.GetItems<DownloadedContent>());
+
+            Device.Tap("ibDownload");
+            Device.Tap("Yes");
+            Device.Back();
+
+            Assert.Empty(Db.GetItems<DownloadedContent>());
+            Assert.False(File.Exists(row.VideoUrl));
+            Assert.DoesNotContain("Downloaded", Open(Tv));
+        }
+
+        [Fact]
         public async Task A_download_past_the_limit_asks_to_raise_it()
         {
             await LogIn("download-limit@example.com");

@@ -83,13 +83,26 @@ namespace FenveTro.Android.Views
 
         /// <summary>
         /// Asks before downloading the show's files (their size; past the download limit, whether to raise it to fit),
-        /// then the download fragment fetches them.
+        /// then the download fragment fetches them. A downloaded show asks before its row and files are deleted.
         /// </summary>
         private async void IbDownload_Click(object sender, EventArgs e)
         {
             var show = viewModel.TvDetails;
-            if (show == null || show.IsDownloaded)
+            if (show == null)
                 return;
+            if (show.IsDownloaded)
+            {
+                PopupHelper.ShowAlertDialog(this, "", "Are you sure?", "Yes", (s, de) =>
+                {
+                    var row = databaseService.GetItem<DownloadedContent>(d => d.IsWorkoutVideo == false && d.RemoteId == show.Id);
+                    databaseService.DeleteItem(row);
+                    foreach (var file in new[] { row.ImageUrl, row.VideoUrl, row.VideoPreviewUrl }.Where(f => !string.IsNullOrEmpty(f)))
+                        File.Delete(Path.Combine(SessionContext.DownloadedContentBasePath, file));
+                    show.IsDownloaded = false;
+                    ibDownload.SetImageDrawable(null);
+                }, "Cancel");
+                return;
+            }
             if (!viewModel.CanWatch)
             {
                 ShowUpgrade();
