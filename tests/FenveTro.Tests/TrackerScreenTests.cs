@@ -76,6 +76,9 @@ namespace FenveTro.Tests
             var detail = device.Screen();
 
             Assert.Contains("textView TextView \"Morning flow\"", overall);
+            Assert.Contains($"txtMemSince TextView \"{user.CreatedOn:MM/dd/yyyy}\"", overall);
+            Assert.Contains("txtWork TextView \"1\"", overall);
+            Assert.Contains("txtSumHr TextView \"0.5\"", overall);
             Assert.Contains("plotCal PlotView chart 310", overall);
             Assert.Contains("plotHr PlotView chart 128", overall);
             Assert.Contains("txtHeader EditText \"Morning flow\" (disabled)", detail);
@@ -217,6 +220,17 @@ namespace FenveTro.Tests
             Assert.Contains("text1 TextView \"Fort Example\"", organization);
             Assert.Contains("lvLeader CorrectMvxRecyclerView 1 rows", organization);
             Assert.Contains("tvRank TextView \"1\"", organization);
+        }
+
+        [Fact]
+        public async Task Without_an_organization_the_leaderboard_offers_no_other_board()
+        {
+            var device = await Tracker("tracker-no-org@example.com");
+            device.Tap("btnLeaderboard");
+
+            var screen = device.Screen();
+            Assert.Contains("tvLeaderYou TextView \"YOU\"", screen);
+            Assert.DoesNotContain("spinnerLeaderBoard", screen);
         }
 
         [Fact]
