@@ -100,7 +100,7 @@ namespace FenveTro.Tests
 
             var screen = device.Screen();
             Assert.StartsWith("== MyProgramView", screen);
-            Assert.Contains("toast: My program loaded", screen);
+            Assert.Contains("toast: Your new program is loaded.", screen);
             Assert.Contains("txtVideoName TextView \"Core Burn\"", screen);
             Assert.Empty(Day(user, 2, 1));
             Assert.Equal(new[] { "Core Burn" }, Day(user, 2, 4));
@@ -143,7 +143,7 @@ namespace FenveTro.Tests
 
             screen = device.Screen();
             Assert.StartsWith("== MyProgramView", screen);
-            Assert.Contains("toast: My program loaded", screen);
+            Assert.Contains("toast: Your new program is loaded.", screen);
             Assert.Equal(new[] { "WEEK 1", "WEEK 2" }, screen.Split('\n').Where(l => l.Contains("txt_week")).Select(l => l.Split('"')[1]));
             Assert.Contains("txtVideoName TextView \"Power Hour\"", screen);
             Assert.Equal("Power Builder", app.Server.Data.Programs.ProgramOf(user).Program.Name);

@@ -83,7 +83,7 @@ namespace FenveTro.Tests
 
             var screen = device.Screen();
             Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
-            Assert.Contains("toast: Error message", screen);
+            Assert.Contains("toast: Your purchase could not be completed. Please try again.", screen);
             Assert.Equal("Trial", app.Server.Data.Account.FindUser("unpaid@example.com").RoleType);
         }
 
@@ -167,7 +167,7 @@ namespace FenveTro.Tests
             device.Tap("btn_startfreetrial");
             CrossInAppBilling.SetPaidForTests(false);
 
-            Assert.Contains("toast: Error message", refused);
+            Assert.Contains("toast: Your purchase could not be completed. Please try again.", refused);
             Assert.StartsWith("== SubscriptionView", device.Screen());
             Assert.Equal("Subscriber", app.Server.Data.Account.FindUser("upgrade@example.com").RoleType);
         }
@@ -207,7 +207,7 @@ namespace FenveTro.Tests
             device.Tap("btnChange");
 
             Assert.StartsWith("== ChangePasswordView", refused);
-            Assert.Contains("toast: Account status wrong password", refused);
+            Assert.Contains("toast: Your old password is not correct.", refused);
             Assert.StartsWith("== ProfileView", device.Screen());
             Assert.True(app.Server.Data.Account.FindUser("password@example.com").HasPassword("Newer-456"));
         }
