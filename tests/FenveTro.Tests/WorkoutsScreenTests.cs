@@ -64,15 +64,16 @@ namespace FenveTro.Tests
         private static string[] Groups(string screen) =>
             screen.Split('\n').Where(l => l.Contains("txtTagName")).Select(l => l.Split('"')[1]).ToArray();
 
-        /// <summary>Plays the open workout to its end (the time bar dragged to the end), rates it and waits for the summary.</summary>
+        /// <summary>Plays the open workout to its end (the time bar dragged to the end), rates it and waits for the summary: the player's screen.</summary>
         private string PlayRateAndSummarize(int rating)
         {
             device.Tap("btnPlay");
-            Wait("== VideoPlayer");
+            var playing = Wait("== VideoPlayer");
             device.Type("exo_progress", "100000");
             Wait("== RateWorkoutView");
             device.Tap("btnRating" + rating);
-            return Wait("btnComplete Button \"Complete\"\n");
+            Wait("btnComplete Button \"Complete\"\n");
+            return playing;
         }
 
         [Fact]
@@ -204,6 +205,34 @@ namespace FenveTro.Tests
             Assert.Equal(new[] { "Downloaded" }, Groups(offline));
             Assert.Contains("txtVideoTitle TextView \"Core Burn\"", offline);
             Assert.Contains("btnEdit Button \"Edit categories\" (disabled)", offline);
+        }
+
+        [Fact]
+        public async Task A_downloaded_workout_plays_offline_and_its_completion_is_sent_once_online()
+        {
+            var user = await OpenWorkouts("workouts-offline-play@example.com");
+            device.Tap("Core Burn");
+            device.Tap("ibDownload");
+            Wait("ibDownload ImageButton image ic_delete_primary");
+            device.Back();
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            device.Tap("llSideMenu 2");
+            Wait("txtTagName TextView \"Downloaded\"");
+
+            device.Tap("Core Burn");
+            var playing = PlayRateAndSummarize(4);
+            device.Tap("btnComplete");
+            var kept = Db.GetItems<WorkoutsCache>();
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+            device.Tap("OK");
+            for (int i = 0; i < 100 && app.Server.Data.Workouts.LogsOf(user.Id).Count == 0; i++)
+                Thread.Sleep(100);
+
+            var file = Path.Combine(SessionContext.DownloadedContentBasePath, Assert.Single(Db.GetItems<DownloadedContent>()).MobileVideoUrl);
+            Assert.Contains("playerView PlayerView playing " + file, playing);
+            Assert.Equal(104, Assert.Single(kept).VideoId);
+            var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
+            Assert.Equal((104, 4), (log.VideoId, log.Rating));
         }
 
         [Fact]

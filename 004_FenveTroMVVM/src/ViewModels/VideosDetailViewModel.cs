@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Threading.Tasks;
 using FenveTro.MVVM.Database;
@@ -54,10 +55,11 @@ namespace FenveTro.MVVM.ViewModels
         /// <summary>
         /// Loads the video from the service (api/videos/getvideodetail) into VideoDetails and
         /// SessionContext.WorkoutDetails; blocks until it answers. IsDownloaded comes from the
-        /// device's downloads.
+        /// device's downloads; offline (503) a downloaded video is shown from its row.
         /// </summary>
         public void GetVideoDetails()
         {
+            var downloaded = DBService.GetItem<DownloadedContent>(d => d.IsWorkoutVideo && d.RemoteId == VideoId);
             try
             {
                 HasException = false;
@@ -69,7 +71,7 @@ namespace FenveTro.MVVM.ViewModels
                         throw new InvalidOperationException(response.StatusCode.ToString());
 
                     var details = JsonBaseConverter.DeserializeObject<WorkoutDetailsModel>(response.Content.ReadAsStringAsync().Result);
-                    details.IsDownloaded = DBService.GetItem<DownloadedContent>(d => d.IsWorkoutVideo && d.RemoteId == details.Id) != null;
+                    details.IsDownloaded = downloaded != null;
                     SessionContext.WorkoutDetails = details;
                     VideoDetails = details;
                 }
@@ -80,6 +82,22 @@ namespace FenveTro.MVVM.ViewModels
                 if (SessionContext.StatusCode == 200)
                     SessionContext.StatusCode = -1;
                 Logger.Report(ex, severity: LoggerSeverity.Warning);
+                if (downloaded == null || SessionContext.StatusCode != (int)HttpStatusCode.ServiceUnavailable)
+                    return;
+                HasException = false;
+                VideoDetails = new WorkoutDetailsModel
+                {
+                    Id = downloaded.RemoteId,
+                    Title = downloaded.Title,
+                    Duration = downloaded.Duration,
+                    IsFavorite = downloaded.FavoriteForUser,
+                    IsDownloaded = true,
+                    ImageUrl = Path.Combine(SessionContext.DownloadedContentBasePath ?? string.Empty, downloaded.ImageUrl ?? string.Empty),
+                    SubsCanWatch = downloaded.SubsCanWatch,
+                    TrialCanWatch = downloaded.TrialCanWatch,
+                    ExpCanWatch = downloaded.ExpCanWatch,
+                    MilitaryCanWatch = downloaded.MilitaryCanWatch
+                };
             }
         }
 

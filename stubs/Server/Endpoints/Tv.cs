@@ -11,8 +11,9 @@ namespace StubServer.Endpoints
     /// <summary>
     /// Media URLs point at this back end as a workout video's do: /media/videos/{File}.m3u8 (play),
     /// {File}.mp4 (download), {File}-preview.mp4 and /media/images/{File}.jpg. A video's or show's
-    /// .m3u8 answers an HLS playlist of its duration (Workouts.Playlist); any other /media/ path
-    /// answers the same small placeholder bytes, with their Content-Length.
+    /// .m3u8 answers an HLS playlist of its duration (Workouts.Playlist), its .mp4 the placeholder bytes
+    /// with a movie header of that duration (Workouts.Movie); any other /media/ path answers the same
+    /// small placeholder bytes, with their Content-Length.
     /// </summary>
     public static class Tv
     {
@@ -86,7 +87,7 @@ namespace StubServer.Endpoints
             app.MapGet("/svc/api/usermanagement/profilepicture", () => Results.Json(new { ProfilePic = (byte[])null })).RequireUser();
 
             app.MapMethods("/media/{**path}", new[] { HttpMethods.Get, HttpMethods.Head }, (string path) =>
-                Workouts.Playlist(data, path) is string playlist ? Results.Text(playlist, "application/vnd.apple.mpegurl") : Results.Bytes(Placeholder, Path.GetExtension(path) switch
+                Workouts.Playlist(data, path) is string playlist ? Results.Text(playlist, "application/vnd.apple.mpegurl") : Results.Bytes(Workouts.Movie(data, path, Placeholder) ?? Placeholder, Path.GetExtension(path) switch
                 {
                     ".jpg" => "image/jpeg",
                     ".mp4" => "video/mp4",

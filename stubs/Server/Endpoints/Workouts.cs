@@ -2,6 +2,7 @@
 // favourites, category order, logging and rating workouts with their points, custom workout types,
 // heart-rate monitor pairing, live classes).
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -224,15 +225,40 @@ namespace StubServer.Endpoints
         /// </summary>
         internal static string Playlist(ServerData data, string path)
         {
-            var file = path.StartsWith("videos/") && path.EndsWith(".m3u8") ? path[7..^5] : null;
-            var duration = data.Workouts.Videos.FirstOrDefault(v => v.File == file)?.Duration ?? data.Tv.Shows.FirstOrDefault(s => s.File == file)?.Duration;
-            if (duration == null)
+            if (Seconds(data, path, ".m3u8") is not int seconds)
                 return null;
-            var seconds = duration.Split(':').Aggregate(0, (total, part) => total * 60 + int.Parse(part));
+            var file = path[7..^5];
             var playlist = new StringBuilder("#EXTM3U\n#EXT-X-TARGETDURATION:10\n");
             for (int start = 0; start < seconds; start += 10)
                 playlist.Append($"#EXTINF:{Math.Min(10, seconds - start)}.0,\n{file}-{start / 10}.ts\n");
             return playlist.Append("#EXT-X-ENDLIST\n").ToString();
+        }
+
+        /// <summary>
+        /// The download videos/{File}.mp4 of a workout video or TV show: the placeholder opening with an MP4 movie
+        /// header (moov with an mvhd of version 0, time scale 1) of its duration, which a player reads; null for any other path.
+        /// </summary>
+        internal static byte[] Movie(ServerData data, string path, byte[] placeholder)
+        {
+            if (Seconds(data, path, ".mp4") is not int seconds)
+                return null;
+            var movie = (byte[])placeholder.Clone();
+            Array.Clear(movie, 0, 36);
+            BinaryPrimitives.WriteInt32BigEndian(movie, 116);
+            "moov"u8.CopyTo(movie.AsSpan(4));
+            BinaryPrimitives.WriteInt32BigEndian(movie.AsSpan(8), 108);
+            "mvhd"u8.CopyTo(movie.AsSpan(12));
+            BinaryPrimitives.WriteInt32BigEndian(movie.AsSpan(28), 1);
+            BinaryPrimitives.WriteInt32BigEndian(movie.AsSpan(32), seconds);
+            return movie;
+        }
+
+        /// <summary>The seconds of the workout video or TV show whose file path is videos/{File}{extension}; null for any other path.</summary>
+        private static int? Seconds(ServerData data, string path, string extension)
+        {
+            var file = path.StartsWith("videos/") && path.EndsWith(extension) ? path[7..^extension.Length] : null;
+            var duration = data.Workouts.Videos.FirstOrDefault(v => v.File == file)?.Duration ?? data.Tv.Shows.FirstOrDefault(s => s.File == file)?.Duration;
+            return duration?.Split(':').Aggregate(0, (total, part) => total * 60 + int.Parse(part));
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for ExoPlayer 2's media sources and data sources (Com.Google.Android.Exoplayer2.Source, .Source.Hls,
 // .Upstream, .Util): the factories make a source that holds its media item. Nothing is decoded: a progressive source's
-// duration is unknown (C.TimeUnset) unless set; an HLS source over HTTP reads its playlist when prepared, and its
-// duration is the sum of the segments' #EXTINF durations.
+// duration is unknown (C.TimeUnset) unless set or read from a device file's MP4 movie header (mvhd); an HLS source over
+// HTTP reads its playlist when prepared, and its duration is the sum of the segments' #EXTINF durations.
+using System;
+using System.Buffers.Binary;
 using System.Linq;
 using Android.Content;
 
@@ -34,6 +36,17 @@ namespace Com.Google.Android.Exoplayer2.Source
     {
         ProgressiveMediaSource(MediaItem mediaItem) : base(mediaItem)
         {
+        }
+
+        /// <summary>A device file's duration from its movie header (mvhd of version 0: time scale, then duration), as ExoPlayer's MP4 extractor reads it.</summary>
+        internal override void Load()
+        {
+            if (DurationMs != C.TimeUnset || MediaItem.Uri?.StartsWith("/") != true || !System.IO.File.Exists(MediaItem.Uri))
+                return;
+            var bytes = System.IO.File.ReadAllBytes(MediaItem.Uri);
+            var at = bytes.AsSpan().IndexOf("mvhd"u8);
+            if (at >= 0 && at + 24 <= bytes.Length && bytes[at + 4] == 0)
+                DurationMs = BinaryPrimitives.ReadUInt32BigEndian(bytes.AsSpan(at + 20)) * 1000L / Math.Max(1u, BinaryPrimitives.ReadUInt32BigEndian(bytes.AsSpan(at + 16)));
         }
 
         public sealed class Factory : Java.Lang.Object
