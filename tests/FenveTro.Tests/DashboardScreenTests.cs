@@ -438,6 +438,18 @@ namespace FenveTro.Tests
             Assert.Contains("tvCustomTitle TextView \"STRETCH BREAK\"", device.Screen());
         }
 
+        [Fact]
+        public async Task The_tiles_show_no_cast_controls_until_a_cast_and_the_nutrition_tile_plays_its_video()
+        {
+            var (device, _) = await LogIn("dash-tile-controls@example.com");
+            var tiles = device.Screen();
+
+            device.Tap("SMOOTHIE BASICS");
+
+            Assert.DoesNotContain("ibFull", tiles);
+            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/smoothie-basics.m3u8", device.Screen());
+        }
+
         /// <summary>The screen is a tablet's (the app read a phone's at its start): the tiles play their videos in place.</summary>
         private void OnATablet()
         {
