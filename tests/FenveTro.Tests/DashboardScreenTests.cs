@@ -450,6 +450,19 @@ namespace FenveTro.Tests
             Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/smoothie-basics.m3u8", device.Screen());
         }
 
+        [Fact]
+        public async Task On_a_phone_the_full_screen_player_hands_its_video_to_the_cast_button_and_with_no_cast_device_plays_it()
+        {
+            var (device, _) = await LogIn("dash-phone-cast@example.com");
+
+            device.Tap("BEFORE YOU START POWER BUILDER");
+
+            // The cast framework hides the route button it is given when it finds no cast device.
+            var player = device.TopActivity;
+            Assert.Equal(global::Android.Views.ViewStates.Gone, player.FindViewById(player.Resources.GetIdentifier("mediaRouteButton", "id", player.PackageName))?.Visibility);
+            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/beginner-basics-intro.m3u8", device.Screen());
+        }
+
         /// <summary>The screen is a tablet's (the app read a phone's at its start): the tiles play their videos in place.</summary>
         private void OnATablet()
         {

@@ -3,23 +3,26 @@ using System.Threading;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
+using AndroidX.MediaRouter.App;
 using Com.Google.Android.Exoplayer2;
 using Com.Google.Android.Exoplayer2.Source;
 using Com.Google.Android.Exoplayer2.Source.Hls;
 using Com.Google.Android.Exoplayer2.UI;
 using Com.Google.Android.Exoplayer2.Upstream;
+using FenveTro.Android.Support;
 
 namespace FenveTro.Android.Views
 {
     /// <summary>
-    /// The full-screen player the screens start with the extras title, cast, img, fileRes (the URL or
+    /// The full-screen player the screens start with the extras title, cast (the URL a cast device
+    /// plays; with it the route button is handed to CastHelper with the img), img, fileRes (the URL or
     /// file to play) and pos (where to start, in ms). While it plays it sends MessageHandler its
     /// position each second (What 3, Obj the position in ms); when the video ends (What 1) or the
     /// user leaves (What 2) a last message carries Obj the position, and Data playedDuration (s) and
     /// totalDuration (ms), and the player closes.
     /// </summary>
     [Activity(Label = "VideoPlayer", Theme = "@style/Theme.MyAppTheme.FullScreen", ScreenOrientation = ScreenOrientation.SensorLandscape, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.KeyboardHidden)]
-    public class VideoPlayer : Activity, IPlayer.IListener
+    public class VideoPlayer : Activity, IPlayer.IListener, ICastHelperStateListener
     {
         public const int PositionMessage = 3, EndedMessage = 1, LeftMessage = 2;
 
@@ -38,6 +41,7 @@ namespace FenveTro.Android.Views
         private TextView txtPosition;
         private Timer ticker;
         private bool closed;
+        private CastHelper castHelper;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -69,6 +73,13 @@ namespace FenveTro.Android.Views
             };
             ticker = new Timer(_ => RunOnUiThread(() => Report(PositionMessage)), null, 1000, 1000);
             ShowPosition();
+
+            var cast = Intent.GetStringExtra("cast");
+            var routeButton = FindViewById<MediaRouteButton>(Resource.Id.mediaRouteButton);
+            if (string.IsNullOrEmpty(cast))
+                routeButton.Visibility = ViewStates.Gone;
+            else
+                castHelper = CastHelper.GetInstance(this, routeButton, FindViewById<PlayerView>(Resource.Id.playerView), null, null, cast, Intent.GetStringExtra("title"), Intent.GetStringExtra("title"), Intent.GetStringExtra("img"));
         }
 
         public void OnPlaybackStateChanged(int playbackState)
@@ -84,7 +95,26 @@ namespace FenveTro.Android.Views
             base.OnDestroy();
             ticker?.Dispose();
             player?.Release();
+            castHelper?.Release();
         }
+
+        /// <summary>While a cast device plays the video the phone's player pauses.</summary>
+        public void OnCastStarted() => RunOnUiThread(() => player.PlayWhenReady = false);
+
+        public void OnCastPaused()
+        {
+        }
+
+        /// <summary>The phone's player goes on from where the cast device stopped (and so ends with it).</summary>
+        public void OnCastStopped(bool isCompleted) => RunOnUiThread(() =>
+        {
+            var position = castHelper?.GetRemotePlayerCurrentPosition() ?? -1;
+            if (position >= 0)
+                player.SeekTo(position);
+            player.PlayWhenReady = true;
+        });
+
+        public long GetLocalPlayerPosition() => player?.CurrentPosition ?? 0;
 
         private void ShowPosition()
         {
