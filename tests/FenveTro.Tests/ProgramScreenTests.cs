@@ -102,6 +102,7 @@ namespace FenveTro.Tests
             Assert.StartsWith("== MyProgramView", screen);
             Assert.Contains("toast: My program loaded", screen);
             Assert.Contains("txtVideoName TextView \"Core Burn\"", screen);
+            Assert.Equal(new[] { "S Weekly Guide", "M DAY OFF", "T DAY OFF", "W Balance and Breath", "T Core Burn", "F Deep Stretch", "S DAY OFF" }, Column(screen, 2));
             Assert.Empty(Day(user, 2, 1));
             Assert.Equal(new[] { "Core Burn" }, Day(user, 2, 4));
             Assert.Equal(new[] { "Deep Stretch" }, Day(user, 2, 5));
@@ -115,15 +116,16 @@ namespace FenveTro.Tests
             ProgramWeekEditModel returned = null;
             using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<ProcessCalendarDragDropMessage>(m => returned = m.Result);
 
-            device.Drag("lst_wrokouts", 3, 4);
+            // Wednesday's workout over Thursday and Friday onto Saturday.
+            device.Drag("lst_wrokouts", 3, 7);
             device.WaitIdle();
 
-            Assert.Equal(new[] { "S Weekly Guide", "M Morning Flow", "T DAY OFF", "W DAY OFF", "T Core Basics", "F Morning Flow", "F Deep Stretch", "S DAY OFF" }, Column(device.Screen(), 1));
-            Assert.Equal(new[] { "Core Basics" }, Day(user, 1, 4));
+            Assert.Equal(new[] { "S Weekly Guide", "M Morning Flow", "T DAY OFF", "W DAY OFF", "T DAY OFF", "F Morning Flow", "F Deep Stretch", "S Core Basics" }, Column(device.Screen(), 1));
+            Assert.Equal(new[] { "Core Basics" }, Day(user, 1, 6));
             Assert.Empty(Day(user, 1, 3));
             var moved = Week(user, 1).Workouts.Single(w => w.VideoId == 2).Id;
             Assert.Equal(Week(user, 1).Id, returned.Id);
-            Assert.Equal((moved, 4), returned.AddedVideoList.Select(v => (v.Id, v.Day)).Single());
+            Assert.Equal((moved, 6), returned.AddedVideoList.Select(v => (v.Id, v.Day)).Single());
             Assert.Equal((moved, 3), returned.DeletedVideoList.Select(v => (v.Id, v.Day)).Single());
         }
 

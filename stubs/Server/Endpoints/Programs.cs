@@ -231,7 +231,7 @@ namespace StubServer.Endpoints
             };
         }
 
-        /// <summary>A week as UserProgramWeeks: its days with their workouts, and its rows (a "DAY OFF" row for an empty day); every row carries its day.</summary>
+        /// <summary>A week as UserProgramWeeks: its days with their workouts (a "DAY OFF" row for an empty day), and their rows in one list; every row carries its day.</summary>
         private static object Week(ServerData.WorkoutsArea videos, ServerData.UserProgram program, ServerData.UserWeek week)
         {
             var today = DateTime.Today;
@@ -254,7 +254,8 @@ namespace StubServer.Endpoints
                 return new VideoRow(x.Id, x.VideoId, null, week.Id, day, x.Ordinal, video?.Title, video?.Difficulty, video?.IsWeeklyGuide ?? false,
                     program.StartedOn, x.Completed ? Status.Completed : days[day].IsPassed ? Status.MissedDay : Status.Pending, dayInfo);
             }).ToList();
-            var rows = days.Select(d => Rows(d.DayNumber, d)).ToList();
+            var rows = days.Select(d => Rows(d.DayNumber, d) is { Count: > 0 } workouts ? workouts
+                : new List<VideoRow> { new VideoRow(0, null, null, week.Id, d.DayNumber, 0, "DAY OFF", null, false, program.StartedOn, Status.NotStarted, d) }).ToList();
             return new
             {
                 week.Id,
@@ -263,8 +264,7 @@ namespace StubServer.Endpoints
                 IsPassed = days[6].IsPassed,
                 IsCurrent = days[0].DayAsDate <= today && today <= days[6].DayAsDate,
                 UserProgramDays = days.Select(d => new { d.DayNumber, d.DayAsDate, d.DayAsString, d.DayAbbreviation, d.IsPassed, d.IsCurrent, UserProgramVideos = rows[d.DayNumber] }),
-                UserProgramVideosList = days.SelectMany(d => rows[d.DayNumber].Count > 0 ? rows[d.DayNumber]
-                    : new List<VideoRow> { new VideoRow(0, null, null, week.Id, d.DayNumber, 0, "DAY OFF", null, false, program.StartedOn, Status.NotStarted, d) })
+                UserProgramVideosList = rows.SelectMany(r => r)
             };
         }
 
