@@ -364,26 +364,25 @@ namespace FenveTro.Tests
             for (int row = 0; row < rows.Length; row++)
             {
                 if (device.TopActivity is not FenveTro.Android.Views.DashboardView)
-                    device = LogInAgain("dash-menu@example.com");
+                    device = StartAgain();
                 device.Tap("llSideMenu " + row);
 
                 Assert.IsType(rows[row], shown.Latest);
                 Assert.StartsWith("== " + rows[row].Name.Replace("ViewModel", "View"), device.Screen());
             }
 
-            device = LogInAgain("dash-menu@example.com");
+            device = StartAgain();
             device.Tap("llSideMenu 10");
             Assert.Contains("Are you sure you want to log out, Ann?", device.Screen());
             device.Tap("Yes");
             Assert.StartsWith("== LoginView", device.Screen());
         }
 
-        /// <summary>The app started again on the same install: the user logs in on the login screen.</summary>
-        private Device LogInAgain(string email)
+        /// <summary>The app started again on the same install: the user, still logged in, is on the dashboard.</summary>
+        private Device StartAgain()
         {
             var device = app.Start(install: false);
             shown = Shown.Install(true);
-            app.LogIn(email, Password);
             return device;
         }
 

@@ -90,6 +90,7 @@ namespace FenveTro.Tests
             Assert.True(login.IsAuthorized, login.ErrorText);
             await TestApp.SubscribeAsync();
             SecurityContext.Clear();
+            Mvx.IoCProvider.Resolve<IDatabaseService>().DeleteItems<Login>();
             return Server.Data.Account.FindUser(email);
         }
 

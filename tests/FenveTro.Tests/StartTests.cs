@@ -26,6 +26,23 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_later_run_stays_logged_in_until_the_server_ends_the_session()
+        {
+            app.Start();
+            await app.SignUpAsync("stay@example.com", "secret-1");
+            app.LogIn("stay@example.com", "secret-1");
+            var session = FenveTro.MVVM.SecurityContext.AuthCookie.Value;
+
+            var later = app.Start(install: false).Screen();
+            app.Server.Data.Account.EndSession(session);
+            var ended = app.Start(install: false).Screen();
+
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", later);
+            Assert.StartsWith("== LoginView", ended);
+            Assert.StartsWith("== LoginView", app.Start(install: false).Screen());
+        }
+
+        [Fact]
         public async Task Log_in_from_the_intro_with_a_wrong_password_shows_the_reason()
         {
             var device = app.Start();

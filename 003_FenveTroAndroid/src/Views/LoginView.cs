@@ -12,6 +12,7 @@ namespace FenveTro.Android.Views
     /// <summary>
     /// Log in with e-mail and password. A refusal shows its reason on the screen; a logged-in user goes on to sign-up's
     /// subscription or profile step when the account still needs it (RegisterView picks the step), else the dashboard.
+    /// A user who did not log out (a stored Login row) goes on so at once.
     /// </summary>
     [Activity(Label = "DORVEFEN YOGA",
         Theme = "@style/Theme.MyAppTheme.FullScreen",
@@ -28,7 +29,7 @@ namespace FenveTro.Android.Views
         private TextView tvForgotPassword;
         private TextView tvSignUp;
 
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
 
@@ -48,6 +49,10 @@ namespace FenveTro.Android.Views
             tvLoginError = FindViewById<TextView>(Resource.Id.tv_login_error);
             tvForgotPassword = FindViewById<TextView>(Resource.Id.tvForgotPassword);
             tvSignUp = FindViewById<TextView>(Resource.Id.tvSignUp);
+
+            await viewModel.RestoreLogin();
+            if (viewModel.IsAuthorized)
+                await GoOn();
         }
 
         /// <summary>Back leaves the app from here instead of asking to log out.</summary>
@@ -98,6 +103,12 @@ namespace FenveTro.Android.Views
                 return;
             }
 
+            await GoOn();
+        }
+
+        /// <summary>Goes on from a login: sign-up's step when the account still needs one, else the dashboard.</summary>
+        private async Task GoOn()
+        {
             // RegisterView picks this account's step only when no earlier sign-up left one (or its entries).
             if (SecurityContext.ShouldPurchaseSubscription || SecurityContext.ShouldCompleteProfile)
             {

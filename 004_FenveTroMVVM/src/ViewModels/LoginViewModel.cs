@@ -140,6 +140,30 @@ namespace FenveTro.MVVM.ViewModels
             ErrorText = LoginResult.Reason;
         }
 
+        /// <summary>
+        /// Logs the user of the stored Login row in again, as a start after a run that ended without a
+        /// logout does: SecurityContext from the row (the cookie from its JSON), then refreshed by the
+        /// service's answer. A session the service refuses (401) deletes the row and clears
+        /// SecurityContext. IsAuthorized tells whether the user is logged in.
+        /// </summary>
+        public async Task RestoreLogin()
+        {
+            Init(null);
+            var login = DBService?.GetItem<Login>();
+            if (string.IsNullOrEmpty(login?.AuthCookie))
+                return;
+            foreach (var property in typeof(Login).GetProperties())
+                if (typeof(SecurityContext).GetProperty(property.Name) is { } target && target.PropertyType == property.PropertyType)
+                    target.SetValue(null, property.GetValue(login));
+            SecurityContext.AuthCookie = JsonBaseConverter.DeserializeObject<Cookie>(login.AuthCookie);
+            var (status, _) = await CallService(HttpMethod.Get, "api/usermanagement/GetUserSubscriptionInfo");
+            IsAuthorized = status != (int)HttpStatusCode.Unauthorized;
+            if (IsAuthorized)
+                return;
+            DBService.DeleteItems<Login>();
+            SecurityContext.Clear();
+        }
+
         private void SendForgotPassword()
         {
             IsSuccess = false;
