@@ -146,11 +146,13 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task Logging_in_again_lands_on_the_subscription_step()
+        public async Task Logging_in_again_lands_on_the_subscription_step_greeting_the_user()
         {
-            var device = await LogIn("again@example.com");
+            var screen = (await LogIn("again@example.com")).Screen();
 
-            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", device.Screen());
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
+            Assert.Contains("tv_lets_do_this TextView \"Let's do this,Ann\"", screen);
+            Assert.Contains("tv_mail TextView \"again@example.com\"", screen);
         }
 
         [Fact]

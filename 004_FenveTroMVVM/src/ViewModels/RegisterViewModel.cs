@@ -27,7 +27,8 @@ namespace FenveTro.MVVM.ViewModels
         /// <summary>
         /// For a signed-in user, loads the profile properties the service already has into
         /// UserProfileMissingProperties and into the SessionContext.RegisterModel values not chosen
-        /// yet, so the profile steps show them. Does nothing while no one is signed in.
+        /// yet (its first name and e-mail, when unset, from SecurityContext), so the steps show them.
+        /// Does nothing while no one is signed in.
         /// </summary>
         public async Task CheckDefaultValues()
         {
@@ -44,6 +45,8 @@ namespace FenveTro.MVVM.ViewModels
             var model = SessionContext.RegisterModel;
             if (model == null)
                 return;
+            model.FirstName ??= SecurityContext.Name?.Split(' ')[0];
+            model.Email ??= SecurityContext.Email;
             if (model.Birthdate == default)
                 model.Birthdate = known.BirthDate;
             if (model.Weight == 0)
