@@ -56,6 +56,23 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task Forgot_password_for_a_known_email_says_the_mail_was_sent()
+        {
+            var device = app.Start();
+            await app.SignUpAsync("forgot@example.com", "secret-1");
+            device.Tap("buttonLogin");
+            device.Tap("tvForgotPassword");
+            var form = device.Screen();
+            device.Type("etfmail", "forgot@example.com");
+
+            device.Tap("send_btn");
+
+            const string sent = "- TextView \"We have sent you an e-mail with a link to reset your password.\"";
+            Assert.DoesNotContain(sent, form);
+            Assert.Contains(sent, device.Screen());
+        }
+
+        [Fact]
         public void Forgot_password_is_refused_while_the_email_is_empty()
         {
             var device = app.Start();
