@@ -508,6 +508,8 @@ namespace StubServer
             public int Gender { get; set; } = -1;
             public int ReferralId { get; set; }
             public string Phone { get; set; }
+            /// <summary>Whether Weight and Height are metric; saving the properties sets the user's IsMeasurementMetric to it.</summary>
+            public bool IsMeasurementMetric { get; set; }
         }
 
         /// <summary>A subscription tier as the app lists it; FreeDays and Months give its dates.</summary>

@@ -88,7 +88,7 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public void A_paid_purchase_goes_on_through_the_profile_steps_to_the_dashboard()
+        public void A_paid_purchase_goes_on_through_the_profile_steps_in_metric_units_to_the_dashboard_and_tracker()
         {
             var device = SignUp("paid@example.com");
             CrossInAppBilling.SetPaidForTests(true);
@@ -100,9 +100,10 @@ namespace FenveTro.Tests
             device.Type("date", "1990-05-17");
             device.Tap("OK");
             device.Tap("btn_next");
-            device.Type("et_heightfirst", "5");
-            device.Type("et_heightsecond", "7");
-            device.Type("et_weight", "150");
+            device.Tap("tv_metric");
+            device.Type("et_heightfirst", "1");
+            device.Type("et_heightsecond", "68");
+            device.Type("et_weight", "62.5");
             device.Tap("btn_next");
             device.Tap("Male");
             device.Tap("btn_next");
@@ -116,7 +117,15 @@ namespace FenveTro.Tests
             var user = app.Server.Data.Account.FindUser("paid@example.com");
             Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
             var profile = app.Server.Data.SignUp.ProfileOf(user.Id);
-            Assert.Equal((new DateTime(1990, 5, 17), 150d, 67, 0), (profile.BirthDate, profile.Weight, profile.Height, profile.Gender));
+            Assert.Equal((new DateTime(1990, 5, 17), 62.5, 168, 0), (profile.BirthDate, profile.Weight, profile.Height, profile.Gender));
+            // Back to the dashboard, then the tracker's weight in the units entered.
+            device.Back();
+            device.Tap("llSideMenu 3");
+            device.Tap("btnViewMsr");
+            var weight = device.Screen();
+            Assert.Contains("StartWeight TextView \"62.5\"", weight);
+            Assert.Contains("StartWeightBmi TextView \"22.1\"", weight);
+            Assert.Contains("WeightLeft TextView \"62kg left\"", weight);
         }
 
         [Fact]

@@ -3,8 +3,8 @@ using System;
 namespace FenveTro.MVVM.Models
 {
     /// <summary>
-    /// The profile properties sign-up asks for after the account exists. Units as in RegisterModel;
-    /// Gender -1 and ReferralId 0 mean not given.
+    /// The profile properties sign-up asks for after the account exists. Units as in RegisterModel
+    /// (metric when IsMeasurementMetric); Gender -1 and ReferralId 0 mean not given.
     /// </summary>
     public class UserProfileMissingPropertiesModel
     {
@@ -15,5 +15,6 @@ namespace FenveTro.MVVM.Models
         public int Gender { get; set; } = -1;
         public int ReferralId { get; set; }
         public string Phone { get; set; }
+        public bool IsMeasurementMetric { get; set; }
     }
 }

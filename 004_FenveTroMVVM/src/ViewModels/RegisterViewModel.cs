@@ -94,13 +94,16 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         /// <summary>
-        /// Saves UserProfileMissingProperties for the signed-in user; the answer's userdata then clears
-        /// SecurityContext.ShouldCompleteProfile. A refused or failed call sets HasException, with the
+        /// Saves UserProfileMissingProperties for the signed-in user, in the unit of the weight step
+        /// (SessionContext.RegisterModel.IsWeightMetric) while sign-up runs; the answer's userdata then
+        /// clears SecurityContext.ShouldCompleteProfile. A refused or failed call sets HasException, with the
         /// reason in ErrorBaseMessage.
         /// </summary>
         public async Task UpdateMissingProfilePropertiesAsync()
         {
             UserProfileMissingProperties.UserId = SecurityContext.UserId;
+            if (SessionContext.RegisterModel != null)
+                UserProfileMissingProperties.IsMeasurementMetric = SessionContext.RegisterModel.IsWeightMetric;
             var (status, text) = await CallService(HttpMethod.Post, "api/usermanagement/profilemissingproperties", UserProfileMissingProperties);
             HasException = status != 200;
             ErrorBaseMessage = HasException ? ReasonOf(status, text) : null;

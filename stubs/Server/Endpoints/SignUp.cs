@@ -73,6 +73,7 @@ namespace StubServer.Endpoints
                     return Results.Text(reason, statusCode: StatusCodes.Status400BadRequest);
                 var user = context.AppUser();
                 area.SaveProfile(user.Id, profile);
+                user.IsMeasurementMetric = profile.IsMeasurementMetric;
                 user.ShouldCompleteProfile = false;
                 return Results.Ok();
             });
