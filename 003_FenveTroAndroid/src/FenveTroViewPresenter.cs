@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using Android.Content;
 using MvvmCross.Platforms.Android.Presenters;
 
 namespace FenveTro.Android
@@ -9,6 +10,17 @@ namespace FenveTro.Android
     {
         public FenveTroViewPresenter(IEnumerable<Assembly> androidViewAssemblies) : base(androidViewAssemblies)
         {
+        }
+
+        /// <summary>
+        /// The login screen starts the app's task afresh (NewTask, ClearTask): no screen of the session before it stays
+        /// behind it, so a logout from any screen ends as the side menu's does.
+        /// </summary>
+        protected override void ShowIntent(Intent intent)
+        {
+            if (intent.ComponentType == typeof(Views.LoginView))
+                intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
+            base.ShowIntent(intent);
         }
     }
 }

@@ -143,15 +143,35 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public void The_side_menu_logs_out_after_the_confirmation()
+        public void The_side_menu_logs_out_after_the_confirmation_and_sign_up_then_starts_empty()
         {
             var device = SignUp("menu@example.com");
             OpenSubscription(device);
 
             device.Tap("llSideMenu 10");
             device.Tap("Yes");
+            var login = device.Screen();
+            device.Tap("tvSignUp");
 
-            Assert.StartsWith("== LoginView", device.Screen());
+            Assert.StartsWith("== LoginView", login);
+            Assert.StartsWith("== RegisterView\nfragments: SignUpStep1View", device.Screen());
+            Assert.Contains("etEmail EditText \"\"", device.Screen());
+        }
+
+        [Fact]
+        public void The_subscription_steps_logout_ends_the_session_as_the_side_menu_does()
+        {
+            var device = SignUp("step-logout@example.com");
+            var session = SecurityContext.AuthCookie.Value;
+
+            device.Tap("tv_logout");
+            var screens = global::Android.Runtime.AndroidDevice.Activities.Select(a => a.GetType().Name).ToList();
+            device.Tap("tvSignUp");
+
+            Assert.Equal(new[] { "LoginView" }, screens);
+            Assert.Null(SecurityContext.Email);
+            Assert.Null(app.Server.Data.Account.SessionUser(session));
+            Assert.StartsWith("== RegisterView\nfragments: SignUpStep1View", device.Screen());
         }
 
         [Fact]

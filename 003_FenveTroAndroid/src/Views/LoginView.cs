@@ -127,6 +127,9 @@ namespace FenveTro.Android.Views
 
         private void TvSignUp_Click(object sender, EventArgs e)
         {
+            // A new sign-up starts at its first step, empty, whatever an earlier one left.
+            RegisterView.currentFragment = null;
+            SessionContext.RegisterModel = null;
             viewModel.ShowRegisterCommand.Execute();
         }
 

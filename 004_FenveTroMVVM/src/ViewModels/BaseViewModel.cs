@@ -131,8 +131,8 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         /// <summary>
-        /// Ends the session on the service, deletes the stored Login row and the auth cookie, and
-        /// opens the login screen. The caller clears SecurityContext afterwards.
+        /// Ends the session on the service, deletes the stored Login row, clears SecurityContext and
+        /// opens the login screen (which no screen of the session stays behind).
         /// </summary>
         public async Task Logout()
         {
@@ -147,7 +147,7 @@ namespace FenveTro.MVVM.ViewModels
             {
                 Logger.Report(ex, null, LoggerSeverity.Warning);
             }
-            SecurityContext.AuthCookie = null;
+            SecurityContext.Clear();
             // The points hub connection is the signed-out user's now; the next screen connects again.
             SessionContext.IsRegisteredSignalRService = false;
             if (NavigationService != null)
