@@ -499,7 +499,10 @@ namespace StubServer
             public string Name { get; set; }
         }
 
-        /// <summary>The properties sign-up asks for after the account exists; Gender -1 and ReferralId 0 mean not given.</summary>
+        /// <summary>
+        /// The properties sign-up asks for after the account exists (Gender -1 and ReferralId 0 mean not given), and the
+        /// ones only the profile screen edits (fitness level, picture).
+        /// </summary>
         public sealed class Profile
         {
             public DateTime BirthDate { get; set; }
@@ -510,6 +513,8 @@ namespace StubServer
             public string Phone { get; set; }
             /// <summary>Whether Weight and Height are metric; saving the properties sets the user's IsMeasurementMetric to it.</summary>
             public bool IsMeasurementMetric { get; set; }
+            public int FitnessLevelId { get; set; }
+            public byte[] Picture { get; set; }
         }
 
         /// <summary>A subscription tier as the app lists it; FreeDays and Months give its dates.</summary>

@@ -154,6 +154,36 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_profile_is_loaded_edited_and_saved_and_shows_again_in_the_menu_and_tracker()
+        {
+            await LogIn("profile@example.com");
+            Open(Settings);
+            Device.Tap("profileBtn");
+            var loaded = Device.Screen();
+            Device.Type("etNickname", "Annie");
+            Device.Type("etWeight", "140");
+            Device.Tap("tvBirthDate");
+            Device.Type("date", "1991-06-02");
+            Device.Tap("OK");
+            Device.Tap("btnSave");
+            var logout = Open(10);
+            Device.Tap("No");
+            Open(Settings);
+            Device.Tap("profileBtn");
+            var reopened = Device.Screen();
+            Open(3);
+            Device.Tap("btnViewMsr");
+
+            Assert.Contains("etFirstName EditText \"Ann\"", loaded);
+            Assert.Contains("tvBirthDate TextView \"5/17/1990\"", loaded);
+            Assert.Contains("rbFemale RadioButton [x] \"Female\"", loaded);
+            Assert.Contains("etNickname EditText \"Annie\"", reopened);
+            Assert.Contains("tvBirthDate TextView \"6/2/1991\"", reopened);
+            Assert.Contains("Are you sure you want to log out, Annie?", logout);
+            Assert.Contains("StartWeight TextView \"140\"", Device.Screen());
+        }
+
+        [Fact]
         public async Task A_show_is_downloaded_into_the_app_files_listed_and_cleared_in_the_settings()
         {
             await LogIn("downloads@example.com");

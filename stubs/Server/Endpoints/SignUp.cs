@@ -1,5 +1,5 @@
 // Stand-in for the app's back end: the sign-up and subscription area (reCAPTCHA settings, basic data, register,
-// profile properties, change password, products, Google Play receipts, subscription info, gift check).
+// profile properties, the profile, change password, products, Google Play receipts, subscription info, gift check).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -20,6 +20,23 @@ namespace StubServer.Endpoints
             public string ConfirmPassword { get; set; }
             public string RecaptchaToken { get; set; }
             public string RecaptchaType { get; set; }
+        }
+
+        /// <summary>The app's ProfileModel as the profile screen saves it.</summary>
+        public sealed class ProfileRequest
+        {
+            public string FirstName { get; set; }
+            public string LastName { get; set; }
+            public string Email { get; set; }
+            public string PhoneNumber { get; set; }
+            public string Nickname { get; set; }
+            public DateTime Birthdate { get; set; }
+            public int Gender { get; set; }
+            public int Height { get; set; }
+            public double Weight { get; set; }
+            public int FitnessLevelId { get; set; }
+            public byte[] ProfilePic { get; set; }
+            public bool IsMeasurementMetric { get; set; }
         }
 
         public sealed class ChangePasswordRequest
@@ -75,6 +92,47 @@ namespace StubServer.Endpoints
                 area.SaveProfile(user.Id, profile);
                 user.IsMeasurementMetric = profile.IsMeasurementMetric;
                 user.ShouldCompleteProfile = false;
+                return Results.Ok();
+            });
+            users.MapGet("/profile", (HttpContext context) =>
+            {
+                var user = context.AppUser();
+                var profile = area.ProfileOf(user.Id);
+                var names = (user.Name ?? string.Empty).Split(' ', 2);
+                return Results.Json(new
+                {
+                    FirstName = names[0],
+                    LastName = names.Length > 1 ? names[1] : string.Empty,
+                    user.Email,
+                    PhoneNumber = profile.Phone,
+                    user.Nickname,
+                    Birthdate = profile.BirthDate,
+                    profile.Gender,
+                    profile.Height,
+                    profile.Weight,
+                    profile.FitnessLevelId,
+                    ProfilePic = profile.Picture,
+                    user.IsMeasurementMetric,
+                    FitnessLevels = data.Programs.Catalog.Select(p => new { Id = p.FitnessLevelDifficulty, Name = p.FitnessLevelName }).Distinct().OrderBy(l => l.Id)
+                });
+            });
+            users.MapPost("/profile", (ProfileRequest request, HttpContext context) =>
+            {
+                var user = context.AppUser();
+                if (data.Account.FindUser(request.Email) is { } other && other != user)
+                    return Results.Text("An account with this e-mail address already exists.", statusCode: StatusCodes.Status409Conflict);
+                user.Name = request.FirstName?.Trim() + " " + request.LastName?.Trim();
+                user.Nickname = request.Nickname;
+                user.Email = request.Email?.Trim().ToLowerInvariant();
+                user.IsMeasurementMetric = request.IsMeasurementMetric;
+                var profile = area.ProfileOf(user.Id);
+                profile.Phone = request.PhoneNumber;
+                profile.BirthDate = request.Birthdate;
+                profile.Gender = request.Gender;
+                profile.Height = request.Height;
+                profile.Weight = request.Weight;
+                profile.FitnessLevelId = request.FitnessLevelId;
+                profile.Picture = request.ProfilePic;
                 return Results.Ok();
             });
             users.MapPost("/changepassword", (ChangePasswordRequest request, HttpContext context) =>
