@@ -88,7 +88,7 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public void A_paid_purchase_goes_on_through_the_profile_steps_to_the_dashboard()
+        public void A_paid_purchase_goes_on_through_the_profile_steps_in_metric_units_to_the_dashboard_and_tracker()
         {
             var device = SignUp("paid@example.com");
             CrossInAppBilling.SetPaidForTests(true);
@@ -100,9 +100,10 @@ namespace FenveTro.Tests
             device.Type("date", "1990-05-17");
             device.Tap("OK");
             device.Tap("btn_next");
-            device.Type("et_heightfirst", "5");
-            device.Type("et_heightsecond", "7");
-            device.Type("et_weight", "150");
+            device.Tap("tv_metric");
+            device.Type("et_heightfirst", "1");
+            device.Type("et_heightsecond", "68");
+            device.Type("et_weight", "62.5");
             device.Tap("btn_next");
             device.Tap("Male");
             device.Tap("btn_next");
@@ -116,7 +117,15 @@ namespace FenveTro.Tests
             var user = app.Server.Data.Account.FindUser("paid@example.com");
             Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
             var profile = app.Server.Data.SignUp.ProfileOf(user.Id);
-            Assert.Equal((new DateTime(1990, 5, 17), 150d, 67, 0), (profile.BirthDate, profile.Weight, profile.Height, profile.Gender));
+            Assert.Equal((new DateTime(1990, 5, 17), 62.5, 168, 0), (profile.BirthDate, profile.Weight, profile.Height, profile.Gender));
+            // Back to the dashboard, then the tracker's weight in the units entered.
+            device.Back();
+            device.Tap("llSideMenu 3");
+            device.Tap("btnViewMsr");
+            var weight = device.Screen();
+            Assert.Contains("StartWeight TextView \"62.5\"", weight);
+            Assert.Contains("StartWeightBmi TextView \"22.1\"", weight);
+            Assert.Contains("WeightLeft TextView \"62kg left\"", weight);
         }
 
         [Fact]
@@ -134,23 +143,45 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public void The_side_menu_logs_out_after_the_confirmation()
+        public void The_side_menu_logs_out_after_the_confirmation_and_sign_up_then_starts_empty()
         {
             var device = SignUp("menu@example.com");
             OpenSubscription(device);
 
             device.Tap("llSideMenu 10");
             device.Tap("Yes");
+            var login = device.Screen();
+            device.Tap("tvSignUp");
 
-            Assert.StartsWith("== LoginView", device.Screen());
+            Assert.StartsWith("== LoginView", login);
+            Assert.StartsWith("== RegisterView\nfragments: SignUpStep1View", device.Screen());
+            Assert.Contains("etEmail EditText \"\"", device.Screen());
         }
 
         [Fact]
-        public async Task Logging_in_again_lands_on_the_subscription_step()
+        public void The_subscription_steps_logout_ends_the_session_as_the_side_menu_does()
         {
-            var device = await LogIn("again@example.com");
+            var device = SignUp("step-logout@example.com");
+            var session = SecurityContext.AuthCookie.Value;
 
-            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", device.Screen());
+            device.Tap("tv_logout");
+            var screens = global::Android.Runtime.AndroidDevice.Activities.Select(a => a.GetType().Name).ToList();
+            device.Tap("tvSignUp");
+
+            Assert.Equal(new[] { "LoginView" }, screens);
+            Assert.Null(SecurityContext.Email);
+            Assert.Null(app.Server.Data.Account.SessionUser(session));
+            Assert.StartsWith("== RegisterView\nfragments: SignUpStep1View", device.Screen());
+        }
+
+        [Fact]
+        public async Task Logging_in_again_lands_on_the_subscription_step_greeting_the_user()
+        {
+            var screen = (await LogIn("again@example.com")).Screen();
+
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", screen);
+            Assert.Contains("tv_lets_do_this TextView \"Let's do this,Ann\"", screen);
+            Assert.Contains("tv_mail TextView \"again@example.com\"", screen);
         }
 
         [Fact]

@@ -26,6 +26,23 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_later_run_stays_logged_in_until_the_server_ends_the_session()
+        {
+            app.Start();
+            await app.SignUpAsync("stay@example.com", "secret-1");
+            app.LogIn("stay@example.com", "secret-1");
+            var session = FenveTro.MVVM.SecurityContext.AuthCookie.Value;
+
+            var later = app.Start(install: false).Screen();
+            app.Server.Data.Account.EndSession(session);
+            var ended = app.Start(install: false).Screen();
+
+            Assert.StartsWith("== RegisterView\nfragments: SignUpSubscriptionView", later);
+            Assert.StartsWith("== LoginView", ended);
+            Assert.StartsWith("== LoginView", app.Start(install: false).Screen());
+        }
+
+        [Fact]
         public async Task Log_in_from_the_intro_with_a_wrong_password_shows_the_reason()
         {
             var device = app.Start();
@@ -36,6 +53,23 @@ namespace FenveTro.Tests
             var screen = device.Screen();
             Assert.StartsWith("== LoginView", screen);
             Assert.Contains("tv_login_error TextView \"The password is incorrect.\"", screen);
+        }
+
+        [Fact]
+        public async Task Forgot_password_for_a_known_email_says_the_mail_was_sent()
+        {
+            var device = app.Start();
+            await app.SignUpAsync("forgot@example.com", "secret-1");
+            device.Tap("buttonLogin");
+            device.Tap("tvForgotPassword");
+            var form = device.Screen();
+            device.Type("etfmail", "forgot@example.com");
+
+            device.Tap("send_btn");
+
+            const string sent = "- TextView \"We have sent you an e-mail with a link to reset your password.\"";
+            Assert.DoesNotContain(sent, form);
+            Assert.Contains(sent, device.Screen());
         }
 
         [Fact]
