@@ -268,5 +268,23 @@ namespace FenveTro.Tests
             Assert.True(log.IsLiveWorkout);
             Assert.Equal(("Live HIIT", 3), (log.Name, log.Rating));
         }
+
+        [Fact]
+        public async Task Leaving_a_live_class_returns_to_the_dashboard_with_nothing_to_resume()
+        {
+            await OpenWorkouts("workouts-live-exit@example.com");
+            device.Tap("llSideMenu 0");
+            device.Tap("ibShowLiveDetails");
+            Wait("== LiveWorkoutDetailView");
+            device.Tap("btnJoin");
+            device.Tap("btnPlay");
+            device.Tap("btnPlay");
+            device.Tap("btnExit");
+            device.Tap("Yes");
+            var screen = Wait("== DashboardView");
+
+            Assert.DoesNotContain("resume it?", screen);
+            Assert.DoesNotContain("error:", screen);
+        }
     }
 }

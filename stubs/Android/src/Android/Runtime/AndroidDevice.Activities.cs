@@ -110,7 +110,7 @@ namespace Android.Runtime
 
         #region Activities
 
-        /// <summary>Starts the activity an intent names, or records an outside intent (URL, picker, share).</summary>
+        /// <summary>Starts the activity an intent names once the caller's handler has returned (queued, as on Android), or records an outside intent (URL, picker, share).</summary>
         internal static void StartActivity(Context from, Intent intent, int requestCode) => Looper.MainLooper.Post(() =>
         {
             var caller = from as Activity;
@@ -128,7 +128,7 @@ namespace Android.Runtime
             }
             if (!typeof(Activity).IsAssignableFrom(intent.ComponentType))
                 throw new ActivityNotFoundException("Unable to find explicit activity class " + intent.ComponentType.FullName);
-            Launch(intent, caller, requestCode);
+            Looper.MainLooper.Enqueue(() => Launch(intent, caller, requestCode));
         });
 
         static void Launch(Intent intent, Activity caller, int requestCode)
