@@ -96,7 +96,7 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// The screen as text: the top activity and its fragments, its visible views depth-first (id, type, state), the
+        /// The screen as text: the top activity and its fragments, its visible views depth-first (id, type, state), its
         /// shown dialogs and menus, then toasts, opened URLs and errors new since the last call.
         /// </summary>
         public string Screen() => Looper.MainLooper.Invoke(() =>

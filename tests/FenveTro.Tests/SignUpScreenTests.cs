@@ -223,7 +223,11 @@ namespace FenveTro.Tests
             {
                 // Half an hour later, the next screen checks the version again.
                 SessionContext.LastVersionCheck = DateTime.UtcNow.AddMinutes(-31);
-                var screen = OpenSubscription(device);
+                OpenSubscription(device);
+                // Both of the screen's checks log out, so two login screens open; the update dialog shows on the one
+                // whose check answered last: back (which the dialog refuses) closes the front one when it has none.
+                device.Back();
+                var screen = device.Screen();
 
                 Assert.StartsWith("== LoginView", screen);
                 Assert.Contains("This version of the app is no longer supported. Please update to version 9.0.0.", screen);

@@ -213,9 +213,14 @@ namespace FenveTro.Tests
 
             device.Tap("Power Strength");
             device.Tap("btnPlay");
+            var detail = device.Screen();
+            device.Back();
 
+            // The workouts screen's dialog shows over it once it is in front again, not over the detail.
             var screen = device.Screen();
-            Assert.StartsWith("== VideosDetailView", screen);
+            Assert.StartsWith("== VideosDetailView", detail);
+            Assert.DoesNotContain("-- dialog", detail);
+            Assert.StartsWith("== WorkoutsView", screen);
             Assert.Contains("Update your expired subscription to see this workout.", screen);
             Assert.Contains("buttons: [Upgrade] [Not now]", screen);
             Assert.Empty(Db.GetItems<UnfinishedWorkout>());

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android's Android.App.Dialog, AlertDialog (with its Builder) and DatePickerDialog: windows shown
-// over an activity. A shown dialog is recorded on the device (AndroidDevice.Dialogs) until it is dismissed; the host
-// prints it and can tap its buttons, list items or views.
+// over an activity. A shown dialog is recorded on the device (AndroidDevice.Dialogs) until it is dismissed or its
+// activity is destroyed; while its activity is in front the host prints it and can tap its buttons, list items or views.
 using System;
 using System.Collections.Generic;
 using Android.Content;

@@ -25,8 +25,8 @@ namespace Android.Runtime
 
         public static Activity TopActivity => stack.LastOrDefault();
 
-        /// <summary>Shown dialogs and popup menus, oldest first.</summary>
-        public static IReadOnlyList<Java.Lang.Object> Dialogs => shown.ToList();
+        /// <summary>The front activity's shown dialogs and popup menus, oldest first (a covered activity's show when it is in front again).</summary>
+        public static IReadOnlyList<Java.Lang.Object> Dialogs => shown.Where(d => Owner(d) is not Activity owner || owner == TopActivity).ToList();
 
         /// <summary>Running services.</summary>
         public static IReadOnlyCollection<Service> Services => services.Values.ToList();
@@ -103,8 +103,21 @@ namespace Android.Runtime
             _ => Enumerable.Empty<string>(),
         };
 
-        /// <summary>Records a shown dialog or popup menu (see Dialogs).</summary>
-        internal static void ShowDialog(Java.Lang.Object dialogOrMenu) => Looper.MainLooper.Post(() => shown.Add(dialogOrMenu));
+        /// <summary>Records a shown dialog or popup menu (see Dialogs); a destroyed activity's window is gone, so its are not.</summary>
+        internal static void ShowDialog(Java.Lang.Object dialogOrMenu) => Looper.MainLooper.Post(() =>
+        {
+            if (Owner(dialogOrMenu)?.IsDestroyed != true)
+                shown.Add(dialogOrMenu);
+        });
+
+        /// <summary>The activity whose window a dialog or popup menu shows over (its context, unwrapped), or null.</summary>
+        static Activity Owner(Java.Lang.Object dialogOrMenu)
+        {
+            var context = (dialogOrMenu as Dialog)?.Context ?? (dialogOrMenu as Android.Widget.PopupMenu)?.Context;
+            while (context is not Activity && context is ContextWrapper wrapper)
+                context = wrapper.BaseContext;
+            return context as Activity;
+        }
 
         internal static void DismissDialog(Java.Lang.Object dialogOrMenu) => Looper.MainLooper.Post(() => shown.Remove(dialogOrMenu));
 
@@ -218,7 +231,7 @@ namespace Android.Runtime
 
         /// <summary>
         /// Takes finishing activities off the stack in Android's order: the top one pauses, the one below resumes
-        /// (with any result for it first), then the finished ones stop and are destroyed.
+        /// (with any result for it first), then the finished ones stop and are destroyed, their dialogs and menus gone.
         /// </summary>
         static void Settle()
         {
@@ -238,6 +251,7 @@ namespace Android.Runtime
                     Run(activity, ActivityState.Stopped, activity.PerformStop);
                 Run(activity, ActivityState.Destroyed, activity.PerformDestroy);
                 activity.IsDestroyed = true;
+                shown.RemoveAll(d => Owner(d) == activity);
             }
             foreach (var activity in stack.Where(a => a != TopVisible && a.State == ActivityState.Paused).ToList())
                 Run(activity, ActivityState.Stopped, activity.PerformStop);

@@ -14,7 +14,11 @@ namespace Android.Widget
 
         public PopupMenu(Context context, View anchor)
         {
+            Context = context;
         }
+
+        /// <summary>The context it was made with (the activity it shows over).</summary>
+        internal Context Context { get; }
 
         public IMenu Menu { get; } = new Android.Views.Menu();
 
