@@ -1,5 +1,6 @@
 // The Android host's part: starts the app on the stand-in device (Android.Runtime.AndroidDevice) with its UI thread,
-// and drives it as a user would: read the screen, tap, type, drag a list row, press back, deliver an activity's result.
+// and drives it as a user would: read the screen, tap, type, drag a list row, press a key or back, deliver an
+// activity's result.
 using System;
 using System.Collections.Generic;
 
@@ -349,6 +350,17 @@ namespace AndroidHost
             };
         });
 
+        /// <summary>A key press (down, then up) on the view with the id name, through its DispatchKeyEvent (a keypad or remote's key).</summary>
+        public void Key(string idName, Keycode code) => Act(() =>
+        {
+            var view = Find(FrontWindow()?.DecorView, idName) ?? throw new InvalidOperationException($"No view '{idName}' on the screen.");
+            return () =>
+            {
+                view.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, code));
+                view.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, code));
+            };
+        });
+
         /// <summary>The back key: cancels the front dialog or menu, else goes to the top activity.</summary>
         public void Back() => Act(() => AndroidDevice.Dialogs.LastOrDefault() switch
         {
@@ -365,7 +377,9 @@ namespace AndroidHost
         public void DeliverPickedFile(string path) =>
             DeliverResult(Result.Ok, new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(path))));
 
-        public void DeliverResult(Result resultCode, Intent data) => Act(() => () => AndroidDevice.DeliverResult(resultCode, data));
+        public void DeliverResult(Result resultCode, Intent data) => Act(() => AndroidDevice.PendingResult != null
+            ? () => AndroidDevice.DeliverResult(resultCode, data)
+            : throw new InvalidOperationException("No activity is waiting for a result."));
 
         /// <summary>The front window: the top dialog's, else the top activity's.</summary>
         static Window FrontWindow() => AndroidDevice.Dialogs.LastOrDefault() is Dialog dialog ? dialog.Window : AndroidDevice.TopActivity?.Window;

@@ -45,7 +45,7 @@ namespace AndroidHost
                 return 1;
             }
             Console.Write(device.Screen());
-            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | drag ID FROM TO | back | quit");
+            Console.WriteLine("commands: tap ID | tap ID N | tap TEXT | type ID TEXT | enter ID | drag ID FROM TO | key ID KEYCODE | pick FILE | back | quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -72,6 +72,12 @@ namespace AndroidHost
                             break;
                         case "type" when parts.Length > 1:
                             device.Type(parts[1], parts.Length > 2 ? parts[2] : "");
+                            break;
+                        case "key" when parts.Length > 2 && Enum.TryParse<Android.Views.Keycode>(parts[2], true, out var key):
+                            device.Key(parts[1], key);
+                            break;
+                        case "pick" when parts.Length > 1:
+                            device.DeliverPickedFile(line.Trim().Substring(5));
                             break;
                         default:
                             Console.WriteLine("? " + line);

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Views;
 using AndroidHost;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.ViewModels;
@@ -171,6 +172,21 @@ namespace FenveTro.Tests
             Assert.Equal(new[] { ("body", 25, 32.0), ("bloodsugar", 4, 95.0), ("a1c", 1, 5.6) },
                 Tracked(t => t.Measurements.Select(m => (m.Kind, m.MeasurementTypeId, m.Value)).ToArray()));
             Assert.Equal("Twisted it running.", Tracked(t => t.Notes.Single(n => n.Kind == "pain").Note));
+        }
+
+        [Fact]
+        public async Task The_pain_level_is_set_with_the_d_pad_on_the_big_slider_and_saved()
+        {
+            var device = await Tracker("tracker-pain@example.com");
+            device.Tap("btnViewMsr");
+            device.Tap("lvSubMainList 2");
+            device.Tap("btnLeftKnee");
+            device.Key("flBigSlide", Keycode.DpadUp);
+            device.Key("flBigSlide", Keycode.DpadUp);
+            device.Key("flBigSlide", Keycode.DpadCenter);
+
+            Assert.Contains("btnSliderBig Button \"2\"", device.Screen());
+            Assert.Equal(("pain", 2.0), Tracked(t => t.Measurements.Select(m => (m.Kind, m.Value)).Single()));
         }
 
         [Fact]
