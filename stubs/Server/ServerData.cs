@@ -711,7 +711,9 @@ namespace StubServer
                 public string Title { get; set; }
                 public string Description { get; set; }
                 public string Image { get; set; }
+                /// <summary>The video's seed path under the media root (an .m3u8) and its length.</summary>
                 public string Video { get; set; }
+                public string Duration { get; set; }
                 public string Instructions { get; set; }
                 public string Facts { get; set; }
             }

@@ -395,7 +395,7 @@ namespace FenveTro.Tests
 
             device.Tap("GET STARTED");
 
-            Assert.Contains("playerViewDdpCustom PlayerView playing https://cdn.fitstream.example/prod-cdn/getting-started.m3u8", device.Screen());
+            Assert.Contains("playerViewDdpCustom PlayerView playing " + app.Server.Url + "media/videos/dashboard/getting-started.m3u8", device.Screen());
             Assert.True(app.Server.Data.Dashboard.HasWatched(user.Id, 201));
         }
 
@@ -407,7 +407,7 @@ namespace FenveTro.Tests
 
             device.Tap("STRETCH BREAK");
 
-            Assert.Contains("playerViewDdpCustom PlayerView playing https://cdn.fitstream.example/prod-cdn/stretch-break.m3u8", device.Screen());
+            Assert.Contains("playerViewDdpCustom PlayerView playing " + app.Server.Url + "media/videos/dashboard/stretch-break.m3u8", device.Screen());
         }
 
         [Fact]
@@ -419,7 +419,7 @@ namespace FenveTro.Tests
             device.Tap("BEFORE YOU START POWER BUILDER");
 
             var screen = device.Screen();
-            Assert.Contains("playerViewDdpCustom PlayerView playing https://cdn.fitstream.example/prod-cdn/beginner-basics-intro.m3u8", screen);
+            Assert.Contains("playerViewDdpCustom PlayerView playing " + app.Server.Url + "media/videos/dashboard/beginner-basics-intro.m3u8", screen);
             Assert.DoesNotContain("mediaRouteButtonCustom", screen);
             Assert.True(app.Server.Data.Dashboard.HasWatched(user.Id, 401));
         }
@@ -434,7 +434,8 @@ namespace FenveTro.Tests
             device.Back();
 
             Assert.StartsWith("== VideoPlayer", player);
-            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/stretch-break.m3u8", player);
+            Assert.Contains("playerView PlayerView playing " + app.Server.Url + "media/videos/dashboard/stretch-break.m3u8", player);
+            Assert.Contains("exo_position TextView \"00:00 / 08:00\"", player);
             Assert.Contains("tvCustomTitle TextView \"STRETCH BREAK\"", device.Screen());
         }
 

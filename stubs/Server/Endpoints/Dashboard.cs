@@ -95,20 +95,22 @@ namespace StubServer.Endpoints
             var live = data.Workouts.LiveWorkouts.Where(l => l.CanSee(user)).Select(l => (Class: l, Start: now.AddMinutes(l.StartsInMinutes))).OrderBy(l => l.Start).FirstOrDefault();
             var tiles = new List<object>();
             if (dashboard.GetStarted != null && !dashboard.HasWatched(user.Id, dashboard.GetStarted.Id))
-                tiles.Add(new { Tile = 0, GetStarted = Intro(dashboard.GetStarted) });
+                tiles.Add(new { Tile = 0, GetStarted = Intro(dashboard.GetStarted, media) });
             if (next.Workout != null)
                 tiles.Add(new { Tile = 1, ProgramWeek = new { NextUpWorkout = NextUp(data.Workouts.FindVideo(next.Workout.VideoId), next.Workout, media) } });
             if (live.Class != null)
                 tiles.Add(new { Tile = 2, LiveWorkout = new { live.Class.Id, live.Class.Title, ThumbnailUrl = live.Class.ImageUrl, EventStartTime = live.Start, IsStarted = live.Start <= now } });
             if (dashboard.Tv != null)
-                tiles.Add(new { Tile = 3, TV = Video(dashboard.Tv), PreRequisite = Intro(prerequisite) });
+                tiles.Add(new { Tile = 3, TV = Video(dashboard.Tv, media), PreRequisite = Intro(prerequisite, media) });
             if (dashboard.News is { } news)
-                tiles.Add(new { Tile = 4, News = new { news.Title, news.Duration, news.ThumbnailUrl, news.VideoUrl, news.MobileVideoUrl, DashMobileVideoUrl = news.DashVideoUrl, news.Hyperlink, news.IsImage, news.IsLinkHidden } });
+                tiles.Add(new { Tile = 4, News = new { news.Title, news.Duration, news.ThumbnailUrl, VideoUrl = Workouts.MediaUrl(media, news.VideoUrl), MobileVideoUrl = Workouts.MediaUrl(media, news.MobileVideoUrl),
+                    DashMobileVideoUrl = Workouts.MediaUrl(media, news.DashVideoUrl), news.Hyperlink, news.IsImage, news.IsLinkHidden } });
             if (dashboard.Nutrition is { } nutrition)
-                tiles.Add(new { Tile = 5, Nutrition = new { nutrition.Title, nutrition.Duration, ImageUrl = nutrition.ThumbnailUrl, nutrition.VideoUrl, nutrition.MobileVideoUrl, DashMobileVideoUrl = nutrition.DashVideoUrl } });
+                tiles.Add(new { Tile = 5, Nutrition = new { nutrition.Title, nutrition.Duration, ImageUrl = nutrition.ThumbnailUrl, VideoUrl = Workouts.MediaUrl(media, nutrition.VideoUrl),
+                    MobileVideoUrl = Workouts.MediaUrl(media, nutrition.MobileVideoUrl), DashMobileVideoUrl = Workouts.MediaUrl(media, nutrition.DashVideoUrl) } });
             if (dashboard.AlarmThumbnailUrl != null)
                 tiles.Add(new { Tile = 6, AlarmVideo = new { ThumbnailURL = dashboard.AlarmThumbnailUrl } });
-            tiles.AddRange(dashboard.CustomTiles.Select(c => new { Tile = 8, Custom = Video(c) }));
+            tiles.AddRange(dashboard.CustomTiles.Select(c => new { Tile = 8, Custom = Video(c, media) }));
 
             int Points(int userId) => data.Workouts.EarnedPoints(userId);
             var users = data.Account.Users.ToList();
@@ -122,7 +124,7 @@ namespace StubServer.Endpoints
             {
                 dashboard.TilesOrdinal,
                 Tiles = tiles,
-                PreRequisite = Intro(prerequisite),
+                PreRequisite = Intro(prerequisite, media),
                 GiftSubscriptionMessage = gift ? "You have received a gift subscription. Enjoy!" : null,
                 ProgramCompletion = new
                 {
@@ -170,7 +172,7 @@ namespace StubServer.Endpoints
             };
         }
 
-        private static object Video(ServerData.TileVideo video)
+        private static object Video(ServerData.TileVideo video, string media)
         {
             return new
             {
@@ -179,13 +181,13 @@ namespace StubServer.Endpoints
                 Name = video.Title,
                 video.Duration,
                 video.ThumbnailUrl,
-                CDNObjectName = video.VideoUrl,
-                MobileCDNObjectName = video.MobileVideoUrl,
-                DashMobileCDNObjectName = video.DashVideoUrl
+                CDNObjectName = Workouts.MediaUrl(media, video.VideoUrl),
+                MobileCDNObjectName = Workouts.MediaUrl(media, video.MobileVideoUrl),
+                DashMobileCDNObjectName = Workouts.MediaUrl(media, video.DashVideoUrl)
             };
         }
 
-        private static object Intro(ServerData.TileVideo video)
+        private static object Intro(ServerData.TileVideo video, string media)
         {
             return video == null ? null : new
             {
@@ -193,9 +195,9 @@ namespace StubServer.Endpoints
                 video.Title,
                 video.Duration,
                 video.ThumbnailUrl,
-                CDNObjectName = video.VideoUrl,
-                MobileCDNObjectName = video.MobileVideoUrl,
-                DashMobileCDNObjectName = video.DashVideoUrl
+                CDNObjectName = Workouts.MediaUrl(media, video.VideoUrl),
+                MobileCDNObjectName = Workouts.MediaUrl(media, video.MobileVideoUrl),
+                DashMobileCDNObjectName = Workouts.MediaUrl(media, video.DashVideoUrl)
             };
         }
     }

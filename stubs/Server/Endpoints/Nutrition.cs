@@ -157,7 +157,7 @@ namespace StubServer.Endpoints
                     i.Title,
                     i.Description,
                     ImageUrl = FileUrl(context, i.Image),
-                    VideoUrl = FileUrl(context, i.Video),
+                    VideoUrl = Workouts.MediaUrl(Workouts.Media(context.Request), i.Video),
                     InstructionsUrl = FileUrl(context, i.Instructions),
                     NutritionUrl = FileUrl(context, i.Facts),
                     Content = i.Type == 2 ? Pdf(i.Title, new[] { i.Description }) : null,

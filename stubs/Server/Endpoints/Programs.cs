@@ -62,7 +62,7 @@ namespace StubServer.Endpoints
             {
                 var program = programs.ProgramOf(context.AppUser());
                 context.AppUser().IsProgramFinished = program.IsCompleted;
-                return Results.Json(UserProgramModel(programs, videos, context.AppUser(), program, program.Weeks));
+                return Results.Json(UserProgramModel(programs, videos, context.AppUser(), program, program.Weeks, Workouts.Media(context.Request)));
             });
 
             // The older week editor reads UserProgramWeeks (ProgramListModel); the screens read ProgramDetails.
@@ -108,7 +108,7 @@ namespace StubServer.Endpoints
                             })
                         }
                     },
-                    UpdatablePrograms = UpdatablePrograms(programs),
+                    UpdatablePrograms = UpdatablePrograms(programs, Workouts.Media(context.Request)),
                     UserFitnessLevelName = program.Program.FitnessLevelName,
                     UserFitnessLevelDifficulty = program.Program.FitnessLevelDifficulty,
                     ProgramDetails = ProgramDetails(videos, context.AppUser(), program, new[] { week })
@@ -163,7 +163,7 @@ namespace StubServer.Endpoints
 
             var preferences = app.MapGroup("/svc/api/preferences").RequireUser();
 
-            preferences.MapGet("/getpreferences", (HttpContext context) => Results.Json(Preferences(programs, context.AppUser())));
+            preferences.MapGet("/getpreferences", (HttpContext context) => Results.Json(Preferences(programs, context.AppUser(), Workouts.Media(context.Request))));
 
             preferences.MapPost("/savepreferences", (PreferencesRequest request, HttpContext context) =>
             {
@@ -183,17 +183,17 @@ namespace StubServer.Endpoints
                 prefs.IsReminderOniOS = request.IsReminderOniOS;
                 prefs.IsReminderOnAndroid = request.IsReminderOnAndroid;
                 prefs.IsReminderOnAmazon = request.IsReminderOnAmazon;
-                return Results.Json(Preferences(programs, current));
+                return Results.Json(Preferences(programs, current, Workouts.Media(context.Request)));
             });
         }
 
         /// <summary>The user's program as UserProgramModel (its ProgramDetails with the given weeks).</summary>
-        private static object UserProgramModel(ServerData.ProgramsArea programs, ServerData.WorkoutsArea videos, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks)
+        private static object UserProgramModel(ServerData.ProgramsArea programs, ServerData.WorkoutsArea videos, ServerData.User user, ServerData.UserProgram program, IEnumerable<ServerData.UserWeek> weeks, string media)
         {
             return new
             {
                 IsProgramCompleted = program.IsCompleted,
-                UpdatablePrograms = UpdatablePrograms(programs),
+                UpdatablePrograms = UpdatablePrograms(programs, media),
                 UserWarningMessage = (string)null,
                 UserFitnessLevelName = program.Program.FitnessLevelName,
                 UserFitnessLevelDifficulty = program.Program.FitnessLevelDifficulty,
@@ -201,12 +201,12 @@ namespace StubServer.Endpoints
             };
         }
 
-        /// <summary>The programs the user can change to, as DefaultWorkoutProgramModel.</summary>
-        private static object UpdatablePrograms(ServerData.ProgramsArea programs)
+        /// <summary>The programs the user can change to, as DefaultWorkoutProgramModel (their previews under the media root).</summary>
+        private static object UpdatablePrograms(ServerData.ProgramsArea programs, string media)
         {
             return programs.Catalog.Select(p => new
             {
-                p.Id, p.Name, p.Description, p.ImageUrl, p.VideoUrl, p.MobileVideoUrl,
+                p.Id, p.Name, p.Description, p.ImageUrl, VideoUrl = Workouts.MediaUrl(media, p.VideoUrl), MobileVideoUrl = Workouts.MediaUrl(media, p.MobileVideoUrl),
                 FitnessLevelId = p.FitnessLevelDifficulty, p.FitnessLevelDifficulty, p.CategoryIds
             }).ToList();
         }
@@ -283,7 +283,7 @@ namespace StubServer.Endpoints
             };
         }
 
-        private static object Preferences(ServerData.ProgramsArea programs, ServerData.User user)
+        private static object Preferences(ServerData.ProgramsArea programs, ServerData.User user, string media)
         {
             var prefs = programs.PreferencesOf(user);
             return new
@@ -297,12 +297,22 @@ namespace StubServer.Endpoints
                 TargetHrZoneUB = user.ZoneUpper,
                 prefs.PgRating,
                 prefs.IsWatchAudioAllowed,
-                PgRatedVideo = programs.PgRatedVideo,
-                NonPgRatedVideo = programs.NonPgRatedVideo,
+                PgRatedVideo = Preview(programs.PgRatedVideo, media),
+                NonPgRatedVideo = Preview(programs.NonPgRatedVideo, media),
                 prefs.IsReminderOniOS,
                 prefs.IsReminderOnAndroid,
                 prefs.IsReminderOnAmazon
             };
         }
+
+        /// <summary>A content rating's preview clip, its videos under the media root.</summary>
+        private static object Preview(ServerData.PreviewVideo video, string media) => video == null ? null : new
+        {
+            video.Id,
+            video.Title,
+            video.ImageUrl,
+            VideoUrl = Workouts.MediaUrl(media, video.VideoUrl),
+            MobileVideoUrl = Workouts.MediaUrl(media, video.MobileVideoUrl)
+        };
     }
 }

@@ -72,7 +72,7 @@ namespace StubServer.Endpoints
                         m.CreatedOn,
                         m.IsRead,
                         VideoUrl = m.File == null ? null : media + "videos/" + m.File + ".m3u8",
-                        MobileVideoUrl = m.File == null ? null : media + "videos/" + m.File + ".mp4",
+                        MobileVideoUrl = m.File == null ? null : media + "videos/" + m.File + ".m3u8",
                         ThumbnailUrl = m.File == null ? null : media + "images/" + m.File + ".jpg"
                     })
                 });

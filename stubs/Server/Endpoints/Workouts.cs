@@ -12,7 +12,8 @@ namespace StubServer.Endpoints
 {
     /// <summary>
     /// Media URLs point at this back end: /media/videos/{File}.m3u8 (play), {File}.mp4 (download),
-    /// {File}-preview.mp4, /media/images/{File}.jpg, and /media/live/{File} for a live class.
+    /// {File}-preview.mp4, /media/images/{File}.jpg, and /media/live/{File} for a live class. The other
+    /// areas' videos are seed paths under /media/ too (MediaUrl), each .m3u8 with its playlist (Playlist).
     /// </summary>
     public static class Workouts
     {
@@ -167,7 +168,7 @@ namespace StubServer.Endpoints
         private static Dictionary<string, object> VideoFields(ServerData.Video video, int ordinal, string media, bool watch)
         {
             var fields = ItemFields(video, video.Id, video.Title, video.Description, video.File, video.Duration, video.AddedDaysAgo, video.IsWeeklyGuide, ordinal, media, watch);
-            fields["PreviewDuration"] = "00:30";
+            fields["PreviewDuration"] = PreviewDuration;
             fields["Difficulty"] = video.Difficulty;
             fields["PgRating"] = video.PgRating;
             return fields;
@@ -216,22 +217,37 @@ namespace StubServer.Endpoints
         /// <summary>The video's picture under the media root (see Media).</summary>
         internal static string ImageUrl(string media, ServerData.Video video) => media + "images/" + video.File + ".jpg";
 
+        /// <summary>A preview's length: a workout video's (its PreviewDuration), a program's and the content rating's.</summary>
+        private const string PreviewDuration = "00:30";
+
         internal static string Media(HttpRequest request) => request.Scheme + "://" + request.Host + "/media/";
 
+        /// <summary>A seed path of a medium (e.g. videos/dashboard/x.m3u8) as its URL under the media root; null stays null.</summary>
+        internal static string MediaUrl(string media, string path) => path == null ? null : media + path;
+
         /// <summary>
-        /// The HLS playlist of videos/{File}.m3u8 for a workout video or TV show: ten-second segments
-        /// adding up to its duration ("mm:ss" or "hh:mm:ss"); null for any other path.
+        /// The HLS playlist of a video under the media root: videos/{File}.m3u8 of a workout video or TV show, or the
+        /// .m3u8 seed path of a dashboard tile's or nutrition video (their duration) or of a program's or the content
+        /// rating's preview (PreviewDuration); ten-second segments adding up to the duration ("mm:ss" or "hh:mm:ss").
+        /// Null for any other path.
         /// </summary>
         internal static string Playlist(ServerData data, string path)
         {
             var file = path.StartsWith("videos/") && path.EndsWith(".m3u8") ? path[7..^5] : null;
-            var duration = data.Workouts.Videos.FirstOrDefault(v => v.File == file)?.Duration ?? data.Tv.Shows.FirstOrDefault(s => s.File == file)?.Duration;
-            if (duration == null)
+            var tiles = data.Dashboard.Prerequisites.Concat(data.Dashboard.CustomTiles)
+                .Concat(new[] { data.Dashboard.GetStarted, data.Dashboard.Tv, data.Dashboard.News, data.Dashboard.Nutrition });
+            var previews = data.Programs.Catalog.SelectMany(p => new[] { p.VideoUrl, p.MobileVideoUrl })
+                .Concat(new[] { data.Programs.PgRatedVideo, data.Programs.NonPgRatedVideo }.SelectMany(v => new[] { v?.VideoUrl, v?.MobileVideoUrl }));
+            var duration = data.Workouts.Videos.FirstOrDefault(v => v.File == file)?.Duration ?? data.Tv.Shows.FirstOrDefault(s => s.File == file)?.Duration
+                ?? tiles.FirstOrDefault(t => t?.MobileVideoUrl == path)?.Duration
+                ?? data.Nutrition.Library.FirstOrDefault(i => i.Video == path)?.Duration
+                ?? (previews.Contains(path) ? PreviewDuration : null);
+            if (file == null || duration == null)
                 return null;
             var seconds = duration.Split(':').Aggregate(0, (total, part) => total * 60 + int.Parse(part));
             var playlist = new StringBuilder("#EXTM3U\n#EXT-X-TARGETDURATION:10\n");
             for (int start = 0; start < seconds; start += 10)
-                playlist.Append($"#EXTINF:{Math.Min(10, seconds - start)}.0,\n{file}-{start / 10}.ts\n");
+                playlist.Append($"#EXTINF:{Math.Min(10, seconds - start)}.0,\n{System.IO.Path.GetFileName(file)}-{start / 10}.ts\n");
             return playlist.Append("#EXT-X-ENDLIST\n").ToString();
         }
     }
