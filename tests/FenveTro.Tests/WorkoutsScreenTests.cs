@@ -242,9 +242,14 @@ namespace FenveTro.Tests
 
             device.Tap("Power Strength");
             device.Tap("btnPlay");
+            var detail = device.Screen();
+            device.Back();
 
+            // The workouts screen's dialog shows over it once it is in front again, not over the detail.
             var screen = device.Screen();
-            Assert.StartsWith("== VideosDetailView", screen);
+            Assert.StartsWith("== VideosDetailView", detail);
+            Assert.DoesNotContain("-- dialog", detail);
+            Assert.StartsWith("== WorkoutsView", screen);
             Assert.Contains("Update your expired subscription to see this workout.", screen);
             Assert.Contains("buttons: [Upgrade] [Not now]", screen);
             Assert.Empty(Db.GetItems<UnfinishedWorkout>());
@@ -296,6 +301,24 @@ namespace FenveTro.Tests
             var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
             Assert.True(log.IsLiveWorkout);
             Assert.Equal(("Live HIIT", 3), (log.Name, log.Rating));
+        }
+
+        [Fact]
+        public async Task Leaving_a_live_class_returns_to_the_dashboard_with_nothing_to_resume()
+        {
+            await OpenWorkouts("workouts-live-exit@example.com");
+            device.Tap("llSideMenu 0");
+            device.Tap("ibShowLiveDetails");
+            Wait("== LiveWorkoutDetailView");
+            device.Tap("btnJoin");
+            device.Tap("btnPlay");
+            device.Tap("btnPlay");
+            device.Tap("btnExit");
+            device.Tap("Yes");
+            var screen = Wait("== DashboardView");
+
+            Assert.DoesNotContain("resume it?", screen);
+            Assert.DoesNotContain("error:", screen);
         }
     }
 }
