@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Android.Content;
+using FenveTro.MVVM.ViewModels;
 using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.ViewModels;
 
 namespace FenveTro.Android
 {
@@ -16,11 +18,12 @@ namespace FenveTro.Android
         /// The login screen starts the app's task afresh (NewTask, ClearTask): no screen of the session before it stays
         /// behind it, so a logout from any screen ends as the side menu's does.
         /// </summary>
-        protected override void ShowIntent(Intent intent)
+        protected override Intent CreateIntentForRequest(MvxViewModelRequest request)
         {
-            if (intent.ComponentType == typeof(Views.LoginView))
+            var intent = base.CreateIntentForRequest(request);
+            if (request.ViewModelType == typeof(LoginViewModel))
                 intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
-            base.ShowIntent(intent);
+            return intent;
         }
     }
 }

@@ -455,7 +455,7 @@ namespace FenveTro.Tests
             device.Tap("SMOOTHIE BASICS");
 
             Assert.DoesNotContain("ibFull", tiles);
-            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/smoothie-basics.m3u8", device.Screen());
+            Assert.Contains("playerView PlayerView playing " + app.Server.Url + "media/videos/dashboard/smoothie-basics.m3u8", device.Screen());
         }
 
         [Fact]
@@ -468,7 +468,7 @@ namespace FenveTro.Tests
             // The cast framework hides the route button it is given when it finds no cast device.
             var player = device.TopActivity;
             Assert.Equal(global::Android.Views.ViewStates.Gone, player.FindViewById(player.Resources.GetIdentifier("mediaRouteButton", "id", player.PackageName))?.Visibility);
-            Assert.Contains("playerView PlayerView playing https://cdn.fitstream.example/prod-cdn/beginner-basics-intro.m3u8", device.Screen());
+            Assert.Contains("playerView PlayerView playing " + app.Server.Url + "media/videos/dashboard/beginner-basics-intro.m3u8", device.Screen());
         }
 
         /// <summary>The screen is a tablet's (the app read a phone's at its start): the tiles play their videos in place.</summary>

@@ -243,15 +243,16 @@ namespace FenveTro.Tests
             device.Tap("Power Strength");
             device.Tap("btnPlay");
             var detail = device.Screen();
+            device.Tap("Not now");
             device.Back();
 
-            // The workouts screen's dialog shows over it once it is in front again, not over the detail.
-            var screen = device.Screen();
+            // The detail in front tells why; the workouts screen behind it shows no second prompt.
             Assert.StartsWith("== VideosDetailView", detail);
-            Assert.DoesNotContain("-- dialog", detail);
+            Assert.Contains("Update your expired subscription to see this workout.", detail);
+            Assert.Contains("buttons: [Upgrade] [Not now]", detail);
+            var screen = device.Screen();
             Assert.StartsWith("== WorkoutsView", screen);
-            Assert.Contains("Update your expired subscription to see this workout.", screen);
-            Assert.Contains("buttons: [Upgrade] [Not now]", screen);
+            Assert.DoesNotContain("-- dialog", screen);
             Assert.Empty(Db.GetItems<UnfinishedWorkout>());
         }
 

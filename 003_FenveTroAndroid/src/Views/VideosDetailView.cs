@@ -16,7 +16,7 @@ namespace FenveTro.Android.Views
 {
     /// <summary>
     /// A workout video's detail (VideosDetailViewModel): title, duration and description, play, download,
-    /// favourite and add to my program. Play checks the role (a locked video publishes the upgrade
+    /// favourite and add to my program. Play checks the role (a locked video shows the upgrade
     /// prompt) and opens the VideoPlayer; when the video ends the workout is finished and rated.
     /// Ticking favourite reloads the workouts list (the view model's AlertMessage).
     /// </summary>
@@ -73,6 +73,16 @@ namespace FenveTro.Android.Views
 
         private void BtnPlay_Click(object sender, EventArgs e)
         {
+            if (vm.VideoDetails != null && !vm.CanWatch)
+            {
+                // The list screens show the upgrade prompt over themselves; this screen is in front, so it tells why here.
+                PopupHelper.ShowAlertDialog(this, "", string.Format(GetString(Resource.String.updatesubscription), SecurityContext.UserRoleType?.ToLower()), GetString(Resource.String.upgrade), (s, de) =>
+                {
+                    SessionContext.RedirectToSubscriptionTier = true;
+                    vm.ShowSubscriptionCommand.Execute(null);
+                }, GetString(Resource.String.notnow));
+                return;
+            }
             if (vm.VideoDetails == null || !vm.StartWorkout())
                 return;
             var details = vm.VideoDetails;

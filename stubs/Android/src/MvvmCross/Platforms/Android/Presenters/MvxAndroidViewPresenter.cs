@@ -59,22 +59,27 @@ namespace MvvmCross.Platforms.Android.Presenters
         {
             var viewType = FindViewType(request.ViewModelType)
                 ?? throw new KeyNotFoundException("Could not find view for " + request.ViewModelType);
-            var viewModel = (request as MvxViewModelInstanceRequest)?.ViewModelInstance;
             if (typeof(AndroidX.Fragment.App.Fragment).IsAssignableFrom(viewType))
-                return ShowFragment(viewType, viewModel);
-            var intent = new Intent(global::Android.App.Application.Context, viewType);
-            if (viewModel != null)
+                return ShowFragment(viewType, (request as MvxViewModelInstanceRequest)?.ViewModelInstance);
+            ShowIntent(CreateIntentForRequest(request), null);
+            return Task.FromResult(true);
+        }
+
+        /// <summary>The intent that starts the request's activity, with its view-model instance keyed in the child view-model cache.</summary>
+        protected virtual Intent CreateIntentForRequest(MvxViewModelRequest request)
+        {
+            var intent = new Intent(global::Android.App.Application.Context, FindViewType(request.ViewModelType));
+            if ((request as MvxViewModelInstanceRequest)?.ViewModelInstance is { } viewModel)
             {
                 int key = Interlocked.Increment(ref lastKey);
                 childViewModels[key] = viewModel;
                 intent.PutExtra(MvxViewModelLoader.SubViewModelKey, key);
             }
-            ShowIntent(intent);
-            return Task.FromResult(true);
+            return intent;
         }
 
         /// <summary>Starts the activity of the intent from the activity in front (or the application).</summary>
-        protected virtual void ShowIntent(Intent intent) =>
+        protected virtual void ShowIntent(Intent intent, global::Android.OS.Bundle bundle) =>
             ((Context)AndroidDevice.TopActivity ?? global::Android.App.Application.Context).StartActivity(intent);
 
         Task<bool> ShowFragment(Type fragmentType, IMvxViewModel viewModel)
