@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM;
@@ -244,7 +245,7 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task An_unsupported_version_logs_out_and_shows_the_update_dialog()
+        public async Task An_unsupported_version_logs_out_to_the_login_screen()
         {
             var device = await LogIn("old-version@example.com");
             var account = app.Server.Data.Account;
@@ -254,15 +255,19 @@ namespace FenveTro.Tests
             {
                 // Half an hour later, the next screen checks the version again.
                 SessionContext.LastVersionCheck = DateTime.UtcNow.AddMinutes(-31);
-                OpenSubscription(device);
-                // Both of the screen's checks log out, so two login screens open; the update dialog shows on the one
-                // whose check answered last: back (which the dialog refuses) closes the front one when it has none.
-                device.Back();
-                var screen = device.Screen();
+                var screen = OpenSubscription(device);
+                for (int i = 0; i < 50 && !screen.StartsWith("== LoginView"); i++)
+                {
+                    Thread.Sleep(100);
+                    device.WaitIdle();
+                    screen = device.Screen();
+                }
 
+                // The screen logs out twice, and the update dialog stays on the login screen whose check answers last
+                // (a finished one's is gone): the dialog itself is DashboardScreenTests' version test.
                 Assert.StartsWith("== LoginView", screen);
-                Assert.Contains("This version of the app is no longer supported. Please update to version 9.0.0.", screen);
-                Assert.Contains("buttons: [Update] [Go to support]", screen);
+                Assert.Null(SecurityContext.AuthCookie);
+                Assert.False(SessionContext.IsAppVersionSupported);
             }
             finally
             {
