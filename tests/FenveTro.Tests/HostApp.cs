@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM;
@@ -121,6 +122,20 @@ namespace FenveTro.Tests
             Device.Type("etEmail", email);
             Device.Type("etPassword", password);
             Device.Tap("btnLogin");
+        }
+
+        /// <summary>The screen once it shows the text, or no longer shows it (the screens load and animate after the host is idle).</summary>
+        public string Wait(string text, bool shown = true)
+        {
+            var screen = Device.Screen();
+            for (int i = 0; i < 100 && screen.Contains(text) != shown; i++)
+            {
+                Thread.Sleep(150);
+                Device.WaitIdle();
+                screen = Device.Screen();
+            }
+            Assert.True(screen.Contains(text) == shown, $"{(shown ? "Not" : "Still")} on the screen: {text}\n{screen}");
+            return screen;
         }
 
         public void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM;
@@ -255,13 +254,8 @@ namespace FenveTro.Tests
             {
                 // Half an hour later, the next screen checks the version again.
                 SessionContext.LastVersionCheck = DateTime.UtcNow.AddMinutes(-31);
-                var screen = OpenSubscription(device);
-                for (int i = 0; i < 50 && !screen.StartsWith("== LoginView"); i++)
-                {
-                    Thread.Sleep(100);
-                    device.WaitIdle();
-                    screen = device.Screen();
-                }
+                OpenSubscription(device);
+                var screen = app.Wait("== LoginView");
 
                 // The screen logs out twice, and the update dialog stays on the login screen whose check answers last
                 // (a finished one's is gone): the dialog itself is DashboardScreenTests' version test.

@@ -43,22 +43,8 @@ namespace FenveTro.Tests
             var user = await app.LogInSubscriberAsync(email, Password, user => user.RoleType = role);
             device = app.Device;
             device.Tap("llSideMenu 2");
-            Wait("txtTagName TextView \"Strength\"");
+            app.Wait("txtTagName TextView \"Strength\"");
             return user;
-        }
-
-        /// <summary>The screen once it shows the text, or no longer shows it (the screens load and animate after the host is idle).</summary>
-        private string Wait(string text, bool shown = true)
-        {
-            var screen = device.Screen();
-            for (int i = 0; i < 100 && screen.Contains(text) != shown; i++)
-            {
-                Thread.Sleep(150);
-                device.WaitIdle();
-                screen = device.Screen();
-            }
-            Assert.True(screen.Contains(text) == shown, $"{(shown ? "Not" : "Still")} on the screen: {text}\n{screen}");
-            return screen;
         }
 
         private static string[] Groups(string screen) =>
@@ -68,11 +54,11 @@ namespace FenveTro.Tests
         private string PlayRateAndSummarize(int rating)
         {
             device.Tap("btnPlay");
-            var playing = Wait("== VideoPlayer");
+            var playing = app.Wait("== VideoPlayer");
             device.Type("exo_progress", "100000");
-            Wait("== RateWorkoutView");
+            app.Wait("== RateWorkoutView");
             device.Tap("btnRating" + rating);
-            Wait("btnComplete Button \"Complete\"\n");
+            app.Wait("btnComplete Button \"Complete\"\n");
             return playing;
         }
 
@@ -83,9 +69,9 @@ namespace FenveTro.Tests
 
             var all = device.Screen();
             device.Tap("yellowDiamond");
-            var intermediate = Wait("txtVideoTitle TextView \"Power Strength\"");
+            var intermediate = app.Wait("txtVideoTitle TextView \"Power Strength\"");
             device.Tap("yellowDiamond");
-            Wait("txtTagName TextView \"Yoga\"");
+            app.Wait("txtTagName TextView \"Yoga\"");
             device.Tap("btnSearch");
             device.Type("srchText", "cardio");
             device.Enter("srchText");
@@ -108,11 +94,11 @@ namespace FenveTro.Tests
 
             device.Tap("Core Burn");
             device.Tap("chkFavorite");
-            Wait("tv_loading", false);
+            app.Wait("tv_loading", false);
             device.Back();
 
             Assert.True(app.Server.Data.Workouts.IsFavorite(user.Id, 104));
-            Assert.Equal("Favorites", Groups(Wait("\"Favorites\""))[0]);
+            Assert.Equal("Favorites", Groups(app.Wait("\"Favorites\""))[0]);
         }
 
         [Fact]
@@ -128,13 +114,13 @@ namespace FenveTro.Tests
             device.Tap("No");
             device.Tap("btnSave");
             // The list reloads behind the loading dialog once the category screen has closed.
-            Wait("== WorkoutsView");
-            var moved = Wait("tv_loading", false);
+            app.Wait("== WorkoutsView");
+            var moved = app.Wait("tv_loading", false);
             device.Tap("btnEdit");
             device.Tap("btnReset");
             device.Tap("Save");
-            Wait("== WorkoutsView");
-            var reset = Wait("tv_loading", false);
+            app.Wait("== WorkoutsView");
+            var reset = app.Wait("tv_loading", false);
 
             Assert.Contains("You have unsaved changes. Are you sure you want to exit?", unsaved);
             Assert.Equal(new[] { "Recently Added", "Cardio", "Strength", "Yoga" }, Groups(moved));
@@ -149,14 +135,14 @@ namespace FenveTro.Tests
 
             device.Tap("Core Burn");
             device.Tap("btnPlay");
-            var playing = Wait("== VideoPlayer");
+            var playing = app.Wait("== VideoPlayer");
             var resume = Db.GetItems<UnfinishedWorkout>();
             device.Type("exo_progress", "100000");
-            Wait("== RateWorkoutView");
+            app.Wait("== RateWorkoutView");
             device.Tap("btnRating4");
-            var summary = Wait("btnComplete Button \"Complete\"\n");
+            var summary = app.Wait("btnComplete Button \"Complete\"\n");
             device.Tap("btnComplete");
-            Wait("== PrizeWheelView");
+            app.Wait("== PrizeWheelView");
             device.Tap("btnSkipPrizewheel");
 
             Assert.Contains("exo_position TextView \"00:00 / 25:00\"", playing);
@@ -168,7 +154,7 @@ namespace FenveTro.Tests
             Assert.Equal((104, 4, 1500, 50), (log.VideoId, log.Rating, log.Duration, log.Points));
             Assert.Empty(Db.GetItems<UnfinishedWorkout>());
             Assert.Empty(Db.GetItems<WorkoutsCache>());
-            Assert.StartsWith("== WorkoutsView", Wait("== WorkoutsView"));
+            Assert.StartsWith("== WorkoutsView", app.Wait("== WorkoutsView"));
         }
 
         [Fact]
@@ -181,7 +167,7 @@ namespace FenveTro.Tests
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             device.Tap("btnComplete");
 
-            Assert.Contains("-- dialog", Wait(device.TopActivity.GetString(FenveTro.Android.Resource.String.workout_sync_error)));
+            Assert.Contains("-- dialog", app.Wait(device.TopActivity.GetString(FenveTro.Android.Resource.String.workout_sync_error)));
             Assert.Equal(101, Assert.Single(Db.GetItems<WorkoutsCache>()).VideoId);
             Assert.Empty(app.Server.Data.Workouts.LogsOf(user.Id));
         }
@@ -193,11 +179,11 @@ namespace FenveTro.Tests
 
             device.Tap("Core Burn");
             device.Tap("ibDownload");
-            var downloaded = Wait("ibDownload ImageButton image ic_delete_primary");
+            var downloaded = app.Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             device.Tap("llSideMenu 2");
-            var offline = Wait("txtTagName TextView \"Downloaded\"");
+            var offline = app.Wait("txtTagName TextView \"Downloaded\"");
 
             var content = Assert.Single(Db.GetItems<DownloadedContent>());
             Assert.Equal(104, content.RemoteId);
@@ -213,11 +199,11 @@ namespace FenveTro.Tests
             var user = await OpenWorkouts("workouts-offline-play@example.com");
             device.Tap("Core Burn");
             device.Tap("ibDownload");
-            Wait("ibDownload ImageButton image ic_delete_primary");
+            app.Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             device.Tap("llSideMenu 2");
-            Wait("txtTagName TextView \"Downloaded\"");
+            app.Wait("txtTagName TextView \"Downloaded\"");
 
             device.Tap("Core Burn");
             var playing = PlayRateAndSummarize(4);
@@ -264,13 +250,13 @@ namespace FenveTro.Tests
             device.Tap("btnCustomWorkout");
             var detail = device.Screen();
             device.Tap("btnStartSession");
-            Wait("tvTimer TextView \"00:00:02\"");
+            app.Wait("tvTimer TextView \"00:00:02\"");
             device.Tap("button_complete");
             device.Tap("buttonYes");
             device.Tap("btnRating5");
-            var summary = Wait("btnComplete Button \"Complete\"\n");
+            var summary = app.Wait("btnComplete Button \"Complete\"\n");
             device.Tap("btnComplete");
-            Wait("== PrizeWheelView");
+            app.Wait("== PrizeWheelView");
 
             Assert.Contains("lvDevice RecyclerView 0 rows", detail);
             Assert.Contains("txtPoints TextView \"25\"", summary);
@@ -287,16 +273,16 @@ namespace FenveTro.Tests
             // The dashboard's next-live tile opens the class.
             device.Tap("llSideMenu 0");
             device.Tap("ibShowLiveDetails");
-            var detail = Wait("== LiveWorkoutDetailView");
+            var detail = app.Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
             device.Tap("btnPlay");
             Thread.Sleep(1500);
             device.Tap("btnComplete");
             device.Tap("btnYes");
             device.Tap("btnRating3");
-            Wait("btnComplete Button \"Complete\"\n");
+            app.Wait("btnComplete Button \"Complete\"\n");
             device.Tap("btnComplete");
-            Wait("== PrizeWheelView");
+            app.Wait("== PrizeWheelView");
 
             Assert.Contains("txtTitle TextView \"Live HIIT\"", detail);
             var log = Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
@@ -310,13 +296,13 @@ namespace FenveTro.Tests
             await OpenWorkouts("workouts-live-exit@example.com");
             device.Tap("llSideMenu 0");
             device.Tap("ibShowLiveDetails");
-            Wait("== LiveWorkoutDetailView");
+            app.Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
             device.Tap("btnPlay");
             device.Tap("btnPlay");
             device.Tap("btnExit");
             device.Tap("Yes");
-            var screen = Wait("== DashboardView");
+            var screen = app.Wait("== DashboardView");
 
             Assert.DoesNotContain("resume it?", screen);
             Assert.DoesNotContain("error:", screen);
