@@ -104,6 +104,18 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_newest_recipes_heart_shows_whether_it_is_liked_and_a_tap_likes_it()
+        {
+            var (device, _) = await PickPlan("heart@example.com");
+            var before = device.Screen();
+
+            device.Tap("img_fav");
+
+            Assert.Contains("img_fav ImageView image unlike", before);
+            app.Wait("img_fav ImageView image like");
+        }
+
+        [Fact]
         public async Task The_days_pdf_is_saved_to_the_downloads()
         {
             var (device, _) = await PickPlan("pdf@example.com");
@@ -149,7 +161,7 @@ namespace FenveTro.Tests
             Assert.StartsWith("== NutritionPdfDetailsView", screen);
             Assert.Contains("imageSourceHtml ImageView image 1080x1397", screen);
             device.Back();
-            Assert.Contains("nutritiontitle TextView \"Grocery guide\"", device.Screen());
+            Assert.Contains("nutritiontitle TextView \"Grocery guide\"\n          imgType ImageView image nutrition_pdf", device.Screen());
         }
 
         [Fact]

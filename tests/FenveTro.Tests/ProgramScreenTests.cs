@@ -166,6 +166,30 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_current_week_offers_no_workout_on_a_passed_day_and_marks_a_completed_one()
+        {
+            var (device, _) = await LogIn("week-marks@example.com", user =>
+            {
+                app.Server.Data.Programs.ProgramOf(user).StartedOn = DateTime.Today;
+                Week(user, 1).Workouts.Single(w => w.Day == 3).Completed = true;
+            });
+            OpenMyProgram(device);
+
+            device.Tap("cellButton 0");
+
+            // Week 1 is this week; each row starts with its day ("Wednesday, December 16").
+            var rows = device.Screen().Split("    [").Skip(1).ToArray();
+            Assert.Equal(8, rows.Length);
+            foreach (var row in rows)
+            {
+                var day = Enum.Parse<DayOfWeek>(row.Split('"')[1].Split(',')[0]);
+                Assert.Equal(day >= DateTime.Today.DayOfWeek, row.Contains("btnAddWorkout"));
+            }
+            Assert.Contains("imgProgress ImageView image", rows.Single(r => r.Contains("\"Core Basics\"")));
+            Assert.All(rows.Where(r => r.Contains("\"DAY OFF\"")), r => Assert.DoesNotContain("imgProgress", r));
+        }
+
+        [Fact]
         public async Task After_week_one_another_program_asks_to_restart_or_continue_the_week()
         {
             var (device, user) = await LogIn("continue@example.com", user =>

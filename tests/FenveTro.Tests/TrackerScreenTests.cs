@@ -156,7 +156,10 @@ namespace FenveTro.Tests
             device.Tap("btn_update");
             device.Type("et_current_edit", "32");
             device.Enter("et_current_edit");
-            Assert.Contains("tv_current TextView \"32\"", device.Screen());
+            var measured = device.Screen();
+            Assert.Contains("tv_current TextView \"32\"", measured);
+            Assert.Contains("btn_waist Button \"32 ''\"\n", measured);
+            Assert.Contains("btn_chest Button\n", measured);
             device.Tap("lvSubMainList 2");
             device.Tap("btnLeftKnee");
             device.Tap("btnAddNote");
@@ -178,7 +181,7 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task The_pain_level_is_set_with_the_d_pad_on_the_big_slider_and_saved()
+        public async Task The_pain_level_is_set_with_the_d_pad_on_the_big_slider_saved_and_shown_on_its_area()
         {
             var device = await Tracker("tracker-pain@example.com");
             device.Tap("btnViewMsr");
@@ -190,6 +193,11 @@ namespace FenveTro.Tests
 
             Assert.Contains("btnSliderBig Button \"2\"", device.Screen());
             Assert.Equal(("pain", 2.0), Tracked(t => t.Measurements.Select(m => (m.Kind, m.Value)).Single()));
+            device.Tap("lvSubMainList 1");
+            device.Tap("lvSubMainList 2");
+            var reopened = device.Screen();
+            Assert.Contains("btnLeftKnee Button \"2\"", reopened);
+            Assert.Contains("btnRightKnee Button \"0\"", reopened);
         }
 
         [Fact]

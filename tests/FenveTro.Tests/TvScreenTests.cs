@@ -92,6 +92,8 @@ namespace FenveTro.Tests
 
             var screen = Device.Screen();
             Assert.DoesNotContain("MEMBERS Q AND A", list);
+            Assert.Matches("tvVideoTitle TextView \"BEHIND THE STUDIO\"\\s+imgLock ImageView image locked_image", list);
+            Assert.DoesNotMatch("\"MORNING MOTIVATION\"\\s+imgLock", list);
             Assert.StartsWith("== PriverenView", screen);
             Assert.Contains("As a trial member you do not have permission to view this content.", screen);
         }

@@ -243,6 +243,24 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task A_trial_user_sees_each_workouts_difficulty_and_a_lock_on_those_it_may_not_watch()
+        {
+            await OpenWorkouts("workouts-locks@example.com", "Trial");
+            var list = device.Screen();
+            string Row(string title) => list.Split("txtVideoTitle TextView \"" + title + "\"")[1].Split('[')[0];
+
+            device.Tap("Power Strength");
+            var detail = app.Wait("tv_loading", false);
+
+            Assert.Contains("imgDifficulty ImageView image advanced_intermediate\n", Row("Power Strength"));
+            Assert.Contains("imgLock ImageView image locked_image", Row("Power Strength"));
+            Assert.Contains("imgDifficulty ImageView image btn_intermediate\n", Row("Core Burn"));
+            Assert.DoesNotContain("imgLock", Row("Core Burn"));
+            Assert.Contains("imgDifficulty ImageView image Three", detail);
+            Assert.DoesNotContain("btnAddToMyProgram", detail);
+        }
+
+        [Fact]
         public async Task A_custom_workout_without_a_monitor_counts_time_and_is_logged()
         {
             var user = await OpenWorkouts("workouts-custom@example.com");

@@ -2,10 +2,11 @@
 // local:MvxBind attribute binds it to its data context. A binding is "Target Path" (Path a property path such as
 // AllWorkouts.CategorizedVideos, "." the context itself), optionally ", Converter=Name, ConverterParameter=Value", or
 // "Target Name(Path[, Parameter])" with a registered value converter (Parameter a path, or a quoted or numeric
-// literal). Targets: a registered custom binding, Click (runs the command), Visible / Hidden, or a property of the
-// view; Text on an EditText and Checked are two-way (back through the converter's ConvertBack) unless ", Mode=OneWay".
-// The view is updated on the UI thread whenever a property along the path changes. MvxItemTemplate (@layout/name) is
-// the row layout of a list (LayoutInflater sets ItemTemplateId).
+// literal). Targets: a registered custom binding, Click (runs the command), Visible / Hidden, an ImageView's DrawableId
+// (a resource id) and Bitmap, or a property of the view; Text on an EditText and Checked are two-way (back through the
+// converter's ConvertBack) unless ", Mode=OneWay". A converter that throws gives no value. The view is updated on the
+// UI thread whenever a property along the path changes. MvxItemTemplate (@layout/name) is the row layout of a list
+// (LayoutInflater sets ItemTemplateId).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -81,7 +82,7 @@ namespace MvvmCross.Binding
                         oneWay = option[1].Trim() == "OneWay";
             }
 
-            object Value() => converter == null ? Evaluate(source, path) : converter.Convert(Evaluate(source, path), typeof(object), parameter, CultureInfo.CurrentUICulture);
+            object Value() => converter == null ? Evaluate(source, path) : Convert(converter, Evaluate(source, path), parameter);
 
             if (target == "Click")
             {
@@ -116,6 +117,19 @@ namespace MvvmCross.Binding
             });
         }
 
+        /// <summary>The converter's value; as in MvvmCross, none (UnsetValue) when the converter throws.</summary>
+        static object Convert(IMvxValueConverter converter, object value, object parameter)
+        {
+            try
+            {
+                return converter.Convert(value, typeof(object), parameter, CultureInfo.CurrentUICulture);
+            }
+            catch (Exception)
+            {
+                return MvxValueConverter.UnsetValue;
+            }
+        }
+
         static IMvxValueConverter Converter(string name) =>
             Mvx.IoCProvider.TryResolve<IMvxValueConverterRegistry>(out var registry) ? registry.Find(name) : null;
 
@@ -129,6 +143,12 @@ namespace MvvmCross.Binding
                     return;
                 case "Hidden":
                     view.Visibility = Truthy(value) ? ViewStates.Gone : ViewStates.Visible;
+                    return;
+                case "DrawableId" when view is ImageView image:
+                    image.SetImageResource(System.Convert.ToInt32(value ?? 0));
+                    return;
+                case "Bitmap" when view is ImageView image:
+                    image.SetImageBitmap(value as Android.Graphics.Bitmap);
                     return;
                 case "Text" when view is TextView text:
                     var shown = value?.ToString() ?? "";
