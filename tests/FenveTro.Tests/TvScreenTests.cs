@@ -256,8 +256,10 @@ namespace FenveTro.Tests
 
             Device.Tap("ibDownload");
             Device.Tap("Yes");
+            var deleted = Device.Screen();
             Device.Back();
 
+            Assert.Contains("ibDownload ImageButton image menu_downloads_on", deleted);
             Assert.Empty(Db.GetItems<DownloadedContent>());
             Assert.False(File.Exists(row.VideoUrl));
             Assert.DoesNotContain("Downloaded", Open(Tv));

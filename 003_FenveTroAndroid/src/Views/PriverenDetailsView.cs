@@ -99,7 +99,7 @@ namespace FenveTro.Android.Views
                     foreach (var file in new[] { row.ImageUrl, row.VideoUrl, row.VideoPreviewUrl }.Where(f => !string.IsNullOrEmpty(f)))
                         File.Delete(Path.Combine(SessionContext.DownloadedContentBasePath, file));
                     show.IsDownloaded = false;
-                    ibDownload.SetImageDrawable(null);
+                    ibDownload.SetImageResource(Resource.Drawable.menu_downloads_on);
                 }, "Cancel");
                 return;
             }

@@ -1,8 +1,8 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: builds a view tree from a layout resource. It reads
 // Resources/layout/<Name>.xml of the app, creates each element's type (an Android simple name such as TextView, or a
 // full type name found in the loaded assemblies) through its (Context, IAttributeSet) or (Context) constructor, and
-// sets id, text, visibility, orientation and the layout size; MvvmCross's MvxBind and MvxItemTemplate are kept for
-// the binding engine.
+// sets id, text, visibility, orientation, an image view's drawable and the layout size; MvvmCross's MvxBind and
+// MvxItemTemplate are kept for the binding engine.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -84,6 +84,8 @@ namespace Android.Views
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if ((string)element.Attribute(AndroidDevice.AndroidNs + "background") is string background && background.StartsWith('@'))
                 view.Background = Context.Resources.GetDrawable(AndroidDevice.ResourceId(background.Substring(background.IndexOf('/') + 1), background.Substring(1, background.IndexOf('/') - 1)));
+            if ((string)element.Attribute(AndroidDevice.AndroidNs + "src") is string src && src.StartsWith("@drawable/") && view is Android.Widget.ImageView image)
+                image.SetImageResource(AndroidDevice.ResourceId(src.Substring("@drawable/".Length), "drawable"));
             if ((string)element.Attribute(AndroidDevice.AndroidNs + "orientation") is string orientation && view is Android.Widget.LinearLayout linear)
                 linear.Orientation = orientation == "vertical" ? Android.Widget.Orientation.Vertical : Android.Widget.Orientation.Horizontal;
             if ((string)element.Attribute(AppNs + "MvxBind") is string bind)
