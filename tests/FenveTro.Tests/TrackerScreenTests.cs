@@ -89,6 +89,27 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_stats_tabs_total_their_own_workouts()
+        {
+            var device = await Tracker("tracker-tabs@example.com", workouts: new[] { ("Morning flow", false), ("My mix", true) });
+            device.Tap("btnStats");
+            var all = device.Screen();
+            device.Tap("radioDdp");
+            var ddp = device.Screen();
+            device.Tap("radioCustom");
+            var custom = device.Screen();
+
+            Assert.Contains("txtWork TextView \"2\"", all);
+            Assert.Contains("plotCal PlotView chart 620", all);
+            foreach (var tab in new[] { ddp, custom })
+            {
+                Assert.Contains("txtWork TextView \"1\"", tab);
+                Assert.Contains("txtSumHr TextView \"0.5\"", tab);
+                Assert.Contains("plotCal PlotView chart 310", tab);
+            }
+        }
+
+        [Fact]
         public async Task A_deleted_log_leaves_the_list_and_the_server()
         {
             var device = await Tracker("tracker-delete@example.com", workouts: new[] { ("Morning flow", false), ("Evening flow", false) });

@@ -63,11 +63,13 @@ namespace StubServer.Endpoints
                 }));
             });
 
-            tracker.MapGet("/overallstats", (HttpContext context, string timezoneoffset) =>
+            tracker.MapGet("/overallstats", (HttpContext context, int? filter, string timezoneoffset) =>
             {
                 var user = context.AppUser();
                 double.TryParse(timezoneoffset, NumberStyles.Float, CultureInfo.InvariantCulture, out var hours);
-                var logs = workouts.LogsOf(user.Id).OrderByDescending(l => l.CompletedOn).ToList();
+                // The tab's logs: 2 the app's workouts, 3 custom ones, any other filter all.
+                var logs = workouts.LogsOf(user.Id).Where(l => filter switch { 2 => !l.IsCustomWorkout, 3 => l.IsCustomWorkout, _ => true })
+                    .OrderByDescending(l => l.CompletedOn).ToList();
                 return Results.Json(new
                 {
                     WorkoutAllStats = new
