@@ -184,6 +184,19 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_profile_refuses_an_empty_email()
+        {
+            await LogIn("profile-empty@example.com");
+            Open(Settings);
+            Device.Tap("profileBtn");
+            Device.Type("etEmail", "");
+            Device.Tap("btnSave");
+
+            app.Wait("toast: Please enter a valid e-mail address.");
+            Assert.NotNull(app.Server.Data.Account.FindUser("profile-empty@example.com"));
+        }
+
+        [Fact]
         public async Task A_show_is_downloaded_into_the_app_files_listed_and_cleared_in_the_settings()
         {
             await LogIn("downloads@example.com");

@@ -57,9 +57,7 @@ namespace StubServer.Endpoints
             {
                 if (area.RecaptchaEnabled && request.RecaptchaToken != area.RecaptchaToken)
                     return Results.Text("The reCAPTCHA check failed. Please try again.", statusCode: StatusCodes.Status400BadRequest);
-                var reason = string.IsNullOrWhiteSpace(request.FirstName) || string.IsNullOrWhiteSpace(request.LastName) ? "Please enter your first and last name."
-                    : !Regex.IsMatch(request.Email?.Trim() ?? string.Empty, @"^[^@\s]+@[^@\s]+\.[^@\s]+$") ? "Please enter a valid e-mail address."
-                    : NewPasswordProblem(request.Password, request.ConfirmPassword);
+                var reason = NameOrEmailProblem(request.FirstName, request.LastName, request.Email) ?? NewPasswordProblem(request.Password, request.ConfirmPassword);
                 if (reason != null)
                     return Results.Text(reason, statusCode: StatusCodes.Status400BadRequest);
 
@@ -118,6 +116,9 @@ namespace StubServer.Endpoints
             });
             users.MapPost("/profile", (ProfileRequest request, HttpContext context) =>
             {
+                var reason = NameOrEmailProblem(request.FirstName, request.LastName, request.Email);
+                if (reason != null)
+                    return Results.Text(reason, statusCode: StatusCodes.Status400BadRequest);
                 var user = context.AppUser();
                 if (data.Account.FindUser(request.Email) is { } other && other != user)
                     return Results.Text("An account with this e-mail address already exists.", statusCode: StatusCodes.Status409Conflict);
@@ -171,6 +172,13 @@ namespace StubServer.Endpoints
             subscription.MapGet("/isprocessed", (string purchaseToken) => Results.Json(area.IsProcessed(purchaseToken))).RequireUser();
             subscription.MapGet("/hasgiftsubscription", (string email) =>
                 Results.Json(area.GiftEmails.Contains(email?.Trim(), StringComparer.OrdinalIgnoreCase))).RequireUser();
+        }
+
+        /// <summary>Null when the first and last name are given and the e-mail address is valid, else the reason (register and profile).</summary>
+        private static string NameOrEmailProblem(string firstName, string lastName, string email)
+        {
+            return string.IsNullOrWhiteSpace(firstName) || string.IsNullOrWhiteSpace(lastName) ? "Please enter your first and last name."
+                : !Regex.IsMatch(email?.Trim() ?? string.Empty, @"^[^@\s]+@[^@\s]+\.[^@\s]+$") ? "Please enter a valid e-mail address." : null;
         }
 
         /// <summary>Null when the new password is strong enough and confirmed, else the reason (the app's ValidationHelper rule).</summary>
