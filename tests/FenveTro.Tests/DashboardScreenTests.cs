@@ -331,7 +331,7 @@ namespace FenveTro.Tests
             try
             {
                 device.Tap("llSideMenu 0");
-                var screen = device.Screen();
+                var screen = app.Wait("-- dialog \"Update the app\"");
                 device.Tap("Go to support");
 
                 Assert.Contains("-- dialog \"Update the app\"", screen);

@@ -114,7 +114,10 @@ namespace FenveTro.Tests
             return user;
         }
 
-        /// <summary>Logs the user in on the login screen the app shows after its start (from the intro on a first run).</summary>
+        /// <summary>
+        /// Logs the user in on the login screen the app shows after its start (from the intro on a first run) and waits
+        /// for the answer (it comes from Task.Run, which the host's idle check does not see until its request starts).
+        /// </summary>
         public void LogIn(string email, string password = "secret-1")
         {
             if (Device.TopActivity?.GetType().Name == "IntroCarouselView")
@@ -122,6 +125,8 @@ namespace FenveTro.Tests
             Device.Type("etEmail", email);
             Device.Type("etPassword", password);
             Device.Tap("btnLogin");
+            Wait("tv_loading", false);
+            Device.WaitIdle();
         }
 
         /// <summary>The screen once it shows the text, or no longer shows it (the screens load and animate after the host is idle).</summary>
@@ -136,6 +141,13 @@ namespace FenveTro.Tests
             }
             Assert.True(screen.Contains(text) == shown, $"{(shown ? "Not" : "Still")} on the screen: {text}\n{screen}");
             return screen;
+        }
+
+        /// <summary>The screen once it shows the text and no loading dialog (a screen's loads answer from Task.Run).</summary>
+        public string Loaded(string text)
+        {
+            Wait(text);
+            return Wait("tv_loading", false);
         }
 
         public void Dispose()
