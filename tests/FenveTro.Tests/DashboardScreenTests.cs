@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM;
@@ -164,6 +165,7 @@ namespace FenveTro.Tests
 
             device.Tap(answer);
 
+            shown.Last(opened);
             Assert.IsType(opened, shown.Latest);
             if (shown.Latest is LiveWorkoutDetailViewModel live)
                 Assert.Equal(9, live.LiveWorkoutId);
@@ -191,7 +193,7 @@ namespace FenveTro.Tests
             device.Tap("OK");
             device.Tap("btnContinue");
 
-            Assert.DoesNotContain("-- dialog", device.Screen());
+            Assert.DoesNotContain("-- dialog", app.Wait("tv_loading", false));
             Assert.Equal(source.Id, app.Server.Data.SignUp.ProfileOf(user.Id).ReferralId);
         }
 
@@ -205,8 +207,7 @@ namespace FenveTro.Tests
 
             device.Tap("btnContinue");
 
-            var screen = device.Screen();
-            Assert.Contains("There was an error processing that request", screen);
+            var screen = app.Wait("There was an error processing that request");
             Assert.Contains("[Retry]", screen);
         }
 
@@ -245,7 +246,7 @@ namespace FenveTro.Tests
             Assert.StartsWith("== ChangeProgramView", screen);
             Assert.Contains("tvChangePrgramHeading TextView \"CONGRATULATIONS!!! YOU'VE COMPLETED\"", screen);
             Assert.Contains("tvChangePrgramProgramName TextView \"Power Builder\"", screen);
-            Assert.Contains("toast: Your program was updated.", device.Screen());
+            app.Wait("toast: Your program was updated.");
             Assert.DoesNotContain(app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts), w => w.Completed);
         }
 
@@ -374,9 +375,10 @@ namespace FenveTro.Tests
                 if (device.TopActivity is not FenveTro.Android.Views.DashboardView)
                     device = StartAgain();
                 device.Tap("llSideMenu " + row);
+                var screen = app.Wait("== " + rows[row].Name.Replace("ViewModel", "View"));
 
                 Assert.IsType(rows[row], shown.Latest);
-                Assert.StartsWith("== " + rows[row].Name.Replace("ViewModel", "View"), device.Screen());
+                Assert.StartsWith("== " + rows[row].Name.Replace("ViewModel", "View"), screen);
             }
 
             device = StartAgain();
@@ -501,11 +503,17 @@ namespace FenveTro.Tests
 
             public void Remove() => Mvx.IoCProvider.RegisterSingleton(inner);
 
-            /// <summary>The last view model of the type the app asked to show (it fails when there is none).</summary>
-            public T Last<T>()
+            /// <summary>
+            /// The last view model of the type the app asked to show, waited for (the app asks once the view model's
+            /// Initialize has answered, which may be from Task.Run); it fails when none comes.
+            /// </summary>
+            public T Last<T>() => (T)Last(typeof(T));
+
+            public object Last(Type type)
             {
+                SpinWait.SpinUntil(() => { lock (viewModels) return viewModels.Any(type.IsInstanceOfType); }, TimeSpan.FromSeconds(15));
                 lock (viewModels)
-                    return viewModels.OfType<T>().Last();
+                    return viewModels.Last(type.IsInstanceOfType);
             }
 
             public IMvxViewModel Latest

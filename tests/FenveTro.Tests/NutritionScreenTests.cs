@@ -21,6 +21,8 @@ namespace FenveTro.Tests
     {
         private const string Password = "Secret-123";
         private static readonly string Today = DateTime.Today.ToString("MMMM d, yyyy");
+        /// <summary>The library pdf's page, shown once its details have loaded (from Task.Run).</summary>
+        private const string PdfPage = "imageSourceHtml ImageView image 1080x1397";
         private readonly HostApp app;
 
         public NutritionScreenTests(HostApp app)
@@ -38,12 +40,14 @@ namespace FenveTro.Tests
             return (app.Device, user);
         }
 
-        /// <summary>Logs in, opens NUTRITION and picks the first plan ("Balanced Start"): the plan's dashboard.</summary>
+        /// <summary>Logs in, opens NUTRITION and picks the first plan ("Balanced Start"): the plan's dashboard, loaded.</summary>
         private async Task<(Device, ServerData.User)> PickPlan(string email)
         {
             var (device, user) = await LogIn(email);
             device.Tap("llSideMenu 5");
+            app.Loaded("== NutritionPlanSelectionView");
             device.Tap("planList 0");
+            app.Loaded("== NutritionDashboardView");
             return (device, user);
         }
 
@@ -53,9 +57,9 @@ namespace FenveTro.Tests
             var (device, user) = await LogIn("plan@example.com");
 
             device.Tap("llSideMenu 5");
-            var selection = device.Screen();
+            var selection = app.Loaded("== NutritionPlanSelectionView");
             device.Tap("planList 0");
-            var dashboard = device.Screen();
+            var dashboard = app.Loaded("== NutritionDashboardView");
             device.Tap("llSideMenu 5");
 
             Assert.StartsWith("== NutritionPlanSelectionView", selection);
@@ -63,7 +67,7 @@ namespace FenveTro.Tests
             Assert.StartsWith("== NutritionDashboardView", dashboard);
             Assert.Contains("tvtitle TextView \"Balanced Start\"", dashboard);
             Assert.Contains($"completedate TextView \"Week 1 {Today}\"", dashboard);
-            Assert.StartsWith("== NutritionDashboardView", device.Screen());
+            Assert.StartsWith("== NutritionDashboardView", app.Wait("tv_loading", false));
             Assert.Equal(1, app.Server.Data.Nutrition.CurrentPlan(user.Id).EatingPlanId);
         }
 
@@ -73,12 +77,12 @@ namespace FenveTro.Tests
             var (device, user) = await PickPlan("eaten@example.com");
 
             device.Tap("completedate");
-            var meals = device.Screen();
+            var meals = app.Loaded("== NutritionPlanDailyDetailsView");
             device.Tap("haseaten");
 
             Assert.Contains($"day TextView \"Week 1 {Today}\"", meals);
             Assert.Contains("recipename TextView \"Oat porridge with berries\"", meals);
-            var screen = device.Screen();
+            var screen = app.Wait("eatencalories TextView \"350\"");
             Assert.Contains("haseaten CheckBox [x] \"Eaten\"", screen);
             Assert.Contains("eatencalories TextView \"350\"", screen);
             Assert.True(app.Server.Data.Nutrition.CurrentPlan(user.Id).Slots.Single(s => s.Day == 0 && s.MealTypeId == 1).HasEaten);
@@ -89,15 +93,15 @@ namespace FenveTro.Tests
         {
             var (device, user) = await PickPlan("swap@example.com");
             device.Tap("completedate");
+            app.Loaded("== NutritionPlanDailyDetailsView");
             device.Tap("tablunch");
 
             device.Tap("swap");
-            var choices = device.Screen();
+            var choices = app.Loaded("== SwapRecipeView");
             device.Tap("ChooseRecipeButton 1");
 
-            Assert.StartsWith("== SwapRecipeView", choices);
             Assert.Contains("recipename TextView \"Lentil soup\"", choices);
-            var screen = device.Screen();
+            var screen = app.Loaded("== NutritionPlanDailyDetailsView");
             Assert.StartsWith("== NutritionPlanDailyDetailsView", screen);
             Assert.Contains("recipename TextView \"Lentil soup\"", screen);
             Assert.Equal(4, app.Server.Data.Nutrition.CurrentPlan(user.Id).Slots.Single(s => s.Day == 0 && s.MealTypeId == 2).RecipeId);
@@ -108,11 +112,12 @@ namespace FenveTro.Tests
         {
             var (device, _) = await PickPlan("pdf@example.com");
             device.Tap("completedate");
+            app.Loaded("== NutritionPlanDailyDetailsView");
 
             device.Tap("menu");
             device.Tap("Print PDF");
 
-            Assert.Contains("toast: Pdf downloaded to the download folder.", device.Screen());
+            app.Wait("toast: Pdf downloaded to the download folder.");
             var saved = Directory.GetFiles(global::Android.Runtime.AndroidDevice.Folder("media").AbsolutePath, "*.pdf", SearchOption.AllDirectories);
             Assert.EndsWith($"Balanced Start_Week 1 {Today}_detail.pdf", Assert.Single(saved));
             Assert.Equal(1, Document.OpenDocument(saved[0]).CountPages());
@@ -123,19 +128,18 @@ namespace FenveTro.Tests
         {
             var (device, user) = await LogIn("recipes@example.com");
             device.Tap("llSideMenu 6");
-            Assert.Contains("recipes CorrectMvxRecyclerView 10 rows", device.Screen());
+            app.Loaded("recipes CorrectMvxRecyclerView 10 rows");
 
             device.Type("search_textbox", "soup");
             device.Enter("search_textbox");
-            Assert.Contains("recipes CorrectMvxRecyclerView 1 rows", device.Screen());
+            app.Loaded("recipes CorrectMvxRecyclerView 1 rows");
             device.Tap("Lentil soup");
-            Assert.Contains("recipecalories TextView \"410\"", device.Screen());
+            app.Wait("recipecalories TextView \"410\"");
             device.Tap("like");
             device.Back();
             device.Tap("tabmyfavorites");
 
-            var screen = device.Screen();
-            Assert.Contains("favoriterecipes CorrectMvxRecyclerView 1 rows", screen);
+            var screen = app.Loaded("favoriterecipes CorrectMvxRecyclerView 1 rows");
             Assert.Contains("recipename TextView \"Lentil soup\"", screen);
             Assert.True(app.Server.Data.Nutrition.Likes(user.Id, 4));
         }
@@ -145,24 +149,27 @@ namespace FenveTro.Tests
         {
             var (device, _) = await LogIn("link@example.com", "https://fenvetronow/nutritions/pdf/4");
 
-            var screen = device.Screen();
+            var screen = app.Wait(PdfPage);
             Assert.StartsWith("== NutritionPdfDetailsView", screen);
-            Assert.Contains("imageSourceHtml ImageView image 1080x1397", screen);
             device.Back();
-            Assert.Contains("nutritiontitle TextView \"Grocery guide\"", device.Screen());
+            app.Wait("nutritiontitle TextView \"Grocery guide\"");
         }
 
         [Fact]
         public async Task A_closed_library_pdf_lets_the_next_item_open()
         {
             var (device, _) = await LogIn("reopen@example.com", "https://fenvetronow/nutritions/pdf/4");
+            app.Wait(PdfPage);
             device.Back();
+            app.Loaded("Grocery guide");
             device.Tap("Grocery guide");
+            app.Wait(PdfPage);
             device.Back();
+            app.Loaded("Grocery guide");
 
             device.Tap("Grocery guide");
 
-            Assert.StartsWith("== NutritionPdfDetailsView", device.Screen());
+            Assert.StartsWith("== NutritionPdfDetailsView", app.Wait(PdfPage));
         }
 
         [Fact]
@@ -170,11 +177,12 @@ namespace FenveTro.Tests
         {
             var (device, _) = await LogIn("download@example.com", "https://fenvetronow/nutritions/pdf/4");
 
+            app.Wait(PdfPage);
             device.Tap("downloadButton");
-            Assert.Contains("This download needs", device.Screen());
+            app.Wait("This download needs");
             device.Tap("OK");
 
-            Assert.Contains("downloadButton ImageButton image ic_delete_primary (disabled)", device.Screen());
+            app.Wait("downloadButton ImageButton image ic_delete_primary (disabled)");
             var row = Mvx.IoCProvider.Resolve<IDatabaseService>().GetItems<NutritionDownloadedContent>().Single(r => r.RemoteId == 4);
             Assert.Equal("Grocery guide", row.Title);
             Assert.Equal(1, Document.OpenDocument(row.VideoUrl).CountPages());
@@ -189,7 +197,7 @@ namespace FenveTro.Tests
 
             device.Tap("llSideMenu 5");
 
-            var screen = device.Screen();
+            var screen = app.Wait("buttons: [Upgrade] [Back]");
             Assert.StartsWith("== NutritionPlanSelectionView", screen);
             Assert.Contains($"This content is not available for {role.ToLower()} members.", screen);
             Assert.Contains("buttons: [Upgrade] [Back]", screen);
@@ -202,10 +210,10 @@ namespace FenveTro.Tests
             app.Server.Data.Nutrition.CurrentPlan(user.Id).StartDate = DateTime.Today.AddDays(-7);
 
             device.Tap("llSideMenu 5");
-            Assert.Contains("planname TextView \"Balanced Start\"", device.Screen());
+            app.Loaded("planname TextView \"Balanced Start\"");
             device.Tap("btnNewPlan");
 
-            Assert.StartsWith("== NutritionPlanSelectionView", device.Screen());
+            app.Wait("== NutritionPlanSelectionView");
         }
     }
 }

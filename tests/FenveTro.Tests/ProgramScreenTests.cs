@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM.Messages;
@@ -35,13 +36,12 @@ namespace FenveTro.Tests
             return (device, user);
         }
 
-        /// <summary>Opens my program from the side menu and closes the first visit's introduction.</summary>
-        private static string OpenMyProgram(Device device)
+        /// <summary>Opens my program from the side menu and closes the first visit's introduction (both answer from Task.Run).</summary>
+        private string OpenMyProgram(Device device)
         {
             device.Tap("llSideMenu 1");
-            var screen = device.Screen();
-            if (screen.Contains("cancelBtn"))
-                device.Tap("cancelBtn");
+            var screen = app.Wait("cancelBtn");
+            device.Tap("cancelBtn");
             return screen;
         }
 
@@ -54,12 +54,12 @@ namespace FenveTro.Tests
             return rows.Where(l => l.StartsWith("txtDay")).Select((l, i) => l.Split('"')[1] + " " + rows.Where(r => r.StartsWith("txtVideoName")).ElementAt(i).Split('"')[1]).ToArray();
         }
 
-        /// <summary>Opens the settings from the side menu, then their preferences tab.</summary>
-        private static string OpenPreferences(Device device)
+        /// <summary>Opens the settings from the side menu, then their preferences tab, once loaded (from Task.Run).</summary>
+        private string OpenPreferences(Device device)
         {
             device.Tap("llSideMenu 9");
             device.Tap("prefBtn");
-            return device.Screen();
+            return app.Wait("tv_loading", false);
         }
 
         private ServerData.UserWeek Week(ServerData.User user, int number) => app.Server.Data.Programs.ProgramOf(user).Weeks.Single(w => w.Number == number);
@@ -76,7 +76,7 @@ namespace FenveTro.Tests
 
             Assert.StartsWith("== MyProgramView", screen);
             Assert.Contains("dlg_title TextView \"MY PROGRAM\"", screen);
-            Assert.True(app.Server.Data.Programs.PreferencesOf(user).MyProgramPopupSeen);
+            Assert.True(SpinWait.SpinUntil(() => app.Server.Data.Programs.PreferencesOf(user).MyProgramPopupSeen, TimeSpan.FromSeconds(15)));
             screen = device.Screen();
             Assert.Equal(new[] { "WEEK 1", "WEEK 2", "WEEK 3" }, screen.Split('\n').Where(l => l.Contains("txt_week")).Select(l => l.Split('"')[1]));
             Assert.Equal(3, screen.Split('\n').Count(l => l.Contains("cellButton Button \"Open week\"")));
@@ -90,15 +90,16 @@ namespace FenveTro.Tests
             OpenMyProgram(device);
 
             device.Tap("cellButton 1");
-            Assert.Contains("txtWorkoutName TextView \"Core Basics\"", device.Screen());
+            app.Wait("txtWorkoutName TextView \"Core Basics\"");
             device.Tap("btnDeleteWorkout 1");
             Assert.Contains("TO DELETE THIS WORKOUT?", device.Screen());
             device.Tap("buttonYes");
             device.Tap("btnAddWorkout 4");
+            app.Wait("Core Burn");
             device.Tap("Core Burn");
             device.Tap("btnSave");
 
-            var screen = device.Screen();
+            var screen = app.Wait("toast: Your new program is loaded.");
             Assert.StartsWith("== MyProgramView", screen);
             Assert.Contains("toast: Your new program is loaded.", screen);
             Assert.Contains("txtVideoName TextView \"Core Burn\"", screen);
@@ -118,7 +119,7 @@ namespace FenveTro.Tests
 
             // Wednesday's workout over Thursday and Friday onto Saturday.
             device.Drag("lst_wrokouts", 3, 7);
-            device.WaitIdle();
+            SpinWait.SpinUntil(() => returned != null, TimeSpan.FromSeconds(15));
 
             Assert.Equal(new[] { "S Weekly Guide", "M Morning Flow", "T DAY OFF", "W DAY OFF", "T DAY OFF", "F Morning Flow", "F Deep Stretch", "S Core Basics" }, Column(device.Screen(), 1));
             Assert.Equal(new[] { "Core Basics" }, Day(user, 1, 6));
@@ -136,14 +137,14 @@ namespace FenveTro.Tests
             OpenMyProgram(device);
 
             device.Tap("img_fitness_level");
-            Assert.StartsWith("== ProgramSelectionView", device.Screen());
+            Assert.StartsWith("== ProgramSelectionView", app.Wait("btnSelectProgram"));
             device.Tap("Strength");
             var screen = device.Screen();
             Assert.Contains("txtProgramName TextView \"POWER BUILDER\"", screen);
             Assert.DoesNotContain("FOUNDATIONS", screen);
             device.Tap("btnSelectProgram 0");
 
-            screen = device.Screen();
+            screen = app.Wait("toast: Your new program is loaded.");
             Assert.StartsWith("== MyProgramView", screen);
             Assert.Contains("toast: Your new program is loaded.", screen);
             Assert.Equal(new[] { "WEEK 1", "WEEK 2" }, screen.Split('\n').Where(l => l.Contains("txt_week")).Select(l => l.Split('"')[1]));
@@ -161,7 +162,7 @@ namespace FenveTro.Tests
 
             Assert.Equal(2, screen.Split('\n').Count(l => l.Contains("cellButton Button \"Open week\"")));
             device.Tap("cellButton 0");
-            Assert.Contains("txtWorkoutName TextView \"Core Basics\"", device.Screen());
+            app.Wait("txtWorkoutName TextView \"Core Basics\"");
             Assert.Contains("txtWorkoutDay TextView \"" + DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek + 1).ToString("dddd, MMMM d", System.Globalization.CultureInfo.InvariantCulture) + "\"", device.Screen());
         }
 
@@ -176,6 +177,7 @@ namespace FenveTro.Tests
             var started = app.Server.Data.Programs.ProgramOf(user).StartedOn;
             OpenMyProgram(device);
             device.Tap("img_fitness_level");
+            app.Wait("btnSelectProgram");
 
             device.Tap("btnSelectProgram 2");
             var screen = device.Screen();
@@ -183,9 +185,9 @@ namespace FenveTro.Tests
             Assert.Contains("[Restart week]", screen);
             device.Tap("Continue week");
 
+            app.Wait("== MyProgramView");
             var program = app.Server.Data.Programs.ProgramOf(user);
             Assert.Equal(("Open Body", started), (program.Program.Name, program.StartedOn));
-            Assert.StartsWith("== MyProgramView", device.Screen());
         }
 
         [Fact]
@@ -194,6 +196,7 @@ namespace FenveTro.Tests
             var (device, user) = await LogIn("harder@example.com", user => app.Server.Data.Programs.Change(user, 3, true));
             OpenMyProgram(device);
             device.Tap("img_fitness_level");
+            app.Wait("btnSelectProgram");
 
             device.Tap("btnSelectProgram 1");
             Assert.Contains("Power Builder is more difficult than your current level.", device.Screen());
@@ -219,12 +222,12 @@ namespace FenveTro.Tests
             device.Type("np", "100");
             device.Tap("OK");
             device.Tap("btnSettingSave");
-            Assert.Contains("toast: Settings saved", device.Screen());
+            app.Wait("toast: Settings saved");
 
             var prefs = app.Server.Data.Programs.PreferencesOf(user);
             Assert.Equal((false, true, true, true, 100), (prefs.PgRating, user.IsMeasurementMetric, prefs.LowBandwithWeb, prefs.HasMarketingMailRestriction, user.ZoneLower));
             device.Tap("btnPref");
-            screen = device.Screen();
+            screen = app.Wait("tv_loading", false);
             Assert.StartsWith("== PreferencesView", screen);
             Assert.Contains("cbR CheckBox [x] \"R\"", screen);
             Assert.Contains("cbMetric CheckBox [x] \"Metric\"", screen);
@@ -240,13 +243,17 @@ namespace FenveTro.Tests
             OpenPreferences(device);
             device.Tap("cbReminder");
             device.Tap("btnSettingSave");
+            app.Wait("toast: Settings saved");
             // The dashboard's start syncs the calendar with the program's reminder data.
             device.Tap("llSideMenu 0");
 
             var calendars = Plugin.Calendars.CrossCalendars.Current;
-            var events = await calendars.GetEventsAsync((await calendars.GetCalendarsAsync()).Single(), DateTime.Today.AddDays(-7), DateTime.Today.AddDays(7));
+            var calendar = (await calendars.GetCalendarsAsync()).Single();
             var expected = Enumerable.Range(0, 7).Select(d => DateTime.Today.AddDays(d))
                 .SelectMany(date => Day(user, 1 + (date - DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek)).Days / 7, (int)date.DayOfWeek).Select(name => name + " " + date.ToString("MM-dd")));
+            // The sync answers from Task.Run: the events once all are there.
+            SpinWait.SpinUntil(() => calendars.GetEventsAsync(calendar, DateTime.Today.AddDays(-7), DateTime.Today.AddDays(7)).Result.Count == expected.Count(), TimeSpan.FromSeconds(15));
+            var events = await calendars.GetEventsAsync(calendar, DateTime.Today.AddDays(-7), DateTime.Today.AddDays(7));
             Assert.Equal(expected, events.Select(e => e.Name + " " + e.Start.ToString("MM-dd")));
         }
     }

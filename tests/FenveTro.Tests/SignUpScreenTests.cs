@@ -24,7 +24,7 @@ namespace FenveTro.Tests
             this.app = app;
         }
 
-        /// <summary>From the intro through sign-up's first step to the subscription step.</summary>
+        /// <summary>From the intro through sign-up's first step to the subscription step (its answers come from Task.Run).</summary>
         private Device SignUp(string email)
         {
             var device = app.Start();
@@ -35,6 +35,8 @@ namespace FenveTro.Tests
             device.Type("etPassword", Password);
             device.Type("etConfirmPassword", Password);
             device.Tap("btnCreateAccount");
+            app.Wait("tv_loading", false);
+            device.WaitIdle();
             return device;
         }
 
@@ -51,7 +53,7 @@ namespace FenveTro.Tests
         /// Opens the subscription screen as the settings' subscription tab and the expired banner do
         /// (ShowSubscriptionCommand).
         /// </summary>
-        private static string OpenSubscription(Device device)
+        private string OpenSubscription(Device device)
         {
             global::Android.OS.Looper.MainLooper.Invoke(() =>
             {
@@ -59,7 +61,7 @@ namespace FenveTro.Tests
                 return 0;
             });
             device.WaitIdle();
-            return device.Screen();
+            return app.Wait("tv_loading", false);
         }
 
         [Fact]
@@ -94,7 +96,7 @@ namespace FenveTro.Tests
             CrossInAppBilling.SetPaidForTests(true);
             device.Tap("btn_startfreetrial");
             CrossInAppBilling.SetPaidForTests(false);
-            Assert.Contains("fragments: SignUpBirthDayView", device.Screen());
+            app.Wait("fragments: SignUpBirthDayView");
 
             device.Tap("img_calendar");
             device.Type("date", "1990-05-17");
@@ -113,7 +115,7 @@ namespace FenveTro.Tests
             device.Tap("btn_save");
 
             // The dashboard sends the new user, on the default program, on to the program selection.
-            Assert.StartsWith("== ProgramSelectionView", device.Screen());
+            Assert.StartsWith("== ProgramSelectionView", app.Wait("btnSelectProgram"));
             var user = app.Server.Data.Account.FindUser("paid@example.com");
             Assert.Equal(("Subscriber", false, false), (user.RoleType, user.ShouldPurchaseSubscription, user.ShouldCompleteProfile));
             var profile = app.Server.Data.SignUp.ProfileOf(user.Id);
@@ -121,9 +123,9 @@ namespace FenveTro.Tests
             // Back to the dashboard, then the tracker's weight in the units entered.
             device.Back();
             device.Tap("llSideMenu 3");
+            app.Wait("tv_loading", false);
             device.Tap("btnViewMsr");
-            var weight = device.Screen();
-            Assert.Contains("StartWeight TextView \"62.5\"", weight);
+            var weight = app.Wait("StartWeight TextView \"62.5\"");
             Assert.Contains("StartWeightBmi TextView \"22.1\"", weight);
             Assert.Contains("WeightLeft TextView \"62kg left\"", weight);
         }
@@ -190,7 +192,7 @@ namespace FenveTro.Tests
             var device = await LogIn("upgrade@example.com");
             Assert.Contains("txtStatus TextView \"In trial\"", OpenSubscription(device));
             device.Tap("btnBuy");
-            Assert.StartsWith("== SettingsSubscriptionView", device.Screen());
+            Assert.StartsWith("== SettingsSubscriptionView", app.Wait("rl_bestvalue TextView \"Best value\""));
 
             device.Tap("btn_startfreetrial");
             var refused = device.Screen();
@@ -199,7 +201,7 @@ namespace FenveTro.Tests
             CrossInAppBilling.SetPaidForTests(false);
 
             Assert.Contains("toast: Your purchase could not be completed. Please try again.", refused);
-            Assert.StartsWith("== SubscriptionView", device.Screen());
+            Assert.StartsWith("== SubscriptionView", app.Wait("== SubscriptionView"));
             Assert.Equal("Subscriber", app.Server.Data.Account.FindUser("upgrade@example.com").RoleType);
         }
 
@@ -210,6 +212,7 @@ namespace FenveTro.Tests
             CrossInAppBilling.SetPaidForTests(true);
             device.Tap("btn_startfreetrial");
             CrossInAppBilling.SetPaidForTests(false);
+            app.Wait("fragments: SignUpBirthDayView");
             device.Back();
             device.Tap("Yes");
             await app.SignUpAsync("second@example.com", Password);
@@ -233,13 +236,12 @@ namespace FenveTro.Tests
             device.Type("tvConfPasswordValue", "Newer-456");
 
             device.Tap("btnChange");
-            var refused = device.Screen();
+            var refused = app.Wait("toast: Your old password is not correct.");
             device.Type("tvOldPasswordValue", Password);
             device.Tap("btnChange");
 
             Assert.StartsWith("== ChangePasswordView", refused);
-            Assert.Contains("toast: Your old password is not correct.", refused);
-            Assert.StartsWith("== ProfileView", device.Screen());
+            Assert.StartsWith("== ProfileView", app.Wait("== ProfileView"));
             Assert.True(app.Server.Data.Account.FindUser("password@example.com").HasPassword("Newer-456"));
         }
 
@@ -281,8 +283,9 @@ namespace FenveTro.Tests
             try
             {
                 device.Tap("btnLogin");
+                app.Wait("btnTryAgain");
                 device.Tap("btnTryAgain");
-                Assert.Contains("tvMaintenanceMessage TextView \"We are performing maintenance. Please try again later.\"", device.Screen());
+                app.Wait("tvMaintenanceMessage TextView \"We are performing maintenance. Please try again later.\"");
             }
             finally
             {
@@ -291,7 +294,7 @@ namespace FenveTro.Tests
 
             device.Tap("btnTryAgain");
 
-            Assert.StartsWith("== LoginView", device.Screen());
+            Assert.StartsWith("== LoginView", app.Wait("== LoginView"));
         }
 
         [Fact]
@@ -300,7 +303,9 @@ namespace FenveTro.Tests
             var device = await LogIn("expiry@example.com");
             app.Server.Data.Account.EndSession(SecurityContext.AuthCookie.Value);
 
-            Assert.StartsWith("== LoginView", OpenSubscription(device));
+            OpenSubscription(device);
+
+            Assert.StartsWith("== LoginView", app.Wait("== LoginView"));
         }
 
         [Fact]

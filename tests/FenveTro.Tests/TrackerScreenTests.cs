@@ -27,7 +27,7 @@ namespace FenveTro.Tests
 
         private ServerData.User user;
 
-        /// <summary>A subscriber with these points and workouts logged (as the workout summary logs them), on the scorecard.</summary>
+        /// <summary>A subscriber with these points and workouts logged (as the workout summary logs them), on the loaded scorecard.</summary>
         private async Task<Device> Tracker(string email, int points = 0, (string Name, bool Custom)[] workouts = null, System.Func<Task> first = null)
         {
             user = await app.LogInSubscriberAsync(email, Password, user =>
@@ -42,7 +42,26 @@ namespace FenveTro.Tests
                     Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
                 });
             device.Tap("llSideMenu 3");
+            app.Wait("tv_loading", false);
+            device.WaitIdle();
             return device;
+        }
+
+        /// <summary>Taps once no loading dialog covers the screen (the tracker's screens load and save from Task.Run).</summary>
+        private void Tap(string target)
+        {
+            app.Wait("tv_loading", false);
+            app.Device.Tap(target);
+        }
+
+        /// <summary>From the scorecard through the leaderboard's Redeem to the first prize's details (the water bottle).</summary>
+        private void OpenPrize()
+        {
+            Tap("btnLeaderboard");
+            Tap("btnRedeem");
+            app.Wait("tvPrizeName");
+            Tap("prizesRecyclerView 0");
+            app.Wait("txtPrize TextView \"WATER BOTTLE\"");
         }
 
         private T Tracked<T>(System.Func<ServerData.UserTracker, T> read) => app.Server.Data.Tracker.Use(user.Id, read);
@@ -54,7 +73,7 @@ namespace FenveTro.Tests
             Assert.StartsWith("== ClaimPrizePopupView", device.Screen());
 
             device.Tap("btnClose");
-            var screen = device.Screen();
+            var screen = app.Wait("txt_reward_num TextView \"1,200\"");
             Assert.StartsWith("== ScoreCardView", screen);
             Assert.Contains("txt_reward_num TextView \"1,200\"", screen);
             Assert.Contains("txt_reward_limit TextView \"/ 2,000\nPOINTS\"", screen);
@@ -118,8 +137,7 @@ namespace FenveTro.Tests
             device.Tap("btnDelete");
             device.Tap("Yes");
 
-            var screen = device.Screen();
-            Assert.Contains("workoutList RecyclerView 2 rows", screen);
+            app.Wait("workoutList RecyclerView 2 rows");
             Assert.Single(app.Server.Data.Workouts.LogsOf(user.Id));
         }
 
@@ -134,7 +152,7 @@ namespace FenveTro.Tests
             device.Enter("txtHeader");
             device.Tap("Yes");
 
-            Assert.Contains("textView TextView \"Evening mix\"", device.Screen());
+            app.Wait("textView TextView \"Evening mix\"");
             Assert.Equal("Evening mix", app.Server.Data.Workouts.LogsOf(user.Id).Single().Name);
         }
 
@@ -142,21 +160,21 @@ namespace FenveTro.Tests
         public async Task A_weight_and_a_blood_pressure_are_listed_and_charted()
         {
             var device = await Tracker("tracker-weight@example.com");
-            device.Tap("btnViewMsr");
-            device.Tap("btnWeightin");
+            Tap("btnViewMsr");
+            Tap("btnWeightin");
             device.Type("CurrentWeightEdit", "182.5");
             device.Enter("CurrentWeightEdit");
-            var weight = device.Screen();
-            device.Tap("lvSubMainList 3");
-            device.Tap("btnUpdateSystValue");
+            var weight = app.Wait("plot_view PlotView chart 182.5");
+            Tap("lvSubMainList 3");
+            Tap("btnUpdateSystValue");
             device.Type("etSystEdit", "121");
             device.Enter("etSystEdit");
-            device.Tap("btnUpdateDiaValue");
+            Tap("btnUpdateDiaValue");
             device.Type("etDiasEdit", "79");
             device.Enter("etDiasEdit");
-            device.Tap("lvSubMainList 0");
-            device.Tap("lvSubMainList 3");
-            var pressure = device.Screen();
+            Tap("lvSubMainList 0");
+            Tap("lvSubMainList 3");
+            var pressure = app.Wait("plotview2 PlotView chart 79");
 
             Assert.Contains("CurrentWeight TextView \"182.5\"", weight);
             Assert.Contains("plot_view PlotView chart 182.5", weight);
@@ -171,27 +189,27 @@ namespace FenveTro.Tests
         public async Task The_other_measurement_screens_open_and_save()
         {
             var device = await Tracker("tracker-measure@example.com");
-            device.Tap("btnViewMsr");
-            device.Tap("lvSubMainList 1");
-            device.Tap("btn_waist");
-            device.Tap("btn_update");
+            Tap("btnViewMsr");
+            Tap("lvSubMainList 1");
+            Tap("btn_waist");
+            Tap("btn_update");
             device.Type("et_current_edit", "32");
             device.Enter("et_current_edit");
-            Assert.Contains("tv_current TextView \"32\"", device.Screen());
-            device.Tap("lvSubMainList 2");
-            device.Tap("btnLeftKnee");
-            device.Tap("btnAddNote");
+            app.Wait("tv_current TextView \"32\"");
+            Tap("lvSubMainList 2");
+            Tap("btnLeftKnee");
+            Tap("btnAddNote");
             device.Type("etCurrent", "Twisted it running.");
-            device.Tap("btnAddNote");
-            device.Tap("lvSubMainList 4");
-            device.Tap("btnUpdateBefore");
+            Tap("btnAddNote");
+            Tap("lvSubMainList 4");
+            Tap("btnUpdateBefore");
             device.Type("etBeforeEdit", "95");
             device.Enter("etBeforeEdit");
-            device.Tap("lvSubMainList 5");
-            device.Tap("btnUpdate");
+            Tap("lvSubMainList 5");
+            Tap("btnUpdate");
             device.Type("tv_estEdit", "5.6");
             device.Enter("tv_estEdit");
-            Assert.Contains("plotView PlotView chart 5.6", device.Screen());
+            app.Wait("plotView PlotView chart 5.6");
 
             Assert.Equal(new[] { ("body", 25, 32.0), ("bloodsugar", 4, 95.0), ("a1c", 1, 5.6) },
                 Tracked(t => t.Measurements.Select(m => (m.Kind, m.MeasurementTypeId, m.Value)).ToArray()));
@@ -202,14 +220,14 @@ namespace FenveTro.Tests
         public async Task The_pain_level_is_set_with_the_d_pad_on_the_big_slider_and_saved()
         {
             var device = await Tracker("tracker-pain@example.com");
-            device.Tap("btnViewMsr");
-            device.Tap("lvSubMainList 2");
-            device.Tap("btnLeftKnee");
+            Tap("btnViewMsr");
+            Tap("lvSubMainList 2");
+            Tap("btnLeftKnee");
             device.Key("flBigSlide", Keycode.DpadUp);
             device.Key("flBigSlide", Keycode.DpadUp);
             device.Key("flBigSlide", Keycode.DpadCenter);
 
-            Assert.Contains("btnSliderBig Button \"2\"", device.Screen());
+            Assert.Contains("btnSliderBig Button \"2\"", app.Wait("plotView1 PlotView chart 2"));
             Assert.Equal(("pain", 2.0), Tracked(t => t.Measurements.Select(m => (m.Kind, m.Value)).Single()));
         }
 
@@ -217,21 +235,21 @@ namespace FenveTro.Tests
         public async Task A_picked_picture_is_uploaded_shown_and_deleted()
         {
             var device = await Tracker("tracker-pictures@example.com");
-            device.Tap("btnProgpic");
-            device.Tap("btnUploadPicture");
+            Tap("btnProgpic");
+            Tap("btnUploadPicture");
             Assert.Contains("waiting for a result (9876): android.intent.action.PICK image/*", device.Screen());
             device.DeliverPickedFile(Png(2000, 1500));
-            Assert.Contains("btnDeletePicture Button \"Delete\"", device.Screen());
+            app.Wait("btnDeletePicture Button \"Delete\"");
             var picture = Tracked(t => t.Pictures.Single());
             Assert.Equal(1, picture.PositionId);
 
-            device.Tap("ivPictureThumbnail");
-            Assert.Contains("ivFullScreen ImageView image 2000x1500", device.Screen());
-            device.Tap("ivClose");
-            device.Tap("btnDeletePicture");
-            device.Tap("btnOk");
+            Tap("ivPictureThumbnail");
+            app.Wait("ivFullScreen ImageView image 2000x1500");
+            Tap("ivClose");
+            Tap("btnDeletePicture");
+            Tap("btnOk");
 
-            Assert.DoesNotContain("btnDeletePicture", device.Screen());
+            app.Wait("btnDeletePicture", false);
             Assert.Empty(Tracked(t => t.Pictures));
         }
 
@@ -247,9 +265,9 @@ namespace FenveTro.Tests
             });
             user.OrganizationName = "Fort Example";
             device.Tap("btnLeaderboard");
-            var overall = device.Screen();
+            var overall = app.Wait("tvLeaderYou TextView \"YOU\"");
             device.Tap("spinnerLeaderBoard 1");
-            var organization = device.Screen();
+            var organization = app.Wait("lvLeader CorrectMvxRecyclerView 1 rows");
 
             Assert.DoesNotContain("lvLeader CorrectMvxRecyclerView 1 rows", overall);
             Assert.Contains("tvLeaderPoints TextView \"200\"", overall);
@@ -265,8 +283,7 @@ namespace FenveTro.Tests
             var device = await Tracker("tracker-no-org@example.com");
             device.Tap("btnLeaderboard");
 
-            var screen = device.Screen();
-            Assert.Contains("tvLeaderYou TextView \"YOU\"", screen);
+            var screen = app.Wait("tvLeaderYou TextView \"YOU\"");
             Assert.DoesNotContain("spinnerLeaderBoard", screen);
         }
 
@@ -274,26 +291,24 @@ namespace FenveTro.Tests
         public async Task A_prize_is_redeemed_with_the_shipping_details()
         {
             var device = await Tracker("tracker-prize@example.com", points: 900);
-            device.Tap("btnLeaderboard");
-            device.Tap("btnRedeem");
-            device.Tap("prizesRecyclerView 0");
-            Assert.Contains("txtPrize TextView \"WATER BOTTLE\"", device.Screen());
-            device.Tap("btnRedeem");
+            OpenPrize();
+            Tap("btnRedeem");
+            app.Wait("tv_loading", false);
             device.Type("txtName", "Ann Example");
             device.Type("txtAd1", "1 Main St");
             device.Type("txtCity", "Springfield");
             device.Type("txtZip", "12345");
-            device.Tap("spinnerCountry 0");
-            device.Tap("spinState 1");
-            device.Tap("btnSubmit");
+            Tap("spinnerCountry 0");
+            Tap("spinState 1");
+            Tap("btnSubmit");
 
-            Assert.Contains("successImg ImageView image bg_submit_received", device.Screen());
+            app.Wait("successImg ImageView image bg_submit_received");
             var redemption = Tracked(t => t.Redemptions.Single());
             Assert.Equal((1, "One Size", 500), (redemption.PrizeId, redemption.PrizeSize, redemption.Cost));
             var address = redemption.ShippingInfo;
             Assert.Equal(("Ann Example", "1 Main St", "Springfield", "Ohio", "12345", 1), (address.Fullname, address.Address1, address.City, address.StateName, address.Zip, address.CountryId));
-            device.Tap("btnBackToLeader");
-            Assert.Contains("tvRdmPts TextView \"Redeemable points: 400\"", device.Screen());
+            Tap("btnBackToLeader");
+            app.Wait("tvRdmPts TextView \"Redeemable points: 400\"");
         }
 
         [Fact]
@@ -301,13 +316,10 @@ namespace FenveTro.Tests
         {
             var device = await Tracker("tracker-lapsed@example.com", points: 900);
             user.RoleType = "Expired";
-            device.Tap("btnLeaderboard");
-            device.Tap("btnRedeem");
-            device.Tap("prizesRecyclerView 0");
-            var screen = device.Screen();
-            device.Tap("btnRedeem");
+            OpenPrize();
+            var screen = app.Wait("txtRedeem TextView \"Prizes are not available during the trial.\"");
+            Tap("btnRedeem");
 
-            Assert.Contains("txtRedeem TextView \"Prizes are not available during the trial.\"", screen);
             Assert.Contains("btnRedeem Button \"Insufficient points\"", screen);
             Assert.StartsWith("== PrizesView", device.Screen());
             Assert.Empty(Tracked(t => t.Redemptions));
@@ -317,12 +329,10 @@ namespace FenveTro.Tests
         public async Task Too_few_points_leave_the_prize_unredeemable()
         {
             var device = await Tracker("tracker-short@example.com", points: 100);
-            device.Tap("btnLeaderboard");
-            device.Tap("btnRedeem");
-            device.Tap("prizesRecyclerView 0");
+            OpenPrize();
 
-            Assert.Contains("btnRedeem Button \"Insufficient points\"", device.Screen());
-            device.Tap("btnRedeem");
+            app.Wait("btnRedeem Button \"Insufficient points\"");
+            Tap("btnRedeem");
             Assert.StartsWith("== PrizesView", device.Screen());
         }
 
@@ -330,12 +340,11 @@ namespace FenveTro.Tests
         public async Task The_shipping_form_names_the_missing_fields()
         {
             var device = await Tracker("tracker-form@example.com", points: 900);
-            device.Tap("btnLeaderboard");
-            device.Tap("btnRedeem");
-            device.Tap("prizesRecyclerView 0");
-            device.Tap("btnRedeem");
+            OpenPrize();
+            Tap("btnRedeem");
+            app.Wait("tv_loading", false);
             device.Type("txtName", "Ann Example");
-            device.Tap("btnSubmit");
+            Tap("btnSubmit");
 
             var screen = device.Screen();
             Assert.StartsWith("== ShippingInfoView", screen);

@@ -41,11 +41,18 @@ namespace FenveTro.Tests
             return user.Id;
         }
 
-        /// <summary>Taps the side menu's row (the menu of every screen after the login).</summary>
+        /// <summary>Taps the side menu's row (the menu of every screen after the login): the screen once loaded (from Task.Run).</summary>
         private string Open(int row)
         {
             Device.Tap("llSideMenu " + row);
-            return Device.Screen();
+            return app.Wait("tv_loading", false);
+        }
+
+        /// <summary>Taps a show on the tv list: its details, which the app shows once loaded (from Task.Run).</summary>
+        private string OpenShow(string title)
+        {
+            Device.Tap(title);
+            return app.Wait("== PriverenDetailsView");
         }
 
         /// <summary>The screens seen until one shows the text (a toast the points hub brings comes a moment later).</summary>
@@ -70,8 +77,7 @@ namespace FenveTro.Tests
             await LogIn("tv-shows@example.com");
 
             var list = Open(Tv);
-            Device.Tap("BEHIND THE STUDIO");
-            var details = Device.Screen();
+            var details = OpenShow("BEHIND THE STUDIO");
             Device.Tap("btnWatch");
 
             Assert.StartsWith("== PriverenView", list);
@@ -90,7 +96,7 @@ namespace FenveTro.Tests
 
             Device.Tap("BEHIND THE STUDIO");
 
-            var screen = Device.Screen();
+            var screen = app.Wait("As a trial member you do not have permission to view this content.");
             Assert.DoesNotContain("MEMBERS Q AND A", list);
             Assert.StartsWith("== PriverenView", screen);
             Assert.Contains("As a trial member you do not have permission to view this content.", screen);
@@ -105,12 +111,12 @@ namespace FenveTro.Tests
             Device.Tap("btnSearch");
             Device.Type("etSearch", "guide");
             Device.Enter("etSearch");
-            var found = Device.Screen();
+            var found = app.Wait("tvCategory TextView \"Search Results\"");
             Device.Type("etSearch", "nothing like this");
             Device.Enter("etSearch");
 
             Assert.Matches("listView CorrectMvxRecyclerView 4 rows\\s+\\[0\\]\\s+tvCategory TextView \"Search Results\"", found);
-            Assert.Contains("tvNoResult TextView \"No result\"", Device.Screen());
+            app.Wait("tvNoResult TextView \"No result\"");
         }
 
         [Fact]
@@ -166,6 +172,7 @@ namespace FenveTro.Tests
             Device.Type("date", "1991-06-02");
             Device.Tap("OK");
             Device.Tap("btnSave");
+            app.Wait("toast: Your profile has been saved.");
             var logout = Open(10);
             Device.Tap("No");
             Open(Settings);
@@ -173,6 +180,7 @@ namespace FenveTro.Tests
             var reopened = Device.Screen();
             Open(3);
             Device.Tap("btnViewMsr");
+            app.Wait("StartWeight TextView \"140\"");
 
             Assert.Contains("etFirstName EditText \"Ann\"", loaded);
             Assert.Contains("tvBirthDate TextView \"5/17/1990\"", loaded);
@@ -180,7 +188,6 @@ namespace FenveTro.Tests
             Assert.Contains("etNickname EditText \"Annie\"", reopened);
             Assert.Contains("tvBirthDate TextView \"6/2/1991\"", reopened);
             Assert.Contains("Are you sure you want to log out, Annie?", logout);
-            Assert.Contains("StartWeight TextView \"140\"", Device.Screen());
         }
 
         [Fact]
@@ -203,11 +210,11 @@ namespace FenveTro.Tests
             var limit = DownloadHelper.SizeSuffix(Db.GetItem<DownloadLimit>().Limit);
             var before = Open(Settings);
             Open(Tv);
-            Device.Tap("BEHIND THE STUDIO");
+            OpenShow("BEHIND THE STUDIO");
             Device.Tap("ibDownload");
             var ask = Device.Screen();
             Device.Tap("OK");
-            var downloaded = Device.Screen();
+            var downloaded = app.Wait("ibDownload ImageButton image ic_delete_primary");
             var row = Assert.Single(Db.GetItems<DownloadedContent>());
             var bytes = new FileInfo(row.VideoUrl).Length;
             Device.Back();
@@ -218,7 +225,6 @@ namespace FenveTro.Tests
 
             Assert.Contains($"txtLimit TextView \"0.0 bytes / {limit}\"", before);
             Assert.Contains("This download needs 48.0 KB. Download now?", ask);
-            Assert.Contains("ibDownload ImageButton image ic_delete_primary", downloaded);
             Assert.Equal((202, 16384L), (row.RemoteId, bytes));
             Assert.Equal(Path.Combine(Device.TopActivity.FilesDir.AbsolutePath, Path.GetFileName(row.VideoUrl)), row.VideoUrl);
             Assert.Matches("tvCategory TextView \"Downloaded\"\\s+lvVideos CorrectMvxRecyclerView 1 rows\\s+\\[0\\]\\s+tvVideoTitle TextView \"BEHIND THE STUDIO\"", list);
@@ -235,9 +241,10 @@ namespace FenveTro.Tests
         {
             await LogIn("offline@example.com");
             Open(Tv);
-            Device.Tap("BEHIND THE STUDIO");
+            OpenShow("BEHIND THE STUDIO");
             Device.Tap("ibDownload");
             Device.Tap("OK");
+            app.Wait("ibDownload ImageButton image ic_delete_primary");
             Device.Back();
             var video = Assert.Single(Db.GetItems<DownloadedContent>()).VideoUrl;
 
@@ -245,7 +252,7 @@ namespace FenveTro.Tests
             try
             {
                 var list = Open(Tv);
-                Device.Tap("BEHIND THE STUDIO");
+                OpenShow("BEHIND THE STUDIO");
                 Device.Tap("btnWatch");
 
                 Assert.Matches("listView CorrectMvxRecyclerView 1 rows\\s+\\[0\\]\\s+tvCategory TextView \"Downloaded\"", list);
@@ -262,9 +269,10 @@ namespace FenveTro.Tests
         {
             await LogIn("tv-delete@example.com");
             Open(Tv);
-            Device.Tap("BEHIND THE STUDIO");
+            OpenShow("BEHIND THE STUDIO");
             Device.Tap("ibDownload");
             Device.Tap("OK");
+            app.Wait("ibDownload ImageButton image ic_delete_primary");
             var row = Assert.Single(Db.GetItems<DownloadedContent>());
 
             Device.Tap("ibDownload");
@@ -284,7 +292,7 @@ namespace FenveTro.Tests
             await LogIn("download-limit@example.com");
             Db.InsertUpdateItem(new DownloadLimit { Id = Db.GetItem<DownloadLimit>().Id, Limit = 1024 });
             Open(Tv);
-            Device.Tap("MORNING MOTIVATION");
+            OpenShow("MORNING MOTIVATION");
 
             Device.Tap("ibDownload");
             var ask = Device.Screen();
@@ -306,7 +314,7 @@ namespace FenveTro.Tests
         {
             await LogIn("link-" + path.Replace('/', '-') + "@example.com", link: "fenvetro://fenvetronow/" + path);
 
-            Assert.StartsWith("== " + screen, Device.Screen());
+            Assert.StartsWith("== " + screen, app.Wait("== " + screen));
             Assert.Null(SessionContext.DeepLinkingMessageContent);
         }
 
@@ -317,9 +325,8 @@ namespace FenveTro.Tests
         {
             await LogIn("link-" + path.Replace('/', '-') + "@example.com", link: "fenvetro://fenvetronow/" + path);
 
-            var screen = Device.Screen();
+            var screen = app.Wait("tvTitle TextView \"" + title + "\"");
             Assert.StartsWith("== PriverenDetailsView", screen);
-            Assert.Contains("tvTitle TextView \"" + title + "\"", screen);
             Assert.True(UrbanAirship.Autopilot.TookOff);
         }
 

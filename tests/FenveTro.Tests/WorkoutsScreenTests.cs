@@ -43,8 +43,15 @@ namespace FenveTro.Tests
             var user = await app.LogInSubscriberAsync(email, Password, user => user.RoleType = role);
             device = app.Device;
             device.Tap("llSideMenu 2");
-            app.Wait("txtTagName TextView \"Strength\"");
+            app.Loaded("txtTagName TextView \"Strength\"");
             return user;
+        }
+
+        /// <summary>Taps a workout on the list: its detail, which the app shows once loaded (from Task.Run).</summary>
+        private void OpenWorkout(string title)
+        {
+            device.Tap(title);
+            app.Loaded("== VideosDetailView");
         }
 
         private static string[] Groups(string screen) =>
@@ -69,13 +76,13 @@ namespace FenveTro.Tests
 
             var all = device.Screen();
             device.Tap("yellowDiamond");
-            var intermediate = app.Wait("txtVideoTitle TextView \"Power Strength\"");
+            var intermediate = app.Loaded("txtVideoTitle TextView \"Power Strength\"");
             device.Tap("yellowDiamond");
-            app.Wait("txtTagName TextView \"Yoga\"");
+            app.Loaded("txtTagName TextView \"Yoga\"");
             device.Tap("btnSearch");
             device.Type("srchText", "cardio");
             device.Enter("srchText");
-            var found = device.Screen();
+            var found = app.Loaded("\"Search Results\"");
             device.Tap("btnClearText");
 
             Assert.Equal(new[] { "Recently Added", "Strength", "Cardio", "Yoga" }, Groups(all));
@@ -84,7 +91,7 @@ namespace FenveTro.Tests
             Assert.DoesNotContain("Core Burn", intermediate);
             Assert.Equal("Search Results", Groups(found)[0]);
             Assert.Contains("txtVideoTitle TextView \"Extreme Circuit\"", found.Split("txtTagName")[1]);
-            Assert.DoesNotContain("Search Results", device.Screen());
+            app.Wait("Search Results", false);
         }
 
         [Fact]
@@ -92,12 +99,11 @@ namespace FenveTro.Tests
         {
             var user = await OpenWorkouts("workouts-favourite@example.com");
 
-            device.Tap("Core Burn");
+            OpenWorkout("Core Burn");
             device.Tap("chkFavorite");
-            app.Wait("tv_loading", false);
+            Assert.True(SpinWait.SpinUntil(() => app.Server.Data.Workouts.IsFavorite(user.Id, 104), TimeSpan.FromSeconds(15)));
             device.Back();
 
-            Assert.True(app.Server.Data.Workouts.IsFavorite(user.Id, 104));
             Assert.Equal("Favorites", Groups(app.Wait("\"Favorites\""))[0]);
         }
 
@@ -107,7 +113,7 @@ namespace FenveTro.Tests
             var user = await OpenWorkouts("workouts-categories@example.com");
 
             device.Tap("btnEdit");
-            Assert.Contains("CategoryName TextView \"STRENGTH\"", device.Screen());
+            app.Loaded("CategoryName TextView \"STRENGTH\"");
             device.Drag("workoutList", 0, 1);
             device.Tap("btnCancel");
             var unsaved = device.Screen();
@@ -117,6 +123,7 @@ namespace FenveTro.Tests
             app.Wait("== WorkoutsView");
             var moved = app.Wait("tv_loading", false);
             device.Tap("btnEdit");
+            app.Loaded("CategoryName TextView \"STRENGTH\"");
             device.Tap("btnReset");
             device.Tap("Save");
             app.Wait("== WorkoutsView");
@@ -133,7 +140,7 @@ namespace FenveTro.Tests
         {
             var user = await OpenWorkouts("workouts-workout@example.com");
 
-            device.Tap("Core Burn");
+            OpenWorkout("Core Burn");
             device.Tap("btnPlay");
             var playing = app.Wait("== VideoPlayer");
             var resume = Db.GetItems<UnfinishedWorkout>();
@@ -162,7 +169,7 @@ namespace FenveTro.Tests
         {
             var user = await OpenWorkouts("workouts-offline@example.com");
 
-            device.Tap("Morning Flow");
+            OpenWorkout("Morning Flow");
             PlayRateAndSummarize(5);
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             device.Tap("btnComplete");
@@ -177,7 +184,7 @@ namespace FenveTro.Tests
         {
             await OpenWorkouts("workouts-download@example.com");
 
-            device.Tap("Core Burn");
+            OpenWorkout("Core Burn");
             device.Tap("ibDownload");
             var downloaded = app.Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();
@@ -197,7 +204,7 @@ namespace FenveTro.Tests
         public async Task A_downloaded_workout_plays_offline_and_its_completion_is_sent_once_online()
         {
             var user = await OpenWorkouts("workouts-offline-play@example.com");
-            device.Tap("Core Burn");
+            OpenWorkout("Core Burn");
             device.Tap("ibDownload");
             app.Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();
@@ -205,9 +212,10 @@ namespace FenveTro.Tests
             device.Tap("llSideMenu 2");
             app.Wait("txtTagName TextView \"Downloaded\"");
 
-            device.Tap("Core Burn");
+            OpenWorkout("Core Burn");
             var playing = PlayRateAndSummarize(4);
             device.Tap("btnComplete");
+            app.Wait(device.TopActivity.GetString(FenveTro.Android.Resource.String.workout_sync_error));
             var kept = Db.GetItems<WorkoutsCache>();
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             device.Tap("OK");
@@ -226,7 +234,7 @@ namespace FenveTro.Tests
         {
             await OpenWorkouts("workouts-expired@example.com", "Expired");
 
-            device.Tap("Power Strength");
+            OpenWorkout("Power Strength");
             device.Tap("btnPlay");
             var detail = device.Screen();
             device.Tap("Not now");
@@ -248,7 +256,7 @@ namespace FenveTro.Tests
             var user = await OpenWorkouts("workouts-custom@example.com");
 
             device.Tap("btnCustomWorkout");
-            var detail = device.Screen();
+            var detail = app.Loaded("== CustomVideoDetailView");
             device.Tap("btnStartSession");
             app.Wait("tvTimer TextView \"00:00:02\"");
             device.Tap("button_complete");
@@ -275,6 +283,7 @@ namespace FenveTro.Tests
             device.Tap("ibShowLiveDetails");
             var detail = app.Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
+            app.Loaded("== LiveWorkoutSessionView");
             device.Tap("btnPlay");
             Thread.Sleep(1500);
             device.Tap("btnComplete");
@@ -298,6 +307,7 @@ namespace FenveTro.Tests
             device.Tap("ibShowLiveDetails");
             app.Wait("== LiveWorkoutDetailView");
             device.Tap("btnJoin");
+            app.Loaded("== LiveWorkoutSessionView");
             device.Tap("btnPlay");
             device.Tap("btnPlay");
             device.Tap("btnExit");
