@@ -125,6 +125,12 @@ namespace FenveTro.Tests
             Device.Type("etEmail", email);
             Device.Type("etPassword", password);
             Device.Tap("btnLogin");
+            Settle();
+        }
+
+        /// <summary>Waits until no loading dialog shows and the host is idle: the answer of the last action has come.</summary>
+        public void Settle()
+        {
             Wait("tv_loading", false);
             Device.WaitIdle();
         }

@@ -35,8 +35,7 @@ namespace FenveTro.Tests
             device.Type("etPassword", Password);
             device.Type("etConfirmPassword", Password);
             device.Tap("btnCreateAccount");
-            app.Wait("tv_loading", false);
-            device.WaitIdle();
+            app.Settle();
             return device;
         }
 

@@ -42,8 +42,7 @@ namespace FenveTro.Tests
                     Name = name, VideoId = custom ? null : 101, Duration = 1805, CaloriesBurned = 310, HeartRates = "128", Rating = 4
                 });
             device.Tap("llSideMenu 3");
-            app.Wait("tv_loading", false);
-            device.WaitIdle();
+            app.Settle();
             return device;
         }
 
