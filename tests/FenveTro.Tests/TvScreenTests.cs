@@ -320,6 +320,19 @@ namespace FenveTro.Tests
             Assert.Null(SessionContext.DeepLinkingMessageContent);
         }
 
+        [Fact]
+        public async Task A_link_at_a_start_that_is_still_logged_in_opens_its_section()
+        {
+            await LogIn("link-restored@example.com");
+
+            app.Start(install: false, link: "fenvetro://fenvetronow/userguide");
+
+            app.Wait("== GuideView");
+            app.Settle();
+            Assert.StartsWith("== GuideView", Device.Screen());
+            Assert.Null(SessionContext.DeepLinkingMessageContent);
+        }
+
         [Theory]
         [InlineData("priveren/201", "MORNING MOTIVATION")]
         [InlineData("workouts/weeklyguide/8", "WEEKLY GUIDE")]

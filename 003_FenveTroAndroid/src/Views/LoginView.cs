@@ -31,6 +31,8 @@ namespace FenveTro.Android.Views
 
         protected override async void OnCreate(Bundle savedInstanceState)
         {
+            // A pending link is followed by the screen after the login, as SplashScreen leaves it.
+            doSkipProcessDeepLinking = true;
             base.OnCreate(savedInstanceState);
 
             if (!((FenveTroApplication)Application).isAppInitialized && !IsFinishing)
