@@ -323,31 +323,6 @@ namespace FenveTro.Tests
         }
 
         [Fact]
-        public async Task A_version_no_longer_supported_offers_the_update_and_the_support_page()
-        {
-            var (device, _) = await LogIn("dash-unsupported@example.com");
-            var minimum = app.Server.Data.Account.MinimumVersion;
-            app.Server.Data.Account.MinimumVersion = "9.0.0";
-            SessionContext.LastVersionCheck = null;
-            try
-            {
-                device.Tap("llSideMenu 0");
-                var screen = app.Wait("-- dialog \"Update the app\"");
-                device.Tap("Go to support");
-
-                Assert.Contains("-- dialog \"Update the app\"", screen);
-                Assert.Contains("This version of the app is no longer supported.", screen);
-                Assert.Contains("opened: https://help.flexstudio.example/hc/en-us/requests/new", device.Screen());
-            }
-            finally
-            {
-                app.Server.Data.Account.MinimumVersion = minimum;
-                SessionContext.IsAppVersionSupported = true;
-                SessionContext.LastVersionCheck = null;
-            }
-        }
-
-        [Fact]
         public async Task The_settings_support_screen_opens_the_help_page()
         {
             var (device, _) = await LogIn("dash-support@example.com");

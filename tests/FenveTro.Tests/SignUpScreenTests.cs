@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using FenveTro.MVVM;
@@ -259,7 +260,8 @@ namespace FenveTro.Tests
                 var screen = app.Wait("== LoginView");
 
                 // The screen logs out twice, and the update dialog stays on the login screen whose check answers last
-                // (a finished one's is gone): the dialog itself is DashboardScreenTests' version test.
+                // (a finished one's is gone), which is timing: the dialog itself is the next test's, on a screen that
+                // checks alone.
                 Assert.StartsWith("== LoginView", screen);
                 Assert.Null(SecurityContext.AuthCookie);
                 Assert.False(SessionContext.IsAppVersionSupported);
@@ -267,6 +269,38 @@ namespace FenveTro.Tests
             finally
             {
                 (account.MinimumVersion, account.LatestVersion) = (minimum, latest);
+            }
+        }
+
+        [Fact]
+        public void A_version_no_longer_supported_offers_the_update_and_the_support_page()
+        {
+            var device = app.Start();
+            device.Tap("buttonLogin");
+            app.Settle();
+            // The start's checks have answered (one passed, so the login screen made none of its own).
+            Assert.True(SpinWait.SpinUntil(() => SessionContext.LastVersionCheck != null, 10000));
+            device.WaitIdle();
+            var account = app.Server.Data.Account;
+            var minimum = account.MinimumVersion;
+            account.MinimumVersion = "9.0.0";
+            try
+            {
+                // Half an hour later, the screen opened from the login screen checks the version on its own.
+                SessionContext.LastVersionCheck = DateTime.UtcNow.AddMinutes(-31);
+                device.Tap("tvForgotPassword");
+                var screen = app.Wait("-- dialog \"Update the app\"");
+                device.Tap("Go to support");
+
+                Assert.StartsWith("== ForgotPasswordView", screen);
+                Assert.Contains("This version of the app is no longer supported.", screen);
+                Assert.Contains("opened: https://help.flexstudio.example/hc/en-us/requests/new", device.Screen());
+            }
+            finally
+            {
+                account.MinimumVersion = minimum;
+                SessionContext.IsAppVersionSupported = true;
+                SessionContext.LastVersionCheck = null;
             }
         }
 
