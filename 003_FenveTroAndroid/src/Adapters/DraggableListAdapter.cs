@@ -205,6 +205,7 @@ namespace FenveTro.Android.Adapters
                 StrName = viewModel.FormattedName;
                 IsActive = viewModel.IsActive;
 
+                cb.CheckedChange -= Check_CheckedChange;
                 holder.Update(StrName, IsActive);
 
                 // Handlers are removed before being added so a recycled view never holds more than
