@@ -69,6 +69,8 @@ namespace FenveTro.Android.Adapters
             holderProgram.btn_category.Click += BtnCategory_Click;
             // Tag holds the category Id, boxed as long; SetCategorySelection unboxes it as long.
             holderProgram.btn_category.Tag = c.Id;
+            holderProgram.btn_category.Selected = selectedCategoriesIDs.Contains(c.Id);
+            holderProgram.btn_category.SetBackgroundResource(holderProgram.btn_category.Selected ? Resource.Color.colorPrimaryDark : Resource.Drawable.roundbutton);
 
             holderProgram.btn_category.FocusChange -= View_FocusChange;
             holderProgram.btn_category.FocusChange += View_FocusChange;
@@ -107,6 +109,7 @@ namespace FenveTro.Android.Adapters
         /// </summary>
         public void ResetAllCategories()
         {
+            selectedCategoriesIDs.Clear();
             foreach (View v in allCategoryViews)
             {
                 // Don't act on BtnAllPlans
