@@ -175,9 +175,8 @@ namespace FenveTro.Android
                 long[] activeTracks = { };
                 if (i > 0)
                 {
-                    // The index is into the full track list, while the dialog lists only text
-                    // tracks after "None", so the two agree only when each earlier track is text.
-                    activeTracks = new long[] { tracks[i].Id };
+                    // The index is into the captions list, which matches the dialog entries.
+                    activeTracks = new long[] { captions[i].Key };
                 }
 
                 var session = CastContext.GetSharedInstance(activity)?.SessionManager?.CurrentCastSession;
@@ -215,9 +214,8 @@ namespace FenveTro.Android
                     long currentPercent;
                     if (castHelper.GetRemotePlayerCurrentPosition() > 0)
                     {
-                        // Divides the target by the position read back after the seek, so the
-                        // result depends on whether the seek has already taken effect.
-                        currentPercent = 1000 * newCurrentPosition / castHelper.GetRemotePlayerCurrentPosition();
+                        // The seek bar works in milliseconds, so the target position is used as is.
+                        currentPercent = newCurrentPosition;
                     }
                     else
                         currentPercent = 0;
@@ -244,7 +242,7 @@ namespace FenveTro.Android
 
                     long currentPercent;
                     if (castHelper.GetRemotePlayerCurrentPosition() > 0)
-                        currentPercent = 1000 * newCurrentPosition / castHelper.GetRemotePlayerCurrentPosition();
+                        currentPercent = newCurrentPosition;
                     else
                         currentPercent = 0;
 
@@ -384,7 +382,9 @@ namespace FenveTro.Android
             // https://stackoverflow.com/questions/6019586/android-layoutparams-for-different-layout-types
             if (anchor.LayoutParameters.Height != screenHeight)
             {
-                anchor.LayoutParameters = new RelativeLayout.LayoutParams(screenWidth, screenHeight);
+                anchor.LayoutParameters = anchor.Parent is FrameLayout
+                    ? (ViewGroup.LayoutParams)new FrameLayout.LayoutParams(screenWidth, screenHeight)
+                    : new RelativeLayout.LayoutParams(screenWidth, screenHeight);
                 anchor.BringToFront();
             }
             else
