@@ -117,8 +117,8 @@ namespace FenveTro.Android.Support
 
         /// <summary>
         /// Creates one all-day-style event per program workout in the given calendar and records
-        /// each one locally. The work runs inside a ContinueWith whose inner async lambda is not
-        /// awaited, so this method can return before the events exist.
+        /// each one locally. The work runs inside a ContinueWith whose inner async lambda is
+        /// awaited through Unwrap, so this method returns once the events exist.
         /// </summary>
         async Task AddWholeProgramToCalendar(Calendar defaultCalendar)
         {
@@ -128,6 +128,7 @@ namespace FenveTro.Android.Support
                 programWeeks = await viewModel.GetUserProgramForCalendarReminder();
             }).ContinueWith(async (t) =>
             {
+                await t;
                 if (programWeeks != null)
                 {
                     foreach (var week in programWeeks.UserProgramWeeks)
@@ -158,7 +159,7 @@ namespace FenveTro.Android.Support
                     }
 
                 }
-            });
+            }).Unwrap();
         }
 
         /// <summary>
@@ -179,6 +180,7 @@ namespace FenveTro.Android.Support
                     programWeeks = await viewModel.GetUserProgramForCalendarReminder();
                 }).ContinueWith(async (t) =>
                 {
+                    await t;
                     if (programWeeks != null)
                     {
                         var calendars = await CrossCalendars.Current.GetCalendarsAsync();
@@ -253,7 +255,7 @@ namespace FenveTro.Android.Support
                             }
                         }
                     }
-                });
+                }).Unwrap();
             }
         }
         /// <summary>
