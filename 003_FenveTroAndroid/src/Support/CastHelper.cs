@@ -66,12 +66,13 @@ namespace FenveTro.Android.Support
             castHelper.CastPlayerState = CastPlayerState.Idle;
 
             // On any cast error the helper is released before the listener is told. Release nulls
-            // the field, so the following null-conditional call skips OnCastStopped.
+            // the field, so the listener is kept in a local first and still receives OnCastStopped.
             castHelper.onExceptionThrown = (e) =>
             {
                 PopupHelper.ShowToast(activity, "There is a network error. Please try casting again.", ToastLength.Long);
+                var stateListener = castHelper.castHelperStateListener;
                 castHelper.Release();
-                castHelper.castHelperStateListener?.OnCastStopped(false);
+                stateListener?.OnCastStopped(false);
             };
 
             castHelper.SetupMediaRouteButton();
