@@ -152,12 +152,15 @@ namespace FenveTro.Android.Support
 				}
 
                 // Notification id 1000 must match the Cancel call in OnDestroy.
-                StartForeground(1000, notification.Build(),
-                    ForegroundService.TypeHealth);
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
+                    StartForeground(1000, notification.Build(),
+                        ForegroundService.TypeHealth);
+                else
+                    StartForeground(1000, notification.Build());
             }
             else
             {
-                var notification = new Notification.Builder(this, "CustomWorkoutChannel")
+                var notification = new Notification.Builder(this)
                .SetContentTitle("DORVEFEN YOGA NOW")
                .SetContentText("Custom Workout")
                .SetSmallIcon(Resource.Drawable.transparentlogo)
@@ -393,7 +396,16 @@ namespace FenveTro.Android.Support
             if (adapter.IsScanning) await adapter.StopScanningForDevicesAsync();
             if (adapter.ConnectedDevices.Count > 0)
             {
-                var services = await e.Device.GetServicesAsync();
+                IEnumerable<IService> services;
+                try
+                {
+                    services = await e.Device.GetServicesAsync();
+                }
+                catch (Exception ex)
+                {
+					Console.Write(ex.Message);
+                    return;
+                }
                 foreach (var service in services)
                 {
                     // The service is matched by its display name. If none matches, SelectedService
@@ -441,9 +453,9 @@ namespace FenveTro.Android.Support
                     hValue = (int)targetLB;
                 }
                 Console.WriteLine("----------------" + hValue.ToString());
-                // Publishes only when exactly eight readings exist. Later readings still feed the
-                // calorie average but send no further update.
-                if (heartRateArray.Count == 8)
+                // Publishes once at least eight readings exist, and again on every later reading.
+                // All readings feed the calorie average.
+                if (heartRateArray.Count >= 8)
                 {
                     var avg = (int)heartRateArray.Average();
                     _messenger.Publish(new UpdateHrMessage(this, avg));

@@ -9,6 +9,10 @@ namespace Android.App
     {
         public class Builder : Java.Lang.Object
         {
+            public Builder(Context context)
+            {
+            }
+
             public Builder(Context context, string channelId)
             {
             }
