@@ -1,6 +1,7 @@
 using Android.Widget;
 using FFImageLoading;
 using FFImageLoading.Work;
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using static Android.Widget.ImageView;
@@ -16,9 +17,11 @@ namespace FenveTro.Android.Support
             // Placeholders are always read as compiled resources, so placeholder and error must
             // name bundled images.
             var imageSource = ImageSource.CompiledResource;
-            // Any url containing "files" is loaded as a local file path; all other urls are
+            // Any non-http(s) url containing "files" is loaded as a local file path; all other urls are
             // fetched from the network.
-            var useDiskCache = url.Contains("files");
+            var useDiskCache = url.Contains("files")
+                && !url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
             TaskParameter imageLoad;
             if (useDiskCache)
             {
