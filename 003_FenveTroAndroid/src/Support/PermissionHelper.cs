@@ -194,11 +194,11 @@ namespace FenveTro.Android.Support
 
         /// <summary>
         /// Call this from the permission result callback. It marks the request granted only if
-        /// every result is granted, so an empty results array counts as granted.
+        /// every result is granted, so an empty results array counts as not granted.
         /// </summary>
         public static bool HandlePermissionRequestResult(Activity context, int requestCode, Permission[] grantResults)
         {
-            bool allGranted = true;
+            bool allGranted = grantResults != null && grantResults.Length > 0;
             string toastMessage = "";
             foreach (Permission result in grantResults)
             {
