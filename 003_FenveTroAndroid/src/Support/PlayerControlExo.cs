@@ -38,7 +38,7 @@ namespace FenveTro.Android.Support
 
         public int Duration
         {
-            get { return (int)Player.Duration; }
+            get { return Player.Duration < 0 ? -1 : (int)Player.Duration; }
         }
 
         /// <summary>
