@@ -44,7 +44,7 @@ namespace FenveTro.Android
             else
             {
                 if (!isPassedDay && isAfterToday && task.CompletionStatus != WorkoutCompletionStatusEnum.NotStarted &&
-                    (task.CompletionStatus != WorkoutCompletionStatusEnum.PartialCompletion || task.CompletionStatus != WorkoutCompletionStatusEnum.Completed))
+                    (task.CompletionStatus != WorkoutCompletionStatusEnum.PartialCompletion && task.CompletionStatus != WorkoutCompletionStatusEnum.Completed))
                 {
                     resImageId = diffAlternative == 0 ? Resource.Drawable.trashCanImage : diffAlternative;
                 }
