@@ -309,6 +309,7 @@ namespace FenveTro.Tests
         [InlineData("settings", "SettingsView")]
         [InlineData("userguide", "GuideView")]
         [InlineData("priveren", "PriverenView")]
+        [InlineData("priveren/x", "PriverenView")]
         [InlineData("workouts", "WorkoutsView")]
         [InlineData("settings/subscription", "SubscriptionView")]
         [InlineData("settings/profile", "ProfileView")]

@@ -95,7 +95,7 @@ namespace FenveTro.Android.Views
 
         /// <summary>
         /// Static, so every activity that derives from this class shares one decoded profile
-        /// picture. TriggerLogout does not reset it.
+        /// picture. TriggerLogout resets it.
         /// </summary>
         public static Bitmap bmpProfile;
         private RelativeLayout RlSidebarContainer { get; set; }
@@ -489,9 +489,9 @@ namespace FenveTro.Android.Views
                             switch (section)
                             {
                                 case "priveren":
-                                    // For example, "/priveren/55" sets ContentId to 55. int.Parse
-                                    // throws on a segment that is not a number.
-                                    deepLink.ContentId = int.Parse(array[2]);
+                                    // For example, "/priveren/55" sets ContentId to 55. A segment
+                                    // that is not a number leaves ContentId unset.
+                                    if (int.TryParse(array[2], out var priverenId)) deepLink.ContentId = priverenId;
                                     break;
                                 case "tracker":
                                 case "settings":
@@ -515,9 +515,9 @@ namespace FenveTro.Android.Views
                                     //Ex workouts/live/1602
                                     //Ex nutrition/my/1602
                                     deepLink.ContentType = array[2];
-                                    // The fourth segment must be an integer, or int.Parse throws
-                                    // before the link is stored.
-                                    deepLink.ContentId = int.Parse(array[3]);
+                                    // The fourth segment sets ContentId only when it is an
+                                    // integer.
+                                    if (int.TryParse(array[3], out var contentId)) deepLink.ContentId = contentId;
                                     break;
                             }
                             break;
@@ -986,6 +986,9 @@ namespace FenveTro.Android.Views
 
             Session.ProfilePicture?.Dispose();
             Session.ProfilePicture = null;
+            bmpProfile = null;
+            bmpProfileCropped = null;
+            bmpProfileCroppedBig = null;
 
             var preference = databaseService.GetItem<FenveTro.MVVM.Database.Preferences>();
 
