@@ -465,7 +465,7 @@ namespace FenveTro.Android.Views
 
         private void BtnYear_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
             // ChartValues-derived data holds both measurement types, so each chart filters to its
             // own.
             var valuesDateTimesWithType = viewModel.GetYearlyChartData().Where(x => x.Type == MVVM.Enums.MeasurementType.BloodSugarBeforeBreakfast).ToList();
@@ -534,7 +534,7 @@ namespace FenveTro.Android.Views
 
         private void BtnThreeMonths_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
             var valuesDateTimesWithType = viewModel.GetQuarterlyChartData().Where(x => x.Type == MVVM.Enums.MeasurementType.BloodSugarBeforeBreakfast).ToList();
             var normalPointsDateTimeSeries = new LineSeries();
 
@@ -589,7 +589,7 @@ namespace FenveTro.Android.Views
 
         private void BtnToDate_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
             // To-date uses the full merged list rather than a period query, and a fixed y step of
             // 50.
             var valuesDateTimesWithType = viewModel.ChartValues.Where(x => x.Type == MVVM.Enums.MeasurementType.BloodSugarBeforeBreakfast).ToList();
