@@ -241,10 +241,12 @@ namespace FenveTro.Android.Views
                 if (!string.IsNullOrWhiteSpace(oldDias)) etDiasEdit.Text = oldDias;
                 etDiasEdit.Enabled = false;
                 btnUpdateDias.SetBackgroundResource(Resource.Drawable.btn_update);
+                isDiasOnUpdate = true;
 
                 if (!string.IsNullOrWhiteSpace(oldSyst)) etSystEdit.Text = oldSyst;
                 etSystEdit.Enabled = false;
                 btnUpdateSyst.SetBackgroundResource(Resource.Drawable.btn_update);
+                isSystOnUpdate = true;
             }
 
             Support.LayoutMethods.HideSoftInput(this.Activity);
@@ -443,7 +445,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         void BtnYear_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
 
             var values = viewModel.GetYearlyChartData().Where(x => x.Type == MeasurementType.Systolic).ToList();
             var normalPointsSeries = new LineSeries();
@@ -516,7 +518,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         void BtnThreeMonths_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
 
             var values = viewModel.GetQuarterlyChartData().Where(x => x.Type == MeasurementType.Systolic).ToList();
             var normalPointsSeries = new LineSeries();
@@ -572,7 +574,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         void BtnToDate_Click(object sender, EventArgs e)
         {
-            plotView.Model.Series.Clear();
+            plotView.Model?.Series.Clear();
 
             var values = viewModel.ChartValues.Where(x => x.Type == MeasurementType.Systolic).ToList();
             var normalPointsSeries = new LineSeries();
