@@ -246,6 +246,8 @@ namespace FenveTro.Tests
             Assert.StartsWith("== ChangeProgramView", screen);
             Assert.Contains("tvChangePrgramHeading TextView \"CONGRATULATIONS!!! YOU'VE COMPLETED\"", screen);
             Assert.Contains("tvChangePrgramProgramName TextView \"Power Builder\"", screen);
+            Assert.Contains("tvChangePrgramPoints TextView \"POINTS\"", screen);
+            Assert.Contains("tvChangePrgrmWorkoutCompleted TextView \"" + app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts).Count() + "\"", screen);
             app.Wait("toast: Your program was updated.");
             Assert.DoesNotContain(app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts), w => w.Completed);
         }

@@ -131,9 +131,9 @@ namespace FenveTro.Android.Views
                 }
 
                 tvProgramName.Text = result.ProgramName;
-                tvPoints.Text = result.TotalPoints.ToString("N0");
-                tvCalories.Text = result.CaloriesBurned.ToString("N0");
-                tvWorkouts.Text = result.CompletedWorkouts.ToString();
+                tvPointsValue.Text = result.TotalPoints.ToString("N0");
+                tvCalorieValue.Text = result.CaloriesBurned.ToString("N0");
+                tvWorkoutCompleted.Text = result.CompletedWorkouts.ToString();
                 tvWorkoutsValue.Text = result.TotalWorkouts.ToString();
                 tvSelected.Text = result.ProgramName;
 
@@ -186,10 +186,10 @@ namespace FenveTro.Android.Views
 
             videoView.Completion += VideoView_Completion;
             // Playback stopped by OnPause is restarted from scratch, choosing the video by
-            // completed workouts: zero gives the basic clip, anything else the congrats clip.
+            // the congrats flag: unset gives the basic clip, set gives the congrats clip.
             if (stoppedVideo)
             {
-                if (result?.CompletedWorkouts == 0)
+                if (result?.ShowCongrats != true)
                 {
                     rlVideoFrame.Background.Dispose();
                     rlVideoFrame.SetBackgroundResource(Resource.Drawable.ChangePrgramBgBlue);
@@ -288,9 +288,9 @@ namespace FenveTro.Android.Views
     
         public void OnItemClick(AdapterTypes adapterType, int position)
         {
-            // The selected label shows the row view's ToString and the id comes from the adapter's
-            // item id, so both depend on the adapter.
-            var text = this.lvProgram.GetLayoutManager().FindViewByPosition(position).ToString();
+            // The selected label shows the programme name from the list and the id comes from the
+            // adapter's item id.
+            var text = result.ProgramList.ElementAt(position).Name;
             var id = (int)this.lvProgram.GetAdapter().GetItemId(position);
 
             tvSelected.Text = text;
