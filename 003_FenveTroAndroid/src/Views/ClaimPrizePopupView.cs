@@ -76,7 +76,7 @@ namespace FenveTro.Android.Views
             base.OnDestroy();
             // The layout listener is removed here because OnGlobalLayout only guards itself with
             // the flag.
-            rlRoot.ViewTreeObserver.RemoveOnGlobalLayoutListener(this);
+            rlRoot?.ViewTreeObserver.RemoveOnGlobalLayoutListener(this);
 
             if (videoView != null)
                 videoView.StopPlayback();
