@@ -105,7 +105,7 @@ namespace FenveTro.Android.Views
                 Window.Attributes = layoutParams;
 
                 viewModel = (CustomVideoDetailViewModel)this.ViewModel;
-                // One token source serves every connection attempt on this screen.
+                // A token source serves connection attempts until one is cancelled.
                 cancellationTokenSource = new CancellationTokenSource();
 
                 var heartCoach = FindViewById<TextView>(Id.heartCoach);
@@ -498,9 +498,9 @@ namespace FenveTro.Android.Views
         {
             if (cancellationTokenSource != null)
             {
-                // The token source is created once in OnCreate and not replaced here, so once
-                // cancelled later connects using the same token stop at once.
+                // The cancelled token source is replaced so later connects get a fresh token.
                 cancellationTokenSource.Cancel();
+                cancellationTokenSource = new CancellationTokenSource();
                 await StopUpdates();
                 PopupHelper.DismissLoadingDialogHrm(this);
                 if (deviceToConnect != null)
@@ -897,9 +897,9 @@ namespace FenveTro.Android.Views
                 var success = nativeDevice.CreateBond();
             }
             // With a row already stored the record is written with Id = 1 so InsertUpdateItemAsync
-            // overwrites it, leaving one remembered monitor; on the first save UserId is set
-            // instead so BtnReScan_Click can find it by user.
-            var heartrateMonitor = (await databaseService.CountAsync<HeartrateMonitor>()) > 0 ? new HeartrateMonitor() { DeviceAddress = ((BluetoothDevice)e.Device.NativeDevice).Address, DeviceName = ((BluetoothDevice)e.Device.NativeDevice).Name, Id = 1 }
+            // overwrites it, leaving one remembered monitor; UserId is set in both cases so
+            // BtnReScan_Click can find it by user.
+            var heartrateMonitor = (await databaseService.CountAsync<HeartrateMonitor>()) > 0 ? new HeartrateMonitor() { DeviceAddress = ((BluetoothDevice)e.Device.NativeDevice).Address, DeviceName = ((BluetoothDevice)e.Device.NativeDevice).Name, Id = 1, UserId = SecurityContext.UserId }
                                                                 : new HeartrateMonitor() { DeviceAddress = ((BluetoothDevice)e.Device.NativeDevice).Address, DeviceName = ((BluetoothDevice)e.Device.NativeDevice).Name, UserId = SecurityContext.UserId };
 
             await databaseService.InsertUpdateItemAsync(heartrateMonitor);
