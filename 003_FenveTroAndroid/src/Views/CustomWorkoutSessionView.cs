@@ -82,6 +82,7 @@ namespace FenveTro.Android.Views
         private int greenArgb;
         private int dirtyArgb;
         private Intent startServiceIntent;
+        private ObservableSensorListener sensorListener;
         private PlotView plotView;
         private View btnComplete, btnYes, btnNo;
         private View btnHrDetails;
@@ -202,7 +203,7 @@ namespace FenveTro.Android.Views
             {
                 var sm = SensorManager.FromContext(this);
                 var sensor = sm.GetDefaultSensor(SensorType.LinearAcceleration);
-                var listener = new ObservableSensorListener(sm);
+                var listener = sensorListener = new ObservableSensorListener(sm);
                 sm.RegisterListener(listener, sensor, SensorDelay.Normal);
 
                 currentTime = DateTimeOffset.Now;
@@ -319,6 +320,9 @@ namespace FenveTro.Android.Views
 
             try
             {
+                adapter.ScanTimeoutElapsed -= Adapter_ScanTimeoutElapsed;
+                adapter.DeviceConnected -= Adapter_DeviceConnected;
+                adapter.DeviceConnectionLost -= Adapter_DeviceConnectionLost;
                 adapter.ScanTimeoutElapsed += Adapter_ScanTimeoutElapsed;
                 adapter.DeviceConnected += Adapter_DeviceConnected;
                 adapter.DeviceConnectionLost += Adapter_DeviceConnectionLost;
@@ -402,6 +406,8 @@ namespace FenveTro.Android.Views
         protected override async void OnDestroy()
         {
             base.OnDestroy();
+            sensorListener?.Dispose();
+            sensorListener = null;
             if (adapter != null)
             {
                 adapter.DeviceConnected -= Adapter_DeviceConnected;
@@ -703,13 +709,16 @@ namespace FenveTro.Android.Views
                 CalculateCaloriesBurned();
                 if (normalPointsSeries != null && plotView.Visibility == ViewStates.Visible)
                 {
-                    if (normalPointsSeries.Points.Count > 50)
+                    RunOnUiThread(() =>
                     {
-                        plotView.Model.Axes[1].Minimum = normalPointsSeries.Points[0].X;
-                        normalPointsSeries.Points.RemoveAt(0);
-                    }
-                    normalPointsSeries.Points.Add(new DataPoint((DateTimeOffset.Now - currentTime).TotalMinutes, 0));
-                    RunOnUiThread(() => plotView.InvalidatePlot(true));
+                        if (normalPointsSeries.Points.Count > 50)
+                        {
+                            plotView.Model.Axes[1].Minimum = normalPointsSeries.Points[0].X;
+                            normalPointsSeries.Points.RemoveAt(0);
+                        }
+                        normalPointsSeries.Points.Add(new DataPoint((DateTimeOffset.Now - currentTime).TotalMinutes, 0));
+                        plotView.InvalidatePlot(true);
+                    });
                 }
                 return;
             }
@@ -829,8 +838,8 @@ namespace FenveTro.Android.Views
             if (sender == null)
                 return;
             // The flag makes this handler run once per connection; it is set before any await, so
-            // an overlapping event returns early, and it is cleared again only by
-            // DeviceConnectionLost.
+            // an overlapping event returns early, and it is cleared again by
+            // DeviceConnectionLost or a failed setup.
             if (isDeviceConnected)
                 return;
             isDeviceConnected = true;
@@ -981,6 +990,7 @@ namespace FenveTro.Android.Views
             {
                 // Any failure during service discovery or subscription falls back to the
                 // scan-timeout logic, which rescans or reconnects the selected device.
+                isDeviceConnected = false;
                 Adapter_ScanTimeoutElapsed(sender, e);
             }
         }
