@@ -142,6 +142,7 @@ namespace FenveTro.Android.Views
         public override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            this.isBackgrounded |= savedInstanceState?.GetBoolean("isBackgrounded", false) == true;
 
             if (!this.isBackgrounded)
             {
@@ -155,6 +156,7 @@ namespace FenveTro.Android.Views
             }
             else
             {
+                this.ShowsDialog = false;
                 this.Dismiss();
             }
         }
@@ -188,6 +190,7 @@ namespace FenveTro.Android.Views
             // Set once state has been saved, so a fragment recreated afterwards dismisses instead
             // of starting the download again.
             this.isBackgrounded = true;
+            outState.PutBoolean("isBackgrounded", true);
         }
 
         private void Progress_OnProgressChanged(object sender, DownloadBytesProgress args)
@@ -584,7 +587,8 @@ namespace FenveTro.Android.Views
                                     // cursor row for another id never overwrites it. The
                                     // ContainsKey check below keeps a repeated broadcast from
                                     // throwing on Add.
-                                    if (this.DownloadIds[i].Key == downloadId)
+                                    if (this.DownloadIds[i].Key == downloadId &&
+                                        cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnId)) == downloadId)
                                     {
                                         this.DownloadIds[i] = new KeyValuePair<long, bool>(
                                             this.DownloadIds[i].Key, true);
@@ -678,12 +682,12 @@ namespace FenveTro.Android.Views
                                 // location or null.
                                 this.onDownloadFinishCallback?.Invoke(null, null);
 
-                                // Arguments go in the order thumbnail, content, preview, the
-                                // reverse of the order the ids are read above. If the moves threw,
+                                // Arguments go in the order preview, content, thumbnail, as in
+                                // the other store calls. If the moves threw,
                                 // each path is whatever the receiver recorded before, or null.
                                 this.context.RunOnUiThread(() => SessionContext.WorkoutDetails.StoreInternally(
-                                    this.downloadUris[this.DownloadIds[2].Key], this.downloadUris[this.DownloadIds[0].Key],
-                                    this.downloadUris[this.DownloadIds[1].Key]));
+                                    this.downloadUris[this.DownloadIds[1].Key], this.downloadUris[this.DownloadIds[0].Key],
+                                    this.downloadUris[this.DownloadIds[2].Key]));
                             }
                         }
 

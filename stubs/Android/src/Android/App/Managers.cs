@@ -8,6 +8,7 @@ namespace Android.App
 {
     public class DownloadManager : Java.Lang.Object
     {
+        public const string ColumnId = "_id";
         public const string ColumnLocalUri = "local_uri";
         public const string ColumnStatus = "status";
         public const string ExtraDownloadId = "extra_download_id";

@@ -23,6 +23,8 @@ namespace AndroidX.Fragment.App
 
         public bool Cancelable { get; set; } = true;
 
+        public bool ShowsDialog { get; set; } = true;
+
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
@@ -47,6 +49,8 @@ namespace AndroidX.Fragment.App
 
         internal override View PerformCreateView(ViewGroup container)
         {
+            if (!ShowsDialog)
+                return base.PerformCreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.SetCancelable(Cancelable);
             Dialog.CancelEvent += (s, e) => OnCancel(Dialog);
