@@ -64,7 +64,8 @@ namespace FenveTro.Android.Views
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            btnClose.Click -= BtnClose_Click;
+            if (btnClose != null)
+                btnClose.Click -= BtnClose_Click;
         }
 
         /// <summary>
