@@ -719,11 +719,18 @@ namespace FenveTro.Android.Views
                 {
                     PopupHelper.ShowLoadingDialog(Activity, "Loading");
 
-                    // The note is sent off the UI thread. Keyboard, focus and dialog changes are
-                    // made back on the UI thread once it finishes, whatever the outcome.
+                    // The note is sent off the UI thread. The dialog is dismissed back on the UI
+                    // thread once it finishes; the field is closed only when the save succeeded.
                     Task.Run(() => viewModel.MeasurementsAddUserNote(etCurrent.Text))
                         .ContinueWith(task => Activity.RunOnUiThread(() =>
                         {
+                            if (task.IsFaulted || viewModel.HasException)
+                            {
+                                PopupHelper.DismissLoadingDialog(Activity);
+                                PopupHelper.ShowAlertDialog(Activity, "", GetString(Resource.String.err_connecting), "OK", null);
+                                return;
+                            }
+
                             // Hide the keyboard and clear focus.
                             LayoutMethods.HideSoftInput(Activity, null);
                             etCurrent.Enabled = false;
@@ -814,10 +821,14 @@ namespace FenveTro.Android.Views
                         if (top < 0)
                         {
                             btnSliderBig.Layout(btnSliderBig.Left, 0, btnSliderBig.LayoutParameters.Width, btnSliderBig.Bottom);
+
+                            btnSliderBig.Text = "10";
                         }
                         else if (bottom > height)
                         {
                             btnSliderBig.Layout(btnSliderBig.Left, flBigSlide.LayoutParameters.Height - btnSliderBig.LayoutParameters.Height, btnSliderBig.Right, flBigSlide.LayoutParameters.Height);
+
+                            btnSliderBig.Text = "0";
                         }
                         else
                         {
