@@ -78,6 +78,7 @@ namespace FenveTro.Android.Views
         private RelativeLayout confirmLayout, calLayout, relativeLayout1;
         private static DateTime StartTime { get; set; }
         private readonly List<int> heartRateArray = new List<int>();
+        private ObservableSensorListener observableSensorListener;
         bool showPause = true;
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -154,7 +155,7 @@ namespace FenveTro.Android.Views
                 {
                     var sensorManager = SensorManager.FromContext(this);
                     var stepCounterSensor = sensorManager.GetDefaultSensor(SensorType.LinearAcceleration);
-                    var observableSensorListener = new ObservableSensorListener(sensorManager);
+                    observableSensorListener = new ObservableSensorListener(sensorManager);
                     sensorManager.RegisterListener(observableSensorListener, stepCounterSensor, SensorDelay.Normal);
                     var observable = observableSensorListener.Buffer(8, 1).Select(xs => xs.Average());
                     // An already-connected monitor is handled as if it had just connected, so
@@ -174,7 +175,7 @@ namespace FenveTro.Android.Views
         }
         /// <summary>
         /// Click and Bluetooth handlers are attached here and detached in OnPause (Bluetooth in
-        /// OnDestroy), so each resume adds the Bluetooth handlers again.
+        /// OnDestroy); the Bluetooth handlers are detached first so each is attached only once.
         /// </summary>
         protected override void OnResume()
         {
@@ -191,6 +192,9 @@ namespace FenveTro.Android.Views
             }
             try
             {
+                adapter.ScanTimeoutElapsed -= Adapter_ScanTimeoutElapsed;
+                adapter.DeviceConnected -= Adapter_DeviceConnected;
+                adapter.DeviceConnectionLost -= Adapter_DeviceConnectionLost;
                 adapter.ScanTimeoutElapsed += Adapter_ScanTimeoutElapsed;
                 adapter.DeviceConnected += Adapter_DeviceConnected;
                 adapter.DeviceConnectionLost += Adapter_DeviceConnectionLost;
@@ -254,6 +258,9 @@ namespace FenveTro.Android.Views
         protected override async void OnDestroy()
         {
             base.OnDestroy();
+
+            observableSensorListener?.Dispose();
+            observableSensorListener = null;
 
             if (timer != null)
             {
@@ -457,6 +464,8 @@ namespace FenveTro.Android.Views
                 txtTitle.Text = GetString(Resource.String.SaveCompleteWorkout);
                 txtTitle.SetTypeface(Session.FontDcc, TypefaceStyle.Normal);
 
+                btnYes.Click -= BtnYes_Click;
+                btnNo.Click -= BtnNo_Click;
                 btnYes.Click += BtnYes_Click;
                 btnNo.Click += BtnNo_Click;
             }
@@ -702,10 +711,8 @@ namespace FenveTro.Android.Views
                                             // The average is captured before the background task
                                             // starts, so later additions to the list do not change
                                             // the value posted.
-                                            Task.Run(() => viewModel.UpdateHeartRate(avg)).ContinueWith(task =>
-                                            {
-                                                heartRateArray.Clear();
-                                            });
+                                            heartRateArray.Clear();
+                                            Task.Run(() => viewModel.UpdateHeartRate(avg));
                                         }
                                     }
                                 });
