@@ -185,6 +185,8 @@ namespace FenveTro.Android.Views
         protected override void OnPause()
         {
             base.OnPause();
+            if (videoView == null)
+                return;
             // Handlers are detached here and attached again in OnResume, so each resume adds
             // exactly one subscription per event.
             btnPlayButton.Click -= BtnPlay_Click;
@@ -202,6 +204,8 @@ namespace FenveTro.Android.Views
         protected override void OnResume()
         {
             base.OnResume();
+            if (videoView == null)
+                return;
             if (!SessionContext.IsAppVersionSupported)
             {
                 TriggerLogout();
@@ -251,7 +255,7 @@ namespace FenveTro.Android.Views
      
 
             // Cleanup Background
-            if (rlMsg.Background != null)
+            if (rlMsg != null && rlMsg.Background != null)
             {
                 rlMsg.Background.Dispose();
                 rlMsg.Background = null;
