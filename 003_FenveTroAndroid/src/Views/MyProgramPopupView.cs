@@ -176,7 +176,7 @@ namespace FenveTro.Android.Views
                     VideoName = SelectedWorkout.Title,
                     Ordinal = SelectedWorkout.Ordinal,
                     UserProgramDays = viewModel.UserProgramModel.ProgramDetails.UserProgramWeeks[viewModel.PresentedWeekNumber].UserProgramDays.FirstOrDefault(),
-                    CreatedOn = viewModel.UserProgramModel.ProgramDetails.UserProgramWeeks[viewModel.PresentedWeekNumber].UserProgramVideosList.FirstOrDefault().CreatedOn,
+                    CreatedOn = viewModel.UserProgramModel.ProgramDetails.UserProgramWeeks[viewModel.PresentedWeekNumber].UserProgramVideosList.FirstOrDefault()?.CreatedOn ?? default,
                 };
 
                 this.RunOnUiThread(() =>
