@@ -89,6 +89,7 @@ namespace FenveTro.Android.Views
 
             if (!SessionContext.IsAppVersionSupported)
             {
+                PopupHelper.DismissLoadingDialog(this);
                 TriggerLogout(); // ensure logout triggered
                 Finish();
                 return;
@@ -118,11 +119,15 @@ namespace FenveTro.Android.Views
             if (viewModel.UserProgramModel is { IsProgramCompleted: true })
             {
                 SecurityContext.IsProgramFinished = true;
+                PopupHelper.DismissLoadingDialog(this);
                 viewModel.ShowDashboardCommand.Execute();
                 Finish();
+                return;
             }
             else if (DownloadSupport.IsNetworkAvailable(this))
                 RefillMyProgram();
+            else
+                PopupHelper.DismissLoadingDialog(this);
             // Runs even on the network-less path, where the weeks are not built.
             ShowInfoDialog();
         }
