@@ -157,7 +157,7 @@ namespace FenveTro.Android.Views
             // the screen's lifetime. They are released in OnDestroy.
             token = messenger.SubscribeOnMainThread<HasEatenMessage>(HasEatenChange);
             token2 = messenger.SubscribeOnMainThread<CloseSessionMessage>(CloseThis);
-            viewModel.EatingPlanName = SessionContext.UserCurrentNutritionPlan.EatingPlanName;
+            viewModel.EatingPlanName = SessionContext.UserCurrentNutritionPlan?.EatingPlanName;
             SetNextPreviousButtonsVisibility();
             
             PopupHelper.ShowLoadingDialog(this, "Loading");
