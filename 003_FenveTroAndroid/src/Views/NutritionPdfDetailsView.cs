@@ -220,8 +220,9 @@ namespace FenveTro.Android.Views
             messenger.Publish(new DetailOpenedMessage(this, false));
             builderLoading?.Dispose();
             loadingViewAnim?.Dispose();
-            rootLayout.Background.Dispose();
-            rootLayout.Background = null;
+            rootLayout?.Background?.Dispose();
+            if (rootLayout != null)
+                rootLayout.Background = null;
             errorDialog?.Dispose();
         }
 
@@ -414,7 +415,7 @@ namespace FenveTro.Android.Views
         public override bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
         {
             if (!ivPdf.HasFocus && !svPdf.HasFocus)
-                return false;
+                return base.OnKeyDown(keyCode, e);
             switch (keyCode)
             {
                 case Keycode.DpadRight:
