@@ -770,6 +770,8 @@ namespace FenveTro.Android.Views
             } else
             {
                 currentTab = 2;
+                if (previousClickedTab == tabmyfavorites)
+                    GetFavoriteRecipes();
                 Tab_Click(tabmyfavorites, null);
             }
         }
@@ -799,13 +801,13 @@ namespace FenveTro.Android.Views
 			// The local flag is flipped only after the service call succeeds, so a failed call
 			// leaves the heart unchanged.
 			recipe.HasLiked = !recipe.HasLiked;
-			nutritionRecipesAdapter.NotifyDataSetChanged();
+			(currentTab == 2 ? favoriterecipes : recipes).GetAdapter()?.NotifyDataSetChanged();
 
             // On the favourites tab, unliking a recipe removes it from the list right away.
             if (currentTab == 2)
             {
                 viewModel.NutritionNewestRecipeModels.RemoveAt(position);
-                nutritionRecipesAdapter.NotifyDataSetChanged();
+                favoriterecipes.GetAdapter()?.NotifyDataSetChanged();
             }
         }
         #endregion
