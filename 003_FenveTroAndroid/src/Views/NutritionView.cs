@@ -80,6 +80,7 @@ namespace FenveTro.Android.Views
                     await VM.Logout();
                     SecurityContext.Clear();
                     Finish();
+                    return;
                 }
 
                 imgWorkoutHeader = FindViewById<ImageView>(Resource.Id.headerImageView);
