@@ -368,13 +368,13 @@ namespace FenveTro.Android.Views
                 // Setting the other box fires this handler again for that box. The value it writes
                 // agrees with this one, so the recursion ends after one extra call.
                 cbR.Checked = !cbPg.Checked;
-                cUri = Session.ParseUri(viewModel.PrefResult.PgRatedVideo.MobileVideoUrl);
+                cUri = Session.ParseUri(cbPg.Checked ? viewModel.PrefResult.PgRatedVideo.MobileVideoUrl : viewModel.PrefResult.NonPgRatedVideo.MobileVideoUrl);
             }
             else if (c == cbR)
             {
                 viewModel.PrefResult.PgRating = !cbR.Checked;
                 cbPg.Checked = !cbR.Checked;
-                cUri = Session.ParseUri(viewModel.PrefResult.NonPgRatedVideo.MobileVideoUrl);
+                cUri = Session.ParseUri(cbR.Checked ? viewModel.PrefResult.NonPgRatedVideo.MobileVideoUrl : viewModel.PrefResult.PgRatedVideo.MobileVideoUrl);
             }
             // The player is rebuilt only when the rating actually points at another clip. The
             // check that fires on the paired checkbox finds the same Uri and skips a second
@@ -540,6 +540,9 @@ namespace FenveTro.Android.Views
         {
             await Task.Run(() => viewModel.GetPreferences());
             DisplayUI();
+            if (viewModel.PrefResult != null)
+                calendarPreferencesValue = viewModel.PrefResult.IsReminderOnAndroid;
+            btnSave.Enabled = false;
         }
 
         IMediaSource GetMediaSource()
@@ -578,14 +581,13 @@ namespace FenveTro.Android.Views
 
         void PreparePlayer()
         {
-            var videoTrackSelectionFactory = new AdaptiveTrackSelection.Factory();
-            trackSelector = new DefaultTrackSelector(this, videoTrackSelectionFactory);
-            trackSelector.SetParameters(new DefaultTrackSelector.ParametersBuilder(this));
-
             // The player and controller are created together, only when no controller exists.
             // Later calls reuse the same player and only prepare a new media source.
             if (prefencesMediaController == null)
             {
+                var videoTrackSelectionFactory = new AdaptiveTrackSelection.Factory();
+                trackSelector = new DefaultTrackSelector(this, videoTrackSelectionFactory);
+                trackSelector.SetParameters(new DefaultTrackSelector.ParametersBuilder(this));
                 simpleExoPlayer = new SimpleExoPlayer.Builder(this).SetTrackSelector(trackSelector).Build();
                 prefencesMediaController = new ExoMediaController(this, frRoot, simpleExoPlayer, playerView);
             }
@@ -607,14 +609,14 @@ namespace FenveTro.Android.Views
         void ReleasePlayer()
         {
             // The position is read before Release so that PreparePlayer can seek back to it. The
-            // unconditional access assumes a player exists whenever the activity pauses.
-            playerPosition = simpleExoPlayer.CurrentPosition;
+            // last saved position is kept when no player exists.
+            playerPosition = simpleExoPlayer?.CurrentPosition ?? playerPosition;
             simpleExoPlayer?.Release();
             simpleExoPlayer = null;
 
-            prefencesMediaController.AbandonAudio();
-            prefencesMediaController.RemoveListeners();
-            prefencesMediaController.CloseFullScreenPreferencesDialogView();
+            prefencesMediaController?.AbandonAudio();
+            prefencesMediaController?.RemoveListeners();
+            prefencesMediaController?.CloseFullScreenPreferencesDialogView();
             prefencesMediaController = null;
         }
 
