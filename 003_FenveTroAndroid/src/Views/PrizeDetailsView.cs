@@ -110,21 +110,46 @@ namespace FenveTro.Android.Views
                 btnLeaderboard.Click += BtnLeaderboard_Click;
 
             }
-            // Handlers are attached once in OnCreate but removed in OnPause and never re-added, so
-            // after a pause and resume these controls stop responding.
+            // Handlers are attached here, removed in OnPause and attached again in OnResume.
             spinLayout.Click += SpinLayout_Click;
             spinnerSize.ItemSelected += SpinnerState_ItemSelected;
             btnRedeem.Click += BtnRedeem_Click;
             btnClose.Click += BtnClose_Click;
             btnNotifyMe.Click += BtnNotifyMe_ClickAsync;
+            handlersAttached = true;
             // UpdateUi dismisses the loading dialog shown before the fetch, including when the
             // prize is null.
             UpdateUi();
         }
 
+        bool handlersAttached;
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (handlersAttached || spinLayout == null)
+                return;
+            if (btnStats != null)
+            {
+                btnStats.Click += btnStats_Click;
+                btnMsr.Click += btnMsr_Click;
+                btnProgPic.Click += btnProgPic_Click;
+                btnAchi.Click += btnAchi_Click;
+                btnLeaderboard.Click += BtnLeaderboard_Click;
+            }
+            spinLayout.Click += SpinLayout_Click;
+            spinnerSize.ItemSelected += SpinnerState_ItemSelected;
+            btnRedeem.Click += BtnRedeem_Click;
+            btnClose.Click += BtnClose_Click;
+            btnNotifyMe.Click += BtnNotifyMe_ClickAsync;
+            handlersAttached = true;
+        }
+
         protected override void OnPause()
         {
             base.OnPause();
+            if (!handlersAttached)
+                return;
             if (btnStats != null)
             {
                 btnStats.Click -= btnStats_Click;
@@ -139,6 +164,7 @@ namespace FenveTro.Android.Views
             btnRedeem.Click -= BtnRedeem_Click;
             btnClose.Click -= BtnClose_Click;
             btnNotifyMe.Click -= BtnNotifyMe_ClickAsync;
+            handlersAttached = false;
         }
 
         private void btnAchi_Click(object? sender, EventArgs e)
