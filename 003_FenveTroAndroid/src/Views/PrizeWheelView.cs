@@ -308,6 +308,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         void OnSwipeUp(float velocityY)
         {
+            if (!SessionContext.PrwhPointAngle.HasValue) return;
             ivSpinIcon.Enabled = false;
             int increment = 360;
             int duration = 4000;
@@ -359,6 +360,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         void OnSwipeDown(float velocityY)
         {
+            if (!SessionContext.PrwhPointAngle.HasValue) return;
             skipButton.Visibility = ViewStates.Invisible;
             ivSpinIcon.Enabled = false;
             int increment = 360;
