@@ -214,11 +214,12 @@ namespace FenveTro.Android.Views
                     PopupHelper.ShowRecommendVersionDialog(this);
                 }
 
-                // Only an error message is shown here. Execution continues, and the next access to
-                // ProgressPics.AllPositionPictures throws when ProgressPics is null.
+                // An error message is shown here, and the rest of the setup is skipped when
+                // ProgressPics is null.
                 if (vm.ProgressPics == null)
                 {
                     ErrorHandling.ShowErrorMessage("ProgressPics", this, true);
+                    return;
                 }
                 // A failed expectation logs the user out and closes the screen. The code below
                 // still runs during this same call.
@@ -727,11 +728,21 @@ namespace FenveTro.Android.Views
 
             if (c == null) return null;
 
-            if (c.MoveToFirst())
+            try
             {
-                path = c.GetString(c.GetColumnIndexOrThrow("_data"));
+                if (c.MoveToFirst())
+                {
+                    path = c.GetString(c.GetColumnIndexOrThrow("_data"));
+                }
             }
-            c.Close();
+            catch (global::Java.Lang.IllegalArgumentException)
+            {
+                path = null;
+            }
+            finally
+            {
+                c.Close();
+            }
 
             return path;
         }
@@ -845,13 +856,23 @@ namespace FenveTro.Android.Views
                         dialogFullScreenImage.Show();
 
                     }
+                    else
+                    {
+                        PopupHelper.DismissLoadingDialog(this);
+                    }
 
 
                 }
                 catch (Exception)
                 {
                     dialogFullScreenImage?.Dismiss();
+                    PopupHelper.DismissLoadingDialog(this);
+                    PopupHelper.ShowToast(this, GetString(Resource.String.GenericError), ToastLength.Long);
                 }
+            }
+            else
+            {
+                PopupHelper.DismissLoadingDialog(this);
             }
         }
     }
