@@ -348,7 +348,8 @@ namespace FenveTro.Android.Views
                 }
                 else
                 {
-                    Toast.MakeText(this, loginViewModel.LoginResult.Reason, ToastLength.Long).Show();
+                    PopupHelper.DismissLoadingDialog(this);
+                    Toast.MakeText(this, loginViewModel.LoginResult?.Reason ?? "", ToastLength.Long).Show();
                 }
             }
             else
