@@ -49,6 +49,7 @@ public class ScoreCardView : BaseOActivity
     ValueAnimator valueAnimatorRankTxt;
     ValueAnimator valueForCon;
     ValueAnimator valueForCal;
+    int resumeGeneration;
 
     protected override void OnCreate(Bundle bundle)
     {
@@ -203,6 +204,7 @@ public class ScoreCardView : BaseOActivity
     protected override void OnPause()
     {
         base.OnPause();
+        resumeGeneration++;
 
         if (btnStats != null)
             btnStats.Click -= btnStats_Click;
@@ -219,6 +221,7 @@ public class ScoreCardView : BaseOActivity
     protected override async void OnResume()
     {
         base.OnResume();
+        int resumeId = ++resumeGeneration;
 
         // GetPoints runs off the UI thread; everything after this await depends on vm.Scores and
         // vm.HasException being filled in by it, and the loading dialog from OnCreate stays up
@@ -275,6 +278,9 @@ public class ScoreCardView : BaseOActivity
 
         // Handlers are attached on every resume and detached in OnPause; keeping both sides in
         // step stops a second subscription from opening the next screen twice per tap.
+        if (resumeId != resumeGeneration)
+            return;
+
         if (btnStats != null)
         {
             btnStats.Click += btnStats_Click;
