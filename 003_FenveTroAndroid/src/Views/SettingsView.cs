@@ -324,6 +324,7 @@ namespace FenveTro.Android.Views
             {
                 case MotionEventActions.Down:
                     _viewX = e.Event.GetX();
+                    newLimitTouch = databaseService.GetItem<DownloadLimit>().Limit;
                     break;
                 case MotionEventActions.Move:
                     // RawX is a screen coordinate. Subtracting the finger's offset inside the
