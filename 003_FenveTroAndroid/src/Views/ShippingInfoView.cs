@@ -182,6 +182,10 @@ namespace FenveTro.Android.Views
                 btnLeaderboard.Click += BtnLeaderboard_Click;
             }
 
+            // The views below are not created when OnCreate returned early for a restart.
+            if (spinnerCountry == null)
+                return;
+
             // Handlers are attached here and removed in OnPause, so each resume adds exactly one
             // subscription instead of stacking duplicates.
             spinnerCountry.ItemSelected += SpinnerCountry_ItemSelected;
@@ -211,6 +215,9 @@ namespace FenveTro.Android.Views
                 btnAchi.Click -= btnAchi_Click;
                 btnLeaderboard.Click -= BtnLeaderboard_Click;
             }
+
+            if (spinnerCountry == null)
+                return;
 
             spinnerCountry.ItemSelected -= SpinnerCountry_ItemSelected;
             spinnerState.ItemSelected -= SpinnerState_ItemSelected;
@@ -400,6 +407,8 @@ namespace FenveTro.Android.Views
             else
             {
                 var country = (Country)spinnerCountry.Adapter.GetRawItem(e.Position);
+                if (country == null)
+                    return;
                 
                 if (vm.States.Count > 0 && country != null)
                 {
