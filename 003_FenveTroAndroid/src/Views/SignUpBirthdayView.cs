@@ -198,13 +198,13 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// The picked date is written into the field through PopulateUi, whose text change runs the
+        /// The picked date is written into the field directly, whose text change runs the
         /// same validation and mask as typing.
         /// </summary>
         private void Dialog_OkAction(DateTime dateTime)
         {
             birthDate = dateTime;
-            PopulateUi();
+            et_birthdate.Text = birthDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
         }
 
         private void SetTypefaces()
