@@ -109,6 +109,8 @@ namespace FenveTro.Tests
             device.Tap("btn_next");
             device.Tap("Male");
             device.Tap("btn_next");
+            device.Tap("btn_previous");
+            device.Tap("btn_next");
             device.Tap("tvReferralSources");
             device.Type("numberPicker", "2");
             device.Tap("OK");

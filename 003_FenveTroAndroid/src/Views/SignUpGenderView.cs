@@ -81,9 +81,12 @@ namespace FenveTro.Android.Views
             SetEventHandlers();
             SetTypefaces();
             PopulateUi();
-            // Female is selected and saved on every view creation, so an earlier choice is
-            // overwritten with female (1) each time the step is shown.
-            RlFemale_Click(null, null);
+            // A stored male choice (0) is restored; otherwise female (1) is selected and saved
+            // each time the step is shown.
+            if (SessionContext.RegisterModel.Gender == 0)
+                RlMale_Click(null, null);
+            else
+                RlFemale_Click(null, null);
         }
 
         public override void OnDetach()
