@@ -232,8 +232,10 @@ namespace FenveTro.Android.Views
 
         void RlBtnSwitch_Click(object sender, EventArgs e)
         {
-            // Styles the UI for the value isImperial has on entry, then flips it, so successive
-            // clicks alternate units.
+            // Takes the unit from the tapped button, styles the UI for it, then flips isImperial.
+            isImperial = sender == rlBtnSwitchImperial || sender == tvSwitchImperial;
+            if (!doNotUpdateMeasurement && isImperial == isCurrentUnitImperial)
+                return;
             var isPrevUnitImperial = isImperial;
             // A user click on the switch clears the height and disables Continue; programmatic
             // clicks set doNotUpdateMeasurement to skip this.
@@ -364,11 +366,11 @@ namespace FenveTro.Android.Views
             var twTitle = alertDialog.FindViewById<TextView>(Resources.GetIdentifier("alertTitle", "id", "android"));
             twTitle.Gravity = GravityFlags.Center;
 
-            // Reload the saved height only if a non-zero first part was stored. If a stored value
-            // fails to parse, both parts fall back to 0.
+            // Reload the saved height only if nothing is confirmed yet and a non-zero first part
+            // was stored. If a stored value fails to parse, both parts fall back to 0.
             try
             {
-                if (int.Parse(SessionContext.RegisterModel.HeightMeterFeetPart) != 0)
+                if (npPrevMeasurement0Value == 0 && int.Parse(SessionContext.RegisterModel.HeightMeterFeetPart) != 0)
                 {
                     npPrevMeasurement0Value = int.Parse(SessionContext.RegisterModel.HeightMeterFeetPart);
                     npPrevMeasurement1Value = int.Parse(SessionContext.RegisterModel.HeightCmInchPart);
