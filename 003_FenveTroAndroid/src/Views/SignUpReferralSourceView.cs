@@ -157,8 +157,14 @@ namespace FenveTro.Android.Views
             analyticsService.LogClick("SignupContinueBtn(SignupReferral)", null);
             UpdateUserData();
             // The loading dialog is dismissed on both outcomes, after the await finishes.
-            PopupHelper.ShowLoadingDialog(activity, "Loading");
-            await activity.viewModel.UpdateMissingProfilePropertiesAsync();
+            var registerView = activity;
+            PopupHelper.ShowLoadingDialog(registerView, "Loading");
+            await registerView.viewModel.UpdateMissingProfilePropertiesAsync();
+            if (activity == null)
+            {
+                PopupHelper.DismissLoadingDialog(registerView);
+                return;
+            }
             if (activity.viewModel.HasException)
             {
                 Toast.MakeText(activity, GetString(Resource.String.signuperror), ToastLength.Long).Show();
@@ -214,8 +220,7 @@ namespace FenveTro.Android.Views
 
         private void EtPhone_AfterTextChanged(object sender, global::Android.Text.AfterTextChangedEventArgs e)
         {
-            // Every keystroke also writes the referral id, so referralSourceIds must not be empty
-            // while the phone field is edited.
+            // Every keystroke also writes the referral id when any referral sources exist.
             UpdateUserData();
         }
 
@@ -265,9 +270,12 @@ namespace FenveTro.Android.Views
         {
             // prevSelection starts at 0, so the first source is written even if the user never
             // opens the picker.
-            SessionContext.RegisterModel.ReferralId = referralSourceIds[prevSelection];
+            if (referralSourceIds.Length > 0)
+            {
+                SessionContext.RegisterModel.ReferralId = referralSourceIds[prevSelection];
 
-            activity.viewModel.UserProfileMissingProperties.ReferralId = referralSourceIds[prevSelection];
+                activity.viewModel.UserProfileMissingProperties.ReferralId = referralSourceIds[prevSelection];
+            }
             activity.viewModel.UserProfileMissingProperties.Phone = et_phone.Text;
 
         }
