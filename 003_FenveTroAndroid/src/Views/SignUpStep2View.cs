@@ -159,11 +159,18 @@ namespace FenveTro.Android.Views
             // survive even when the checks fail and the user comes back.
             this.UpdateUserData();
 
-            PopupHelper.ShowLoadingDialog(this.Activity, "Loading");
+            var hostActivity = this.Activity;
+            PopupHelper.ShowLoadingDialog(hostActivity, "Loading");
 
             // The lookup runs on the viewModel before the null check below, so the null test only
             // guards the later uses, not this call.
             var isGrouponUser = await this.activity.viewModel.IsGrouponUser(this.etEmail.Text);
+
+            if (this.activity == null)
+            {
+                PopupHelper.DismissLoadingDialog(hostActivity);
+                return;
+            }
 
             // On a failed lookup the user stays on this step with an alert, and the existing-email
             // check is skipped entirely.
@@ -195,7 +202,8 @@ namespace FenveTro.Android.Views
 
             var emailExits = await this.activity.viewModel.CheckEmailExistAsync(this.etEmail.Text);
 
-            PopupHelper.DismissLoadingDialog(this.Activity);
+            PopupHelper.DismissLoadingDialog(hostActivity);
+            if (this.activity == null) return;
 
             // The toast only reports the error; execution falls through, so a failed check behaves
             // like a non-existing email unless emailExits came back true.
