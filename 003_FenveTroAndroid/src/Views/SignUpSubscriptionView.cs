@@ -145,18 +145,23 @@ namespace FenveTro.Android.Views
 
         private async void SetData()
         {
+            RegisterView host = activity;
             Support.PopupHelper.ShowLoadingDialog(Activity, "Loading");
             try
             {
                 // Runs off the UI thread so the loading dialog can show. An
                 // InvalidOperationException from the product fetch is swallowed, so the list is
                 // still built from whatever RetrievedSignupTiers holds at that point.
-                await Task.Run(() => activity.viewModel.GetProductList(2));
+                await Task.Run(() => host.viewModel.GetProductList(2));
             }
             catch (InvalidOperationException)
             {
             }
-            Support.PopupHelper.DismissLoadingDialog(Activity);
+            Support.PopupHelper.DismissLoadingDialog(host);
+            if (activity == null)
+            {
+                return;
+            }
 
             // The adapter turns a null tier list into an empty one, so a failed fetch gives an
             // empty list instead of a crash.
