@@ -207,6 +207,13 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowRecommendVersionDialog(this);
             }
 
+            btnRestore.Click -= btnRestore_Click;
+            btnDownload.Click -= btnDownload_Click;
+            btnSubs.Click -= btnSubs_Click;
+            btnPref.Click -= btnPref_Click;
+            btnProfile.Click -= btnProfile_Click;
+            btnSupport.Click -= btnSupport_Click;
+            btnBuy.Click -= btnBuy_Click;
             btnRestore.Click += btnRestore_Click;
             btnDownload.Click += btnDownload_Click;
             btnSubs.Click += btnSubs_Click;
@@ -274,14 +281,15 @@ namespace FenveTro.Android.Views
                 // Run off the UI thread; HasUserGiftSubscription is read only after the check
                 // completes.
                 await Task.Run(() => vm.CheckUserPurchasedGiftSubscription(SecurityContext.Email));
-                // No return after Finish, so the checks below still run and may also open the
-                // store page or the tier screen.
+                // A gift subscription goes to the dashboard and closes this screen; the checks
+                // below are skipped.
                 if (vm.HasUserGiftSubscription)
                 {
                     CustomAdapter.SelectedMenu = 0;
                     vm.ShowDashboardCommand.Execute(null);
                     FinishActivity(100);
                     Finish();
+                    return;
                 }
                 // An active Google Play subscription can only be changed in the store, so the
                 // payments page opens; every other case goes to the in-app tier screen.
@@ -354,12 +362,13 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowRecommendVersionDialog(this);
             }
 
-            // No return after Finish, so the rest of the method still runs on a closing activity.
+            // An expectation failure logs the user out and closes the screen without filling it.
             if (SessionContext.HasExpectationFailed)
             {
                 await vm.Logout();
                 SecurityContext.Clear();
                 Finish();
+                return;
             }
             SubscriptionResult result = vm.SubscriptionInfoResult;
             if (result == null)
