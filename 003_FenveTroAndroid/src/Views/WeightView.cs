@@ -446,7 +446,7 @@ namespace FenveTro.Android.Views
 		/// </summary>
 		private void btnYear_Click(object sender, EventArgs e)
 		{
-			plotView.Model.Series.Clear();
+			plotView.Model?.Series.Clear();
 			var chartValues = vm.GetYearlyChartData();
 			var normalPointsSeries = new LineSeries();
 			foreach (MeasurementChartValueModel chartValue in chartValues)
@@ -486,7 +486,7 @@ namespace FenveTro.Android.Views
 
 		private void btnThreeMonths_Click(object sender, EventArgs e)
 		{
-			plotView.Model.Series.Clear();
+			plotView.Model?.Series.Clear();
 
 			var chartValues = vm.GetQuarterlyChartData();
 			var normalPointsSeries = new LineSeries();
@@ -529,7 +529,7 @@ namespace FenveTro.Android.Views
 
 		private void btnToDate_Click(object sender, EventArgs e)
 		{
-			plotView.Model.Series.Clear();
+			plotView.Model?.Series.Clear();
 
 			var chartValues = vm.ChartValues;
 			var normalPointsSeries = new LineSeries();
@@ -789,7 +789,7 @@ namespace FenveTro.Android.Views
 			normalPointsSeries.Color = OxyColor.FromRgb(241, 81, 26);
 			var linear = new LinearAxis();
 			linear.MajorStep = 50;
-			if (!model.IsMetric)
+			if (model == null || !model.IsMetric)
 				linear.Title = "(lbs)";
 			else
 				linear.Title = "(kg)";
