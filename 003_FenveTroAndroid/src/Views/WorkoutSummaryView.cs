@@ -398,6 +398,7 @@ namespace FenveTro.Android.Views
             {
                 await NavigateTo<WorkoutSummaryViewModel>(true);
                 Finish();
+                return;
             }
 
             await Task.Delay(750);
@@ -531,8 +532,11 @@ namespace FenveTro.Android.Views
                 // workout logged without a name is saved as "CUSTOM WORKOUT".
                 if (!string.IsNullOrWhiteSpace(txtWorkoutName.Text))
                 {
-                    SessionContext.CachedWorkout.Name = txtWorkoutName.Text;
-                    SessionContext.CachedWorkout.WorkoutTypeId = null;
+                    if (SessionContext.CachedWorkout.WorkoutTypeId == null || txtWorkoutName.Text != SessionContext.CachedWorkout.Name)
+                    {
+                        SessionContext.CachedWorkout.Name = txtWorkoutName.Text;
+                        SessionContext.CachedWorkout.WorkoutTypeId = null;
+                    }
                     LeaveSummary();
                 }
                 else
