@@ -53,6 +53,7 @@ namespace FenveTro.Android.Views
         /// this screen only while it is in the foreground.
         /// </summary>
         private MvxSubscriptionToken _token3;
+        private MvxSubscriptionToken _ownToken;
         private AlertDialog.Builder builder;
         private CorrectMvxRecyclerView listView;
         private WorkoutsViewModel VM;
@@ -105,6 +106,7 @@ namespace FenveTro.Android.Views
                 _token2 = _messenger.SubscribeOnMainThread<AlertMessage>(RefreshWorkouts, MvxReference.Weak);
                 _token4 = _messenger.SubscribeOnMainThread<CloseSessionMessage>(CloseThis, MvxReference.Weak);
                 _token5 = _messenger.SubscribeOnMainThread<ShowMyProgramPopupMessage>(OnMyProgramPopupOpen, MvxReference.Weak);
+                _ownToken = _token;
 
                 listView = FindViewById<CorrectMvxRecyclerView>(Resource.Id.listYogaVideos);
                 listView.SetLayoutManager(new AndroidX.RecyclerView.Widget.LinearLayoutManager(this) { Orientation = AndroidX.RecyclerView.Widget.RecyclerView.Vertical }); listView.SetScrollContainer(false);
@@ -309,6 +311,8 @@ namespace FenveTro.Android.Views
             catch (Exception e)
             {
                 Console.Write(e.Message);
+                PopupHelper.DismissLoadingDialog(this);
+                ErrorHandling.ShowErrorMessage("Videos", this);
             }
 
         }
@@ -370,18 +374,19 @@ namespace FenveTro.Android.Views
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            // Each token is unsubscribed, disposed and cleared so the next instance's OnCreate
-            // finds nothing stale to remove.
+            // Each token this instance owns is unsubscribed, disposed and cleared so the next
+            // instance's OnCreate finds nothing stale to remove.
             if (_messenger != null)
             {
-                if (_token != null)
+                var ownsTokens = _token != null && _token == _ownToken;
+                if (ownsTokens && _token != null)
                 {
                     _messenger.Unsubscribe<AlertMessage>(_token);
                     _token.Dispose();
                     _token = null;
                 }
 
-                if (_token2 != null)
+                if (ownsTokens && _token2 != null)
                 {
                     _messenger.Unsubscribe<AlertMessage>(_token2);
                     _token2.Dispose();
@@ -395,14 +400,14 @@ namespace FenveTro.Android.Views
                     _token3 = null;
                 }
 
-                if (_token4 != null)
+                if (ownsTokens && _token4 != null)
                 {
                     _messenger.Unsubscribe<CloseSessionMessage>(_token4);
                     _token4.Dispose();
                     _token4 = null;
                 }
 
-                if (_token5 != null)
+                if (ownsTokens && _token5 != null)
                 {
                     _messenger.Unsubscribe<ShowMyProgramPopupMessage>(_token5);
                     _token5.Dispose();
@@ -747,20 +752,17 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// The builder is built only when no dialog exists, so an earlier errorDialog keeps its own
-        /// title and message and the arguments here are ignored.
+        /// A new builder is built on each call, so the dialog always shows the given title and
+        /// message.
         /// </summary>
         private void ShowErrorDialog(string errorTitle, string errorMessage)
         {
-            if (errorDialog == null)
+            errorDialog = new AlertDialog.Builder(this, Resource.Style.AlertDialogTheme);
+            errorDialog.SetTitle(errorTitle);
+            errorDialog.SetMessage(errorMessage);
+            errorDialog.SetPositiveButton("OK", (sender, de) =>
             {
-                errorDialog = new AlertDialog.Builder(this, Resource.Style.AlertDialogTheme);
-                errorDialog.SetTitle(errorTitle);
-                errorDialog.SetMessage(errorMessage);
-                errorDialog.SetPositiveButton("OK", (sender, de) =>
-                {
-                });
-            }
+            });
             if (!this.IsFinishing) RunOnUiThread(() => errorDialog.Show());
         }
 
