@@ -354,6 +354,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
         {
             RunOnUiThread(() =>
             {
+                PopupHelper.DismissLoadingDialog(this);
                 if (result != null)
                 {
                     foreach (var item in vm.SelectedWeek.UserProgramVideosList)
@@ -420,6 +421,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
                 }
                 else
                 {
+                    PopupHelper.DismissLoadingDialog(this);
                     errorDialog = new AlertDialog.Builder(this, Resource.Style.My_ErrorDialog);
                     errorDialog.SetTitle("My Program");
                     errorDialog.SetMessage("Could not save program changes.\nMake sure you are connected to the internet and try again.");
