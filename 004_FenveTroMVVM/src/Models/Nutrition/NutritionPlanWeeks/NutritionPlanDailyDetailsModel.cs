@@ -138,9 +138,9 @@ namespace FenveTro.MVVM.Models.Nutrition.NutritionPlanWeeks
 	        var eatenRecipes = meals
 		        .SelectMany(meal => meal.Recipes.Where(recipe => recipe.HasEaten))
 		        .ToList();
-	        // Flattens the facts of all eaten recipes; a recipe whose NutritionFacts is null would
-	        // throw here.
-	        var nutriFacts = eatenRecipes.SelectMany(r => r.NutritionFacts.Select(nf => nf)).ToList();
+	        // Flattens the facts of all eaten recipes; a recipe whose NutritionFacts is null is
+	        // skipped.
+	        var nutriFacts = eatenRecipes.Where(r => r.NutritionFacts != null).SelectMany(r => r.NutritionFacts.Select(nf => nf)).ToList();
 
 	        decimal eatenProtein = 0;
 	        decimal eatenCarb = 0;
