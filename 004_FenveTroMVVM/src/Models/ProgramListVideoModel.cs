@@ -18,12 +18,13 @@ namespace FenveTro.MVVM.Models
         string videoName;
 
         private bool isEditing = true;
+        private readonly MvxSubscriptionToken detailOpenedToken;
 
         public ProgramListVideoModel()
         {
-            // Each instance subscribes without keeping the token. Under MvvmCross's weak-reference
+            // Each instance keeps its token. Under MvvmCross's weak-reference
             // subscriptions, the handler lives only as long as the token.
-            Mvx.IoCProvider.Resolve<IMvxMessenger>().SubscribeOnMainThread<Messages.DetailOpenedMessage>(OnDetailOpenedMessage);
+            detailOpenedToken = Mvx.IoCProvider.Resolve<IMvxMessenger>().SubscribeOnMainThread<Messages.DetailOpenedMessage>(OnDetailOpenedMessage);
         }
 
 
