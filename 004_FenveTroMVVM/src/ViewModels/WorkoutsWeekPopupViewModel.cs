@@ -108,9 +108,10 @@ namespace FenveTro.MVVM.ViewModels
             get
             {
                 // The filter is rebuilt on every read and is not cached. It matches the search
-                // text against the title or the joined tags, ignoring case. Both Videos and
-                // SearchStringForWorkouts must be set before this is read.
-                videosFiltered = videos.Where(x => x.FormattedTitle.ToLower().Contains(SearchStringForWorkouts.ToLower()) || x.JoinedTags.ToLower().Contains(SearchStringForWorkouts.ToLower())).ToList();
+                // text against the title or the joined tags, ignoring case. Before Videos is set
+                // the list is empty, and an unset search text matches every video.
+                var search = (SearchStringForWorkouts ?? string.Empty).ToLower();
+                videosFiltered = (videos ?? new List<VideoResult>()).Where(x => x.FormattedTitle.ToLower().Contains(search) || x.JoinedTags.ToLower().Contains(search)).ToList();
 
                 return videosFiltered;
             }
