@@ -135,6 +135,17 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task The_details_of_a_workout_that_is_not_the_users_are_an_error()
+        {
+            await app.SignUpSubscriberAsync();
+            var vm = new StatsViewModel();
+
+            await vm.WorkoutStats(int.MaxValue);
+
+            Assert.True(vm.HasException);
+        }
+
+        [Fact]
         public async Task The_stats_filter_keeps_custom_or_the_apps_workouts()
         {
             var user = await app.SignUpSubscriberAsync();

@@ -222,9 +222,9 @@ namespace FenveTro.MVVM.ViewModels
                                     break;
                             }
                         }
-                        // This throws InvalidOperationException when filter is null. The outer
-                        // catch then sets HasException and StatusCode -1 without assigning Model.
-                        result.Filter = filter.Value;
+                        // Filter is assigned only when a filter value was given.
+                        if (filter.HasValue)
+                            result.Filter = filter.Value;
 
                         Model = result;
                     }
@@ -252,7 +252,7 @@ namespace FenveTro.MVVM.ViewModels
         }
 
         /// <summary>
-        /// On a non-OK status this returns with HasException still false, and WorkoutModel keeps
+        /// On a non-OK status this sets HasException and ErrorResponse, and WorkoutModel keeps
         /// its previous value.
         /// </summary>
         public async Task WorkoutStats(int workoutId)
@@ -273,6 +273,8 @@ namespace FenveTro.MVVM.ViewModels
                     if (requestMessage.StatusCode != HttpStatusCode.OK)
                     {
                         var errorResponse = requestMessage.Content.ReadAsStringAsync().Result;
+                        ErrorResponse = errorResponse;
+                        HasException = true;
                         return;
                     }
 
