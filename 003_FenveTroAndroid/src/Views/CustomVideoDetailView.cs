@@ -367,7 +367,7 @@ namespace FenveTro.Android.Views
                 // Code 0 is the Bluetooth permission request made from OnCreate.
                 case 0:
                     {
-                        var allGranted = grantResults.All(grantResult => grantResult == Permission.Granted);
+                        var allGranted = grantResults.Length > 0 && grantResults.All(grantResult => grantResult == Permission.Granted);
 
                         if (allGranted)
                         {
