@@ -768,6 +768,13 @@ namespace FenveTro.Android.Views
                     Task.Run(() => viewModel.MeasurementsAddUserNote(etCurrent.Text))
                         .ContinueWith(task => Activity.RunOnUiThread(() =>
                         {
+                            if (task.IsFaulted || viewModel.HasException)
+                            {
+                                PopupHelper.DismissLoadingDialog(Activity);
+                                PopupHelper.ShowAlertDialog(Activity, "", GetString(Resource.String.err_connecting), "OK", null);
+                                return;
+                            }
+
                             etCurrent.Enabled = false;
                             PopupHelper.DismissLoadingDialog(Activity);
                         }));
