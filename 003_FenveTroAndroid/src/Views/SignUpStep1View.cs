@@ -279,7 +279,13 @@ namespace FenveTro.Android.Views
             {
                 analyticsService.LogClick("SignupContinueBtn(SignupFirstStep)", null);
                 UpdateUserData();
+                var registerView = activity;
                 await activity.DoSignUp();
+                if (activity == null)
+                {
+                    PopupHelper.DismissLoadingDialog(registerView);
+                    return;
+                }
 
                 if(activity.viewModel.HasRegisterException)
                 {
@@ -294,6 +300,11 @@ namespace FenveTro.Android.Views
                     // Sign-in runs only after registration succeeds, using the values just copied
                     // into RegisterModel.
                     await activity.DoSignIn();
+                    if (activity == null)
+                    {
+                        PopupHelper.DismissLoadingDialog(registerView);
+                        return;
+                    }
 
                     if (activity.loginViewModel.HasException)
                     {
