@@ -21,7 +21,7 @@ namespace FenveTro.Tests
 {
     /// <summary>
     /// The services the view models resolve, registered as the app's setup does (a database in a
-    /// temp folder; 003's JSON converter), and a fresh back end that ServicesConfiguration points at.
+    /// temp folder; FenveTro.Android's JSON converter), and a fresh back end that ServicesConfiguration points at.
     /// </summary>
     public sealed class TestApp : IDisposable
     {

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.App.Backup, Android.Annotation, Android.Preferences and
-// Android.Views.TextClassifiers namespaces, and Android.Runtime.PreserveAttribute: 003 names the namespaces in usings
+// Android.Views.TextClassifiers namespaces, and Android.Runtime.PreserveAttribute: FenveTro.Android names the namespaces in usings
 // only, so each gets one type of the namespace.
 namespace Android.App.Backup
 {

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Resource: the framework's resource ids (android.R) that 003 names.
+// Stand-in for Mono.Android's Android.Resource: the framework's resource ids (android.R) that FenveTro.Android names.
 namespace Android
 {
     public sealed class Resource

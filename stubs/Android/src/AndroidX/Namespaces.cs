@@ -1,4 +1,4 @@
-// Stand-in for the AndroidX.Lifecycle, AndroidX.Work, AndroidX.Core.Graphics and AndroidX.Core.Util namespaces: 003
+// Stand-in for the AndroidX.Lifecycle, AndroidX.Work, AndroidX.Core.Graphics and AndroidX.Core.Util namespaces: FenveTro.Android
 // names them in usings only, so each gets one type of the namespace.
 namespace AndroidX.Lifecycle
 {

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Java.Net and Java.Text namespaces: 003 names them in usings only, so each gets one
+// Stand-in for Mono.Android's Java.Net and Java.Text namespaces: FenveTro.Android names them in usings only, so each gets one
 // type of the namespace.
 namespace Java.Net
 {

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross's binding namespace root (MvvmCross.Binding): 004 imports the namespace;
+// Stand-in for MvvmCross's binding namespace root (MvvmCross.Binding): FenveTro.MVVM imports the namespace;
 // no code reads a member of it yet.
 namespace MvvmCross.Binding
 {

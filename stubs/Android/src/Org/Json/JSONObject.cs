@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Org.Json namespace: 003 names it in a using only, so it gets one type of the namespace.
+// Stand-in for Mono.Android's Org.Json namespace: FenveTro.Android names it in a using only, so it gets one type of the namespace.
 namespace Org.Json
 {
     public class JSONObject : Java.Lang.Object

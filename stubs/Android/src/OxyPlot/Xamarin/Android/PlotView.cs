@@ -24,7 +24,7 @@ namespace OxyPlot.Xamarin.Android
 
 namespace OxyPlot.Xamarin.Android.Controls
 {
-    /// <summary>Names the namespace, which 003 imports without using a type of it.</summary>
+    /// <summary>Names the namespace, which FenveTro.Android imports without using a type of it.</summary>
     internal static class NamespaceMarker
     {
     }
