@@ -9,8 +9,8 @@ namespace FenveTro.Android
         /// <summary>
         /// Row heights per layout size; index is layoutSize - 1.
         /// </summary>
-        static readonly int[] cvtn = { 270, 220 };
-        static readonly int[] pp = {300, 150};
+        static readonly int[] rowHeightByLayoutSize = { 270, 220 };
+        static readonly int[] pictureRowHeightByLayoutSize = {300, 150};
         public static int Convert(object value, int layoutSize)
         {
             // Only layoutSize 1 or 2 is accepted, which keeps the array index in range. Example: 3
@@ -20,19 +20,19 @@ namespace FenveTro.Android
             var arr = value as System.Collections.ObjectModel.ObservableCollection<CategorizedVideoResult>;
             if (arr != null)
             {
-                height = arr.Count * cvtn[layoutSize - 1];
+                height = arr.Count * rowHeightByLayoutSize[layoutSize - 1];
             } else
             {
                 var arr_ = value as System.Collections.ObjectModel.ObservableCollection<TaggedNutritionModel>;
                 if (arr_ != null)
                 {
-                    height = arr_.Count * cvtn[layoutSize - 1];
+                    height = arr_.Count * rowHeightByLayoutSize[layoutSize - 1];
                 } else
                 {
                     var arr__ = value as System.Collections.ObjectModel.ObservableCollection<PositionPictureModel>;
                     if(arr__ != null)
                     {
-                        height = arr__.Count * pp[layoutSize - 1];
+                        height = arr__.Count * pictureRowHeightByLayoutSize[layoutSize - 1];
                     }
                 }
             }            

@@ -16,11 +16,11 @@ namespace FenveTro.Android
             var task = (MVVM.Models.MyProgram.UserProgramVideos)parameter;
             var day = (int)value;
             var isWeeklyGuide = task.IsWeeklyGuide;
-            var cretedOn = task.CreatedOn;
+            var createdOn = task.CreatedOn;
             var currentDate = DateTime.Now;
             var dayNumber = task.DayNumber;
-            var datediff = (currentDate.Date - cretedOn.Date).Days;
-            var dayWeek = ((int)datediff) % 7 + ((int)cretedOn.DayOfWeek);
+            var datediff = (currentDate.Date - createdOn.Date).Days;
+            var dayWeek = ((int)datediff) % 7 + ((int)createdOn.DayOfWeek);
             var dayOfWeek = dayWeek % 7;
             var weekNumber = (int)(datediff / 7) + 1;
             if (dayWeek > 6)

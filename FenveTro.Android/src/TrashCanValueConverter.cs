@@ -20,10 +20,10 @@ namespace FenveTro.Android
         {
             var isAfterToday = (bool)value;
             var task = (UserProgramVideos)parameter;
-            var cretedOn = task.CreatedOn;
+            var createdOn = task.CreatedOn;
             var currentDate = DateTime.Now;
-            var datediff = (currentDate.Date - cretedOn.Date).Days;
-            var dayWeek = ((int)datediff) % 7 + ((int)cretedOn.DayOfWeek);
+            var datediff = (currentDate.Date - createdOn.Date).Days;
+            var dayWeek = ((int)datediff) % 7 + ((int)createdOn.DayOfWeek);
             var dayOfWeek = dayWeek % 7;
             var weekNumber = (int)(datediff / 7) + 1;
             if (dayWeek > 6)

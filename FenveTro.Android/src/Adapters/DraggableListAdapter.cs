@@ -426,8 +426,8 @@ namespace FenveTro.Android.Adapters
             }
             await Task.Run(() =>
             {
-                var editModle = popupWeekViewModel.SaveWeek();
-                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new FenveTro.MVVM.Messages.ProcessCalendarDragDropMessage(this, editModle));
+                var weekEditModel = popupWeekViewModel.SaveWeek();
+                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new FenveTro.MVVM.Messages.ProcessCalendarDragDropMessage(this, weekEditModel));
             });
         }
 

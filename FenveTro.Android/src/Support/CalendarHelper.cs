@@ -171,7 +171,7 @@ namespace FenveTro.Android.Support
         {
             if (SessionContext.CanAccessCalendar)
             {
-                var allEvetns = DBService.GetItems<CalendarEvent>();
+                var allEvents = DBService.GetItems<CalendarEvent>();
                 CalendarEvent localEvent = null;
 
                 ProgramForReminderModel programWeeks = new ProgramForReminderModel();
@@ -192,7 +192,7 @@ namespace FenveTro.Android.Support
                             defaultCalendar = calendar;
                         }
 
-                        foreach (CalendarEvent localWorkout in allEvetns)
+                        foreach (CalendarEvent localWorkout in allEvents)
                         {
                             foreach (var week in programWeeks.UserProgramWeeks)
                             {
@@ -230,7 +230,7 @@ namespace FenveTro.Android.Support
                                 // localEvent keeps its value from the previous workout unless this
                                 // loop sets it. With no stored events, it keeps the value left by
                                 // the first pass.
-                                foreach (CalendarEvent localWorkout in allEvetns)
+                                foreach (CalendarEvent localWorkout in allEvents)
                                 {
                                     localEvent = DBService.GetItem<CalendarEvent>(x => localWorkout.WeekId == workout.WeekId && localWorkout.UserProgramVideoId == workout.Id && localWorkout.Day == workout.Day);
                                     if (localEvent != null) break;

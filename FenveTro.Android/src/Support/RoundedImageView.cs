@@ -72,7 +72,7 @@ namespace FenveTro.Android.Support
         {
             try
             {
-                Bitmap sbmp;
+                Bitmap scaledBitmap;
                 if (bmp.Width != radius || bmp.Height != radius)
                 {
                     float smallest = System.Math.Min(bmp.Width, bmp.Height);
@@ -80,11 +80,11 @@ namespace FenveTro.Android.Support
                     // scales it to 200 by 100. The drawn rectangle then takes its top-left 100 by
                     // 100 part.
                     float factor = smallest / radius;
-                    sbmp = Bitmap.CreateScaledBitmap(bmp, (int)(bmp.Width / factor), (int)(bmp.Height / factor), false);
+                    scaledBitmap = Bitmap.CreateScaledBitmap(bmp, (int)(bmp.Width / factor), (int)(bmp.Height / factor), false);
                 }
                 else
                 {
-                    sbmp = bmp;
+                    scaledBitmap = bmp;
                 }
                 var output = Bitmap.CreateBitmap(radius, radius,
                  Bitmap.Config.Argb8888);
@@ -103,7 +103,7 @@ namespace FenveTro.Android.Support
                 // SrcIn keeps the bitmap pixels only where the circle was drawn, which is what
                 // produces the round crop.
                 paint.SetXfermode(new PorterDuffXfermode(PorterDuff.Mode.SrcIn));
-                canvas.DrawBitmap(sbmp, rect, rect, paint);
+                canvas.DrawBitmap(scaledBitmap, rect, rect, paint);
                 return output;
             }
             catch (Exception ex)

@@ -114,8 +114,8 @@ namespace FenveTro.Android.Views
         public static Bitmap bmpProfileCroppedBig;
         protected bool doSkipProcessDeepLinking = false;
         protected IDatabaseService databaseService;
-        protected IAnalyticsService xc;
-        protected BaseViewModel xd;
+        protected IAnalyticsService analyticsService;
+        protected BaseViewModel baseViewModel;
 
         private bool isSideMenuAvailable = false;
         /// <summary>
@@ -177,9 +177,9 @@ namespace FenveTro.Android.Views
             // ProcessDeepLinking at the end of OnCreate then acts on it.
             CheckDeepLinkingContent();
 
-            this.xc = Mvx.IoCProvider.Resolve<IAnalyticsService>();
-            this.xd = new BaseViewModel();
-            this.databaseService = xd.DBService;
+            this.analyticsService = Mvx.IoCProvider.Resolve<IAnalyticsService>();
+            this.baseViewModel = new BaseViewModel();
+            this.databaseService = baseViewModel.DBService;
 
             // Applied after the edge-to-edge setup. AdjustPan pans the window instead of resizing
             // it, so a fullscreen layout keeps its size when the keyboard opens.
@@ -328,7 +328,7 @@ namespace FenveTro.Android.Views
         {
             // With doFinish left true, this activity closes after navigation, so screens reached
             // from the menu do not pile up on the back stack.
-            await xd.NavigationService.Navigate<TViewModel>();
+            await baseViewModel.NavigationService.Navigate<TViewModel>();
             if (doFinish)
             {
                 Finish();
@@ -337,7 +337,7 @@ namespace FenveTro.Android.Views
 
         public async Task Close(IMvxViewModel viewModelToClose)
         {
-            await xd.NavigationService.Close(viewModelToClose);
+            await baseViewModel.NavigationService.Close(viewModelToClose);
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace FenveTro.Android.Views
 
         private void TvExpired_Click(object sender, EventArgs e)
         {
-            xd.ShowSubscriptionCommand.Execute(null);
+            baseViewModel.ShowSubscriptionCommand.Execute(null);
             this.Finish();
         }
 
@@ -379,13 +379,13 @@ namespace FenveTro.Android.Views
         private void ProcessDeepLinking()
         {
             if (doSkipProcessDeepLinking || SessionContext.DeepLinkingMessageContent == null || SecurityContext.AuthCookie == null) return;
-            if (xd == null) xd = new BaseViewModel();
+            if (baseViewModel == null) baseViewModel = new BaseViewModel();
             //For navigation via deeplink that go to dashboard.
             if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("dashboard"))
             {
                 SessionContext.DeepLinkingMessageContent = null;
                 CustomAdapter.SelectedMenu = 0;
-                xd.ShowDashboardCommand.Execute(null);
+                baseViewModel.ShowDashboardCommand.Execute(null);
             }
             //For navigation via deeplink that go to workouts.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("workouts"))
@@ -397,14 +397,14 @@ namespace FenveTro.Android.Views
                     PopupHelper.ShowLoadingDialog(this, GetString(Resource.String.dashboard));
 
                     CustomAdapter.SelectedMenu = 0;
-                    xd.ShowDashboardCommand.Execute(null);
+                    baseViewModel.ShowDashboardCommand.Execute(null);
                 }
                 else
                 {
                     PopupHelper.ShowLoadingDialog(this, "Workouts loading...");
 
                     CustomAdapter.SelectedMenu = 2;
-                    xd.ShowWorkoutCommand.Execute(null);
+                    baseViewModel.ShowWorkoutCommand.Execute(null);
                 }
             }
             //For navigation via deeplink that go to scorecard.
@@ -413,7 +413,7 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowLoadingDialog(this, GetString(Resource.String.tracker));
 
                 CustomAdapter.SelectedMenu = 3;
-                xd.ShowScorecard.Execute(null);
+                baseViewModel.ShowScorecard.Execute(null);
             }
 
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("settings"))
@@ -421,7 +421,7 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowLoadingDialog(this, GetString(Resource.String.settings));
 
                 CustomAdapter.SelectedMenu = 9;
-                xd.ShowSettingsCommand.Execute(null);
+                baseViewModel.ShowSettingsCommand.Execute(null);
             }
             //For navigation via deeplink that go to nutritions.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("nutritions"))
@@ -431,9 +431,9 @@ namespace FenveTro.Android.Views
                 CustomAdapter.SelectedMenu = 5;
                 // A link to a content type and id is handled by the nutrition library (NutritionView).
                 if (SessionContext.DeepLinkingMessageContent.ContentType != null)
-                    xd.NavigationService.Navigate<NutritionViewModel>();
+                    baseViewModel.NavigationService.Navigate<NutritionViewModel>();
                 else
-                    xd.ShowNutritionPlanSelectionCommand.Execute(null);
+                    baseViewModel.ShowNutritionPlanSelectionCommand.Execute(null);
             }
             //For navigation via deeplink that go to priveren.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("priveren"))
@@ -441,7 +441,7 @@ namespace FenveTro.Android.Views
                 PopupHelper.ShowLoadingDialog(this, GetString(Resource.String.ddp_tv));
 
                 CustomAdapter.SelectedMenu = 7;
-                xd.ShowPriverenCommand.Execute(null);
+                baseViewModel.ShowPriverenCommand.Execute(null);
             }
             //For navigation via deeplink that go to userguide.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("userguide"))
@@ -450,7 +450,7 @@ namespace FenveTro.Android.Views
 
                 CustomAdapter.SelectedMenu = 4;
                 SessionContext.DeepLinkingMessageContent = null;
-                xd.ShowGuideCommand.Execute(null);
+                baseViewModel.ShowGuideCommand.Execute(null);
             }
             //For navigation via deeplink that go to myprogram.
             else if (SessionContext.DeepLinkingMessageContent.Section.ToLower().Equals("myprogram"))
@@ -459,7 +459,7 @@ namespace FenveTro.Android.Views
 
                 CustomAdapter.SelectedMenu = 1;
                 SessionContext.DeepLinkingMessageContent = null;
-                xd.ShowMyProgramCommand.Execute(null);
+                baseViewModel.ShowMyProgramCommand.Execute(null);
             }
             this.Finish();
         }
@@ -529,20 +529,20 @@ namespace FenveTro.Android.Views
 
         protected async void AddWholeProgramToCalendar()
         {
-            var calendarHelper = new CalendarHelper(xd, this);
+            var calendarHelper = new CalendarHelper(baseViewModel, this);
             await calendarHelper.SelectDefaultCalendar();
         }
 
         protected async void SyncWorkoutsChangesInDashboard()
         {
-            var calendarHelper = new CalendarHelper(xd, this);
+            var calendarHelper = new CalendarHelper(baseViewModel, this);
 
             await calendarHelper.SyncWorkoutsChangesInDashboard();
         }
 
         protected async void AddWorkoutFromProgramToCalendar(ProgramWeekEditModel result)
         {
-            var calendarHelper = new CalendarHelper(xd, this);
+            var calendarHelper = new CalendarHelper(baseViewModel, this);
 
             await calendarHelper.AddWorkoutFromProgramToCalendar(result);
         }
@@ -562,13 +562,13 @@ namespace FenveTro.Android.Views
 
         protected async void RemoveCalendarEventsFromCurrentDate()
         {
-            var calendarHelper = new CalendarHelper(xd, this);
+            var calendarHelper = new CalendarHelper(baseViewModel, this);
             await calendarHelper.RemoveCalendarEventsFromCurrentDate();
         }
 
         protected async void RemoveAllCalendarEventsFromStartingToday()
         {
-            var calendarHelper = new CalendarHelper(xd, this);
+            var calendarHelper = new CalendarHelper(baseViewModel, this);
             await calendarHelper.RemoveAllCalendarEventsFromStartingToday();
         }
 
@@ -662,28 +662,28 @@ namespace FenveTro.Android.Views
             {
                 case SideMenuItem.Dashboard:
                     {
-                        xc.LogScreen("Dashboard");
-                        xd.ShowDashboardCommand.Execute(null);
+                        analyticsService.LogScreen("Dashboard");
+                        baseViewModel.ShowDashboardCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.MyProgram:
                     {
-                        xd.ShowMyProgramCommand.Execute(null);
+                        baseViewModel.ShowMyProgramCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Workouts:
                     {
-                        xd.ShowWorkoutCommand.Execute(null);
+                        baseViewModel.ShowWorkoutCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Tracker:
                     {
-                        xd.ShowScorecard.Execute(null);
+                        baseViewModel.ShowScorecard.Execute(null);
                         break;
                     }
                 case SideMenuItem.UserGuide:
                     {
-                        xd.ShowGuideCommand.Execute(null);
+                        baseViewModel.ShowGuideCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Nutrition:
@@ -693,39 +693,39 @@ namespace FenveTro.Android.Views
                         // Meal types are loaded before the saved plan. The plan decides the
                         // screen: null opens plan selection, otherwise the nutrition dashboard
                         // opens.
-                        await Task.Run(() => xd.GetNutritionMealTypes());
-                        var weeklyPlans = await Task.Run(() => xd.GetUserCurrentNutritionPlan());
+                        await Task.Run(() => baseViewModel.GetNutritionMealTypes());
+                        var weeklyPlans = await Task.Run(() => baseViewModel.GetUserCurrentNutritionPlan());
                         PopupHelper.DismissLoadingDialog(this);
 
                         // Show apropriate Nutrition plan view
                         if (weeklyPlans == null)
                         {
-                            xd.ShowNutritionPlanSelectionCommand.Execute(null);
+                            baseViewModel.ShowNutritionPlanSelectionCommand.Execute(null);
                         }
                         else
                         {
-                            xd.ShowNutritionDashboardCommand.Execute(null);
+                            baseViewModel.ShowNutritionDashboardCommand.Execute(null);
                         }
                         break;
                     }
                 case SideMenuItem.Recipes:
                     {
-                        xd.ShowNutritionAllRecipesCommand.Execute(null);
+                        baseViewModel.ShowNutritionAllRecipesCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.PRIVEREN:
                     {
-                        xd.ShowPriverenCommand.Execute(null);
+                        baseViewModel.ShowPriverenCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Messages:
                     {
-                        xd.ShowMessagesCommand.Execute(null);
+                        baseViewModel.ShowMessagesCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Settings:
                     {
-                        xd.ShowSettingsCommand.Execute(null);
+                        baseViewModel.ShowSettingsCommand.Execute(null);
                         break;
                     }
                 case SideMenuItem.Logout:
@@ -965,7 +965,7 @@ namespace FenveTro.Android.Views
         /// <summary>
         /// Calendar entries are removed while the session is still valid. Both calls are async
         /// void, so they run without being awaited. The program-info flag is reset so the info
-        /// shows again after the next login. xd.Logout runs before SecurityContext.Clear, and
+        /// shows again after the next login. baseViewModel.Logout runs before SecurityContext.Clear, and
         /// FinishAffinity closes every activity in this task.
         /// </summary>
         public async void TriggerLogout()
@@ -999,11 +999,11 @@ namespace FenveTro.Android.Views
                 await databaseService.InsertUpdateItemAsync(preference);
 
             }      
-                await xd.Logout();
+                await baseViewModel.Logout();
 
             SecurityContext.Clear();
 
-            xc.ClearUserPropertiesForFirebase();
+            analyticsService.ClearUserPropertiesForFirebase();
             ActivityCompat.FinishAffinity(this);
         }
 
@@ -1019,7 +1019,7 @@ namespace FenveTro.Android.Views
                 var subscriptionReceiptString = subscriptionReceipt.subscriptionReceiptString;
                 var googlePlayRequest = jsonConverter.DeserializeObject<GooglePlayRequestModel>(subscriptionReceiptString);
 
-                await Task.Run(() => xd.SendGooglePlayReceipt(googlePlayRequest, true));
+                await Task.Run(() => baseViewModel.SendGooglePlayReceipt(googlePlayRequest, true));
             }
         }
 
@@ -1051,7 +1051,7 @@ namespace FenveTro.Android.Views
                             foreach (var item in userWorkouts)
                             {
                                 SessionContext.IsWorkoutSyncStarted = true;
-                                taskList.Add(Task.Run(() => xd.SynchronizeWorkoutData(item)));
+                                taskList.Add(Task.Run(() => baseViewModel.SynchronizeWorkoutData(item)));
                             }
 
                             // ContinueWith also runs when a task faults, so the flag is always
@@ -1104,7 +1104,7 @@ namespace FenveTro.Android.Views
                 // True means the installed version is accepted and the time is recorded. False
                 // either finishes the screen in maintenance mode or shows the update dialog. Any
                 // exception is ignored, so the check is retried after the next create or resume.
-                var result = await Task.Run(() => xd.GetVersionCheckParams(null, Microsoft.Maui.ApplicationModel.AppInfo.VersionString, null));
+                var result = await Task.Run(() => baseViewModel.GetVersionCheckParams(null, Microsoft.Maui.ApplicationModel.AppInfo.VersionString, null));
                 if (result)
                 {
                     SessionContext.LastVersionCheck = DateTime.UtcNow;
@@ -1117,7 +1117,7 @@ namespace FenveTro.Android.Views
                     }
                     else
                     {
-                        PopupHelper.ShowAlertDialog(this, GetString(Resource.String.title_optional_update_app), xd?.ErrorBaseMessage,
+                        PopupHelper.ShowAlertDialog(this, GetString(Resource.String.title_optional_update_app), baseViewModel?.ErrorBaseMessage,
                             GetString(Resource.String.button_update), (sender, de) => { _ = CheckVersion(); },
                             GetString(Resource.String.button_gotosupport), (sender, de) =>
                             {

@@ -109,7 +109,7 @@ namespace FenveTro.Android.Views
 
         private void BtnChange_Click(object sender, System.EventArgs e)
         {
-            xc.LogClick("ProfileSavePasswordButton", null);
+            analyticsService.LogClick("ProfileSavePasswordButton", null);
 
             // Without a network, a toast is shown and the view model is never called.
             if (DownloadSupport.IsNetworkAvailable(this))

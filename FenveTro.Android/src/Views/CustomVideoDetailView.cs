@@ -89,7 +89,7 @@ namespace FenveTro.Android.Views
                 RequestWindowFeature(WindowFeatures.NoTitle);
                 Window.AddFlags(WindowManagerFlags.KeepScreenOn);
                 SetContentView(Resource.Layout.customworkout_details);
-                xc.LogScreen("CustomWorkoutDetails");
+                analyticsService.LogScreen("CustomWorkoutDetails");
                 SetFinishOnTouchOutside(false);
 
                 // MyDeviceCallBack subclasses a CompanionDeviceManager callback, which only exists
@@ -526,7 +526,7 @@ namespace FenveTro.Android.Views
                 return;
             try
             {
-                xc.LogClick("Re-scanHRMButton");
+                analyticsService.LogClick("Re-scanHRMButton");
 
                 // The monitor stored for the current user is deleted first, so a rescan always
                 // ends in the device list instead of reconnecting the old monitor.
@@ -582,7 +582,7 @@ namespace FenveTro.Android.Views
         {
             try
             {
-                xc.LogClick("PurchaseHRMButton");
+                analyticsService.LogClick("PurchaseHRMButton");
 
                 StartActivity(new Intent(Intent.ActionView, Session.GetPurchaseHrmUri(this)));
             }
@@ -598,7 +598,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         private async void LlDevice_ItemClick(int position)
         {
-            xc.LogClick("SelectHRMButton");
+            analyticsService.LogClick("SelectHRMButton");
 
             StopScanning();
             lvDevice.ClearFocus();

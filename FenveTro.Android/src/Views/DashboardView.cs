@@ -80,11 +80,11 @@ namespace FenveTro.Android.Views
         DefaultTrackSelector trackSelector;
         TrackGroupArray lastSeenTrackGroupArray;
 
-        ExoMediaController wmcGetStart;
-        ExoMediaController wmcNut;
-        ExoMediaController wmcNews;
-        ExoMediaController wmcTv;
-        ExoMediaController wmcCustom;
+        ExoMediaController getStartedMediaController;
+        ExoMediaController nutritionMediaController;
+        ExoMediaController newsMediaController;
+        ExoMediaController tvMediaController;
+        ExoMediaController customMediaController;
 
         global::Android.Net.Uri contentUri;
         VideoPlayer.MediaContentType contentType;
@@ -293,7 +293,7 @@ namespace FenveTro.Android.Views
             await ShowReferralDialog();
 
             if(viewModel.ShouldRatePopupDisplay()) {
-                AppRater.ShowLoveDialog(this, viewModel, xc);
+                AppRater.ShowLoveDialog(this, viewModel, analyticsService);
             }
 
         }
@@ -693,11 +693,11 @@ namespace FenveTro.Android.Views
 
             previousScroll = currentScroll;
 
-            wmcNews?.HideController();
-            wmcTv?.HideController();
-            wmcNut?.HideController();
-            wmcGetStart?.HideController();
-            wmcCustom?.HideController();
+            newsMediaController?.HideController();
+            tvMediaController?.HideController();
+            nutritionMediaController?.HideController();
+            getStartedMediaController?.HideController();
+            customMediaController?.HideController();
 
             var tileWidthCopy = tileWidth;
 
@@ -939,7 +939,7 @@ namespace FenveTro.Android.Views
                 {
                     if (castHelper != null && castHelper.OnRemoteMedia) return;
 
-                    wmcNews?.ShowController();
+                    newsMediaController?.ShowController();
                 }
             }
             catch (Exception ex)
@@ -948,11 +948,11 @@ namespace FenveTro.Android.Views
         }
         private void IbFullNews_Click(object sender, EventArgs e)
         {
-            wmcNews?.BtnFullscreen_Click(this, EventArgs.Empty);
+            newsMediaController?.BtnFullscreen_Click(this, EventArgs.Empty);
         }
         private void IbFullNut_Click(object sender, EventArgs e)
         {
-            wmcNut.BtnFullscreen_Click(this, EventArgs.Empty);
+            nutritionMediaController.BtnFullscreen_Click(this, EventArgs.Empty);
         }
         private void RlVidFrameNut_Touch(object sender, View.TouchEventArgs e)
         {
@@ -962,7 +962,7 @@ namespace FenveTro.Android.Views
                 {
                     if (castHelper != null && castHelper.OnRemoteMedia) return;
 
-                    wmcNut?.ShowController();
+                    nutritionMediaController?.ShowController();
                 }
             }
             catch (Exception ex)
@@ -971,7 +971,7 @@ namespace FenveTro.Android.Views
         }
         private void IbFullCustom_Click(object sender, EventArgs e)
         {
-            wmcCustom.BtnFullscreen_Click(this, EventArgs.Empty);
+            customMediaController.BtnFullscreen_Click(this, EventArgs.Empty);
         }
         private void RlVidFrameCustom_Touch(object sender, View.TouchEventArgs e)
         {
@@ -981,7 +981,7 @@ namespace FenveTro.Android.Views
                 {
                     if (castHelper != null && castHelper.OnRemoteMedia) return;
 
-                    wmcCustom?.ShowController();
+                    customMediaController?.ShowController();
                 }
             }
             catch (Exception ex)
@@ -992,11 +992,11 @@ namespace FenveTro.Android.Views
         {
             if (castHelper != null && castHelper.OnRemoteMedia) return;
 
-            if (simpleExoPlayer != null && !IsFinishing && e.Event.Action == MotionEventActions.Down && wmcTv != null)
+            if (simpleExoPlayer != null && !IsFinishing && e.Event.Action == MotionEventActions.Down && tvMediaController != null)
             {
                 RunOnUiThread(() =>
                 {
-                    wmcTv?.ShowController();
+                    tvMediaController?.ShowController();
                 });
             }
         }
@@ -1010,7 +1010,7 @@ namespace FenveTro.Android.Views
             {
                 try
                 {
-                    xc.LogClick("AlarmAppDownloadButton");
+                    analyticsService.LogClick("AlarmAppDownloadButton");
                     StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("market://details?id=com.fenvetro.alarm.android")));
                 }
                 catch (ActivityNotFoundException)
@@ -1020,7 +1020,7 @@ namespace FenveTro.Android.Views
             }
             else
             {
-                xc.LogClick("AlarmAppSetAlarmButton");
+                analyticsService.LogClick("AlarmAppSetAlarmButton");
                 var setAlarmOrTimerPackage = "com.fenvetro.alarm.android";
                 var intent = new Intent(Intent.ActionMain);
                 intent.AddCategory(Intent.CategoryLauncher);
@@ -1073,15 +1073,15 @@ namespace FenveTro.Android.Views
         }
         private void IbFullTv_Click(object sender, EventArgs e)
         {
-            wmcTv?.BtnFullscreen_Click(sender, e);
+            tvMediaController?.BtnFullscreen_Click(sender, e);
         }
         private void IbFull_Click(object sender, EventArgs e)
         {
-            wmcGetStart?.BtnFullscreen_Click(sender, e);
+            getStartedMediaController?.BtnFullscreen_Click(sender, e);
         }
         private void BtnScoreCard_Click(object sender, EventArgs e)
         {
-            xc.LogClick("ScoreCardButton");
+            analyticsService.LogClick("ScoreCardButton");
 
             CustomAdapter.SelectedMenu = 3;
             viewModel.ShowScorecard.Execute();
@@ -1096,7 +1096,7 @@ namespace FenveTro.Android.Views
             wvDash.SetWebViewClient(new WebViewClient());
             wvDash.Settings.JavaScriptEnabled = true;
             wvDash.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
-            xc.LogClick("DDPNewsHyperLink");
+            analyticsService.LogClick("DDPNewsHyperLink");
             wvDash.LoadUrl(ddpNews.News.Hyperlink);
         }
         private void IbCloseWeb_Click(object sender, EventArgs e)
@@ -1170,7 +1170,7 @@ namespace FenveTro.Android.Views
                     ibCloseWeb.Click += IbCloseWeb_Click;
 
                     contentUri = global::Android.Net.Uri.Parse(ddpNews.News.MobileVideoUrl);
-                    wmcNews = new ExoMediaController(this, rlVidFrameDdpNews, simpleExoPlayer, playerViewDdpNews, ddpNews.News.MobileVideoUrl, ddpNews.News.Title, ddpNews.News.VideoUrl, ddpNews.News.ThumbnailUrl);
+                    newsMediaController = new ExoMediaController(this, rlVidFrameDdpNews, simpleExoPlayer, playerViewDdpNews, ddpNews.News.MobileVideoUrl, ddpNews.News.Title, ddpNews.News.VideoUrl, ddpNews.News.ThumbnailUrl);
 
                     // HLS is detected by "m3u8" anywhere in the URL, as in GetMediaSource.
                     if (!ddpNews.News.MobileVideoUrl.Contains("m3u8"))
@@ -1186,7 +1186,7 @@ namespace FenveTro.Android.Views
                     // keeps its source.
                     if (simpleExoPlayer is null)
                     {
-                        PreparePlayer(true, playerViewDdpNews, wmcNews);
+                        PreparePlayer(true, playerViewDdpNews, newsMediaController);
                     }
 
                     // On normal-size screens, playback goes straight to full screen. The flag lets
@@ -1254,7 +1254,7 @@ namespace FenveTro.Android.Views
                 playerViewDdpNut.Visibility = pbNut.Visibility = ViewStates.Visible;
 
                 contentUri = global::Android.Net.Uri.Parse(ddpNut.Nutrition.MobileVideoUrl);
-                wmcNut = new ExoMediaController(this, rlVidFrameNut, simpleExoPlayer, playerViewDdpNut, ddpNut.Nutrition.MobileVideoUrl, ddpNut.Nutrition.FormattedTitle, ddpNut.Nutrition.VideoUrl, ddpNut.Nutrition.ImageUrl);
+                nutritionMediaController = new ExoMediaController(this, rlVidFrameNut, simpleExoPlayer, playerViewDdpNut, ddpNut.Nutrition.MobileVideoUrl, ddpNut.Nutrition.FormattedTitle, ddpNut.Nutrition.VideoUrl, ddpNut.Nutrition.ImageUrl);
 
                 if (!ddpNut.Nutrition.MobileVideoUrl.Contains("m3u8"))
                 {
@@ -1267,7 +1267,7 @@ namespace FenveTro.Android.Views
 
                 if (simpleExoPlayer is null)
                 {
-                    PreparePlayer(true, playerViewDdpNut, wmcNut);
+                    PreparePlayer(true, playerViewDdpNut, nutritionMediaController);
                 }
 
                 if (Session.ScreenLayout == ScreenLayout.SizeNormal)
@@ -1331,7 +1331,7 @@ namespace FenveTro.Android.Views
                     {
                         contentUri = global::Android.Net.Uri.Parse(priveRen.PreRequisite.MobileCDNObjectName);
 
-                        wmcTv = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.PreRequisite.MobileCDNObjectName, priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl);
+                        tvMediaController = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.PreRequisite.MobileCDNObjectName, priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl);
                         SetExoVideoUri(priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl, playerViewPriveRen, flPriveRenRoot, rlMediaControllerTv, mediaRouteButtonTv, priveRen.PreRequisite.DashMobileCDNObjectName);
 
                         // Marks the prerequisite as watched as soon as playback starts, not when
@@ -1346,7 +1346,7 @@ namespace FenveTro.Android.Views
 
                             SetExoVideoUri(priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl, playerViewPriveRen, flPriveRenRoot, rlMediaControllerTv, mediaRouteButtonTv, priveRen.TV.DashMobileCDNObjectName);
 
-                            wmcTv = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.TV.MobileCDNObjectName, priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl);
+                            tvMediaController = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.TV.MobileCDNObjectName, priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl);
                         }
                     }
 
@@ -1370,7 +1370,7 @@ namespace FenveTro.Android.Views
 
                     if (simpleExoPlayer is null)
                     {
-                        PreparePlayer(true, playerViewPriveRen, wmcTv);
+                        PreparePlayer(true, playerViewPriveRen, tvMediaController);
                     }
                 });
             });
@@ -1459,7 +1459,7 @@ namespace FenveTro.Android.Views
                      {
                          contentUri = global::Android.Net.Uri.Parse(customTileItem.PreRequisite.MobileCDNObjectName);
 
-                         wmcCustom = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTileItem.PreRequisite.MobileCDNObjectName, customTileItem.PreRequisite.FormattedTitle, customTileItem.PreRequisite.CDNObjectName, customTileItem.PreRequisite.ThumbnailUrl);
+                         customMediaController = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTileItem.PreRequisite.MobileCDNObjectName, customTileItem.PreRequisite.FormattedTitle, customTileItem.PreRequisite.CDNObjectName, customTileItem.PreRequisite.ThumbnailUrl);
                          SetExoVideoUri(customTileItem.PreRequisite.FormattedTitle, customTileItem.PreRequisite.CDNObjectName, customTileItem.PreRequisite.ThumbnailUrl, playerViewCustom, flCustomRoot, rlMediaControllerCustom, mediaRouteButtonCustom, customTileItem.PreRequisite.DashMobileCDNObjectName);
 
                          customTileItem.PreRequisite.PrerequisiteVideoWatchedCommand.Execute();
@@ -1473,7 +1473,7 @@ namespace FenveTro.Android.Views
 
                              SetExoVideoUri(customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl, playerViewCustom, flCustomRoot, rlMediaControllerCustom, mediaRouteButtonCustom, customTVProper.DashMobileCDNObjectName);
 
-                             wmcCustom = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTVProper.MobileCDNObjectName, customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl);
+                             customMediaController = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTVProper.MobileCDNObjectName, customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl);
                          }
                      }
 
@@ -1493,7 +1493,7 @@ namespace FenveTro.Android.Views
 
                          if (simpleExoPlayer is null)
                          {
-                             PreparePlayer(true, playerViewCustom, wmcCustom);
+                             PreparePlayer(true, playerViewCustom, customMediaController);
                          }
                      });
                  }
@@ -1513,10 +1513,10 @@ namespace FenveTro.Android.Views
 
                          SetExoVideoUri(customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl, playerViewCustom, flCustomRoot, rlMediaControllerCustom, mediaRouteButtonCustom, customTVProper.DashMobileCDNObjectName);
 
-                         wmcCustom = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTVProper.MobileCDNObjectName, customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl);
+                         customMediaController = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTVProper.MobileCDNObjectName, customTVProper.FormattedName, customTVProper.CDNObjectName, customTVProper.ThumbnailUrl);
                          // Unlike type 2, type 7 always calls PreparePlayer, even when a player
                          // already exists.
-                         PreparePlayer(true, playerViewCustom, wmcCustom);
+                         PreparePlayer(true, playerViewCustom, customMediaController);
 
                          if (!contentUri.ToString().Contains("m3u8"))
                          {
@@ -1534,11 +1534,11 @@ namespace FenveTro.Android.Views
                  }
              });
 
-            // Type 1 navigates away, so its inline UI is not set up. The wmcCustom check stops the
+            // Type 1 navigates away, so its inline UI is not set up. The customMediaController check stops the
             // UI from switching when no controller was built.
             if (DownloadSupport.IsNetworkAvailable(this) && customTiles[(int)((View)sender).Tag].Custom.VideoTypeId.Equals(1) is false)
             {
-                if (wmcCustom == null) return;
+                if (customMediaController == null) return;
                 playerViewCustom.SetBackgroundColor(Color.Transparent);
 
                 // Initialize UI.
@@ -1587,7 +1587,7 @@ namespace FenveTro.Android.Views
             playerViewGetStarted.SetBackgroundColor(Color.Transparent);
 
             contentUri = global::Android.Net.Uri.Parse(getStarted.GetStarted.MobileCDNObjectName);
-            wmcGetStart = new ExoMediaController(this, rlVidFrame, simpleExoPlayer, playerViewGetStarted, getStarted.GetStarted.MobileCDNObjectName, getStarted.GetStarted.Title, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl);
+            getStartedMediaController = new ExoMediaController(this, rlVidFrame, simpleExoPlayer, playerViewGetStarted, getStarted.GetStarted.MobileCDNObjectName, getStarted.GetStarted.Title, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl);
 
             if (!getStarted.GetStarted.MobileCDNObjectName.Contains("m3u8"))
             {
@@ -1600,7 +1600,7 @@ namespace FenveTro.Android.Views
 
             if (simpleExoPlayer is null)
             {
-                PreparePlayer(true, playerViewGetStarted, wmcGetStart);
+                PreparePlayer(true, playerViewGetStarted, getStartedMediaController);
             }
 
             if (Session.ScreenLayout == ScreenLayout.SizeNormal)
@@ -2419,9 +2419,9 @@ namespace FenveTro.Android.Views
         {
             if (castHelper != null && castHelper.OnRemoteMedia) return;
 
-            if (simpleExoPlayer != null && !IsFinishing && e.Event.Action == MotionEventActions.Down && wmcGetStart != null)
+            if (simpleExoPlayer != null && !IsFinishing && e.Event.Action == MotionEventActions.Down && getStartedMediaController != null)
                 RunOnUiThread(() => {
-                    wmcGetStart?.ShowController();
+                    getStartedMediaController?.ShowController();
                 });
         }
         void CheckDefaultProgram(object sender = null, bool e = false)
@@ -2656,8 +2656,8 @@ namespace FenveTro.Android.Views
                         SetExoVideoUri(getStarted.GetStarted.FormattedTitle, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl, playerViewGetStarted, flGetStartedRoot, rlMediaController, mediaRouteButtonGetStarted);
                     }
 
-                    wmcGetStart = new ExoMediaController(this, rlVidFrame, simpleExoPlayer, playerViewGetStarted, getStarted.GetStarted.MobileCDNObjectName, getStarted.GetStarted.Title, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl);
-                    PreparePlayer(true, playerViewGetStarted, wmcGetStart);
+                    getStartedMediaController = new ExoMediaController(this, rlVidFrame, simpleExoPlayer, playerViewGetStarted, getStarted.GetStarted.MobileCDNObjectName, getStarted.GetStarted.Title, getStarted.GetStarted.CDNObjectName, getStarted.GetStarted.ThumbnailUrl);
+                    PreparePlayer(true, playerViewGetStarted, getStartedMediaController);
 
                     videoWasPlaying = false;
                 }
@@ -2675,7 +2675,7 @@ namespace FenveTro.Android.Views
                             SetExoVideoUri(priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl, playerViewPriveRen, flPriveRenRoot, rlMediaControllerTv, mediaRouteButtonTv, priveRen.PreRequisite.DashMobileCDNObjectName);
                         }
 
-                        wmcTv = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.PreRequisite.MobileCDNObjectName, priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl);
+                        tvMediaController = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.PreRequisite.MobileCDNObjectName, priveRen.PreRequisite.FormattedTitle, priveRen.PreRequisite.CDNObjectName, priveRen.PreRequisite.ThumbnailUrl);
                     }
                     else
                     {
@@ -2686,10 +2686,10 @@ namespace FenveTro.Android.Views
                             SetExoVideoUri(priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl, playerViewPriveRen, flPriveRenRoot, rlMediaControllerTv, mediaRouteButtonTv, priveRen.TV.DashMobileCDNObjectName);
                         }
 
-                        wmcTv = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.TV.MobileCDNObjectName, priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl);
+                        tvMediaController = new ExoMediaController(this, rlVidFramePriveRen, simpleExoPlayer, playerViewPriveRen, priveRen.TV.MobileCDNObjectName, priveRen.TV.FormattedName, priveRen.TV.CDNObjectName, priveRen.TV.ThumbnailUrl);
                     }
 
-                    PreparePlayer(true, playerViewPriveRen, wmcTv);
+                    PreparePlayer(true, playerViewPriveRen, tvMediaController);
 
                     priveRenVideoWasPlaying = false;
                 }
@@ -2705,8 +2705,8 @@ namespace FenveTro.Android.Views
                         SetExoVideoUri(ddpNews.News.Title, ddpNews.News.VideoUrl, ddpNews.News.ThumbnailUrl, playerViewDdpNews, flDdpNewsRoot, rlMediaControllerNews, mediaRouteButtonNews, ddpNews.News.DashMobileVideoUrl);
                     }
 
-                    wmcNews = new ExoMediaController(this, rlVidFrameDdpNews, simpleExoPlayer, playerViewDdpNews, ddpNews.News.MobileVideoUrl, ddpNews.News.Title, ddpNews.News.VideoUrl, ddpNews.News.ThumbnailUrl);
-                    PreparePlayer(true, playerViewDdpNews, wmcNews);
+                    newsMediaController = new ExoMediaController(this, rlVidFrameDdpNews, simpleExoPlayer, playerViewDdpNews, ddpNews.News.MobileVideoUrl, ddpNews.News.Title, ddpNews.News.VideoUrl, ddpNews.News.ThumbnailUrl);
+                    PreparePlayer(true, playerViewDdpNews, newsMediaController);
 
                     newsVideoWasPlaying = false;
                 }
@@ -2733,8 +2733,8 @@ namespace FenveTro.Android.Views
                             SetExoVideoUri(customTileItem.Custom.Name, customTileItem.Custom.CDNObjectName, customTileItem.Custom.ThumbnailUrl, playerViewCustom, flCustomRoot, rlMediaControllerCustom, mediaRouteButtonCustom);
                         }
 
-                        wmcCustom = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTileItem.Custom.MobileCDNObjectName, customTileItem.Custom.Name, customTileItem.Custom.CDNObjectName, customTileItem.Custom.ThumbnailUrl);
-                        PreparePlayer(true, playerViewCustom, wmcCustom);
+                        customMediaController = new ExoMediaController(this, rlVidFrameCustom, simpleExoPlayer, playerViewCustom, customTileItem.Custom.MobileCDNObjectName, customTileItem.Custom.Name, customTileItem.Custom.CDNObjectName, customTileItem.Custom.ThumbnailUrl);
+                        PreparePlayer(true, playerViewCustom, customMediaController);
 
                         customWasPlaying = false;
                     }
@@ -2753,8 +2753,8 @@ namespace FenveTro.Android.Views
                         SetExoVideoUri(ddpNut.Nutrition.FormattedTitle, ddpNut.Nutrition.VideoUrl, ddpNut.Nutrition.ImageUrl, playerViewDdpNut, flDdpNutRoot, rlMediaControllerNut, mediaRouteButtonNut, ddpNut.Nutrition.DashMobileVideoUrl);
                     }
 
-                    wmcNut = new ExoMediaController(this, rlVidFrameNut, simpleExoPlayer, playerViewDdpNut, ddpNut.Nutrition.MobileVideoUrl, ddpNut.Nutrition.FormattedTitle, ddpNut.Nutrition.VideoUrl, ddpNut.Nutrition.ImageUrl);
-                    PreparePlayer(true, playerViewDdpNut, wmcNut);
+                    nutritionMediaController = new ExoMediaController(this, rlVidFrameNut, simpleExoPlayer, playerViewDdpNut, ddpNut.Nutrition.MobileVideoUrl, ddpNut.Nutrition.FormattedTitle, ddpNut.Nutrition.VideoUrl, ddpNut.Nutrition.ImageUrl);
+                    PreparePlayer(true, playerViewDdpNut, nutritionMediaController);
 
                     ddpNutVideoWasPlaying = false;
                 }
@@ -2884,7 +2884,7 @@ namespace FenveTro.Android.Views
                 var totalDuration2 = totalDuration;
                 var completionRate = CalculationHelper.CalculateCompletedPercentage(playedDurationInSeconds, totalDuration2);
 
-                xc.LogContent(itemName, itemType, "Dashboard", playedDurationFormat.ToString(@"hh\:mm\:ss"), completionRate, viewDuration.ToString(@"hh\:mm\:ss"));
+                analyticsService.LogContent(itemName, itemType, "Dashboard", playedDurationFormat.ToString(@"hh\:mm\:ss"), completionRate, viewDuration.ToString(@"hh\:mm\:ss"));
             }
             catch (Exception ex)
             {
@@ -3005,14 +3005,14 @@ namespace FenveTro.Android.Views
         /// Builds a fresh track selector on every call and hands it to the controller. A new player
         /// is created only when none exists, and it starts at the stored PlayerPosition.
         /// </summary>
-        void PreparePlayer(bool playWhenReady, PlayerView simpleExoView, ExoMediaController wmc)
+        void PreparePlayer(bool playWhenReady, PlayerView simpleExoView, ExoMediaController mediaController)
         {
             try
             {
                 AdaptiveTrackSelection.Factory videoTrackSelectionFactory = new AdaptiveTrackSelection.Factory();
                 trackSelector = new DefaultTrackSelector(this, videoTrackSelectionFactory);
                 trackSelector.SetParameters(new DefaultTrackSelector.ParametersBuilder(this));
-                wmc.TrackSelector = trackSelector;
+                mediaController.TrackSelector = trackSelector;
                 lastSeenTrackGroupArray = null;
 
                 if (simpleExoPlayer is null)
@@ -3025,7 +3025,7 @@ namespace FenveTro.Android.Views
                     simpleExoPlayer.SeekTo(PlayerPosition);
                     playerNeedsPrepare = true;
 
-                    wmc.SetSimpleExoPlayer(simpleExoPlayer);
+                    mediaController.SetSimpleExoPlayer(simpleExoPlayer);
                 }
 
                 simpleExoView.Visibility = ViewStates.Visible;
@@ -3125,30 +3125,30 @@ namespace FenveTro.Android.Views
                 simpleExoPlayer.Release();
                 simpleExoPlayer = null;
 
-                if (wmcTv != null)
+                if (tvMediaController != null)
                 {
-                    wmcTv.AbandonAudio();
-                    wmcTv = null;
+                    tvMediaController.AbandonAudio();
+                    tvMediaController = null;
                 }
-                else if (wmcNut != null)
+                else if (nutritionMediaController != null)
                 {
-                    wmcNut.AbandonAudio();
-                    wmcNut = null;
+                    nutritionMediaController.AbandonAudio();
+                    nutritionMediaController = null;
                 }
-                else if (wmcNews != null)
+                else if (newsMediaController != null)
                 {
-                    wmcNews.AbandonAudio();
-                    wmcNews = null;
+                    newsMediaController.AbandonAudio();
+                    newsMediaController = null;
                 }
-                else if (wmcGetStart != null)
+                else if (getStartedMediaController != null)
                 {
-                    wmcGetStart.AbandonAudio();
-                    wmcGetStart = null;
+                    getStartedMediaController.AbandonAudio();
+                    getStartedMediaController = null;
                 }
-                else if (wmcCustom != null)
+                else if (customMediaController != null)
                 {
-                    wmcCustom.AbandonAudio();
-                    wmcCustom = null;
+                    customMediaController.AbandonAudio();
+                    customMediaController = null;
                 }
 
             }
@@ -3266,11 +3266,11 @@ namespace FenveTro.Android.Views
                     return;
                 }
 
-                if (wmcTv != null) wmcTv.CheckTrackInfo();
-                else if (wmcNut != null) wmcNut.CheckTrackInfo();
-                else if (wmcNews != null) wmcNews.CheckTrackInfo();
-                else if (wmcGetStart != null) wmcGetStart.CheckTrackInfo();
-                else wmcCustom?.CheckTrackInfo();
+                if (tvMediaController != null) tvMediaController.CheckTrackInfo();
+                else if (nutritionMediaController != null) nutritionMediaController.CheckTrackInfo();
+                else if (newsMediaController != null) newsMediaController.CheckTrackInfo();
+                else if (getStartedMediaController != null) getStartedMediaController.CheckTrackInfo();
+                else customMediaController?.CheckTrackInfo();
 
                 lastSeenTrackGroupArray = trackGroups;
             }

@@ -40,7 +40,7 @@ namespace FenveTro.Android.Views
 
             SetContentView(Resource.Layout.guide_view);
             viewModel = (GuideViewModel)ViewModel;
-            xc.LogScreen("UserGuide");
+            analyticsService.LogScreen("UserGuide");
             CustomAdapter.SelectedMenu = 4;
             
             PopupHelper.ShowLoadingDialog(this, "Loading");

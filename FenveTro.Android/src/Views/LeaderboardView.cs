@@ -62,7 +62,7 @@ namespace FenveTro.Android.Views
             }
 
             SetContentView(Resource.Layout.leaderboard);
-            xc.LogScreen("Leaderboard");
+            analyticsService.LogScreen("Leaderboard");
             CustomAdapter.SelectedMenu = 3;
 
             var ivProf = FindViewById<ImageView>(Resource.Id.ivProf);
@@ -377,7 +377,7 @@ namespace FenveTro.Android.Views
         /// </summary>
         private void BtnRedeem_Click(object sender, EventArgs e)
         {
-            xc.LogClick("RedeemPrizeButton", null);
+            analyticsService.LogClick("RedeemPrizeButton", null);
             viewModel.ShowPrizesCommand.Execute(null);
             this.Finish();
         }

@@ -21,7 +21,7 @@ namespace FenveTro.Android.Views
                 return;
             }
             SetContentView(Resource.Layout.live_workout_detail);
-            xc.LogScreen("LiveWorkoutDetails");
+            analyticsService.LogScreen("LiveWorkoutDetails");
             if (((LiveWorkoutDetailViewModel)ViewModel).LiveWorkoutDetails == null)
                 ErrorHandling.ShowErrorMessage("Live Workout", this);
         }

@@ -54,7 +54,6 @@ namespace FenveTro.Android.Views
         Bitmap profPic;
         IMvxMessenger messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
         bool isClosed = true;
-        private IAnalyticsService analyticsService;
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);

@@ -61,7 +61,7 @@ namespace FenveTro.Android.Views
 
             SetContentView(Resource.Layout.fragment_messages);
 
-            xc.LogScreen("Messages");
+            analyticsService.LogScreen("Messages");
             Session.SetupMessageImages(this);
 
             CustomAdapter.SelectedMenu = (int)SideMenuItem.Messages;

@@ -75,11 +75,11 @@ namespace FenveTro.Android.Views
             btnPreviousWeek = this.FindViewById(Resource.Id.programWeeks_led);
             btnNextWeek = this.FindViewById(Resource.Id.programWeeks_right);
             tvWeekName = this.FindViewById<TextView>(Resource.Id.tvWeekName);
-            var myPorgramlist = this.FindViewById<CorrectMvxRecyclerView>(Resource.Id.popupProgramlist);
+            var programList = this.FindViewById<CorrectMvxRecyclerView>(Resource.Id.popupProgramlist);
             btnCancel = this.FindViewById(Resource.Id.btnCancelPopup);
 
-            myPorgramlist.SetLayoutManager(new LinearLayoutManager(this) { Orientation = LinearLayoutManager.Vertical });
-            myPorgramlist.SetScrollContainer(false);
+            programList.SetLayoutManager(new LinearLayoutManager(this) { Orientation = LinearLayoutManager.Vertical });
+            programList.SetScrollContainer(false);
 
             btnPreviousWeek.Click += BtnPreviousWeek_Click;
             btnNextWeek.Click += BtnNextWeek_Click;

@@ -66,7 +66,7 @@ namespace FenveTro.Android.Views
             DBService = Mvx.IoCProvider.Resolve<IDatabaseService>();
             SetContentView(Resource.Layout.activity_my_program);
             PopupHelper.ShowLoadingDialog(this, "Loading");
-            xc.LogScreen("MyProgram");
+            analyticsService.LogScreen("MyProgram");
             // Load all the launcher main screen elements
             CustomAdapter.SelectedMenu = 1;
             scrollView = FindViewById<HorizontalScrollView>(Resource.Id.scrollView1);
@@ -261,7 +261,7 @@ namespace FenveTro.Android.Views
         }
         private void PopupStatusChange(PopupOpenedMessage obj)
         {
-            xc.LogClick("NewProgramButton");
+            analyticsService.LogClick("NewProgramButton");
             isPopupOpen = obj.IsOpen;
         }
         public void OnGlobalLayout()

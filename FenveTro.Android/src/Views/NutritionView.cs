@@ -61,7 +61,7 @@ namespace FenveTro.Android.Views
             NutritionModel.DetailOpen = false;
             // Create your application here
             SetContentView(Resource.Layout.nutrition_layout);
-            xc.LogScreen("Nutrition");
+            analyticsService.LogScreen("Nutrition");
 
             CustomAdapter.SelectedMenu = 5;
             try
@@ -333,7 +333,7 @@ namespace FenveTro.Android.Views
             // so the EditText still receives normal typing.
             if (e.Event.Action == KeyEventActions.Down && e.KeyCode == Keycode.Enter)
             {
-                xc.LogClick("NutritionsSearchButton", srchText.Text.Trim());
+                analyticsService.LogClick("NutritionsSearchButton", srchText.Text.Trim());
                 LayoutMethods.HideSoftInput(this, null);
                 // The search command runs on a pool thread, so the scrolling and visibility
                 // changes after it are marshalled back to the UI thread.

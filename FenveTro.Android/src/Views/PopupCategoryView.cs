@@ -239,7 +239,7 @@ namespace FenveTro.Android.Views
                         // the generic name.
                         foreach (KeyValuePair<string, string> analyticsEvent in analyticsEvents)
                         {
-                            xc.LogClick(analyticsEvent.Key, analyticsEvent.Value);
+                            analyticsService.LogClick(analyticsEvent.Key, analyticsEvent.Value);
                         }
                         string eventName = "EditCategorySave";
                         switch (vm.UserTagOrderFor)
@@ -254,7 +254,7 @@ namespace FenveTro.Android.Views
                                 eventName = "EditPRIVERENCategorySave";
                                 break;
                         }
-                        xc.LogClick(eventName);
+                        analyticsService.LogClick(eventName);
                         // The published AlertMessage lets other listeners refresh before this
                         // screen finishes.
                         Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish<AlertMessage>(new AlertMessage(this, ""), false);
@@ -302,7 +302,7 @@ namespace FenveTro.Android.Views
             {
                 foreach (KeyValuePair<string, string> analyticsEvent in analyticsEvents)
                 {
-                    xc.LogClick(analyticsEvent.Key, analyticsEvent.Value);
+                    analyticsService.LogClick(analyticsEvent.Key, analyticsEvent.Value);
                 }
                 string eventName = "EditCategorySave";
                 switch (vm.UserTagOrderFor)
@@ -317,7 +317,7 @@ namespace FenveTro.Android.Views
                         eventName = "EditPRIVERENCategorySave";
                         break;
                 }
-                xc.LogClick(eventName);
+                analyticsService.LogClick(eventName);
 
                 Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish<AlertMessage>(new AlertMessage(this, ""), false);
                 Finish();

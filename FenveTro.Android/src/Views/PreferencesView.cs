@@ -69,7 +69,7 @@ namespace FenveTro.Android.Views
             }
             SetContentView(Resource.Layout.preferences);
             playerPosition = 0;
-            xc.LogScreen("Preferences");
+            analyticsService.LogScreen("Preferences");
             Mvx.IoCProvider.Resolve<IDatabaseService>();
             CustomAdapter.SelectedMenu = 9;
             viewModel = (PreferencesViewModel)ViewModel;
@@ -409,11 +409,11 @@ namespace FenveTro.Android.Views
             }
             else
             {
-                xc.LogClick($"PreferencesMarketingMailButton({(cbEmailPromotions.Checked ? "Selected" : "Not Selected")})");
-                xc.LogClick($"PreferencesSystemMailButton({(cbEmailAccount.Checked ? "Selected" : "Not Selected")})");
-                xc.LogClick($"PreferencesLowBandwidthButton({(viewModel.PrefResult.LowBandwithWeb ? "Web" : "Mobile")})");
-                xc.LogClick($"{(isImperialCheckedChange ? "PreferencesImperialButton" : "PreferencesMetricButton")}(selected)");
-                xc.LogClick("PreferencesReminderButton(selected)");
+                analyticsService.LogClick($"PreferencesMarketingMailButton({(cbEmailPromotions.Checked ? "Selected" : "Not Selected")})");
+                analyticsService.LogClick($"PreferencesSystemMailButton({(cbEmailAccount.Checked ? "Selected" : "Not Selected")})");
+                analyticsService.LogClick($"PreferencesLowBandwidthButton({(viewModel.PrefResult.LowBandwithWeb ? "Web" : "Mobile")})");
+                analyticsService.LogClick($"{(isImperialCheckedChange ? "PreferencesImperialButton" : "PreferencesMetricButton")}(selected)");
+                analyticsService.LogClick("PreferencesReminderButton(selected)");
                 btnSave.Enabled = false;
                 Toast.MakeText(this, GetString(Resource.String.settingsaved), ToastLength.Long).Show();
             }

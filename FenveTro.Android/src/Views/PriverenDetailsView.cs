@@ -33,7 +33,7 @@ namespace FenveTro.Android.Views
             }
 
             SetContentView(Resource.Layout.PriverenDetailsView);
-            xc.LogScreen("PRIVERENDetails");
+            analyticsService.LogScreen("PRIVERENDetails");
             viewModel = (PriverenDetailsViewModel)ViewModel;
             btnWatch = FindViewById<Button>(Resource.Id.btnWatch);
             videoView = FindViewById<VideoView>(Resource.Id.videoView);
@@ -76,7 +76,7 @@ namespace FenveTro.Android.Views
                 ShowUpgrade();
                 return;
             }
-            xc.LogClick("PRIVERENWatchButton", viewModel.TvDetails.Title);
+            analyticsService.LogClick("PRIVERENWatchButton", viewModel.TvDetails.Title);
             videoView.SetVideoURI(global::Android.Net.Uri.Parse(viewModel.TvDetails.MobileVideoUrl));
             videoView.Start();
         }
@@ -123,7 +123,7 @@ namespace FenveTro.Android.Views
                     limit.Limit = used + size;
                     databaseService.InsertUpdateItem(limit);
                 }
-                xc.LogClick("PRIVERENDownloadButton", show.Title);
+                analyticsService.LogClick("PRIVERENDownloadButton", show.Title);
                 new DownloadingFragment(this, SessionContext.DownloadedContentBasePath, viewModel, ibDownload)
                     .Show(SupportFragmentManager.BeginTransaction(), "download_dialog_fragment");
             }, "Cancel");

@@ -53,7 +53,7 @@ namespace FenveTro.Android.Views
             }
 
             SetContentView(Resource.Layout.PriverenView);
-            xc.LogScreen("PRIVEREN");
+            analyticsService.LogScreen("PRIVEREN");
             // Marks this screen as the selected entry in the shared menu adapter.
             CustomAdapter.SelectedMenu = 7;
 
@@ -369,7 +369,7 @@ namespace FenveTro.Android.Views
             // EditText still receives typed text.
             if (e.Event.Action == KeyEventActions.Down && e.KeyCode == Keycode.Enter)
             {
-                xc.LogClick("PRIVERENSearchButton", etSearch.Text.Trim());
+                analyticsService.LogClick("PRIVERENSearchButton", etSearch.Text.Trim());
                 LayoutMethods.HideSoftInput(this);
 
                 await Task.Run(() => viewModel.Search(etSearch.Text.Trim()));

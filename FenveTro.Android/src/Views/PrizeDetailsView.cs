@@ -43,7 +43,7 @@ namespace FenveTro.Android.Views
             }
             SetContentView(Resource.Layout.PrizeDetailsLayout);
             viewModel = (PrizeDetailsViewModel)ViewModel;
-            xc.LogScreen("PrizeDetail");
+            analyticsService.LogScreen("PrizeDetail");
             CustomAdapter.SelectedMenu = 3;
             PopupHelper.ShowLoadingDialog(this, "Loading");
             // The details fetch runs off the UI thread; all view lookups and UpdateUi come after
@@ -210,7 +210,7 @@ namespace FenveTro.Android.Views
         {
             if (!viewModel!.SelectedPrize.isCustom)
             {
-                xc.LogClick("RedeemPrizeDetailsButton(" + viewModel.SelectedPrize.Id + ")", null);
+                analyticsService.LogClick("RedeemPrizeDetailsButton(" + viewModel.SelectedPrize.Id + ")", null);
                 // The button text doubles as state: UpdateUi sets it to the insufficient points
                 // string whenever redeeming is blocked, so a match just closes the screen.
                 if (btnRedeem.Text.ToLower().Equals(GetString(Resource.String.insufficient_points).ToLower()))
@@ -237,7 +237,7 @@ namespace FenveTro.Android.Views
                 if (!vmShip.HasException)
                 {
                     PopupHelper.ShowAlertDialog(this, "", GetString(Resource.String.prize_success), "OK", null, "", null, "", null);
-                    xc.LogClick("RedeemPrizeDetailsButton(" + viewModel.SelectedPrize.Id + ")", null);
+                    analyticsService.LogClick("RedeemPrizeDetailsButton(" + viewModel.SelectedPrize.Id + ")", null);
                 }
                 else
                 {

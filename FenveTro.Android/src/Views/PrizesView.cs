@@ -44,7 +44,7 @@ namespace FenveTro.Android.Views
                 return;
             }
             SetContentView(Resource.Layout.PrizesLayout);
-            xc.LogScreen("Prizes");
+            analyticsService.LogScreen("Prizes");
             CustomAdapter.SelectedMenu = 3;
             _messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
             // The token has to be kept so OnDestroy can unsubscribe, otherwise the messenger keeps

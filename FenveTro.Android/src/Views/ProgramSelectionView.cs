@@ -55,7 +55,7 @@ namespace FenveTro.Android.Views
             Window.SetFlags(WindowManagerFlags.Fullscreen, WindowManagerFlags.Fullscreen);
             SetContentView(Resource.Layout.ProgramSelectionLayout);
 
-            xc.LogScreen("ProgramSelection");
+            analyticsService.LogScreen("ProgramSelection");
 
             _messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
             _token = _messenger.SubscribeOnMainThread<OpenDialogMessage>(async (obj) => await DisplayAlertDialogAsync(obj));
@@ -194,7 +194,7 @@ namespace FenveTro.Android.Views
                 return;
             }
 
-            xc.LogClick("NewProgramSelectButton", viewModel.SelectedProgram.Name);
+            analyticsService.LogClick("NewProgramSelectButton", viewModel.SelectedProgram.Name);
             // In week one the only choice is restart; the harder-level warning, if shown, leads
             // straight to the change, and Cancel leaves the current program as it is.
             if (viewModel.IsWeekOne)
@@ -233,14 +233,14 @@ namespace FenveTro.Android.Views
         {
             PopupHelper.ShowAlertDialog(this, GetString(Resource.String.title_attention), string.Format(GetString(Resource.String.m_new_program), viewModel.CurrentWeekName), GetString(Resource.String.btn_restart_week), async (s, de) =>
             {
-                xc.LogClick("NewProgramRestartWeekButton", null);
+                analyticsService.LogClick("NewProgramRestartWeekButton", null);
                 // Continue week is offered only when a different program is picked; for the
                 // current program the second button and its handler are both null, so only Restart
                 // and Cancel remain.
                 await ChangeProgram(true);
             }, viewModel.SelectedProgram.Id != viewModel.ProgramId ? GetString(Resource.String.btn_continue_week) : null, (viewModel.SelectedProgram.Id != viewModel.ProgramId) ? async (s, de) =>
             {
-                xc.LogClick("NewProgramContinueWeekButton", null);
+                analyticsService.LogClick("NewProgramContinueWeekButton", null);
                 await ChangeProgram(false);
             } : null,
                 "Cancel");

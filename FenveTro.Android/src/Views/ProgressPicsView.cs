@@ -63,7 +63,7 @@ namespace FenveTro.Android.Views
 
             SetContentView(Resource.Layout.ProgressPicsView);
 
-            xc.LogScreen("ProgressPics");
+            analyticsService.LogScreen("ProgressPics");
             CustomAdapter.SelectedMenu = 3;
 
             // btn
@@ -606,7 +606,7 @@ namespace FenveTro.Android.Views
             }
             else
             {
-                xc.LogClick("ProgressPicsUploadFromFileButton(" + obj.PositionPictureModel.Position.Name + ")");
+                analyticsService.LogClick("ProgressPicsUploadFromFileButton(" + obj.PositionPictureModel.Position.Name + ")");
 
                 vm.positionPictureModelPositionId = obj.PositionPictureModel.Position.Id;
 
@@ -620,7 +620,7 @@ namespace FenveTro.Android.Views
 
         private void TakePhoto(TakePhoto obj)
         {
-            xc.LogClick("ProgressPicsTakePhotoButton(" + obj.PositionPictureModel.Position.Name + ")");
+            analyticsService.LogClick("ProgressPicsTakePhotoButton(" + obj.PositionPictureModel.Position.Name + ")");
         }
 
         private void Loading(DetailOpenedMessage obj)

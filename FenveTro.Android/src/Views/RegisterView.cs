@@ -212,7 +212,7 @@ namespace FenveTro.Android.Views
                 parameters.PutString("value", product.LocalizedPrice);
                 parameters.PutString("promo_code", "");
                 parameters.PutString("arb_value", product.LocalizedPrice);
-                xc.LogScreen("Dashboard");
+                analyticsService.LogScreen("Dashboard");
                
                 GoTo(SignUpViews.Birthday);
             }
@@ -370,7 +370,7 @@ namespace FenveTro.Android.Views
             {
                 case SignUpViews.DashBoard:
                     
-                    xc.LogScreen("Dashboard");
+                    analyticsService.LogScreen("Dashboard");
                     await this.NavigateTo<DashboardViewModel>();
                     Finish();
                     break;

@@ -78,7 +78,7 @@ public class ScoreCardView : BaseOActivity
         TextView RequiredLogging = FindViewById<TextView>(Resource.Id.txt_reward);
         txtPercent = FindViewById<TextView>(Resource.Id.txt_percentage_num);
         TextView TitleConsistency = FindViewById<TextView>(Resource.Id.txt_percentage);
-        TextView txtWtw = FindViewById<TextView>(Resource.Id.txt_calories);
+        TextView txtCaloriesLabel = FindViewById<TextView>(Resource.Id.txt_calories);
         txtCalories = FindViewById<TextView>(Resource.Id.txt_calories_num);
         TextView TextBurn = FindViewById<TextView>(Resource.Id.txt_remaining);
         txtIntime = FindViewById<TextView>(Resource.Id.txt_intime_num);
@@ -131,7 +131,7 @@ public class ScoreCardView : BaseOActivity
         RequiredLogging.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Normal);
         txtPercent.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Bold);
         TitleConsistency.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Normal);
-        txtWtw.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Normal);
+        txtCaloriesLabel.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Normal);
         txtCalories.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Bold);
         TextBurn.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Normal);
         txtIntime.SetTypeface(Session.FontAvenirNextLTPro, TypefaceStyle.Bold);
@@ -141,7 +141,7 @@ public class ScoreCardView : BaseOActivity
 
         RunOnUiThread(() =>
         {
-            txtWtw.Text = GetString(Resource.String.txt_calories);
+            txtCaloriesLabel.Text = GetString(Resource.String.txt_calories);
             TextViewThisWeekCaloriesLabel.Text = GetString(Resource.String.txt_calories_week);
             txtUpdate.Text = GetString(Resource.String.text_finisher_photo);
         });

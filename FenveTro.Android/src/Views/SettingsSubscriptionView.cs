@@ -79,7 +79,7 @@ namespace FenveTro.Android.Views
             tv_lets_do_this.Text = "Let's do this," + SecurityContext.Name;
             tv_mail.Text = SecurityContext.Email;
 
-            await xd.GetRegisterBasicData();
+            await baseViewModel.GetRegisterBasicData();
 
             await SetData();
         }
@@ -92,14 +92,14 @@ namespace FenveTro.Android.Views
                 // The product list is fetched off the UI thread. An InvalidOperationException is
                 // swallowed, so the adapter is still built from whatever RetrievedSignupTiers
                 // holds; RvAdapter turns null into an empty list.
-                await Task.Run(() => xd.GetProductList(2));
+                await Task.Run(() => baseViewModel.GetProductList(2));
             }
             catch (InvalidOperationException)
             {
 
             }
             PopupHelper.DismissLoadingDialog(this);
-            rvAdapter = new RvAdapter(xd.RetrievedSignupTiers);
+            rvAdapter = new RvAdapter(baseViewModel.RetrievedSignupTiers);
             RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(this, LinearLayoutManager.Vertical, false);
             rvSubscriptions.SetLayoutManager(layoutManager);
             rvSubscriptions.SetAdapter(rvAdapter);
@@ -188,7 +188,7 @@ namespace FenveTro.Android.Views
             bool isAcknowledged = await AcknowledgePurchase(purchase.Item1);
 
             if (isAcknowledged)
-                await Task.Run(() => xd.SendGooglePlayReceipt(purchase.Item1, false));
+                await Task.Run(() => baseViewModel.SendGooglePlayReceipt(purchase.Item1, false));
             else
             {
                 PopupHelper.DismissLoadingDialog(this);
@@ -201,9 +201,9 @@ namespace FenveTro.Android.Views
 
             // IsPurchaseBaseCompleted and ErrorBaseMessage are read after SendGooglePlayReceipt
             // has completed, because the Task.Run above is awaited.
-            if (!xd.IsPurchaseBaseCompleted)
+            if (!baseViewModel.IsPurchaseBaseCompleted)
             {
-                Toast.MakeText(this, xd.ErrorBaseMessage, ToastLength.Long).Show();
+                Toast.MakeText(this, baseViewModel.ErrorBaseMessage, ToastLength.Long).Show();
             }
             else
             {
@@ -220,7 +220,7 @@ namespace FenveTro.Android.Views
                 parameters.PutString("arb_value", product.LocalizedPrice);
 
 
-                xc.LogScreen("Dashboard");
+                analyticsService.LogScreen("Dashboard");
 
                 Finish();
             }
@@ -276,12 +276,12 @@ namespace FenveTro.Android.Views
                 // to the dashboard; 2 reopens subscriptions.
                 if (obj.What == 1)
                 {
-                    if (!xd.IsPurchaseBaseCompleted)
-                        Toast.MakeText(this, xd.ErrorBaseMessage, ToastLength.Long).Show();
+                    if (!baseViewModel.IsPurchaseBaseCompleted)
+                        Toast.MakeText(this, baseViewModel.ErrorBaseMessage, ToastLength.Long).Show();
                     else
                     {
                         CustomAdapter.SelectedMenu = 0;
-                        xd.ShowDashboardCommand.Execute(null);
+                        baseViewModel.ShowDashboardCommand.Execute(null);
                         FinishActivity(100);
                         Finish();
 
@@ -289,7 +289,7 @@ namespace FenveTro.Android.Views
                 }
                 else if (obj.What == 2)
                 {
-                    xd.ShowSubscriptionCommand.Execute(null);
+                    baseViewModel.ShowSubscriptionCommand.Execute(null);
                     Finish();
                 }
             }
@@ -519,7 +519,7 @@ namespace FenveTro.Android.Views
 
                             if (settingssubscriptionview != null)
                             {
-                                currentFragment = SignUpPrivacyAndTermsView.NewInstance(" PRIVACY POLICY ", settingssubscriptionview.xd.PrivacyPolicy);
+                                currentFragment = SignUpPrivacyAndTermsView.NewInstance(" PRIVACY POLICY ", settingssubscriptionview.baseViewModel.PrivacyPolicy);
                                 settingssubscriptionview.OpenTermsPolicyFragment(currentFragment);
                             }
                         });
@@ -542,7 +542,7 @@ namespace FenveTro.Android.Views
 
                             if (settingssubscriptionview != null)
                             {
-                                currentFragment = SignUpPrivacyAndTermsView.NewInstance(" TERMS OF USE ", settingssubscriptionview.xd.TermsConditions);
+                                currentFragment = SignUpPrivacyAndTermsView.NewInstance(" TERMS OF USE ", settingssubscriptionview.baseViewModel.TermsConditions);
                                 settingssubscriptionview.OpenTermsPolicyFragment(currentFragment);
                             }
                         });
@@ -590,7 +590,7 @@ namespace FenveTro.Android.Views
             {
                 // The listener is created once and reused, while RegisterListener is called again
                 // on every call.
-                if (amazonPurchasingService is null) amazonPurchasingService = new AmazonPurchasingService(xd);
+                if (amazonPurchasingService is null) amazonPurchasingService = new AmazonPurchasingService(baseViewModel);
                 Com.Amazon.Device.Iap.PurchasingService.RegisterListener(this, amazonPurchasingService);
             }
             catch (Exception ex)

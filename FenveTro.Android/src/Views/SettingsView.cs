@@ -50,8 +50,8 @@ namespace FenveTro.Android.Views
                 AppRestartHelper.RestartApp(this);
             } else {
                 SetContentView(Resource.Layout.SettingsLayout);
-                xc.LogScreen("Settings");
-                xc.LogScreen("MyDownloads");
+                analyticsService.LogScreen("Settings");
+                analyticsService.LogScreen("MyDownloads");
 
                 vm = (SettingsViewModel)base.ViewModel;
                 CustomAdapter.SelectedMenu = 9;
@@ -284,7 +284,7 @@ namespace FenveTro.Android.Views
 
         private void btnClear_Click(object sender, EventArgs e)
         {
-            xc.LogClick("ClearMyDownloadsButton");
+            analyticsService.LogClick("ClearMyDownloadsButton");
             AlertDialog.Builder dialog = new AlertDialog.Builder(this, Resource.Style.AlertDialogTheme);
             dialog.SetMessage("Are you sure?");
 

@@ -74,7 +74,7 @@ namespace FenveTro.Android.Views
             SetContentView(Resource.Layout.PopupShippingInfoView);
             CustomAdapter.SelectedMenu = 3;
 
-            var orng = Color.ParseColor("#f1511a");
+            var orange = Color.ParseColor("#f1511a");
             var txtPrize = FindViewById<TextView>(Resource.Id.prizeHeader);
             var tvSuccess = FindViewById<TextView>(Resource.Id.txtSuccess);
             txtName = FindViewById<EditText>(Resource.Id.txtName);
@@ -117,7 +117,7 @@ namespace FenveTro.Android.Views
 
                 btnLeaderboard.SetCompoundDrawablesWithIntrinsicBounds(null, ResourcesCompat.GetDrawable(Resources, Resource.Drawable.icon_stats, null), null, null);
 
-                btnLeaderboard.SetTextColor(orng);
+                btnLeaderboard.SetTextColor(orange);
             }
             else
             {

@@ -79,7 +79,7 @@ namespace FenveTro.Android.Views
             }
 
             SetContentView(Resource.Layout.stats_new);
-            xc.LogScreen("Logs");
+            analyticsService.LogScreen("Logs");
             CustomAdapter.SelectedMenu = 3;
 
             Color orange = Color.ParseColor("#f1511a");
@@ -571,17 +571,17 @@ namespace FenveTro.Android.Views
             // decide which filter is used.
             if (selected.Text.Contains("ALL"))
             {
-                xc.LogScreen("Logs");
+                analyticsService.LogScreen("Logs");
                 filter = currentCheck = (int)WorkoutType.All;
             }
             else if (selected.Text.Contains("DDP"))
             {
-                xc.LogScreen("LogsDDPWorkoutScreen");
+                analyticsService.LogScreen("LogsDDPWorkoutScreen");
                 filter = currentCheck = (int)WorkoutType.FenveTroWorkout;
             }
             else
             {
-                xc.LogScreen("LogsCustomWorkoutScreen");
+                analyticsService.LogScreen("LogsCustomWorkoutScreen");
                 filter = currentCheck = (int)WorkoutType.CustomWorkout;
             }
 
@@ -693,7 +693,7 @@ namespace FenveTro.Android.Views
 
         void BtnDelete_Click(object sender, EventArgs e)
         {
-            xc.LogClick(TrackingNames.DeleteWorkoutStatsButton, vm?.WorkoutModel?.Id.ToString());
+            analyticsService.LogClick(TrackingNames.DeleteWorkoutStatsButton, vm?.WorkoutModel?.Id.ToString());
             var alertDialog = new AlertDialog.Builder(this);
             int newPosition = 0;
             alertDialog.SetTitle(GetString(Resource.String.GenericYesNoPopupTitle));
@@ -777,7 +777,7 @@ namespace FenveTro.Android.Views
 
             }
 
-            xc.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel.Name);
+            analyticsService.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel.Name);
 
             // workoutId is read from model before the null check below, so a null WorkoutModel
             // throws here and not at that check. The LogClick call above already reads
@@ -1279,7 +1279,7 @@ namespace FenveTro.Android.Views
             nSeries.MarkerStroke = mStroke;
         }
 
-        private PlotModel setPlotModel(LineSeries normalPointsSeries, int type, bool isDateTime, string title = "", int duration = 5, GraphType grapthType = GraphType.Monthly)
+        private PlotModel setPlotModel(LineSeries normalPointsSeries, int type, bool isDateTime, string title = "", int duration = 5, GraphType graphType = GraphType.Monthly)
         {
             PlotModel plotModel = new PlotModel
             {
@@ -1297,7 +1297,7 @@ namespace FenveTro.Android.Views
             string xAxisFormat = "MM/dd";
             string xAxisTitle = "MONTH";
 
-            switch (grapthType)
+            switch (graphType)
             {
                 case GraphType.Monthly:
                     majorStep = 3;
@@ -1488,7 +1488,7 @@ namespace FenveTro.Android.Views
             return plotModel;
         }
 
-        void UpdatePlotScope(PlotModel plotModel, GraphType grapthType)
+        void UpdatePlotScope(PlotModel plotModel, GraphType graphType)
         {
             // The bottom axis is assumed to be Axes[0]. setPlotModel adds the x axis before the y
             // axis for this reason, and the plot must already have a model.
@@ -1498,7 +1498,7 @@ namespace FenveTro.Android.Views
             string xAxisFormat = "MM/dd";
             string xAxisTitle = "MONTH";
 
-            switch (grapthType)
+            switch (graphType)
             {
                 case GraphType.Monthly:
                     majorStep = 3;

@@ -66,7 +66,7 @@ namespace FenveTro.Android.Views
             // Create your application here
             Microsoft.Maui.ApplicationModel.Platform.Init(this, bundle);
             SetContentView(Resource.Layout.ActivitySubscriptions);
-            xc.LogScreen("Subscription");
+            analyticsService.LogScreen("Subscription");
             // Marks this screen as the selected entry in the shared menu adapter; dashboard
             // navigation resets it to 0.
             CustomAdapter.SelectedMenu = 9;
@@ -236,7 +236,7 @@ namespace FenveTro.Android.Views
         }
         private void btnRestore_Click(object sender, EventArgs e)
         {
-            xc.LogClick("RestoreSubscriptionButton");
+            analyticsService.LogClick("RestoreSubscriptionButton");
             RestorePurchase();
         }
 
@@ -277,7 +277,7 @@ namespace FenveTro.Android.Views
         {
             if (vm.SubscriptionInfoResult != null)
             {
-                xc.LogClick("ChangeSubscriptionButton");
+                analyticsService.LogClick("ChangeSubscriptionButton");
                 // Run off the UI thread; HasUserGiftSubscription is read only after the check
                 // completes.
                 await Task.Run(() => vm.CheckUserPurchasedGiftSubscription(SecurityContext.Email));

@@ -37,7 +37,7 @@ namespace FenveTro.Android.Views
                 return;
             }
             SetContentView(Resource.Layout.videos_detail);
-            xc.LogScreen("WorkoutDetails");
+            analyticsService.LogScreen("WorkoutDetails");
             vm = (VideosDetailViewModel)ViewModel;
             ibDownload = FindViewById<ImageButton>(Resource.Id.ibDownload);
             txtDownloaded = FindViewById<TextView>(Resource.Id.txtDownloaded);

@@ -521,7 +521,7 @@ namespace FenveTro.Android.Views
                 // Analytics falls back to "Custom Workout" when the workout has no name.
                 string toLog = vm.LogWorkout == true ? "Logged" : "Not logged";
                 var workout = SessionContext.CachedWorkout.Name ?? "Custom Workout";
-                xc.LogClick("CompleteWorkoutButton( " + toLog + " )", workout);
+                analyticsService.LogClick("CompleteWorkoutButton( " + toLog + " )", workout);
             }
 
             // The null-conditional check above is not repeated here, so CachedWorkout must be

@@ -81,7 +81,7 @@ namespace FenveTro.Android.Views
             DBService = Mvx.IoCProvider.Resolve<IDatabaseService>();
             SetContentView(Resource.Layout.Videos);
 
-            xc.LogScreen("Workouts");
+            analyticsService.LogScreen("Workouts");
             CustomAdapter.SelectedMenu = 2;
 
             try
@@ -442,7 +442,7 @@ namespace FenveTro.Android.Views
             // EditText still types it.
             if (e.Event.Action == KeyEventActions.Down && e.KeyCode == Keycode.Enter)
             {
-                xc.LogClick("SearchWorkoutButton", srchText.Text.Trim());
+                analyticsService.LogClick("SearchWorkoutButton", srchText.Text.Trim());
                 LayoutMethods.HideSoftInput(this, null);
                 // The search text is trimmed before it is sent; an empty query still runs, but the
                 // no-result label is only updated for non-blank text.

@@ -261,7 +261,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
             }
         }
 
-        xc.LogClick("MyProgramDeleteWorkoutButton", program?.VideoName ?? "Custom Workout");
+        analyticsService.LogClick("MyProgramDeleteWorkoutButton", program?.VideoName ?? "Custom Workout");
 
         // If no entry matches, nothing is deleted and the confirm dialog stays open.
         if (program != null)
@@ -329,7 +329,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
             CreatedOn = programCreatedOn,
             IsWeeklyGuide = video.IsWeeklyGuide
         };
-        xc.LogClick("MyProgramAddWorkoutButton", program.VideoName);
+        analyticsService.LogClick("MyProgramAddWorkoutButton", program.VideoName);
         // The entry is not saved here; subscribers add it to the week, and it only reaches the
         // server when Save is pressed.
         _messenger.Publish(new ShouldUpdateViewMesage(this, program));
@@ -340,7 +340,7 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
     private async void btnSave_Click(object sender, EventArgs e)
     {
         PopupHelper.ShowLoadingDialog(this, "Saving");
-        xc.LogClick("EditProgramSaveButton", null);
+        analyticsService.LogClick("EditProgramSaveButton", null);
 
         ProgramWeekEditModel result = null;
         Session.FromSelection = true;

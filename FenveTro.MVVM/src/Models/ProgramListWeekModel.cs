@@ -328,12 +328,12 @@ namespace FenveTro.MVVM.Models
                     {
                         // Saving uses a fresh popup view model pointed at this week and runs on a
                         // background thread. PostProcess is therefore invoked off the UI thread.
-                        var pwvm = new ViewModels.WorkoutsWeekPopupViewModel();
+                        var weekPopupViewModel = new ViewModels.WorkoutsWeekPopupViewModel();
 
-                        pwvm.ProgramModel = this;
+                        weekPopupViewModel.ProgramModel = this;
                         System.Threading.Tasks.Task.Run(() =>
                         {
-                            var result = pwvm.SaveCore();
+                            var result = weekPopupViewModel.SaveCore();
                             message.PostProcess?.Invoke(result);
                         });
                     }
