@@ -99,6 +99,20 @@ namespace FenveTro.Android.Views
                 btnLeaderboard.SetBackgroundResource(Resource.Drawable.leaderboard_filled);
 
             }
+            AttachHandlers();
+            // UpdateUi dismisses the loading dialog shown before the fetch, including when the
+            // prize is null.
+            UpdateUi();
+        }
+
+        bool handlersAttached;
+
+        /// <summary>
+        /// Handlers are attached once the views exist, removed in OnPause and attached again in
+        /// OnResume.
+        /// </summary>
+        void AttachHandlers()
+        {
             // The menu buttons exist only in some layouts, so btnStats stands in as the check for
             // the whole group.
             if (btnStats != null)
@@ -110,39 +124,19 @@ namespace FenveTro.Android.Views
                 btnLeaderboard.Click += BtnLeaderboard_Click;
 
             }
-            // Handlers are attached here, removed in OnPause and attached again in OnResume.
             spinLayout.Click += SpinLayout_Click;
             spinnerSize.ItemSelected += SpinnerState_ItemSelected;
             btnRedeem.Click += BtnRedeem_Click;
             btnClose.Click += BtnClose_Click;
             btnNotifyMe.Click += BtnNotifyMe_ClickAsync;
             handlersAttached = true;
-            // UpdateUi dismisses the loading dialog shown before the fetch, including when the
-            // prize is null.
-            UpdateUi();
         }
-
-        bool handlersAttached;
 
         protected override void OnResume()
         {
             base.OnResume();
-            if (handlersAttached || spinLayout == null)
-                return;
-            if (btnStats != null)
-            {
-                btnStats.Click += btnStats_Click;
-                btnMsr.Click += btnMsr_Click;
-                btnProgPic.Click += btnProgPic_Click;
-                btnAchi.Click += btnAchi_Click;
-                btnLeaderboard.Click += BtnLeaderboard_Click;
-            }
-            spinLayout.Click += SpinLayout_Click;
-            spinnerSize.ItemSelected += SpinnerState_ItemSelected;
-            btnRedeem.Click += BtnRedeem_Click;
-            btnClose.Click += BtnClose_Click;
-            btnNotifyMe.Click += BtnNotifyMe_ClickAsync;
-            handlersAttached = true;
+            if (!handlersAttached && spinLayout != null)
+                AttachHandlers();
         }
 
         protected override void OnPause()
