@@ -11,7 +11,7 @@ namespace FenveTro.Android.Adapters
 {
     /// <summary>
     /// The programs to go on with after a finished one: one row per program on Session.PrgListBg; the item id is the
-    /// program's Id and a row's ToString its name (ChangeProgramView shows it as the choice).
+    /// program's Id.
     /// </summary>
     public class ChangeProgramListAdapter : RecyclerView.Adapter
     {
@@ -38,7 +38,7 @@ namespace FenveTro.Android.Adapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var row = new ProgramRow(context);
+            var row = new TextView(context);
             if (Session.PrgListBg != null)
                 row.Background = new BitmapDrawable(context.Resources, Session.PrgListBg);
             row.Click += (s, e) => listener?.OnItemClick(AdapterTypes.ChangeProgramListAdapter, recyclerView.GetChildAdapterPosition(row));
@@ -48,16 +48,6 @@ namespace FenveTro.Android.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             ((TextView)holder.ItemView).Text = programs[position].Name;
-        }
-
-        /// <summary>A program's row; its ToString is the program's name.</summary>
-        private sealed class ProgramRow : TextView
-        {
-            public ProgramRow(Context context) : base(context)
-            {
-            }
-
-            public override string ToString() => Text;
         }
 
         private sealed class Holder : RecyclerView.ViewHolder

@@ -379,7 +379,7 @@ namespace FenveTro.Android.Views
             if (_messenger != null)
             {
                 var ownsTokens = _token != null && _token == _ownToken;
-                if (ownsTokens && _token != null)
+                if (ownsTokens)
                 {
                     _messenger.Unsubscribe<AlertMessage>(_token);
                     _token.Dispose();
