@@ -239,6 +239,9 @@ namespace FenveTro.Tests
             var (device, user) = await LogIn("dash-completed@example.com", arrange: user => app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts).ToList().ForEach(w => w.Completed = true));
 
             var screen = device.Screen();
+            device.Tap("llChangePrgramDropDown");
+            device.Tap("rvChangePrgramProgram 0");
+            var picked = device.Screen();
             device.Tap("btnChangePrgramSelect");
 
             Assert.True(shown.Last<ChangeProgramViewModel>().IsFromDashboard);
@@ -247,6 +250,7 @@ namespace FenveTro.Tests
             Assert.Contains("tvChangePrgramHeading TextView \"CONGRATULATIONS!!! YOU'VE COMPLETED\"", screen);
             Assert.Contains("tvChangePrgramProgramName TextView \"Power Builder\"", screen);
             Assert.Contains("tvChangePrgramPoints TextView \"POINTS\"", screen);
+            Assert.Contains("tvChangePrgramSelected TextView \"Power Builder\"", picked);
             Assert.Contains("tvChangePrgrmWorkoutCompleted TextView \"" + app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts).Count() + "\"", screen);
             app.Wait("toast: Your program was updated.");
             Assert.DoesNotContain(app.Server.Data.Programs.ProgramOf(user).Weeks.SelectMany(w => w.Workouts), w => w.Completed);
