@@ -2,7 +2,7 @@
 // constants, SimpleExoPlayer and its Builder): a player that plays without decoding. Prepare loads the source (see
 // Source) and makes it ready, it plays while ready and PlayWhenReady is set (a clock moves the position), SeekTo moves
 // the position, and it ends when the position reaches a duration the source reports; the listeners hear each change in
-// ExoPlayer's order.
+// ExoPlayer's order, the end on the app's main looper as ExoPlayer calls them.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
@@ -238,13 +238,17 @@ namespace Com.Google.Android.Exoplayer2
             endTimer?.Dispose();
             endTimer = null;
             if (IsPlaying && Duration >= 0)
-                endTimer = new Timer(_ => End(), null, System.Math.Max(0, Duration - CurrentPosition), Timeout.Infinite);
+                endTimer = new Timer(_ => global::Android.OS.Looper.MainLooper.Post(End), null, System.Math.Max(0, Duration - CurrentPosition), Timeout.Infinite);
         }
 
+        /// <summary>Ends playback at the duration; a timer that fired early waits for the rest.</summary>
         void End()
         {
             if (IsPlaying && CurrentPosition >= Duration)
                 Change(playWhenReady, IPlayer.StateEnded);
+            else
+                lock (sync)
+                    ScheduleEnd();
         }
 
         public sealed class Builder : Java.Lang.Object
