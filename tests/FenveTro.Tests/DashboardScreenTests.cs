@@ -401,6 +401,31 @@ namespace FenveTro.Tests
         }
 
         [Fact]
+        public async Task Without_a_news_tile_a_tiles_video_played_to_its_end_shows_the_tile_again()
+        {
+            var dashboard = app.Server.Data.Dashboard;
+            var (news, stretch) = (dashboard.News, dashboard.CustomTiles.Single(t => t.Id == 601));
+            var duration = stretch.Duration;
+            dashboard.News = null;
+            stretch.Duration = "00:00:01";
+            try
+            {
+                var (device, _) = await LogIn("dash-no-news@example.com");
+                OnATablet();
+
+                device.Tap("STRETCH BREAK");
+
+                // At its end the video leaves the tile, which shows its thumbnail and play button again.
+                app.Wait("playerViewDdpCustom PlayerView playing", false);
+            }
+            finally
+            {
+                dashboard.News = news;
+                stretch.Duration = duration;
+            }
+        }
+
+        [Fact]
         public async Task With_no_cast_device_found_the_tv_tile_plays_on_the_device()
         {
             var (device, user) = await LogIn("dash-cast@example.com");

@@ -2373,7 +2373,7 @@ namespace FenveTro.Android.Views
 
         private void DdpNewsVid_Completion()
         {
-            if (simpleExoPlayer != null && ddpNews.News != null && isOnNews)
+            if (simpleExoPlayer != null && ddpNews?.News != null && isOnNews)
             {
                 isOnNews = false;
 
