@@ -118,6 +118,12 @@ namespace FenveTro.Tests
             device.Tap("btnCancel");
             var unsaved = device.Screen();
             device.Tap("No");
+            // A save that fails (here offline) is shown, and the next tap saves.
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            device.Tap("btnSave");
+            var failed = app.Wait("The categories could not be saved.");
+            device.Tap("Ok");
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             device.Tap("btnSave");
             // The list reloads behind the loading dialog once the category screen has closed.
             app.Wait("== WorkoutsView");
@@ -130,6 +136,7 @@ namespace FenveTro.Tests
             var reset = app.Wait("tv_loading", false);
 
             Assert.Contains("You have unsaved changes. Are you sure you want to exit?", unsaved);
+            Assert.StartsWith("== PopupCategoryView", failed);
             Assert.Equal(new[] { "Recently Added", "Cardio", "Strength", "Yoga" }, Groups(moved));
             Assert.Equal(new[] { "Recently Added", "Strength", "Cardio", "Yoga" }, Groups(reset));
             Assert.Equal("Strength", app.Server.Data.Workouts.TagsFor(user.Id).OrderBy(t => t.Ordinal).First().Name);

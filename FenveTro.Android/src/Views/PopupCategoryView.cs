@@ -157,8 +157,9 @@ namespace FenveTro.Android.Views
         void BtnReset_Click(object sender, EventArgs e)
         {
             // Unsubscribing at the start of the tap stops a double tap from opening a second
-            // confirmation. The handler comes back only through OnResume, so dismissing the dialog
-            // with a back press leaves Reset dead until the activity resumes.
+            // confirmation. A failed reset attaches it again; otherwise it comes back only through
+            // OnResume, so dismissing the dialog with a back press leaves Reset dead until the
+            // activity resumes.
             btnReset.Click -= BtnReset_Click;
             string categoryName = "";
             // Each list type has its own reset warning text. Any other value leaves the message
@@ -227,6 +228,7 @@ namespace FenveTro.Android.Views
                     // reset call.
                     if (vm.HasException)
                     {
+                        btnReset.Click += BtnReset_Click;
                         errorDialog = new global::Android.App.AlertDialog.Builder(this, Resource.Style.MyAlertDialogTheme);
                         errorDialog.SetMessage(this.GetString(Resource.String.erCategorySave));
                         errorDialog.SetPositiveButton("Ok", delegate (object sen, DialogClickEventArgs c) { });
@@ -272,8 +274,8 @@ namespace FenveTro.Android.Views
         async void btnSave_Click(object sender, EventArgs e)
         {
             // Unsubscribing first keeps a second tap from starting another save while DoSave runs.
-            // The activity finishes on success; after an error the button stays unbound until
-            // OnResume re-attaches it.
+            // The activity finishes on success; after an error the handler is attached again so
+            // the save can be retried.
             btnSave.Click -= btnSave_Click;
             PopupHelper.ShowLoadingDialog(this, "Loading");
 
@@ -293,6 +295,7 @@ namespace FenveTro.Android.Views
             // only if the activity is not already finishing.
             if (vm.HasException)
             {
+                btnSave.Click += btnSave_Click;
                 errorDialog = new global::Android.App.AlertDialog.Builder(this, Resource.Style.MyAlertDialogTheme);
                 errorDialog.SetMessage(this.GetString(Resource.String.erCategorySave));
                 errorDialog.SetPositiveButton("Ok", delegate (object sen, DialogClickEventArgs c) { });
