@@ -192,6 +192,14 @@ namespace FenveTro.Tests
             await OpenWorkouts("workouts-download@example.com");
 
             OpenWorkout("Core Burn");
+            // A download that fails (here offline) stores nothing.
+            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            device.Tap("ibDownload");
+            app.Wait("pgbDownloadCompletionPercentage", false);
+            Assert.Empty(Db.GetItems<DownloadedContent>());
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+            device.Back();
+            OpenWorkout("Core Burn");
             device.Tap("ibDownload");
             var downloaded = app.Wait("ibDownload ImageButton image ic_delete_primary");
             device.Back();

@@ -31,8 +31,7 @@ namespace FenveTro.Android.Support
 
         /// <summary>
         /// Writes to a new file named with a GUID plus the URL path's extension, so repeated
-        /// downloads never overwrite each other. The path is returned even when the download fails,
-        /// so the file may be missing or partial.
+        /// downloads never overwrite each other. A failed or cancelled download throws to the caller.
         /// </summary>
         public static async Task<string> DownloadContent(string directoryName, IProgress<DownloadBytesProgress> progressReporter, string url, CancellationToken token)
         {
@@ -74,6 +73,7 @@ namespace FenveTro.Android.Support
             }
             catch (Exception)
             {
+                throw;
             }
             return filename;
         }
