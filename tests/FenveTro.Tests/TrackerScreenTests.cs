@@ -5,6 +5,7 @@ using Android.Views;
 using AndroidHost;
 using FenveTro.MVVM.Database;
 using FenveTro.MVVM.ViewModels;
+using Microsoft.Maui.Networking;
 using StubServer;
 using Xunit;
 
@@ -314,6 +315,34 @@ namespace FenveTro.Tests
             Assert.Equal(("Ann Example", "1 Main St", "Springfield", "Ohio", "12345", 1), (address.Fullname, address.Address1, address.City, address.StateName, address.Zip, address.CountryId));
             Tap("btnBackToLeader");
             app.Wait("tvRdmPts TextView \"Redeemable points: 400\"");
+        }
+
+        [Fact]
+        public async Task Notify_me_on_a_prize_out_of_stock_shows_a_failed_request_and_keeps_the_next()
+        {
+            var stock = app.Server.Data.Tracker.Prizes.Single(p => p.Id == 1).Stock;
+            var inStock = stock["One Size"];
+            stock["One Size"] = 0;
+            try
+            {
+                var device = await Tracker("tracker-notify@example.com", points: 900);
+                OpenPrize();
+                Connectivity.SetNetworkAccess(NetworkAccess.None);
+                Tap("btnNotifyMe");
+                var failed = app.Wait("Something went wrong. Please try again.");
+                Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+                device.Tap("OK");
+                Tap("btnNotifyMe");
+
+                Assert.DoesNotContain("tv_loading", failed);
+                app.Wait("We will let you know when this prize is back in stock.");
+                Assert.Equal(new[] { "1/One Size" }, Tracked(t => t.StockNotifications.ToArray()));
+            }
+            finally
+            {
+                Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+                stock["One Size"] = inStock;
+            }
         }
 
         [Fact]

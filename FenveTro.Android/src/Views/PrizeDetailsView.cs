@@ -250,13 +250,18 @@ namespace FenveTro.Android.Views
             if (viewModel!.HasException)
             {
                 // A failed expectation means the session is no longer valid, so log out, clear
-                // credentials and close. Other errors leave the loading dialog showing.
+                // credentials and close. Other errors are shown and the screen stays.
                 if (SessionContext.HasExpectationFailed)
                 {
                     PopupHelper.DismissLoadingDialog(this);
                     await viewModel.Logout();
                     SecurityContext.Clear();
                     Finish();
+                }
+                else
+                {
+                    PopupHelper.DismissLoadingDialog(this);
+                    PopupHelper.ShowAlertDialog(this, "", GetString(Resource.String.generic_error), "OK", null, "", null, "", null);
                 }
             }
             else
