@@ -106,6 +106,7 @@ namespace FenveTro.Tests
             device.Type("et_heightfirst", "1");
             device.Type("et_heightsecond", "68");
             device.Type("et_weight", "62.5");
+            Assert.Equal(global::Android.Content.PM.ScreenOrientation.Portrait, device.TopActivity.RequestedOrientation);
             device.Tap("btn_next");
             device.Tap("Male");
             device.Tap("btn_next");

@@ -66,8 +66,8 @@ namespace FenveTro.Android.Views
             //this supports the landscape mode for tablets
             analyticsService.LogScreen("SignupWeight");
             // The requested orientation is set before the layout is chosen. Only the TV idiom gets
-            // the landscape layout.
-            activity.RequestedOrientation = ScreenOrientation.Landscape;
+            // landscape and the landscape layout; other devices get portrait.
+            activity.RequestedOrientation = Microsoft.Maui.Devices.DeviceInfo.Idiom == DeviceIdiom.TV ? ScreenOrientation.Landscape : ScreenOrientation.Portrait;
             if (Microsoft.Maui.Devices.DeviceInfo.Idiom == DeviceIdiom.TV)
             {
                 return inflater.Inflate(Resource.Layout.fragment_register_3_layout_land, container, false);
