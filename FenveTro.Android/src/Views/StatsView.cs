@@ -552,6 +552,7 @@ namespace FenveTro.Android.Views
             }
 
             DisplayUI();
+            PopupHelper.DismissLoadingDialog(this);
         }
 
         private void BtnLeaderboard_Click(object sender, EventArgs e)
@@ -777,15 +778,12 @@ namespace FenveTro.Android.Views
 
             }
 
-            analyticsService.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel.Name);
+            analyticsService.LogClick(TrackingNames.IndividualWorkoutSummaryClicked, vm.WorkoutModel?.Name);
 
-            // workoutId is read from model before the null check below, so a null WorkoutModel
-            // throws here and not at that check. The LogClick call above already reads
-            // vm.WorkoutModel.Name.
             model = vm.WorkoutModel;
-            workoutId = model.Id;
 
             if (model == null) { PopupHelper.DismissLoadingDialog(this); return; }
+            workoutId = model.Id;
 
             if(vm.WorkoutModel != null)
             {
