@@ -348,8 +348,8 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
         List<DefaultCalendar> defaultSelectedCalendar = DBService.GetItems<DefaultCalendar>();
         // SaveWeek blocks, so it runs on a worker thread; a null result means the save failed.
         await Task.Run(() => result = vm.SaveWeek());
-        // With no default calendar stored, entries with VideoId 0 get the server ids written into
-        // VideoId, and calendar events from today on are removed.
+        // With no default calendar stored, new entries with Id 0 take their server Id, and
+        // calendar events from today on are removed.
         if (defaultSelectedCalendar.Count == 0)
         {
             RunOnUiThread(() =>
@@ -359,13 +359,13 @@ public class WorkoutsWeekPopupView : BaseOActivity, IRecyclerViewItemClickListen
                 {
                     foreach (var item in vm.SelectedWeek.UserProgramVideosList)
                     {
-                        if (item.VideoId == 0 && item.CompletionStatus != WorkoutCompletionStatusEnum.Skipped)
+                        if (item.Id == 0 && item.CompletionStatus != WorkoutCompletionStatusEnum.Skipped)
                         {
                             // Server entries are matched by day, ordinal and video id; if several
                             // match, the last one wins.
                             foreach (var itm in result.VideoList.Where(x => x.Day == item.DayNumber && x.Ordinal == item.Ordinal && x.VideoId == item.VideoId))
                             {
-                                item.VideoId = itm.Id;
+                                item.Id = itm.Id;
                             }
                         }
                     }
