@@ -123,10 +123,12 @@ namespace FenveTro.MVVM.ViewModels
 
                     if (hasNewData)
                     {
+                        var videoGroupsStr = videoGroupsDownloaded.Content.ReadAsStringAsync().Result;
+                        allWrks = JsonBaseConverter.DeserializeObject<AllWorkoutsResult>(videoGroupsStr);
+
                         // The cached tags and videos are cleared before reinserting so that
-                        // entries the server dropped do not linger. This runs before the new ETag
-                        // is saved, so a failure in deserializing leaves an empty cache marked
-                        // with the new tag.
+                        // entries the server dropped do not linger. The body is read first, so a
+                        // failure there leaves the cache and its ETag as they were.
                         DBService.DeleteItems<WorkoutTag>();
                         DBService.DeleteItems<WorkoutVideo>();
 
@@ -137,9 +139,6 @@ namespace FenveTro.MVVM.ViewModels
 
                         eTagObj.WorkoutTag = etag;
                         DBService.InsertUpdateItem(eTagObj);
-
-                        var videoGroupsStr = videoGroupsDownloaded.Content.ReadAsStringAsync().Result;
-                        allWrks = JsonBaseConverter.DeserializeObject<AllWorkoutsResult>(videoGroupsStr);
 
                         // Only active tags go into the categories shown here. All tags, inactive
                         // ones included, are still written to the database below, so a later
