@@ -17,8 +17,7 @@ namespace FenveTro.Android
             var dayOfWeek = dayCount % 7 + (int)createdOn.DayOfWeek;
             var weekNumber = dayCount / 7 + 1;
             if ((dayOfWeek) > 6) weekNumber++;
-            // Compares DayNumber against the computed week number, not against a day index.
-            var isAfter = (result.DayNumber >= weekNumber);
+            var isAfter = (result.DayNumber >= dayOfWeek % 7);
             return isAfter;
         }
     }
