@@ -408,13 +408,13 @@ namespace FenveTro.Android.Views
         }
 
         /// <summary>
-        /// Arrow keys only turn pages while the page image or its scroll view has focus. Any other
-        /// key still calls OpenPdfPage with the unchanged number, which re-renders the current
-        /// page.
+        /// Arrow keys only turn pages while a document is open and the page image or its scroll
+        /// view has focus. Any other key still calls OpenPdfPage with the unchanged number, which
+        /// re-renders the current page.
         /// </summary>
         public override bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)
         {
-            if (!ivPdf.HasFocus && !svPdf.HasFocus)
+            if (document == null || !ivPdf.HasFocus && !svPdf.HasFocus)
                 return base.OnKeyDown(keyCode, e);
             switch (keyCode)
             {
