@@ -12,17 +12,16 @@ namespace FenveTro.Android.Support;
 public class RecaptchaService
 {
     /// <summary>
-    /// Static so the nested listeners can complete it. Creating another service replaces it, and
-    /// only the newest instance's GetToken can complete.
+    /// Handed to the nested listeners, which complete it; each service has its own.
     /// </summary>
-    private static TaskCompletionSource<string> callbackSignal;
+    private TaskCompletionSource<string> callbackSignal;
     private TaskClientListener taskClientListener;
     private string siteKey;
 
     public RecaptchaService(string siteKey)
     {
         callbackSignal = new TaskCompletionSource<string>();
-        taskClientListener = new TaskClientListener();
+        taskClientListener = new TaskClientListener(callbackSignal);
         this.siteKey = siteKey;
     }
 
@@ -43,10 +42,12 @@ public class RecaptchaService
     internal class TaskClientListener : Java.Lang.Object, IOnSuccessListener, IOnFailureListener
     {
         RecaptchaClientListener recaptchaClientListener;
+        TaskCompletionSource<string> callbackSignal;
 
-        public TaskClientListener() : base()
+        public TaskClientListener(TaskCompletionSource<string> callbackSignal) : base()
         {
-            recaptchaClientListener = new RecaptchaClientListener();
+            this.callbackSignal = callbackSignal;
+            recaptchaClientListener = new RecaptchaClientListener(callbackSignal);
         }
 
         public void OnFailure(Java.Lang.Exception e)
@@ -68,6 +69,13 @@ public class RecaptchaService
 
     internal class RecaptchaClientListener : Java.Lang.Object, IOnSuccessListener, IOnFailureListener
     {
+        TaskCompletionSource<string> callbackSignal;
+
+        public RecaptchaClientListener(TaskCompletionSource<string> callbackSignal)
+        {
+            this.callbackSignal = callbackSignal;
+        }
+
         public void OnSuccess(Java.Lang.Object result)
         {
             // The token string is taken from the result's ToString.
