@@ -251,16 +251,15 @@ namespace FenveTro.Android.Views
             {
                 // A failed expectation means the session is no longer valid, so log out, clear
                 // credentials and close. Other errors are shown and the screen stays.
+                PopupHelper.DismissLoadingDialog(this);
                 if (SessionContext.HasExpectationFailed)
                 {
-                    PopupHelper.DismissLoadingDialog(this);
                     await viewModel.Logout();
                     SecurityContext.Clear();
                     Finish();
                 }
                 else
                 {
-                    PopupHelper.DismissLoadingDialog(this);
                     PopupHelper.ShowAlertDialog(this, "", GetString(Resource.String.generic_error), "OK", null, "", null, "", null);
                 }
             }
